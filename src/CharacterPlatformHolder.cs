@@ -1,0 +1,369 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Stacks one rotating platform per character group, each platformDistance lower, and snaps the
+/// view and rotation to a chosen character.
+/// </summary>
+public class CharacterPlatformHolder : MonoBehaviour
+{
+	public enum PlatformMovementType
+	{
+		none,
+		Horizontal,
+		Vertical
+	}
+
+	public Vector3 selectedPlatformPosition;
+
+	public float platformDistance;
+
+	public CharacterRotatingPlatform basePlatformPrefab;
+
+	public GameObject platformCoilPrefab;
+
+	private List<CharacterRotatingPlatform> characterPlatformChildren;
+
+	private List<GameObject> platformCoilChildren;
+
+	public CharacterRotatingPlatform currentCharacterPlatform;
+
+	private CharacterRewardObject currentCharacter;
+
+	private int currentPlatformIndex;
+
+	private int currentCharacterIndex;
+
+	private List<int> pastCharacterIndices;
+
+	private float dragPercentage;
+
+	private PlatformMovementType movementType;
+
+	private LTDescr tweenID;
+
+	private bool touchStartedFromDragArea;
+
+	public static bool canSpin;
+
+	public bool isSnapping;
+
+	private void Start()
+	{
+		characterPlatformChildren = new List<CharacterRotatingPlatform>();
+		platformCoilChildren = new List<GameObject>();
+		pastCharacterIndices = new List<int>();
+		for (int i = 0; i < CharacterManager.instance.characters.Count; i++)
+		{
+			CharacterRotatingPlatform characterRotatingPlatform = UnityEngine.Object.Instantiate(basePlatformPrefab, base.transform);
+			characterRotatingPlatform.characters = new List<CharacterRewardObject>();
+			// A coil is placed for every odd group, on the same spacing but without the extra one
+			// unit of drop the platforms get.
+			if (i % 2 != 0)
+			{
+				GameObject gameObject = UnityEngine.Object.Instantiate(platformCoilPrefab, base.transform);
+				gameObject.transform.localPosition = selectedPlatformPosition + Vector3.down * (platformDistance * (float)i);
+				platformCoilChildren.Add(gameObject);
+			}
+			for (int j = 0; j < CharacterManager.instance.characters[i].Count; j++)
+			{
+				characterRotatingPlatform.characters.Add(CharacterManager.instance.characters[i][j]);
+			}
+			characterRotatingPlatform.transform.localPosition = selectedPlatformPosition + Vector3.down * (1f + platformDistance * (float)i);
+			characterRotatingPlatform.SetupPlatform();
+			characterPlatformChildren.Add(characterRotatingPlatform);
+			pastCharacterIndices.Add(0);
+		}
+		StartSnap();
+	}
+
+	private void StartSnap()
+	{
+		// Starts one platform spacing up so the first snap has a visible move.
+		base.transform.localPosition = Vector3.up * platformDistance;
+		currentCharacter = CharacterManager.instance.currentCharacterObject;
+		int num = 0;
+		int num2 = 0;
+		for (int i = 0; i < characterPlatformChildren.Count; i++)
+		{
+			for (int j = 0; j < characterPlatformChildren[i].characters.Count; j++)
+			{
+				if (currentCharacter.unlockId == characterPlatformChildren[i].characters[j].unlockId)
+				{
+					num = i;
+					num2 = j;
+					break;
+				}
+			}
+		}
+		HighlightCharacter(num, num2);
+		SelectPlatform(num);
+		float num3 = (float)num * platformDistance;
+		LeanTween.value(base.gameObject, base.transform.localPosition.y, num3, 0.6f).setDelay(0.3f).setOnStart(delegate
+		{
+			isSnapping = true;
+		})
+			.setOnUpdate(delegate(float newVal)
+			{
+				dragPercentage = newVal;
+				base.transform.position = Vector3.up * newVal;
+			})
+			.setOnComplete(delegate
+			{
+				isSnapping = false;
+				canSpin = true;
+			})
+			.setEaseSpring();
+		// Each character owns an equal slice of the circle: with 4 characters, index 2 sits at 180
+		// degrees.
+		float num4 = (float)num2 * 360f / (float)currentCharacterPlatform.characters.Count;
+		LeanTween.value(base.gameObject, currentCharacterPlatform.rotationPercentage, num4, 0.25f).setOnStart(delegate
+		{
+			isSnapping = true;
+		})
+			.setOnUpdate(delegate(float newVal)
+			{
+				currentCharacterPlatform.rotationPercentage = newVal;
+				currentCharacterPlatform.transform.eulerAngles = Vector3.up * newVal;
+			})
+			.setOnComplete(delegate
+			{
+				isSnapping = false;
+				canSpin = true;
+			})
+			.setEaseSpring();
+	}
+
+	private void OnDestroy()
+	{
+		LeanTween.cancel(base.gameObject, false);
+		LeanTween.cancel(currentCharacterPlatform.gameObject, false);
+	}
+
+	public void RotatePlatform(Vector3 deltaPosition)
+	{
+		// Integer division: 7 characters give 51 degrees per slice, not 51.43.
+		float num = 360 / currentCharacterPlatform.characters.Count;
+		float num2 = deltaPosition.x / (float)Screen.width;
+		currentCharacterPlatform.rotationPercentage -= num2 * num;
+		currentCharacterPlatform.transform.eulerAngles = Vector3.up * currentCharacterPlatform.rotationPercentage;
+	}
+
+	public void DragCamera(Vector3 deltaPosition)
+	{
+		float num = deltaPosition.y / (float)Screen.height;
+		// A full screen height of drag moves 2.5 units; the result is clamped between the top and
+		// bottom platforms.
+		dragPercentage += num * 2.5f;
+		dragPercentage = Mathf.Clamp(dragPercentage, 0f, platformDistance * (float)(characterPlatformChildren.Count - 1));
+		base.transform.position = Vector3.up * dragPercentage;
+		if (Mathf.RoundToInt(base.transform.position.y / platformDistance) < characterPlatformChildren.Count && currentCharacterPlatform != characterPlatformChildren[Mathf.RoundToInt(base.transform.position.y / platformDistance)])
+		{
+			SelectPlatform(Mathf.RoundToInt(base.transform.position.y / platformDistance));
+		}
+	}
+
+	private void SelectPlatform(int _index)
+	{
+		currentCharacterPlatform = characterPlatformChildren[_index];
+	}
+
+	public void CalculateSnapTo()
+	{
+		// Rounds the drag to the nearer platform: with spacing 4 and drag 6.5, 4 and 8 are checked
+		// and 8 wins.
+		float num = (float)(int)(dragPercentage / platformDistance) * platformDistance;
+		if (Mathf.Abs(num - dragPercentage) > Mathf.Abs(num + platformDistance - dragPercentage))
+		{
+			num += platformDistance;
+		}
+		int num2 = Mathf.RoundToInt(num / platformDistance);
+		CharacterRotatingPlatform characterRotatingPlatform = characterPlatformChildren[num2];
+		// A rotation of zero or less is moved up by 360 before rounding to a slice.
+		if (characterRotatingPlatform.rotationPercentage <= 0f)
+		{
+			characterRotatingPlatform.rotationPercentage += 360f;
+		}
+		float num3 = (float)((int)characterRotatingPlatform.rotationPercentage / (360 / characterRotatingPlatform.characters.Count)) * 360f / (float)characterRotatingPlatform.characters.Count;
+		if (Mathf.Abs(num3 - characterRotatingPlatform.rotationPercentage) > Mathf.Abs(num3 + (float)(360 / characterRotatingPlatform.characters.Count) - characterRotatingPlatform.rotationPercentage))
+		{
+			num3 += (float)(360 / characterRotatingPlatform.characters.Count);
+		}
+		if (num3 < 0f)
+		{
+			num3 = num3 % 360f + 360f;
+		}
+		int character = Mathf.RoundToInt(num3 / (360f / (float)characterRotatingPlatform.characters.Count));
+		// The modulo wraps a snap to 360 degrees back to index 0.
+		character %= characterRotatingPlatform.characters.Count;
+		SnapTo(num2, character);
+	}
+
+	public void SnapTo(CharacterRewardObject _character)
+	{
+		for (int i = 0; i < characterPlatformChildren.Count; i++)
+		{
+			for (int j = 0; j < characterPlatformChildren[i].characters.Count; j++)
+			{
+				if (_character.unlockId == characterPlatformChildren[i].characters[j].unlockId)
+				{
+					SnapTo(i, j);
+					return;
+				}
+			}
+		}
+	}
+
+	private void SnapTo(int _platform, int _character)
+	{
+		// Snaps are ignored until the opening snap in StartSnap has finished.
+		if (!canSpin)
+		{
+			return;
+		}
+		HighlightCharacter(_platform, _character);
+		LeanTween.cancel(base.gameObject);
+		float num = (float)_platform * platformDistance;
+		SelectPlatform(_platform);
+		LeanTween.value(base.gameObject, dragPercentage, num, 0.25f).setOnStart(delegate
+		{
+			isSnapping = true;
+		}).setOnUpdate(delegate(float newVal)
+		{
+			dragPercentage = newVal;
+			base.transform.position = Vector3.up * newVal;
+		})
+			.setOnComplete(delegate
+			{
+				isSnapping = false;
+			})
+			.setEaseSpring();
+		float num2 = (float)_character * 360f / (float)currentCharacterPlatform.characters.Count;
+		if (currentCharacterPlatform.transform.localEulerAngles.y >= 0f)
+		{
+			currentCharacterPlatform.transform.localEulerAngles = new Vector3(currentCharacterPlatform.transform.localEulerAngles.x, (int)currentCharacterPlatform.transform.localEulerAngles.y % 360, currentCharacterPlatform.transform.localEulerAngles.z);
+			currentCharacterPlatform.rotationPercentage = (int)currentCharacterPlatform.rotationPercentage % 360;
+		}
+		if (currentCharacterPlatform.rotationPercentage < 0f)
+		{
+			currentCharacterPlatform.rotationPercentage += 360f;
+		}
+		// Picks the target angle on the nearer side of the wrap, so moving between the last and
+		// first character turns one slice instead of nearly a full turn.
+		if (currentCharacterPlatform.rotationPercentage > 180f && num2 == 0f)
+		{
+			num2 = 360f;
+		}
+		else if (currentCharacterPlatform.rotationPercentage < 180f && num2 == (float)(360 / currentCharacterPlatform.characters.Count * (currentCharacterPlatform.characters.Count - 1)))
+		{
+			num2 -= 360f;
+		}
+		LeanTween.value(base.gameObject, currentCharacterPlatform.rotationPercentage, num2, 0.25f).setOnStart(delegate
+		{
+			isSnapping = true;
+		}).setOnUpdate(delegate(float newVal)
+		{
+			currentCharacterPlatform.rotationPercentage = newVal;
+			currentCharacterPlatform.transform.eulerAngles = Vector3.up * newVal;
+		})
+			.setOnComplete(delegate
+			{
+				isSnapping = false;
+			})
+			.setEaseSpring();
+	}
+
+	public void HighlightCharacter(int _platform, int _characterIndex)
+	{
+		// Only a real change of character reselects without saving, rebuilds the screen and
+		// changes the song; the remembered index and background are always updated.
+		if (currentCharacter != characterPlatformChildren[_platform].characters[_characterIndex])
+		{
+			currentCharacter = characterPlatformChildren[_platform].characters[_characterIndex];
+			CharacterManager.instance.SetCurrentCharacter(currentCharacter.unlockId, false);
+			CharacterSelect.instance.SetupSelectScreen();
+			RhythmManager.instance.ChangeSong(CharacterManager.instance.currentCharacter.track, false);
+		}
+		currentPlatformIndex = _platform;
+		currentCharacterIndex = _characterIndex;
+		// Remembers the chosen character per platform so going up or down returns to it.
+		pastCharacterIndices[currentPlatformIndex] = _characterIndex;
+		SetVerticalPlatformArrows();
+		Camera.main.backgroundColor = currentCharacter.backgroundColor;
+	}
+
+	public void SetVerticalPlatformArrows()
+	{
+		// Arrow 0 is hidden on the top platform and arrow 1 on the bottom one.
+		if (currentPlatformIndex - 1 < 0)
+		{
+			CharacterSelect.instance.platformArrows[0].SetActive(false);
+			CharacterSelect.instance.platformArrows[1].SetActive(true);
+		}
+		else if (currentPlatformIndex + 1 >= characterPlatformChildren.Count)
+		{
+			CharacterSelect.instance.platformArrows[0].SetActive(true);
+			CharacterSelect.instance.platformArrows[1].SetActive(false);
+		}
+		else
+		{
+			CharacterSelect.instance.platformArrows[0].SetActive(true);
+			CharacterSelect.instance.platformArrows[1].SetActive(true);
+		}
+	}
+
+	public CharacterRig GetCurrentCharacterRig()
+	{
+		return characterPlatformChildren[currentPlatformIndex].characterRigs[currentCharacterIndex];
+	}
+
+	public CharacterRig GetCharacterRig(CharacterRewardObject _character)
+	{
+		for (int i = 0; i < characterPlatformChildren.Count; i++)
+		{
+			for (int j = 0; j < characterPlatformChildren[i].characters.Count; j++)
+			{
+				if (_character.unlockId == characterPlatformChildren[i].characters[j].unlockId)
+				{
+					return characterPlatformChildren[i].characterRigs[j];
+				}
+			}
+		}
+		// With no match the first rig of the first platform is returned.
+		return characterPlatformChildren[0].characterRigs[0];
+	}
+
+	public void NextCharacter()
+	{
+		SnapTo(currentPlatformIndex, (currentCharacterIndex + 1) % characterPlatformChildren[currentPlatformIndex].characters.Count);
+	}
+
+	public void PreviousCharacter()
+	{
+		int num = currentCharacterIndex - 1;
+		if (num < 0)
+		{
+			num += characterPlatformChildren[currentPlatformIndex].characters.Count;
+		}
+		SnapTo(currentPlatformIndex, num);
+	}
+
+	public void UpPlatform()
+	{
+		int num = currentPlatformIndex - 1;
+		if (num >= 0)
+		{
+			SnapTo(num, pastCharacterIndices[num]);
+		}
+	}
+
+	public void DownPlatform()
+	{
+		int num = currentPlatformIndex + 1;
+		if (num < characterPlatformChildren.Count)
+		{
+			SnapTo(num, pastCharacterIndices[num]);
+		}
+	}
+}
