@@ -116,7 +116,7 @@ public class BelvovelSplash : MonoBehaviour
 
         LoadingManager.instance.gameObject.SetActive(true);
 
-        if(SaveManager.instance.saveData.tutorialStep == TutorialType.Prologue)
+        if(SaveManager.instance.saveData.tutorialStep == TutorialStep.Intro)
         {
             LoadingManager.instance.LoadScene("Tutorial", true, false);
         }

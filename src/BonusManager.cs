@@ -64,20 +64,20 @@ public class BonusManager : MonoBehaviour
             case WheelType.NormalCoins:
                 // Slot order here is the order around the wheel that the landing index in
                 // FinishedSpinningRoutine reads.
-                wheelPrizes[0].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.Green, 30);
-                wheelPrizes[1].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.Orange, 30);
-                wheelPrizes[2].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.Blue, 30);
-                wheelPrizes[3].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.Purple, 30);
-                wheelPrizes[4].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.Blue, 60);
-                wheelPrizes[5].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.Blue, 30);
+                wheelPrizes[0].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.GreenBattery, 30);
+                wheelPrizes[1].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.YellowBattery, 30);
+                wheelPrizes[2].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.None, 30);
+                wheelPrizes[3].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.RedBattery, 30);
+                wheelPrizes[4].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.None, 60);
+                wheelPrizes[5].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.None, 30);
                 break;
             case WheelType.LargeCoins:
-                wheelPrizes[0].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.Green, 100);
-                wheelPrizes[1].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.Orange, 100);
-                wheelPrizes[2].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.Green, 100);
-                wheelPrizes[3].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.Purple, 50);
-                wheelPrizes[4].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.Green, 100);
-                wheelPrizes[5].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.Orange, 100);
+                wheelPrizes[0].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.GreenBattery, 100);
+                wheelPrizes[1].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.YellowBattery, 100);
+                wheelPrizes[2].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.GreenBattery, 100);
+                wheelPrizes[3].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.RedBattery, 50);
+                wheelPrizes[4].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.GreenBattery, 100);
+                wheelPrizes[5].Setup(ScriptableObject.CreateInstance<CoinRewardObject>(), BatteryState.YellowBattery, 100);
                 break;
             case WheelType.Rentals:
                 //Determining Possibilities
@@ -269,18 +269,18 @@ public class BonusManager : MonoBehaviour
             Currency cacheShopMenuPack = new Currency();
             switch (coinColor)
             {
-                case BatteryState.Blue:
+                case BatteryState.None:
                     // Currency arguments are ordered Green, Orange, Purple, Blue; only the landed
                     // colour receives the amount, so 60 Blue becomes (0, 0, 0, 60).
                     cacheShopMenuPack = new Currency(0, 0, 0, coinAmount);
                     break;
-                case BatteryState.Green:
+                case BatteryState.GreenBattery:
                     cacheShopMenuPack = new Currency(coinAmount, 0, 0, 0);
                     break;
-                case BatteryState.Orange:
+                case BatteryState.YellowBattery:
                     cacheShopMenuPack = new Currency(0, coinAmount, 0, 0);
                     break;
-                case BatteryState.Purple:
+                case BatteryState.RedBattery:
                     cacheShopMenuPack = new Currency(0, 0, coinAmount, 0);
                     break;
             }
@@ -309,13 +309,13 @@ public class BonusManager : MonoBehaviour
             equipStringCoins.Add(LanguageController.instance.equipString[(int)LanguageController.language]);
             // equipMenu is true only for cosmetic prizes; itemCosts and the last string list stay
             // empty here.
-            PrizeManager.instance.Show(onActionsCoins, equipStringCoins, itemCosts, items, new List<string>() , equipMenu: true, watchMenu: false);
+            PrizeManager.instance.Show(onActionsCoins, equipStringCoins, itemCosts, items, new List<string>() , _rental: true, _noDuplicate: false);
         }
 
         //if its a coin prize
         else
         {
-            PrizeManager.instance.Show(onActionsCoins, equipStringCoins, itemCosts, items, new List<string>(), equipMenu: false, watchMenu: false);
+            PrizeManager.instance.Show(onActionsCoins, equipStringCoins, itemCosts, items, new List<string>(), _rental: false, _noDuplicate: false);
         }
     }
 }

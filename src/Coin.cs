@@ -55,7 +55,7 @@ public class Coin : ObstacleBlock
                 {
                     // Currency is credited only when the collection animation calls back, so the
                     // sound is left to the animation.
-                    CurrencyManager.instance.AddCurrency(currencyValue, playSound: false);
+                    CurrencyManager.instance.AddCurrency(currencyValue, playSFX: false);
                 });
         }
     }

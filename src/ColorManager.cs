@@ -93,13 +93,13 @@ public class ColorManager : MonoBehaviour
     {
         switch (_color)
         {
-            case BatteryState.Positive:
+            case BatteryState.GreenBattery:
                 ChangeBatteryColors(1);
                 break;
-            case BatteryState.Neutral:
+            case BatteryState.YellowBattery:
                 ChangeBatteryColors(0.5f);
                 break;
-            case BatteryState.Negative:
+            case BatteryState.RedBattery:
                 ChangeBatteryColors(0.25f);
                 break;
         }
@@ -225,9 +225,9 @@ public class ColorManager : MonoBehaviour
     {
         switch (state)
         {
-            case BatteryState.Neutral: return neutralBattery;
-            case BatteryState.Positive: return postiveBattery;
-            case BatteryState.Negative: return negativeBattery;
+            case BatteryState.YellowBattery: return neutralBattery;
+            case BatteryState.GreenBattery: return postiveBattery;
+            case BatteryState.RedBattery: return negativeBattery;
             // States not listed fall back to white.
             default: return Color.white;
         }

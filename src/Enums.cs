@@ -17,6 +17,11 @@ public enum RewardTheme { All = 0, Face, Hats, Eyewear, Footwear, Halloween }
 /// </summary>
 public enum RewardTier { None = -1, Free, Common, Rare, Epic, Legendary, Premium }
 
+/// <summary>
+/// Coin colour and battery band. None is -1, the universal coin, so GreenBattery is 0.
+/// </summary>
+public enum BatteryState { None = -1, GreenBattery, YellowBattery, RedBattery }
+
 public enum ParticleAnimation
 {
     None,

@@ -73,12 +73,12 @@ public class FriendReward : MonoBehaviour
 			//Give out rewards
 			Currency rewardAmount = new Currency();
 			
-			rewardAmount.SetToState(BatteryState.Undefined, 1);
+			rewardAmount.SetToState(BatteryState.None, 1);
 			
 			// The coin is added only when the collection animation finishes.
 			CoinCollectionAnimation.instance.Play(
 				Camera.main.WorldToScreenPoint(transform.position), 
-				BatteryState.Undefined,
+				BatteryState.None,
 				() => CurrencyManager.instance.AddCurrency(rewardAmount, true, true));
 			
 			if(!friendInfo.isLocalUser)

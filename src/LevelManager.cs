@@ -206,19 +206,19 @@ public class LevelManager : MonoBehaviour
                     switch ((startingLevel + i) % 4)
                     {
                         case 0:
-                            rer.color = BatteryState.Ultra;
+                            rer.color = BatteryState.None;
                             rer.amount = 100;
                             break;
                         case 1:
-                            rer.color = BatteryState.High;
+                            rer.color = BatteryState.GreenBattery;
                             rer.amount = 100;
                             break;
                         case 2:
-                            rer.color = BatteryState.Middle;
+                            rer.color = BatteryState.YellowBattery;
                             rer.amount = 100;
                             break;
                         case 3:
-                            rer.color = BatteryState.Low;
+                            rer.color = BatteryState.RedBattery;
                             rer.amount = 50;
                             break;
                     }

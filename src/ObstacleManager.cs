@@ -96,13 +96,13 @@ public class ObstacleManager : MonoBehaviour
         // loads.
         switch (PersistentUI.instance.GetBatteryState())
         {
-            case BatteryState.Full:
+            case BatteryState.GreenBattery:
                 SPECIAL_FREQUENCY = 7;
                 break;
-            case BatteryState.Half:
+            case BatteryState.YellowBattery:
                 SPECIAL_FREQUENCY = 6;
                 break;
-            case BatteryState.Low:
+            case BatteryState.RedBattery:
                 SPECIAL_FREQUENCY = 5;
                 break;
         }

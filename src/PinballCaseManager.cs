@@ -333,7 +333,7 @@ public class PinballCaseManager : MonoBehaviour
 	{
 		switch (_color)
 		{
-		case BatteryState.Safe:
+		case BatteryState.GreenBattery:
 			// The caller's list is kept by reference, so later changes to it also change this
 			// case's prizes.
 			currentGreenPrizes = _prizes;
@@ -343,7 +343,7 @@ public class PinballCaseManager : MonoBehaviour
 				SaveManager.instance.saveData.greenCaseRewards.Add(currentGreenPrizes[l].unlockId);
 			}
 			break;
-		case BatteryState.Half:
+		case BatteryState.YellowBattery:
 			currentYellowPrizes = _prizes;
 			SaveManager.instance.saveData.yellowCaseRewards = new List<string>();
 			for (int k = 0; k < currentYellowPrizes.Count; k++)
@@ -351,7 +351,7 @@ public class PinballCaseManager : MonoBehaviour
 				SaveManager.instance.saveData.yellowCaseRewards.Add(currentYellowPrizes[k].unlockId);
 			}
 			break;
-		case BatteryState.Low:
+		case BatteryState.RedBattery:
 			currentRedPrizes = _prizes;
 			SaveManager.instance.saveData.redCaseRewards = new List<string>();
 			for (int j = 0; j < currentRedPrizes.Count; j++)

@@ -93,19 +93,19 @@ public class PinballController : MonoBehaviour
 			PersistentUI.instance.shopButton.SetActive(value: false);
 			if (!CurrencyManager.instance.Currency.CanPurchase(PinballCaseManager.instance.currentGreenCase.cost) && !CurrencyManager.instance.Currency.CanPurchase(PinballCaseManager.instance.currentYellowCase.cost) && !CurrencyManager.instance.Currency.CanPurchase(PinballCaseManager.instance.currentRedCase.cost))
 			{
-				CurrencyManager.instance.AddCurrency(new Currency(100, 0, 0, 0), _forceWrite: true, _particle: true);
+				CurrencyManager.instance.AddCurrency(new Currency(100, 0, 0, 0), playSFX: true, playAnimation: true);
 			}
 		}
 		Setup();
 		Reset();
 		AnalyticsManager.instance.EnterPinball();
-		ChangeActiveCaseColor(BatteryLevel.GetBatteryState());
+		ChangeActiveCaseColor((CaseHandler.CaseType)BatteryLevel.GetBatteryState());
 	}
 
 	private void Setup()
 	{
 		LoadingManager.instance.HideTitleAnimation();
-		RhythmManager.instance.ChangeSong(CharacterManager.instance.currentCharacter.track, _playOnTheBeat: false);
+		RhythmManager.instance.ChangeSong(CharacterManager.instance.currentCharacter.track, _shield: false);
 		// Tutorial prizes go into every case the player can afford, so whichever one is opened
 		// gives the scripted items.
 		if (SaveManager.instance.saveData.tutorialStep == TutorialStep.Pinball)
@@ -113,15 +113,15 @@ public class PinballController : MonoBehaviour
 			List<RewardObject> rewards = forcedItemsTutorial;
 			if (CurrencyManager.instance.Currency.CanPurchase(PinballCaseManager.instance.currentGreenCase.cost))
 			{
-				PinballCaseManager.instance.ForceGeneratePrizes(BatteryState.Safe, rewards);
+				PinballCaseManager.instance.ForceGeneratePrizes(BatteryState.GreenBattery, rewards);
 			}
 			if (CurrencyManager.instance.Currency.CanPurchase(PinballCaseManager.instance.currentYellowCase.cost))
 			{
-				PinballCaseManager.instance.ForceGeneratePrizes(BatteryState.Half, rewards);
+				PinballCaseManager.instance.ForceGeneratePrizes(BatteryState.YellowBattery, rewards);
 			}
 			if (CurrencyManager.instance.Currency.CanPurchase(PinballCaseManager.instance.currentRedCase.cost))
 			{
-				PinballCaseManager.instance.ForceGeneratePrizes(BatteryState.Low, rewards);
+				PinballCaseManager.instance.ForceGeneratePrizes(BatteryState.RedBattery, rewards);
 			}
 		}
 		// Child 0 of the ball is kept; every other child, such as a character left over from an
@@ -150,7 +150,7 @@ public class PinballController : MonoBehaviour
 		gameObject.transform.localEulerAngles = Vector3.zero;
 		// Scales by the prefab's x scale times 10/3; for example, a prefab scale of 0.3 gives 1.
 		gameObject.transform.localScale = Vector3.one * CharacterManager.instance.currentCharacterObject.characterPrefab.transform.localScale.x * 10f / 3f;
-		outRig.SetParticlesState(_state: false);
+		outRig.SetParticlesState(isShowing: false);
 	}
 
 	public void Reset()

@@ -469,7 +469,7 @@ public class Player : MonoBehaviour
             SocialManager.instance.ReportAchievement(SocialManager.Achievements.BatteryBaby, 100f);
         }
 
-        if(System.DateTime.Now.Hour >= 6 && System.DateTime.Now.Hour < 12 && PersistentUI.instance.GetBatteryState() == BatteryState.Charging)
+        if(System.DateTime.Now.Hour >= 6 && System.DateTime.Now.Hour < 12 && PersistentUI.instance.GetBatteryState() == BatteryState.RedBattery)
         {
             SocialManager.instance.ReportAchievement(SocialManager.Achievements.ForgotToCharge, 100f);
         }

@@ -114,7 +114,7 @@ public class PurchaseHandler : MonoBehaviour
 
         CoinRewardObject reward = new CoinRewardObject();
         reward.amount = amount;
-        // -1 is not a named BatteryState, and it is used for the universal coin reward.
+        // -1 is BatteryState.None, the universal coin reward.
         reward.color = (BatteryState)(-1);
         prizesList.Add(reward);
 

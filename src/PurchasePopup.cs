@@ -160,9 +160,9 @@ public class PurchasePopup : MonoBehaviour
 		int coinPool = CurrencyManager.instance.Currency.universal;
 		
 		
-		SetupCostBox(BatteryState.Red, cost.red, CurrencyManager.instance.Currency.red, ref coinPool);
-		SetupCostBox(BatteryState.Yellow, cost.yellow, CurrencyManager.instance.Currency.yellow, ref coinPool);
-		SetupCostBox(BatteryState.Green, cost.green, CurrencyManager.instance.Currency.green, ref coinPool);
+		SetupCostBox(BatteryState.RedBattery, cost.red, CurrencyManager.instance.Currency.red, ref coinPool);
+		SetupCostBox(BatteryState.YellowBattery, cost.yellow, CurrencyManager.instance.Currency.yellow, ref coinPool);
+		SetupCostBox(BatteryState.GreenBattery, cost.green, CurrencyManager.instance.Currency.green, ref coinPool);
 
 		bool canPurchase = CurrencyManager.instance.Currency.CanPurchase(cost);
 		//Toggle the purchase button between two states

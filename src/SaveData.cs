@@ -158,7 +158,7 @@ public class SaveData
     {
         for (int i = 0; i < unlocks.Count; i++)
         {
-            if (unlocks[i].tier == Rarity.Free)
+            if (unlocks[i].tier == RewardTier.Free)
             {
                 if (player_unlocks.ContainsKey(unlocks[i].unlockId))
                 {

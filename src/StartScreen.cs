@@ -414,13 +414,13 @@ public class StartScreen : MonoBehaviour
         // Empty and any other state leave the previous text in place.
         switch (PersistentUI.instance.GetBatteryState())
         {
-            case BatteryState.DoubleCharge:
+            case BatteryState.GreenBattery:
                 coinReminderText.text = batteryPercent + coinReminderString[0].languageText[(int)LanguageController.language];
                 break;
-            case BatteryState.Apple:
+            case BatteryState.YellowBattery:
                 coinReminderText.text = batteryPercent + coinReminderString[1].languageText[(int)LanguageController.language];
                 break;
-            case BatteryState.Quantum:
+            case BatteryState.RedBattery:
                 coinReminderText.text = batteryPercent + coinReminderString[2].languageText[(int)LanguageController.language];
                 break;
         }

@@ -46,7 +46,7 @@ public class TutorialPointer : MonoBehaviour
     /// With a delay the target centre is read again after the wait, so the pointer follows a target
     /// that moved meanwhile.
     /// </summary>
-    public void PointAtRect(RectTransform target, bool positiveSlope,float delay)
+    public void PointAtRect(RectTransform target, bool positiveSlope = false,float delay = 0f)
     {
         Vector3 worldPoint = target.transform.TransformPoint(target.rect.center);
         if (delay > 0f)

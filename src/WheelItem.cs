@@ -38,16 +38,16 @@ public class WheelItem : MonoBehaviour
         // differs from the order of the switch cases.
         switch (_color)
         {
-            case BatteryState.Empty:
+            case BatteryState.None:
                 icon.sprite = CurrencyManager.instance.coinSprites[3];
                 break;
-            case BatteryState.DoubleCharge:
+            case BatteryState.GreenBattery:
                 icon.sprite = CurrencyManager.instance.coinSprites[0];
                 break;
-            case BatteryState.Apple:
+            case BatteryState.YellowBattery:
                 icon.sprite = CurrencyManager.instance.coinSprites[1];
                 break;
-            case BatteryState.Quantum:
+            case BatteryState.RedBattery:
                 icon.sprite = CurrencyManager.instance.coinSprites[2];
                 break;
         }

@@ -1,0 +1,498 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Small helpers the scene builders use to lay out objects the way a scene file holds them.
+/// A scene builder runs inside Build.Scene: every root made by Obj/UI starts inactive, so fields are
+/// filled before any Awake runs; when the builder returns, the roots are switched on in the order
+/// they were made (that order is the script execution order of the scene).
+/// Fields a scene file leaves unset still come out as Unity deserializes them: empty strings,
+/// lists and arrays, and fresh [Serializable] class values (Build.Add does this).
+/// </summary>
+public static class Build
+{
+    static readonly List<GameObject> pending = new List<GameObject>();
+    static readonly HashSet<GameObject> keepOff = new HashSet<GameObject>();
+    static GameObject sceneHolder, keptHolder;
+
+    /// <summary>Wraps a scene builder for SceneManager.RegisterScene.</summary>
+    public static Action Scene(Action builder)
+    {
+        return () =>
+        {
+            pending.Clear();
+            keepOff.Clear();
+            builder();
+            Activate();
+        };
+    }
+
+    /// <summary>Switches on the roots made so far (Build.Scene calls it after the builder).</summary>
+    public static void Activate()
+    {
+        List<GameObject> roots = new List<GameObject>(pending);
+        pending.Clear();
+        foreach (GameObject root in roots)
+        {
+            if (root != null && !keepOff.Contains(root))
+            {
+                root.SetActive(true);
+            }
+        }
+        keepOff.Clear();
+    }
+
+    /// <summary>A plain object. Roots wait for Activate; active=false leaves the object off, as saved in the scene.</summary>
+    public static GameObject Obj(string name, Transform parent = null, bool active = true)
+    {
+        return Place(new GameObject(name), parent, active);
+    }
+
+    /// <summary>A UI object (its transform is a RectTransform).</summary>
+    public static GameObject UI(string name, Transform parent = null, bool active = true)
+    {
+        return Place(new GameObject(name, typeof(RectTransform)), parent, active);
+    }
+
+    static GameObject Place(GameObject go, Transform parent, bool active)
+    {
+        if (parent == null)
+        {
+            go.SetActive(false);
+            pending.Add(go);
+            if (!active)
+            {
+                keepOff.Add(go);
+            }
+        }
+        else
+        {
+            go.transform.SetParent(parent, false);
+            if (!active)
+            {
+                go.SetActive(false);
+            }
+        }
+        return go;
+    }
+
+    /// <summary>
+    /// A prefab: an object that lives outside the scene (under an inactive holder), so it never runs
+    /// but Instantiate gives live, active copies. keep=true for prefabs that persistent objects hold.
+    /// </summary>
+    public static GameObject Prefab(string name, bool keep = false, bool ui = false)
+    {
+        GameObject holder = keep ? keptHolder : sceneHolder;
+        if (holder == null)
+        {
+            holder = new GameObject(keep ? "[Kept Prefabs]" : "[Prefabs]");
+            holder.SetActive(false);
+            if (keep)
+            {
+                UnityEngine.Object.DontDestroyOnLoad(holder);
+                keptHolder = holder;
+            }
+            else
+            {
+                sceneHolder = holder;
+            }
+        }
+        GameObject go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+        go.transform.SetParent(holder.transform, false);
+        return go;
+    }
+
+    /// <summary>AddComponent, then the serialized defaults (see the class comment).</summary>
+    public static T Add<T>(GameObject go) where T : Component
+    {
+        // A transform is already there; any other component is added (several of a type are allowed).
+        T component = typeof(Transform).IsAssignableFrom(typeof(T)) ? go.GetComponent<T>() : go.AddComponent<T>();
+        Defaults(component);
+        return component;
+    }
+
+    /// <summary>A new object holding one component.</summary>
+    public static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component
+    {
+        bool ui = typeof(Graphic).IsAssignableFrom(typeof(T)) || typeof(Selectable).IsAssignableFrom(typeof(T)) || typeof(T) == typeof(CanvasGroup);
+        return Add<T>(ui ? UI(name, parent, active) : Obj(name, parent, active));
+    }
+
+    /// <summary>A data asset (ScriptableObject) with its name and serialized defaults.</summary>
+    public static T Asset<T>(string name) where T : ScriptableObject
+    {
+        T asset = ScriptableObject.CreateInstance<T>();
+        asset.name = name;
+        Defaults(asset);
+        return asset;
+    }
+
+    /// <summary>
+    /// A blank engine asset (Sprite, Material, Font, Texture2D, AudioClip...) with a name; a
+    /// constructor that wants a Shader gets a named blank one.
+    /// </summary>
+    public static T Blank<T>(string name) where T : UnityEngine.Object
+    {
+        return (T)BlankAsset(typeof(T), name);
+    }
+
+    static UnityEngine.Object BlankAsset(Type type, string name)
+    {
+        ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+        UnityEngine.Object blank;
+        if (ctor != null)
+        {
+            blank = (UnityEngine.Object)ctor.Invoke(null);
+        }
+        else
+        {
+            ctor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)[0];
+            ParameterInfo[] parameters = ctor.GetParameters();
+            object[] args = new object[parameters.Length];
+            for (int i = 0; i < args.Length; i++)
+            {
+                Type p = parameters[i].ParameterType;
+                args[i] = p == typeof(Shader) ? Shader.Find("Standard") : (p.IsValueType ? Activator.CreateInstance(p) : null);
+            }
+            blank = (UnityEngine.Object)ctor.Invoke(args);
+        }
+        blank.name = name;
+        return blank;
+    }
+
+    /// <summary>Sets a field (public or private, inherited too) by name. Lists and arrays convert into each other.</summary>
+    public static void Set(object target, string field, object value)
+    {
+        FieldInfo info = Field(target.GetType(), field);
+        if (info == null)
+        {
+            throw new ArgumentException(target.GetType().Name + " has no field " + field);
+        }
+        info.SetValue(target, Convert(value, info.FieldType));
+    }
+
+    /// <summary>Reads a field (public or private, inherited too) by name.</summary>
+    public static T Get<T>(object target, string field)
+    {
+        FieldInfo info = Field(target.GetType(), field);
+        if (info == null)
+        {
+            throw new ArgumentException(target.GetType().Name + " has no field " + field);
+        }
+        return (T)info.GetValue(target);
+    }
+
+    public static FieldInfo Field(Type type, string field)
+    {
+        for (Type t = type; t != null; t = t.BaseType)
+        {
+            FieldInfo info = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (info != null)
+            {
+                return info;
+            }
+        }
+        return null;
+    }
+
+    static object Convert(object value, Type to)
+    {
+        if (value == null || to.IsInstanceOfType(value))
+        {
+            return value;
+        }
+        if (value is IEnumerable items && !(value is string))
+        {
+            Type element = to.IsArray ? to.GetElementType() : (to.IsGenericType ? to.GetGenericArguments()[0] : null);
+            if (element != null)
+            {
+                IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
+                foreach (object item in items)
+                {
+                    list.Add(Convert(item, element));
+                }
+                if (to.IsArray)
+                {
+                    Array array = Array.CreateInstance(element, list.Count);
+                    list.CopyTo(array, 0);
+                    return array;
+                }
+                return list;
+            }
+        }
+        if (typeof(Component).IsAssignableFrom(to) && value is GameObject go)
+        {
+            return go.GetComponent(to);
+        }
+        if (to == typeof(GameObject) && value is Component c)
+        {
+            return c.gameObject;
+        }
+        if (to.IsEnum)
+        {
+            return Enum.ToObject(to, value);
+        }
+        return System.Convert.ChangeType(value, to);
+    }
+
+    /// <summary>
+    /// Gives unset serialized fields the values Unity's deserializer gives them: "" for strings, empty
+    /// arrays and lists, new instances of [Serializable] classes. References to objects stay null.
+    /// </summary>
+    public static void Defaults(object target, int depth = 0)
+    {
+        if (target == null || depth > 7)
+        {
+            return;
+        }
+        for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
+        {
+            if (t.Namespace == "UnityEngine" || t.Namespace == "UnityEngine.UI" || t.Namespace == "UnityEngine.EventSystems")
+            {
+                break;
+            }
+            foreach (FieldInfo info in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!Serialized(info) || info.GetValue(target) != null)
+                {
+                    continue;
+                }
+                object value = Blank(info.FieldType, depth);
+                if (value != null)
+                {
+                    info.SetValue(target, value);
+                }
+            }
+        }
+    }
+
+    static bool Serialized(FieldInfo info)
+    {
+        if (info.IsInitOnly || info.IsLiteral || info.IsDefined(typeof(NonSerializedAttribute), false))
+        {
+            return false;
+        }
+        return info.IsPublic || info.IsDefined(typeof(SerializeField), false);
+    }
+
+    static object Blank(Type type, int depth)
+    {
+        if (type == typeof(string))
+        {
+            return string.Empty;
+        }
+        if (type.IsArray)
+        {
+            return Array.CreateInstance(type.GetElementType(), 0);
+        }
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+        {
+            return Activator.CreateInstance(type);
+        }
+        if (type.IsClass && !type.IsAbstract && type.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(type)
+            && !typeof(Delegate).IsAssignableFrom(type) && (type.Namespace == null || !type.Namespace.StartsWith("System")) && type.GetConstructor(Type.EmptyTypes) != null)
+        {
+            object value = Activator.CreateInstance(type);
+            Defaults(value, depth + 1);
+            return value;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Fills every still-empty serialized reference of an engine type (GameObject, Transform, Text,
+    /// Image, CanvasGroup, Button, Animator, ParticleSystem, ...) with a blank child object holding
+    /// that component, as a scene would hold one. Fields of the game's own types stay as they are.
+    /// </summary>
+    public static void Fill(Component target)
+    {
+        for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+        {
+            foreach (FieldInfo info in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!Serialized(info))
+                {
+                    continue;
+                }
+                object current = info.GetValue(target);
+                if (current is UnityEngine.Object o && o != null)
+                {
+                    continue;
+                }
+                object blank = BlankRef(info.FieldType, info.Name, target.transform);
+                if (blank != null)
+                {
+                    info.SetValue(target, blank);
+                }
+            }
+        }
+    }
+
+    static bool EngineType(Type type)
+    {
+        return type.Namespace != null && type.Namespace.StartsWith("UnityEngine") && typeof(UnityEngine.Object).IsAssignableFrom(type);
+    }
+
+    static object BlankRef(Type type, string name, Transform parent)
+    {
+        if (!EngineType(type) || type.IsAbstract)
+        {
+            return null;
+        }
+        if (type == typeof(GameObject))
+        {
+            return Obj(name, parent);
+        }
+        if (type == typeof(RectTransform))
+        {
+            return UI(name, parent).transform;
+        }
+        if (type == typeof(Transform))
+        {
+            return Obj(name, parent).transform;
+        }
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            bool ui = typeof(Graphic).IsAssignableFrom(type) || typeof(Selectable).IsAssignableFrom(type) || type == typeof(CanvasGroup);
+            GameObject go = ui ? UI(name, parent) : Obj(name, parent);
+            if (typeof(Selectable).IsAssignableFrom(type))
+            {
+                go.AddComponent<Image>();
+            }
+            return go.AddComponent(type);
+        }
+        if (typeof(ScriptableObject).IsAssignableFrom(type))
+        {
+            return null;
+        }
+        try
+        {
+            return BlankAsset(type, name);
+        }
+        catch (Exception)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>A screen canvas (1080×1920): a UI object holding a Canvas.</summary>
+    public static Canvas Canvas(string name, Transform parent = null, bool active = true)
+    {
+        GameObject go = UI(name, parent, active);
+        ((RectTransform)go.transform).sizeDelta = new Vector2(1080f, 1920f);
+        return Add<Canvas>(go);
+    }
+
+    /// <summary>
+    /// A panel with AnimatedUIMovement that moves between two marker RectTransforms, its siblings
+    /// "NAME Shown" and "NAME Hidden" at the given local positions; it starts at the shown place.
+    /// </summary>
+    public static AnimatedUIMovement Moving(string name, Transform parent, Vector3 shown, Vector3 hidden, bool active = true)
+    {
+        RectTransform shownMarker = (RectTransform)UI(name + " Shown", parent).transform;
+        shownMarker.localPosition = shown;
+        RectTransform hiddenMarker = (RectTransform)UI(name + " Hidden", parent).transform;
+        hiddenMarker.localPosition = hidden;
+        GameObject go = UI(name, parent, active);
+        go.transform.localPosition = shown;
+        AnimatedUIMovement moving = Add<AnimatedUIMovement>(go);
+        moving.shown = shownMarker;
+        moving.hidden = hiddenMarker;
+        moving.rectTransform = (RectTransform)go.transform;
+        return moving;
+    }
+
+    /// <summary>A UI Text showing the given string.</summary>
+    public static Text Text(string name, Transform parent, string text = "", bool active = true)
+    {
+        Text t = Add<Text>(UI(name, parent, active));
+        t.text = text;
+        return t;
+    }
+
+    /// <summary>A Text with a LanguageText holding one string per Language (see L).</summary>
+    public static LanguageText LangText(string name, Transform parent, params string[] texts)
+    {
+        Text t = Text(name, parent, texts.Length > 0 ? texts[0] : string.Empty);
+        LanguageText lt = Add<LanguageText>(t.gameObject);
+        lt.languageText = L(texts);
+        lt.text = t;
+        return lt;
+    }
+
+    /// <summary>An Image.</summary>
+    public static Image Image(string name, Transform parent, bool active = true)
+    {
+        return Add<Image>(UI(name, parent, active));
+    }
+
+    /// <summary>A CanvasGroup at the given alpha; interactable and blocking raycasts when visible.</summary>
+    public static CanvasGroup Group(string name, Transform parent, float alpha = 1f, bool active = true)
+    {
+        CanvasGroup group = Add<CanvasGroup>(UI(name, parent, active));
+        group.alpha = alpha;
+        group.interactable = alpha > 0f;
+        group.blocksRaycasts = alpha > 0f;
+        return group;
+    }
+
+    /// <summary>
+    /// A Button (with its Image) whose onClick runs the action, as a button wired in the inspector
+    /// to a method; label adds a child Text "Text".
+    /// </summary>
+    public static Button Button(string name, Transform parent, Action onClick = null, string label = null, bool active = true)
+    {
+        GameObject go = UI(name, parent, active);
+        Image image = Add<Image>(go);
+        Button button = Add<Button>(go);
+        button.targetGraphic = image;
+        if (onClick != null)
+        {
+            button.onClick.AddListener(() => onClick());
+        }
+        if (label != null)
+        {
+            Text(name + " Text", go.transform, label);
+        }
+        return button;
+    }
+
+    /// <summary>A per-language list in Language order (English, Chinese Simplified, Chinese Traditional, Spanish, Arabic); missing entries repeat the first.</summary>
+    public static List<string> L(params string[] texts)
+    {
+        List<string> list = new List<string>();
+        for (int i = 0; i < 5; i++)
+        {
+            list.Add(i < texts.Length ? texts[i] : (texts.Length > 0 ? texts[0] : string.Empty));
+        }
+        return list;
+    }
+
+    /// <summary>A list of the given items.</summary>
+    public static List<T> List<T>(params T[] items)
+    {
+        return new List<T>(items);
+    }
+
+    /// <summary>The first object named name under root (inactive ones too), depth first.</summary>
+    public static Transform Find(Transform root, string name)
+    {
+        if (root.name == name)
+        {
+            return root;
+        }
+        for (int i = 0; i < root.childCount; i++)
+        {
+            Transform found = Find(root.GetChild(i), name);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+}

@@ -1,0 +1,885 @@
+using System;
+using System.Collections.Generic;
+using Kino;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Builders of the pieces several scenes hold (Main, Tutorial, Pinball, CharacterSelect, Credits).
+/// Call them inside a Build.Scene builder; each makes its own root objects, so the order of the calls
+/// is the scene's script execution order. World units follow the game: one lane is 3 units
+/// (ObstacleManager.LANE_HEIGHT), the player climbs at up to 3 × 2.25 units a second, steers within
+/// ±xBound = 3.5, and the game cameras look along +z at the z = 0 play plane from about 15 units
+/// (ColorManager.gameFog 13-18).
+/// </summary>
+public static class Common
+{
+    /// <summary>Half width of the lane the touch maps to (Player.xBound).</summary>
+    public const float X_BOUND = 3.5f;
+
+    // ------------------------------------------------------------------------------------------
+    // Shared assets
+    // ------------------------------------------------------------------------------------------
+
+    /// <summary>
+    /// The shared material assets that ColorManager tints and the obstacle prefabs render with
+    /// (one set for the whole program, as project assets are; made again after Engine.Reset).
+    /// </summary>
+    public static class Mats
+    {
+        static Material obstacleMain, obstacleSecondary, obstacleTertiary, battery, darkBattery, background, circuit, coin, universalCoin, arrowOn, arrowOff, gateOn, gateOff, player;
+
+        public static Material ObstacleMain { get { return Get(ref obstacleMain, "Obstacle Main", new Color(0.2f, 0.6f, 1f)); } }
+        public static Material ObstacleSecondary { get { return Get(ref obstacleSecondary, "Obstacle Secondary", new Color(0.1f, 0.3f, 0.8f)); } }
+        public static Material ObstacleTertiary { get { return Get(ref obstacleTertiary, "Obstacle Tertiary", new Color(0.9f, 0.9f, 1f)); } }
+        public static Material Battery { get { return Get(ref battery, "Battery", new Color(0.19f, 0.78f, 0f)); } }
+        public static Material DarkBattery { get { return Get(ref darkBattery, "Battery Dark", new Color(0.07f, 0.27f, 0f)); } }
+        public static Material Background { get { return Get(ref background, "Background", new Color(0.05f, 0.05f, 0.15f)); } }
+        public static Material Circuit { get { return Get(ref circuit, "Circuit", new Color(0.2f, 0.4f, 0.9f)); } }
+        public static Material Coin { get { return Get(ref coin, "Coin Reward", Color.white); } }
+        public static Material UniversalCoin { get { return Get(ref universalCoin, "Universal Coin", new Color(1f, 0.85f, 0.2f)); } }
+        public static Material ArrowOn { get { return Get(ref arrowOn, "Portal Arrow On", Color.white); } }
+        public static Material ArrowOff { get { return Get(ref arrowOff, "Portal Arrow Off", Color.gray); } }
+        public static Material GateOn { get { return Get(ref gateOn, "Gate On", new Color(0.6f, 0.9f, 1f)); } }
+        public static Material GateOff { get { return Get(ref gateOff, "Gate Off", new Color(0.2f, 0.2f, 0.3f)); } }
+        public static Material Player { get { return Get(ref player, "Player Hitbox", Color.white); } }
+
+        static Material Get(ref Material material, string name, Color color)
+        {
+            if (material == null)
+            {
+                material = Build.Blank<Material>(name);
+                material.color = color;
+            }
+            return material;
+        }
+    }
+
+    // ------------------------------------------------------------------------------------------
+    // Cameras
+    // ------------------------------------------------------------------------------------------
+
+    /// <summary>
+    /// "Main Camera" (tagged MainCamera) with CameraMovement, Kino glitches and its particle effects;
+    /// the reference cameras (start, 3 game, 2 boost; their Camera components off, as view markers);
+    /// the background camera on a background stage set 1000 units aside and the UI canvas camera set
+    /// 1000 units the other way, so neither sees the play plane (a Renderer leaving the view of every
+    /// enabled camera ends the run). Returns the CameraMovement; its fields hold every camera.
+    /// </summary>
+    public static CameraMovement Cameras()
+    {
+        // Reference views: positions are offsets from the player's height (CameraMovement adds
+        // the player's y), looking along +z at the play plane.
+        GameObject positions = Build.Obj("Camera Positions");
+        Camera startCamera = Cam("Start Camera", positions.transform, new Vector3(0f, 1.5f, -8f), new Vector3(5f, 0f, 0f), 50f, false);
+        Camera[] gameCameras =
+        {
+            Cam("Game Camera 0", positions.transform, new Vector3(0f, 3.5f, -15f), Vector3.zero, 60f, false),
+            Cam("Game Camera 1", positions.transform, new Vector3(1.5f, 3.5f, -14f), new Vector3(0f, -5f, 0f), 62f, false),
+            Cam("Game Camera 2", positions.transform, new Vector3(0f, 1.5f, -16f), new Vector3(-8f, 0f, 0f), 58f, false),
+        };
+        Camera[] boostCameras =
+        {
+            Cam("Boost Camera 0", positions.transform, new Vector3(0f, 6f, -20f), Vector3.zero, 70f, false),
+            Cam("Boost Camera 1", positions.transform, new Vector3(-3f, 2f, -17f), new Vector3(0f, 10f, 0f), 65f, false),
+        };
+
+        GameObject mainObject = Build.Obj("Main Camera");
+        mainObject.tag = "MainCamera";
+        mainObject.transform.position = gameCameras[0].transform.position;
+        Camera main = Build.Add<Camera>(mainObject);
+        main.fieldOfView = gameCameras[0].fieldOfView;
+        AnalogGlitch analog = Build.Add<AnalogGlitch>(mainObject);
+        DigitalGlitch digital = Build.Add<DigitalGlitch>(mainObject);
+        CameraMovement movement = Build.Add<CameraMovement>(mainObject);
+
+        movement.startCamera = startCamera;
+        movement.gameCameras = gameCameras;
+        movement.boostCameras = boostCameras;
+        movement.analogEffect = analog;
+        movement.digitalEffect = digital;
+
+        // Effects ride on the main camera.
+        movement.persistentParticleParent = Build.Obj("Persistent Particles", mainObject.transform);
+        movement.persistentParticleParent.transform.localPosition = new Vector3(0f, 0f, 10f);
+        movement.portalEffect = Particles("Portal Effect", mainObject.transform, new Vector3(0f, 0f, 5f));
+        movement.confettiEffect = Particles("Confetti", mainObject.transform, new Vector3(0f, 6f, 10f));
+        movement.boostParticles = Particles("Boost Particles", mainObject.transform, new Vector3(0f, 0f, 8f));
+        movement.coinParticles = Particles("Coin Particles", mainObject.transform, new Vector3(0f, -4f, 8f));
+        movement.coinConversionParticles = Particles("Coin Conversion Particles", mainObject.transform, new Vector3(0f, 0f, 8f));
+        movement.greenCoins = new[] { Build.Obj("Green Coin", movement.coinConversionParticles.transform) };
+        movement.yellowCoins = new[] { Build.Obj("Yellow Coin", movement.coinConversionParticles.transform) };
+        movement.redCoins = new[] { Build.Obj("Red Coin", movement.coinConversionParticles.transform) };
+
+        // Background stage, aside from the play plane; CameraTo keeps this camera's local y at 0.
+        GameObject stage = Build.Obj("Background Stage");
+        stage.transform.position = new Vector3(1000f, 0f, 0f);
+        movement.backgroundCamera = Cam("Background Camera", stage.transform, new Vector3(0f, 0f, -15f), Vector3.zero, 60f, true);
+        GameObject backdrop = Build.Obj("Circuit Backdrop", stage.transform);
+        backdrop.transform.localPosition = new Vector3(0f, 0f, 20f);
+        backdrop.transform.localScale = new Vector3(40f, 80f, 1f);
+        Build.Add<MeshRenderer>(backdrop).sharedMaterial = Mats.Circuit;
+
+        // The UI canvases render through this camera (Screen Space - Camera).
+        GameObject canvasCameraObject = Build.Obj("Canvas Camera");
+        canvasCameraObject.transform.position = new Vector3(-1000f, 0f, -10f);
+        movement.canvasCamera = Build.Add<Camera>(canvasCameraObject);
+        movement.canvasCamera.fieldOfView = 60f;
+
+        return movement;
+    }
+
+    /// <summary>A camera object; enabled=false makes it a view marker (a reference camera).</summary>
+    public static Camera Cam(string name, Transform parent, Vector3 localPosition, Vector3 localEuler, float fieldOfView, bool enabled)
+    {
+        GameObject go = Build.Obj(name, parent);
+        go.transform.localPosition = localPosition;
+        go.transform.localEulerAngles = localEuler;
+        Camera camera = Build.Add<Camera>(go);
+        camera.fieldOfView = fieldOfView;
+        camera.enabled = enabled;
+        return camera;
+    }
+
+    /// <summary>A ParticleSystem (with its ParticleSystemRenderer) on a child object.</summary>
+    public static ParticleSystem Particles(string name, Transform parent, Vector3 localPosition = default(Vector3), bool active = true)
+    {
+        GameObject go = Build.Obj(name, parent, active);
+        go.transform.localPosition = localPosition;
+        ParticleSystem system = Build.Add<ParticleSystem>(go);
+        if (go.GetComponent<ParticleSystemRenderer>() == null)
+        {
+            Build.Add<ParticleSystemRenderer>(go);
+        }
+        return system;
+    }
+
+    // ------------------------------------------------------------------------------------------
+    // Managers
+    // ------------------------------------------------------------------------------------------
+
+    /// <summary>"Rhythm Manager" holding the scene's RhythmManager (beat clock of the current track).</summary>
+    public static RhythmManager Rhythm()
+    {
+        return Build.Add<RhythmManager>("Rhythm Manager");
+    }
+
+    /// <summary>
+    /// "Color Manager" with the battery colours, the shared materials (Mats), the given background
+    /// cameras and images it tints, the fogs and one rarity colour per RewardTier (Free..Premium).
+    /// </summary>
+    public static ColorManager Colors(Camera[] cameraBG, Text[] batteryTexts = null, Image[] backgroundImages = null)
+    {
+        ColorManager colors = Build.Add<ColorManager>("Color Manager");
+        colors.postiveBattery = new Color(0.1921569f, 0.7843137f, 0f);
+        colors.neutralBattery = new Color(0.9960784f, 0.7803922f, 0.01960784f);
+        colors.negativeBattery = new Color(0.9294118f, 0f, 0.007843138f);
+        colors.batteryMaterials = new[] { Mats.Battery };
+        colors.darkBatteryMaterials = new[] { Mats.DarkBattery };
+        colors.batteryTexts = batteryTexts ?? new Text[0];
+        colors.cameraBG = cameraBG ?? new Camera[0];
+        colors.obstacleMaterialsMain = new[] { Mats.ObstacleMain };
+        colors.obstacleMaterialsSecondary = new[] { Mats.ObstacleSecondary };
+        colors.obstacleMaterialsTertiary = new[] { Mats.ObstacleTertiary };
+        colors.obstacleImagesMain = new Image[0];
+        colors.obstacleImagesSecondary = new Image[0];
+        colors.obstacleImagesTertiary = new Image[0];
+        colors.backgroundMaterials = new[] { Mats.Background };
+        colors.backgroundImages = backgroundImages ?? new Image[0];
+        colors.circuitMaterial = Mats.Circuit;
+        colors.gameFog = new FogValues(13f, 18f);
+        colors.characterSelectFog = new FogValues(6f, 10f);
+        colors.characterSelectZoomedFog = new FogValues(3f, 7f);
+        colors.rarityColors = new[]
+        {
+            new Color(0.8f, 0.8f, 0.8f),   // Free
+            new Color(0.6f, 0.9f, 0.6f),   // Common
+            new Color(0.3f, 0.6f, 1f),     // Rare
+            new Color(0.7f, 0.3f, 1f),     // Epic
+            new Color(1f, 0.6f, 0.1f),     // Legendary
+            new Color(1f, 0.85f, 0.2f),    // Premium
+        };
+        return colors;
+    }
+
+    // ------------------------------------------------------------------------------------------
+    // UI
+    // ------------------------------------------------------------------------------------------
+
+    /// <summary>A 1080×1920 UI canvas root drawn through the given camera (null: overlay).</summary>
+    public static Canvas Canvas(string name, Camera camera = null)
+    {
+        Canvas canvas = Build.Canvas(name);
+        if (camera != null)
+        {
+            canvas.worldCamera = camera;
+        }
+        return canvas;
+    }
+
+    /// <summary>A RectTransform child at a local position with a size.</summary>
+    public static RectTransform Rect(string name, Transform parent, Vector2 localPosition, Vector2 size, bool active = true)
+    {
+        RectTransform rect = (RectTransform)Build.UI(name, parent, active).transform;
+        rect.localPosition = localPosition;
+        rect.sizeDelta = size;
+        return rect;
+    }
+
+    /// <summary>Places a UI element: local position and size.</summary>
+    public static T At<T>(T component, float x, float y, float width = 200f, float height = 100f) where T : Component
+    {
+        RectTransform rect = component.transform as RectTransform;
+        if (rect != null)
+        {
+            rect.localPosition = new Vector3(x, y, 0f);
+            rect.sizeDelta = new Vector2(width, height);
+        }
+        else
+        {
+            component.transform.localPosition = new Vector3(x, y, 0f);
+        }
+        return component;
+    }
+
+    /// <summary>
+    /// An AnimatedUIMovement on the given UI object, with "Shown" and "Hidden" marker rects beside it
+    /// (shown at the object's place, hidden offset by hiddenOffset) and the object's Image/Text.
+    /// </summary>
+    public static AnimatedUIMovement Movement(GameObject target, Vector2 hiddenOffset, float time = 0.25f)
+    {
+        RectTransform rect = (RectTransform)target.transform;
+        AnimatedUIMovement movement = Build.Add<AnimatedUIMovement>(target);
+        movement.rectTransform = rect;
+        Transform parent = rect.parent;
+        movement.shown = Rect(target.name + " Shown", parent, rect.localPosition, rect.sizeDelta);
+        movement.hidden = Rect(target.name + " Hidden", parent, (Vector2)rect.localPosition + hiddenOffset, rect.sizeDelta);
+        movement.icon = target.GetComponent<Image>();
+        movement.text = target.GetComponentInChildren<Text>(true);
+        movement.time = time;
+        return movement;
+    }
+
+    /// <summary>
+    /// An OutlineAnimation (or OutlineTextAnimation) with two animations: 0 a soft pulse, 1 a strong
+    /// looping pulse (StartScreen shows 1 on the first eligible button, 0 on the next).
+    /// </summary>
+    public static T Outline<T>(GameObject target) where T : OutlineAnimation
+    {
+        T outline = Build.Add<T>(target);
+        outline.outline = target.GetComponent<Graphic>();
+        outline.animations = new List<OutlineAnimationValues>
+        {
+            new OutlineAnimationValues { duration = 0.6f, startScale = Vector3.one, endScale = Vector3.one * 1.05f, loop = true },
+            new OutlineAnimationValues { duration = 0.4f, startScale = Vector3.one, endScale = Vector3.one * 1.15f, loop = true, zRotation = 0f },
+        };
+        return outline;
+    }
+
+    /// <summary>
+    /// "Tutorial Pointer" (TutorialPointer) under the canvas: the hand Image "Pointer" and the "Tap Dot"
+    /// under "Pointer Parent", the object its tweens move.
+    /// </summary>
+    public static TutorialPointer Pointer(Transform canvas)
+    {
+        GameObject root = Build.UI("Tutorial Pointer", canvas);
+        GameObject pointerParent = Build.UI("Pointer Parent", root.transform);
+        Image pointer = Build.Image("Pointer", pointerParent.transform);
+        At(pointer, 0f, 0f, 120f, 160f);
+        Image tapDot = Build.Image("Tap Dot", pointerParent.transform);
+        At(tapDot, 0f, 0f, 60f, 60f);
+        TutorialPointer tutorialPointer = Build.Add<TutorialPointer>(root);
+        Build.Set(tutorialPointer, "pointer", pointer);
+        Build.Set(tutorialPointer, "tapDot", tapDot);
+        return tutorialPointer;
+    }
+
+    /// <summary>
+    /// "Coin Collection" (CoinCollectionAnimation) under the canvas: flying coin Image prefab and the
+    /// target it flies to (PersistentUI's universal coin counter when it exists, else a corner rect).
+    /// </summary>
+    public static CoinCollectionAnimation CoinAnimation(Transform canvas)
+    {
+        GameObject root = Build.UI("Coin Collection", canvas);
+        CoinCollectionAnimation animation = Build.Add<CoinCollectionAnimation>(root);
+        Image coinPrefab = Build.Image("Flying Coin", Build.Prefab("Flying Coin Holder", false, true).transform);
+        ((RectTransform)coinPrefab.transform).sizeDelta = new Vector2(80f, 80f);
+        animation.coinPrefab = coinPrefab;
+        if (PersistentUI.instance != null && PersistentUI.instance.universalCurrency != null)
+        {
+            animation.target = PersistentUI.instance.universalCurrency.rectTransform;
+        }
+        else
+        {
+            animation.target = Rect("Coin Target", root.transform, new Vector2(-440f, 880f), new Vector2(80f, 80f));
+        }
+        animation.flightTime = 0.5f;
+        return animation;
+    }
+
+    /// <summary>
+    /// "Prize Popup" (PrizeManager, CanvasGroup hidden) under the canvas: the reward view (model and
+    /// sprite parents, name bar, borders, duplicate/coin/plus movements, texts), three buttons "Prize
+    /// Button 0..2" with outlines and texts, and the level panel (meter, level text, exp text).
+    /// </summary>
+    public static PrizeManager Prize(Transform canvas)
+    {
+        GameObject root = Build.UI("Prize Popup", canvas);
+        ((RectTransform)root.transform).sizeDelta = new Vector2(1080f, 1920f);
+        CanvasGroup group = Build.Add<CanvasGroup>(root);
+        group.alpha = 0f;
+        group.interactable = false;
+        group.blocksRaycasts = false;
+
+        PrizeManager prize = Build.Add<PrizeManager>(root);
+        prize.canvasGroup = group;
+
+        GameObject model = Build.Obj("Character Model Parent", root.transform);
+        model.transform.localPosition = new Vector3(0f, 100f, -200f);
+        model.transform.localScale = Vector3.one * 150f;
+        prize.characterModelParent = model.transform;
+
+        RectTransform spriteParent = Rect("Sprite Parent", root.transform, new Vector2(0f, 100f), new Vector2(800f, 800f));
+        prize.spriteParent = spriteParent;
+        prize.spriteIcon = At(Build.Image("Sprite Icon", spriteParent), 0f, 0f, 400f, 400f);
+
+        prize.rewardName = At(Build.Text("Reward Name", root.transform, ""), 0f, 600f, 900f, 120f);
+        prize.nameBar = Movement(At(Build.Image("Name Bar", root.transform), 0f, 600f, 1080f, 160f).gameObject, new Vector2(-1200f, 0f));
+        prize.leftBorder = Movement(At(Build.Image("Left Border", root.transform), -500f, 100f, 40f, 900f).gameObject, new Vector2(-300f, 0f));
+        prize.rightBorder = Movement(At(Build.Image("Right Border", root.transform), 500f, 100f, 40f, 900f).gameObject, new Vector2(300f, 0f));
+
+        GameObject extra = Build.UI("Extra Text", root.transform);
+        prize.extraTextParent = extra;
+        prize.subText = At(Build.Text("Sub Text", extra.transform, ""), 0f, -420f, 900f, 100f);
+        prize.flavorText = At(Build.Text("Flavor Text", extra.transform, ""), 0f, -520f, 900f, 100f);
+
+        Image duplicate = At(Build.Image("Duplicate", root.transform), 0f, -300f, 500f, 100f);
+        Build.Text("Duplicate Text", duplicate.transform, "Duplicate!");
+        prize.duplicateText = Movement(duplicate.gameObject, new Vector2(0f, -1200f));
+        prize.coin = Movement(At(Build.Image("Duplicate Coin", root.transform), -100f, -380f, 80f, 80f).gameObject, new Vector2(0f, -1200f));
+        Image plus = At(Build.Image("Plus", root.transform), 60f, -380f, 200f, 80f);
+        Build.Text("Plus Text", plus.transform, "+");
+        prize.plusText = Movement(plus.gameObject, new Vector2(0f, -1200f));
+
+        prize.buttons = new List<Button>();
+        prize.buttonAnimations = new List<OutlineAnimation>();
+        prize.buttonTexts = new List<Text>();
+        for (int i = 0; i < 3; i++)
+        {
+            float x = (i - 1) * 340f;
+            Image outline = At(Build.Image("Prize Button Outline " + i, root.transform), x, -720f, 320f, 140f);
+            prize.buttonAnimations.Add(Outline<OutlineAnimation>(outline.gameObject));
+            Button button = At(Build.Button("Prize Button " + i, root.transform), x, -720f, 300f, 120f);
+            prize.buttons.Add(button);
+            prize.buttonTexts.Add(Build.Text("Prize Button " + i + " Text", button.transform, ""));
+        }
+        prize.trackSprite = Build.Blank<Sprite>("Track Icon");
+
+        GameObject levelPanel = Build.UI("Level Panel", root.transform, false);
+        prize.levelPanel = levelPanel;
+        prize.levelMeter = At(Build.Image("Level Meter", levelPanel.transform), 0f, 800f, 700f, 40f);
+        prize.levelText = Build.LangText("Level Text", levelPanel.transform, "Level ", "等级 ", "等級 ", "Nivel ", "المستوى ");
+        At(prize.levelText, -300f, 860f, 300f, 60f);
+        prize.expPercentage = At(Build.Text("Level Exp", levelPanel.transform, ""), 300f, 860f, 300f, 60f);
+
+        prize.currentRewards = new List<RewardObject>();
+        return prize;
+    }
+
+    /// <summary>
+    /// "Game Over Screen" (GameOverScreen) under the canvas: "Continue Ad Group" (continue text,
+    /// buttons "Watch Ad" → WatchContinueAd and "No Thanks" → DeclineContinueAd) and "Game Over
+    /// Canvas" with the base group ("Restart" → Player.RestartGame, also the back button; "Invite"
+    /// → FacebookButton), the pinball prompt ("Play Pinball" → StartScreen.PinballScreen) and the new
+    /// high score outline text. Both groups start hidden.
+    /// </summary>
+    public static GameOverScreen GameOver(Transform canvas)
+    {
+        GameObject root = Build.UI("Game Over Screen", canvas);
+        GameOverScreen screen = Build.Add<GameOverScreen>(root);
+
+        CanvasGroup continueGroup = Build.Group("Continue Ad Group", root.transform, 0f);
+        screen.continueAdGroup = continueGroup;
+        screen.continueText = At(Build.Text("Continue Text", continueGroup.transform, "Continue?"), 0f, 300f, 800f, 120f);
+        At(Build.Button("Watch Ad", continueGroup.transform, () => GameOverScreen.instance.WatchContinueAd(), "Watch ad to revive"), 0f, 0f, 600f, 160f);
+        At(Build.Button("No Thanks", continueGroup.transform, () => GameOverScreen.instance.DeclineContinueAd(), "No thanks"), 0f, -250f, 400f, 120f);
+
+        CanvasGroup gameOverCanvas = Build.Group("Game Over Canvas", root.transform, 0f);
+        screen.gameOverCanvas = gameOverCanvas;
+
+        CanvasGroup baseGroup = Build.Group("Base Game Over Group", gameOverCanvas.transform, 0f);
+        screen.baseGameOverGroup = baseGroup;
+        At(Build.Text("Game Over Title", baseGroup.transform, "GAME OVER"), 0f, 500f, 800f, 160f);
+        screen.restartButton = At(Build.Button("Restart", baseGroup.transform, () => global::Player.instance.RestartGame(), "Play again"), 0f, -300f, 500f, 160f);
+        At(Build.Button("Invite", baseGroup.transform, () => GameOverScreen.instance.FacebookButton(), "Invite friends"), 0f, -520f, 400f, 120f);
+
+        CanvasGroup pinballGroup = Build.Group("Pinball Prompt Group", gameOverCanvas.transform, 0f);
+        screen.pinballPromptGroup = pinballGroup;
+        Image pinballMask = At(Build.Image("Pinball Mask", pinballGroup.transform), 0f, 0f, 400f, 400f);
+        screen.pinballMask = pinballMask;
+        Image pinballOutline = At(Build.Image("Pinball Outline", pinballGroup.transform), 0f, 0f, 420f, 420f);
+        screen.pinballAnimation = Outline<OutlineAnimation>(pinballOutline.gameObject);
+        screen.pinballIcon = At(Build.Image("Pinball Icon", pinballGroup.transform), 0f, 0f, 300f, 300f);
+        At(Build.Button("Play Pinball", pinballGroup.transform, () => global::StartScreen.instance.PinballScreen(), "Open a case!"), 0f, -260f, 500f, 120f);
+
+        Text highScore = At(Build.Text("New High Score Outline", gameOverCanvas.transform, "NEW HIGH SCORE!", false), 0f, 750f, 800f, 140f);
+        screen.highScoreAnimation = Outline<OutlineTextAnimation>(highScore.gameObject);
+        screen.highScoreText = At(Build.Text("New High Score Text", gameOverCanvas.transform, "New best!", false), 0f, 650f, 600f, 100f).gameObject;
+
+        screen.coinRewardMaterial = Mats.Coin;
+        screen.universalCoinMaterial = Mats.UniversalCoin;
+        return screen;
+    }
+
+    /// <summary>
+    /// "Start Screen" (StartScreen with its CanvasGroup) under the canvas: "Touch To Start" (a
+    /// full-screen button → OnStartGame) and its text, "Customize" → CharacterSelectScreen, "Pinball"
+    /// → PinballScreen with their outline animations, "More Buttons" (toggle) over "Settings" (→
+    /// settings.ShowSettings), "Leaderboard", "Achievements", "Facebook" (→ StartScreen's methods),
+    /// the wheel ad button "Wheel Spin Ad" → WatchCoinAd, and the coin reminder panel ("Coin
+    /// Reminder" → ToggleCoinReminder) with one sprite per battery state. leaderboard and settings
+    /// may be null (Tutorial).
+    /// </summary>
+    public static StartScreen StartScreen(Transform canvas, Player player, LeaderboardUI leaderboard = null, SettingsUI settings = null)
+    {
+        GameObject root = Build.UI("Start Screen", canvas);
+        ((RectTransform)root.transform).sizeDelta = new Vector2(1080f, 1920f);
+        Build.Add<CanvasGroup>(root);
+        StartScreen screen = Build.Add<StartScreen>(root);
+        screen.player = player;
+        screen.leaderboardMenu = leaderboard;
+
+        Button touch = At(Build.Button("Touch To Start", root.transform, () => global::StartScreen.instance.OnStartGame()), 0f, 0f, 1080f, 1920f);
+        screen.touchToStart = touch;
+        screen.touchToStartText = At(Build.LangText("Touch To Start Text", root.transform, "Touch to start", "触摸开始", "觸摸開始", "Toca para empezar", "المس للبدء"), 0f, -500f, 800f, 120f).text;
+
+        Image customizeOutline = At(Build.Image("Customize Outline", root.transform), -350f, -750f, 240f, 240f);
+        screen.customizeAnimation = Outline<OutlineAnimation>(customizeOutline.gameObject);
+        screen.customizeButton = At(Build.Button("Customize", root.transform, () => global::StartScreen.instance.CharacterSelectScreen(), "Customize"), -350f, -750f, 220f, 220f);
+        Image pinballOutline = At(Build.Image("Pinball Outline", root.transform), 350f, -750f, 240f, 240f);
+        screen.pinballAnimation = Outline<OutlineAnimation>(pinballOutline.gameObject);
+        screen.pinballButton = At(Build.Button("Pinball", root.transform, () => global::StartScreen.instance.PinballScreen(), "Pinball"), 350f, -750f, 220f, 220f);
+
+        Button toggle = At(Build.Button("More Buttons", root.transform, () => global::StartScreen.instance.ToggleMoreButtons()), 440f, 820f, 140f, 140f);
+        screen.moreButtonsToggle = Movement(toggle.gameObject, new Vector2(0f, 0f));
+        screen.moreButtonsToggle.hidden.localEulerAngles = Vector3.zero;
+        screen.moreButtonsToggle.shown.localEulerAngles = new Vector3(0f, 0f, 90f);
+        screen.moreButtons = new List<AnimatedUIMovement>();
+        string[] names = { "Settings", "Leaderboard", "Achievements", "Facebook" };
+        Action[] actions =
+        {
+            () => { if (settings != null) settings.ShowSettings(); },
+            () => global::StartScreen.instance.LeaderboardButton(),
+            () => global::StartScreen.instance.AchievementsButton(),
+            () => global::StartScreen.instance.FacebookButton(),
+        };
+        for (int i = 0; i < names.Length; i++)
+        {
+            Button button = At(Build.Button(names[i], root.transform, actions[i], names[i]), 440f, 660f - i * 160f, 140f, 140f);
+            screen.moreButtons.Add(Movement(button.gameObject, new Vector2(0f, 820f - (660f - i * 160f))));
+        }
+
+        Button wheel = At(Build.Button("Wheel Spin Ad", root.transform, () => global::StartScreen.instance.WatchCoinAd()), -400f, 500f, 200f, 200f);
+        screen.wheelSpinAd = wheel.gameObject;
+        screen.wheelSpinText = new List<LanguageText>
+        {
+            Build.LangText("Wheel Spin Text", wheel.transform, "Free spin!", "免费转盘!", "免費轉盤!", "¡Giro gratis!", "دورة مجانية!"),
+            Build.LangText("Wheel Spin Failed Text", wheel.transform, "No ad available", "没有广告", "沒有廣告", "No hay anuncio", "لا يوجد إعلان"),
+        };
+
+        Button reminder = At(Build.Button("Coin Reminder", root.transform, () => global::StartScreen.instance.ToggleCoinReminder()), 100f, 300f, 500f, 120f);
+        screen.coinReminderPanel = (RectTransform)reminder.transform;
+        screen.coinReminderIcon = At(Build.Image("Coin Reminder Icon", reminder.transform), -200f, 0f, 80f, 80f);
+        screen.coinReminderText = At(Build.Text("Coin Reminder Text", reminder.transform, ""), 40f, 0f, 400f, 100f);
+        GameObject strings = Build.UI("Coin Reminder Strings", root.transform, false);
+        screen.coinReminderString = new List<LanguageText>
+        {
+            Build.LangText("Green Reminder", strings.transform, "% battery: green coins today", "% 电量：今天是绿色金币", "% 電量：今天是綠色金幣", "% de batería: monedas verdes hoy", "% بطارية: عملات خضراء اليوم"),
+            Build.LangText("Yellow Reminder", strings.transform, "% battery: yellow coins today", "% 电量：今天是黄色金币", "% 電量：今天是黃色金幣", "% de batería: monedas amarillas hoy", "% بطارية: عملات صفراء اليوم"),
+            Build.LangText("Red Reminder", strings.transform, "% battery: red coins today", "% 电量：今天是红色金币", "% 電量：今天是紅色金幣", "% de batería: monedas rojas hoy", "% بطارية: عملات حمراء اليوم"),
+        };
+        // Indexed by (int)BatteryState: GreenBattery, YellowBattery, RedBattery.
+        screen.coinReminderSprites = new List<Sprite> { Build.Blank<Sprite>("Green Coin"), Build.Blank<Sprite>("Yellow Coin"), Build.Blank<Sprite>("Red Coin") };
+        return screen;
+    }
+
+    // ------------------------------------------------------------------------------------------
+    // Player
+    // ------------------------------------------------------------------------------------------
+
+    /// <summary>
+    /// The player (T: Player, TutorialPlayer, CreditsPlayer) at the origin: Rigidbody without gravity
+    /// (it moves by transform), a solid BoxCollider 0.8 (physicsCollider) and a trigger BoxCollider 1
+    /// (triggerCollider), a MeshRenderer (its OnBecameInvisible ends the run), shield particles (off),
+    /// magnet particles (off) holding the 7×7 "Magnet" trigger that pulls coins, revive particles,
+    /// and a "Sharing" child whose sharingCam (off) rides on sharingParent (the main camera).
+    /// Subclass fields (tutorial, ...) are left to the caller.
+    /// </summary>
+    public static T Player<T>(Transform sharingParent, string name = "Player") where T : Player
+    {
+        GameObject go = Build.Obj(name);
+        go.tag = "Player";
+        go.transform.position = Vector3.zero;
+
+        Rigidbody body = Build.Add<Rigidbody>(go);
+        body.useGravity = false;
+        body.isKinematic = false;
+
+        BoxCollider solid = Build.Add<BoxCollider>(go);
+        solid.size = Vector3.one * 0.8f;
+        BoxCollider trigger = Build.Add<BoxCollider>(go);
+        trigger.size = Vector3.one;
+        trigger.isTrigger = true;
+
+        Build.Add<MeshRenderer>(go).sharedMaterial = Mats.Player;
+
+        T player = Build.Add<T>(go);
+        player.physicsCollider = solid;
+        player.triggerCollider = trigger;
+        player.xBound = X_BOUND;
+
+        player.shieldParticles = Particles("Shield Particles", go.transform, Vector3.zero, false);
+        player.magnetParticles = Particles("Magnet Particles", go.transform, Vector3.zero, false);
+        player.magnetParticles.gameObject.tag = "Magnet";
+        BoxCollider magnetField = Build.Add<BoxCollider>(player.magnetParticles.gameObject);
+        magnetField.size = new Vector3(7f, 7f, 2f);
+        magnetField.isTrigger = true;
+        player.reviveParticles = Particles("Revive Particles", go.transform);
+
+        GameObject sharingObject = Build.Obj("Sharing", go.transform);
+        Sharing sharing = Build.Add<Sharing>(sharingObject);
+        sharing.sharingCam = Cam("Sharing Camera", sharingParent, Vector3.zero, Vector3.zero, 60f, false);
+        Build.Set(player, "sharing", sharing);
+        return player;
+    }
+
+    // ------------------------------------------------------------------------------------------
+    // Obstacles
+    // ------------------------------------------------------------------------------------------
+
+    /// <summary>The block types in ObstacleSheet's fixed order (templateList / blockPrefabs index).</summary>
+    public static readonly Type[] BlockTypes =
+    {
+        typeof(Coin), typeof(Wall), typeof(Portal), typeof(SideLift), typeof(Thwomp), typeof(Field),
+        typeof(Spinner), typeof(BumperBlock), typeof(ElectricGate), typeof(SpinningElectricGate), typeof(Mole),
+        typeof(Lines), typeof(Boost), typeof(Shield), typeof(Magnet), typeof(TutorialBlocker), typeof(Fan),
+    };
+
+    /// <summary>The sheets an ObstacleManager holds; the scene's lists go in, unused ones stay empty.</summary>
+    public class SheetLists
+    {
+        public ObstacleSheet tutorial;
+        public GameObject credits;
+        public List<ObstacleSheet> beginner = new List<ObstacleSheet>();
+        public List<ObstacleSheet> easy = new List<ObstacleSheet>();
+        public List<ObstacleSheet> medium = new List<ObstacleSheet>();
+        public List<ObstacleSheet> hard = new List<ObstacleSheet>();
+        public List<ObstacleSheet> expert = new List<ObstacleSheet>();
+        public List<ObstacleSheet> powerup = new List<ObstacleSheet>();
+        public List<ObstacleSheet> portal = new List<ObstacleSheet>();
+    }
+
+    /// <summary>
+    /// "Obstacle Manager" (ObstacleManager at the origin) with the sheet prefab, the given sheets,
+    /// a "World Space Canvas" root (friend markers go under it) and the friend marker prefab (may be
+    /// null outside Main).
+    /// </summary>
+    public static ObstacleManager Obstacles(SheetLists sheets, GameObject friendPrefab = null)
+    {
+        GameObject go = Build.Obj("Obstacle Manager");
+        ObstacleManager manager = Build.Add<ObstacleManager>(go);
+        manager.obstacleSheetPrefab = SheetPrefab();
+        GameObject worldCanvas = Build.UI("World Space Canvas");
+        Build.Add<Canvas>(worldCanvas);
+        manager.worldSpaceCanvas = worldCanvas;
+        manager.friendPrefab = friendPrefab;
+        Build.Set(manager, "tutorialSheet", sheets.tutorial);
+        Build.Set(manager, "creditsSheet", sheets.credits);
+        Build.Set(manager, "beginnerSheets", sheets.beginner);
+        Build.Set(manager, "easySheets", sheets.easy);
+        Build.Set(manager, "mediumSheets", sheets.medium);
+        Build.Set(manager, "hardSheets", sheets.hard);
+        Build.Set(manager, "expertSheets", sheets.expert);
+        Build.Set(manager, "powerupSheets", sheets.powerup);
+        Build.Set(manager, "portalSheets", sheets.portal);
+        return manager;
+    }
+
+    /// <summary>
+    /// The obstacle sheet prefab: an ObstacleSheet whose blockPrefabs are the 17 block prefabs
+    /// (BlockPrefabs), with an empty template list; ObstacleManager clones it and fills it per sheet.
+    /// </summary>
+    public static GameObject SheetPrefab()
+    {
+        GameObject go = Build.Prefab("Obstacle Sheet");
+        ObstacleSheet sheet = Build.Add<ObstacleSheet>(go);
+        sheet.blockPrefabs = BlockPrefabs();
+        sheet.templateList = EmptyTemplates();
+        return go;
+    }
+
+    /// <summary>
+    /// A template sheet (a prefab with an ObstacleSheet whose templateList has the 17 lists) of the
+    /// given height; add its blocks with Block.
+    /// </summary>
+    public static ObstacleSheet Sheet(string name, float height)
+    {
+        GameObject go = Build.Prefab(name);
+        ObstacleSheet sheet = Build.Add<ObstacleSheet>(go);
+        sheet.height = height;
+        sheet.templateList = EmptyTemplates();
+        sheet.blockPrefabs = new List<ObstacleBlock>();
+        return sheet;
+    }
+
+    /// <summary>
+    /// Adds a template block of type T to the sheet at a local position (x across the lane, y up
+    /// from the sheet's base), with a local scale and a z rotation; set the type's fields on the result.
+    /// </summary>
+    public static T Block<T>(ObstacleSheet sheet, float x, float y, Vector3? scale = null, float zRotation = 0f) where T : ObstacleBlock
+    {
+        int index = Array.IndexOf(BlockTypes, typeof(T));
+        if (index < 0)
+        {
+            throw new ArgumentException(typeof(T).Name + " is not a sheet block type");
+        }
+        GameObject go = Build.Obj(typeof(T).Name + " " + sheet.templateList[index].obstacleBlocks.Count, sheet.transform);
+        go.transform.localPosition = new Vector3(x, y, 0f);
+        go.transform.localScale = scale ?? Vector3.one;
+        go.transform.localEulerAngles = new Vector3(0f, 0f, zRotation);
+        T block = Build.Add<T>(go);
+        sheet.templateList[index].obstacleBlocks.Add(block);
+        return block;
+    }
+
+    static List<ObstacleList> EmptyTemplates()
+    {
+        List<ObstacleList> lists = new List<ObstacleList>();
+        for (int i = 0; i < BlockTypes.Length; i++)
+        {
+            lists.Add(new ObstacleList());
+        }
+        return lists;
+    }
+
+    /// <summary>
+    /// The 17 block prefabs in ObstacleSheet order, saved inactive so a pool's blocks stay off
+    /// until a sheet's Setup uses them. Hazards carry solid colliders tagged "Obstacle" (on the part
+    /// that hurts), pickups trigger colliders; Portal's trigger is tagged "Portal".
+    /// </summary>
+    public static List<ObstacleBlock> BlockPrefabs()
+    {
+        List<ObstacleBlock> prefabs = new List<ObstacleBlock>();
+
+        // 0 Coin: a spinning coin, trigger.
+        GameObject coin = BlockPrefab("Coin");
+        Box(coin, new Vector3(0.7f, 0.7f, 0.7f), true);
+        Render(coin, Mats.UniversalCoin);
+        prefabs.Add(Build.Add<Coin>(coin));
+
+        // 1 Wall: a solid bar (scaled by the template).
+        GameObject wall = BlockPrefab("Wall", "Obstacle");
+        Box(wall, Vector3.one, false);
+        Render(wall, Mats.ObstacleMain);
+        prefabs.Add(Build.Add<Wall>(wall));
+
+        // 2 Portal: a lane-wide trigger tagged Portal with three arrows a side.
+        GameObject portal = BlockPrefab("Portal", "Portal");
+        Box(portal, new Vector3(9f, 0.6f, 2f), true);
+        Portal portalBlock = Build.Add<Portal>(portal);
+        portalBlock.leftArrows = new MeshRenderer[3];
+        portalBlock.rightArrows = new MeshRenderer[3];
+        for (int i = 0; i < 3; i++)
+        {
+            portalBlock.leftArrows[i] = Render(Child(portal, "Left Arrow " + i, new Vector3(-3.5f + i * 0.6f, 0f, 0f), Vector3.one * 0.4f), Mats.ArrowOff);
+            portalBlock.rightArrows[i] = Render(Child(portal, "Right Arrow " + i, new Vector3(3.5f - i * 0.6f, 0f, 0f), Vector3.one * 0.4f), Mats.ArrowOff);
+        }
+        portalBlock.offArrow = Mats.ArrowOff;
+        portalBlock.onArrow = Mats.ArrowOn;
+        prefabs.Add(portalBlock);
+
+        // 3 Lift: a solid 3-wide block and, below it, the trigger that makes it slide when the player
+        // comes near.
+        GameObject lift = BlockPrefab("Lift", "Obstacle");
+        Box(lift, new Vector3(3f, 0.6f, 1f), false);
+        Box(lift, new Vector3(9f, 3f, 2f), true, new Vector3(0f, -2f, 0f));
+        Render(lift, Mats.ObstacleMain);
+        prefabs.Add(Build.Add<SideLift>(lift));
+
+        // 4 Thwomp: two solid 3-wide halves that close to ±1.5 and open to ±3.5.
+        GameObject thwomp = BlockPrefab("Thwomp", "Obstacle");
+        Thwomp thwompBlock = Build.Add<Thwomp>(thwomp);
+        thwompBlock.leftThwomp = Hazard(thwomp, "Left Thwomp", new Vector3(-1.5f, 0f, 0f), new Vector3(3f, 0.8f, 1f), Mats.ObstacleSecondary);
+        thwompBlock.rightThwomp = Hazard(thwomp, "Right Thwomp", new Vector3(1.5f, 0f, 0f), new Vector3(3f, 0.8f, 1f), Mats.ObstacleSecondary);
+        thwompBlock.closePositionX = 1.5f;
+        thwompBlock.openPositionX = 3.5f;
+        prefabs.Add(thwompBlock);
+
+        // 5 Field: a solid 2×2 field that spins about y.
+        GameObject field = BlockPrefab("Field", "Obstacle");
+        Box(field, new Vector3(2f, 2f, 1f), false);
+        Render(field, Mats.ObstacleTertiary);
+        prefabs.Add(Build.Add<Field>(field));
+
+        // 6 Spinner: a solid 4-long bar that spins about z.
+        GameObject spinner = BlockPrefab("Spinner", "Obstacle");
+        Box(spinner, new Vector3(4f, 0.4f, 1f), false);
+        Render(spinner, Mats.ObstacleMain);
+        prefabs.Add(Build.Add<Spinner>(spinner));
+
+        // 7 Bumper: a solid 1.2 block with its hit particles as child 0.
+        GameObject bumper = BlockPrefab("Bumper", "Obstacle");
+        Particles("Bumper Particles", bumper.transform);
+        Box(bumper, new Vector3(1.2f, 1.2f, 1f), false);
+        Render(bumper, Mats.ObstacleSecondary);
+        prefabs.Add(Build.Add<BumperBlock>(bumper));
+
+        // 8 Gate and 9 Spinning Gate: two solid posts and the current between them (solid,
+        // switched on and off), four rings of two parts each.
+        prefabs.Add(Gate<ElectricGate>("Gate"));
+        prefabs.Add(Gate<SpinningElectricGate>("Spinning Gate"));
+
+        // 10 Mole: the mole pops between z 0.4 (in the play plane) and z -0.8 (out of it).
+        GameObject mole = BlockPrefab("Mole");
+        Render(mole, Mats.ObstacleTertiary);
+        Mole moleBlock = Build.Add<Mole>(mole);
+        moleBlock.mole = Hazard(mole, "Mole Body", new Vector3(0f, 0f, 0.4f), new Vector3(1.5f, 1.5f, 0.6f), Mats.ObstacleMain);
+        moleBlock.changeFrequency = 1f;
+        prefabs.Add(moleBlock);
+
+        // 11 Lines: three solid 3-long lines that slide between x ±1.5 (children, read in Awake).
+        GameObject lines = BlockPrefab("Lines");
+        Lines linesBlock = Build.Add<Lines>(lines);
+        for (int i = 0; i < 3; i++)
+        {
+            Hazard(lines, "Line " + i, new Vector3(1.5f, i * 0.8f, 0f), new Vector3(3f, 0.3f, 1f), Mats.ObstacleMain);
+        }
+        linesBlock.maxChildPosX = 1.5f;
+        linesBlock.moveDuration = 0.6f;
+        linesBlock.delayDuration = 0.15f;
+        prefabs.Add(linesBlock);
+
+        // 12 Boost: trigger with three arrows.
+        GameObject boost = BlockPrefab("Boost");
+        Box(boost, new Vector3(1.5f, 1.5f, 1.5f), true);
+        Boost boostBlock = Build.Add<Boost>(boost);
+        boostBlock.arrowSprites = new[] { Build.Blank<Sprite>("Arrow Off"), Build.Blank<Sprite>("Arrow On") };
+        boostBlock.arrowRenderers = new SpriteRenderer[3];
+        for (int i = 0; i < 3; i++)
+        {
+            boostBlock.arrowRenderers[i] = Build.Add<SpriteRenderer>(Child(boost, "Arrow " + i, new Vector3(0f, -0.4f + i * 0.4f, 0f), Vector3.one * 0.5f));
+        }
+        prefabs.Add(boostBlock);
+
+        // 13 Shield: trigger with its shield sprite.
+        GameObject shield = BlockPrefab("Shield");
+        Box(shield, new Vector3(1.5f, 1.5f, 1.5f), true);
+        Shield shieldBlock = Build.Add<Shield>(shield);
+        shieldBlock.shield = Build.Add<SpriteRenderer>(Child(shield, "Shield Sprite", Vector3.zero, Vector3.one));
+        prefabs.Add(shieldBlock);
+
+        // 14 Magnet: trigger with the magnet and spark sprites.
+        GameObject magnet = BlockPrefab("Magnet");
+        Box(magnet, new Vector3(1.5f, 1.5f, 1.5f), true);
+        Magnet magnetBlock = Build.Add<Magnet>(magnet);
+        magnetBlock.magnet = Build.Add<SpriteRenderer>(Child(magnet, "Magnet Sprite", Vector3.zero, Vector3.one));
+        magnetBlock.electric = Build.Add<SpriteRenderer>(Child(magnet, "Electric Sprite", Vector3.zero, Vector3.one));
+        magnetBlock.magnetSprites = new[] { Build.Blank<Sprite>("Magnet Idle"), Build.Blank<Sprite>("Magnet Charged") };
+        prefabs.Add(magnetBlock);
+
+        // 15 Tutorial blocker: a solid 3-wide block and the trigger where the player stops.
+        GameObject blocker = BlockPrefab("Tutorial Blocker", "Obstacle");
+        Box(blocker, new Vector3(3f, 0.6f, 1f), false);
+        Box(blocker, new Vector3(3f, 2.4f, 2f), true, new Vector3(0f, -1.6f, 0f));
+        Render(blocker, Mats.ObstacleMain);
+        prefabs.Add(Build.Add<TutorialBlocker>(blocker));
+
+        // 16 Fan: blades (a solid blade prefab) turn under "Blades".
+        GameObject fan = BlockPrefab("Fan");
+        Fan fanBlock = Build.Add<Fan>(fan);
+        fanBlock.bladesParent = Child(fan, "Blades", Vector3.zero, Vector3.one).transform;
+        GameObject blade = Build.Prefab("Fan Blade");
+        blade.tag = "Obstacle";
+        Box(blade, new Vector3(2.2f, 0.3f, 1f), false, new Vector3(1.1f, 0f, 0f));
+        Render(blade, Mats.ObstacleSecondary);
+        fanBlock.bladePrefab = blade;
+        fanBlock.bladeList = new List<GameObject>();
+        fanBlock.bladeCount = 1;
+        fanBlock.useCurveForRate = false;
+        fanBlock.spinMovement = new AnimationCurve();
+        prefabs.Add(fanBlock);
+
+        return prefabs;
+    }
+
+    static T Gate<T>(string name) where T : ElectricGate
+    {
+        GameObject gate = BlockPrefab(name, "Obstacle");
+        T block = Build.Add<T>(gate);
+        Hazard(gate, "Left Post", new Vector3(-2f, 0f, 0f), new Vector3(0.5f, 0.5f, 1f), Mats.ObstacleSecondary);
+        Hazard(gate, "Right Post", new Vector3(2f, 0f, 0f), new Vector3(0.5f, 0.5f, 1f), Mats.ObstacleSecondary);
+        block.electricCurrent = Hazard(gate, "Electric Current", Vector3.zero, new Vector3(3.5f, 0.25f, 1f), Mats.GateOn);
+        block.onMaterial = Mats.GateOn;
+        block.offMaterial = Mats.GateOff;
+        block.ringParts = new RingSet[4];
+        for (int i = 0; i < 4; i++)
+        {
+            block.ringParts[i] = new RingSet { parts = new MeshRenderer[2] };
+            for (int p = 0; p < 2; p++)
+            {
+                float side = p == 0 ? -1f : 1f;
+                block.ringParts[i].parts[p] = Render(Child(gate, "Ring " + i + "." + p, new Vector3(side * (0.5f + i * 0.4f), 0f, 0f), Vector3.one * 0.2f), Mats.GateOff);
+            }
+        }
+        block.onTime = 1.5f;
+        block.offTime = 1.5f;
+        return block;
+    }
+
+    /// <summary>A block prefab object (saved inactive), optionally tagged.</summary>
+    static GameObject BlockPrefab(string name, string tag = null)
+    {
+        GameObject go = Build.Prefab(name);
+        if (tag != null)
+        {
+            go.tag = tag;
+        }
+        go.SetActive(false);
+        return go;
+    }
+
+    static GameObject Child(GameObject parent, string name, Vector3 localPosition, Vector3 localScale)
+    {
+        GameObject go = Build.Obj(name, parent.transform);
+        go.transform.localPosition = localPosition;
+        go.transform.localScale = localScale;
+        return go;
+    }
+
+    /// <summary>A child part that hurts: solid unit box collider scaled to size, tagged "Obstacle".</summary>
+    static GameObject Hazard(GameObject parent, string name, Vector3 localPosition, Vector3 size, Material material)
+    {
+        GameObject go = Child(parent, name, localPosition, size);
+        go.tag = "Obstacle";
+        Box(go, Vector3.one, false);
+        Render(go, material);
+        return go;
+    }
+
+    /// <summary>Adds a BoxCollider of the given size (before scale) and centre.</summary>
+    public static BoxCollider Box(GameObject go, Vector3 size, bool trigger, Vector3 center = default(Vector3))
+    {
+        BoxCollider box = Build.Add<BoxCollider>(go);
+        box.size = size;
+        box.center = center;
+        box.isTrigger = trigger;
+        return box;
+    }
+
+    static MeshRenderer Render(GameObject go, Material material)
+    {
+        MeshRenderer renderer = Build.Add<MeshRenderer>(go);
+        renderer.sharedMaterial = material;
+        return renderer;
+    }
+}

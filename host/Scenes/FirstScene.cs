@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Kino;
+using B = Build;
+
+/// <summary>
+/// The first scene (build index 0, loaded at app start): the Belvovel splash and every persistent
+/// manager. The roots are switched on in the order below, which is the script execution order the
+/// game needs (jobs.md §1.3): SaveManager first; UnlocksManager before CharacterManager;
+/// CharacterManager and ColorManager before PersistentUI, whose OnEnable tints the battery at once.
+/// </summary>
+public static class FirstScene
+{
+    public const string Name = "Splash";
+
+    public static void Build()
+    {
+        Catalogue.Create();
+
+        B.Add<SaveManager>("SaveManager");
+        B.Add<AudioManager>("AudioManager");
+        B.Add<AnalyticsManager>("AnalyticsManager");
+        B.Add<AdsManager>("AdsManager");
+
+        FacebookManager facebook = B.Add<FacebookManager>("FacebookManager");
+        facebook.defaultUserSprite = B.Blank<Sprite>("Default User");
+        facebook.facebookCanvas = B.Obj("Facebook Test", facebook.transform, false);
+        facebook.pictureTest = B.Image("Picture Test", facebook.facebookCanvas.transform);
+        facebook.scoreTest = B.Text("Score Test", facebook.facebookCanvas.transform);
+
+        SocialManager social = B.Add<SocialManager>("SocialManager");
+        social.defaultUserSprite = B.Blank<Sprite>("Default User");
+        social.rateUsAndroidLink = "market://details?id=com.belvovel.batteryboy";
+        social.rateUsIOSLink = "itms-apps://itunes.apple.com/app/id0000000000";
+
+        LanguageController language = B.Add<LanguageController>("LanguageController");
+        Catalogue.Texts(language);
+
+        UnlocksManager unlocks = B.Add<UnlocksManager>("UnlocksManager");
+        unlocks.characters = new List<CharacterRewardObject>(Catalogue.Characters);
+        unlocks.tracks = new List<TrackRewardObject>(Catalogue.Tracks);
+        unlocks.skins = new List<SkinRewardObject>(Catalogue.Skins);
+        unlocks.accessories = new List<AccessoryRewardObject>(Catalogue.Accessories);
+        unlocks.bundles = new List<BundleObject>(Catalogue.Bundles);
+        unlocks.coins = new List<CoinRewardObject>(Catalogue.Coins);
+
+        CharacterManager characters = B.Add<CharacterManager>("CharacterManager");
+        characters.characters = Catalogue.Groups;
+
+        CurrencyManager currency = B.Add<CurrencyManager>("CurrencyManager");
+        currency.coinSprites = Catalogue.CoinSprites;
+        currency.currencyPrefab = B.Prefab("Currency", true, true);
+
+        B.Add<LevelManager>("LevelManager");
+        B.Add<RewardsManager>("RewardsManager");
+
+        PinballCaseManager cases = B.Add<PinballCaseManager>("PinballCaseManager");
+        cases.easyCases = Catalogue.EasyCases;
+        cases.hardCases = Catalogue.HardCases;
+        cases.notificationTitle = B.L("Battery Boy", "电池男孩", "電池男孩", "Battery Boy", "فتى البطارية");
+        cases.dailyRewardNotifcation = B.L("Your daily prize wheel is charged!", "每日转盘已充满电！", "每日轉盤已充滿電！", "¡Tu ruleta diaria está cargada!", "عجلة الجوائز اليومية مشحونة!");
+
+        Common.Colors(null);
+        Loading();
+        Wheel();
+        Popups();
+        B.Add<BackButtonHandler>("BackButtonHandler");
+        Persistent();
+        Shop();
+        Splash();
+    }
+
+    static void Loading()
+    {
+        Canvas canvas = B.Canvas("Loading Canvas");
+        LoadingManager loading = B.Add<LoadingManager>(canvas.gameObject);
+        Transform t = canvas.transform;
+
+        loading.loadingGroup = B.Group("Loading Group", t, 0f);
+        loading.loadingBG = B.Image("Loading Background", loading.loadingGroup.transform);
+        loading.fillImage = B.Image("Battery Fill", loading.loadingGroup.transform);
+        loading.loadingText = B.LangText("Loading Text", loading.loadingGroup.transform, "Loading", "加载中", "載入中", "Cargando", "جار التحميل");
+
+        loading.titleGroup = B.Group("Title Group", t, 0f);
+        B.LangText("Title", loading.titleGroup.transform, "Battery Boy", "电池男孩", "電池男孩", "Battery Boy", "فتى البطارية");
+
+        loading.miniLoadGroup = B.Group("Mini Load", t, 0f);
+        loading.miniLoadAnimator = B.Add<Animator>(B.Image("Spinner", loading.miniLoadGroup.transform).gameObject);
+
+        loading.glitchCamera = B.Add<Camera>(B.Obj("Glitch Camera", t, false));
+        loading.glitchCamera.depth = 4;
+        loading.analogEffect = B.Add<AnalogGlitch>(loading.glitchCamera.gameObject);
+        loading.digitalEffect = B.Add<DigitalGlitch>(loading.glitchCamera.gameObject);
+        loading.startAnalog = new AnalogGlitchValues(0.6f, 0.3f, 0.2f, 0.5f);
+        loading.idleAnalog = new AnalogGlitchValues(0.05f, 0f, 0.02f, 0.05f);
+        loading.startDigital = 0.4f;
+        loading.idleDigital = 0.02f;
+        // Bands of the title strip, as fractions of the screen height: tall phones, then 4:3 tablets.
+        loading.glitchLongRect = new Rect(0f, 0.72f, 1f, 0.16f);
+        loading.glitchShortRect = new Rect(0f, 0.68f, 1f, 0.2f);
+    }
+
+    /// <summary>BonusManager with the prize wheel: six slots of 60°, the spin button.</summary>
+    static void Wheel()
+    {
+        Canvas canvas = B.Canvas("Wheel Canvas");
+        BonusManager bonus = B.Add<BonusManager>(canvas.gameObject);
+        bonus.prizeWheelPanel = B.Group("Prize Wheel Panel", canvas.transform, 0f);
+        Transform panel = bonus.prizeWheelPanel.transform;
+
+        Image wheel = B.Image("Prize Wheel", panel);
+        WheelMovement movement = B.Add<WheelMovement>(wheel.gameObject);
+        movement.prizeWheel = wheel;
+        movement.triangleBit = B.Image("Triangle", panel);
+        movement.spinThreshold = 4f;
+        movement.friction = 0.98f;
+        bonus.wheelMovement = movement;
+
+        bonus.wheelPrizes = new List<WheelItem>();
+        for (int i = 0; i < 6; i++)
+        {
+            GameObject slot = B.UI("Wheel Item " + i, wheel.transform);
+            slot.transform.localEulerAngles = new Vector3(0f, 0f, -60f * i);
+            B.Add<CanvasGroup>(slot);
+            WheelItem item = B.Add<WheelItem>(slot);
+            item.highlightGroup = B.Group("Highlight", slot.transform, 0f);
+            item.icon = B.Image("Icon", slot.transform);
+            item.countText = B.Text("Count", slot.transform, "x30");
+            item.timerIcon = B.Image("Timer", slot.transform, false);
+            bonus.wheelPrizes.Add(item);
+        }
+
+        Button spin = B.Button("Spin Button", panel, () => movement.SpinButton());
+        B.LangText("Spin Text", spin.transform, "Spin!", "旋转！", "旋轉！", "¡Girar!", "أدر!");
+        bonus.spinButton = spin.gameObject;
+    }
+
+    /// <summary>PopupManager with its two popups (Facebook login, rate us) under the popup window.</summary>
+    static void Popups()
+    {
+        Canvas canvas = B.Canvas("Popup Canvas");
+        PopupManager popups = B.Add<PopupManager>(canvas.gameObject);
+        popups.showFacebookLogin = true;
+        popups.popupWindow = B.Group("Popup Window", canvas.transform, 0f);
+        popups.popupWindow.transform.localPosition = new Vector3(0f, -2000f, 0f);
+        Transform window = popups.popupWindow.transform;
+
+        GameObject fb = B.UI("Facebook Popup", window);
+        B.Add<PopupEventObject>(fb).eventType = PopupEventObject.PopupEventTypes.FacebookLogin;
+        B.LangText("Facebook Popup Text", fb.transform, "Log in to race your friends!", "登录与好友比赛！", "登入與好友比賽！", "¡Inicia sesión y compite con tus amigos!", "سجل الدخول وتسابق مع أصدقائك!");
+        Button login = B.Button("Facebook Login Button", fb.transform, () => { FacebookManager.instance.Login(); popups.TriggerPopupOff(); });
+        B.LangText("Login Text", login.transform, "Log in", "登录", "登入", "Iniciar sesión", "تسجيل الدخول");
+        Button later = B.Button("Facebook Close Button", fb.transform, () => popups.TriggerPopupOff());
+        B.LangText("Close Text", later.transform, "Not now", "以后再说", "以後再說", "Ahora no", "ليس الآن");
+
+        GameObject rate = B.UI("Rate Us Popup", window);
+        B.Add<PopupEventObject>(rate).eventType = PopupEventObject.PopupEventTypes.RateUs;
+        B.LangText("Rate Us Text", rate.transform, "Enjoying Battery Boy? Rate us!", "喜欢电池男孩吗？给我们评分！", "喜歡電池男孩嗎？給我們評分！", "¿Te gusta Battery Boy? ¡Califícanos!", "هل تستمتع بفتى البطارية؟ قيمنا!");
+        Button rateButton = B.Button("Rate Button", rate.transform, () => { SocialManager.instance.RateUs(); popups.TriggerPopupOff(); });
+        B.LangText("Rate Text", rateButton.transform, "Rate", "评分", "評分", "Calificar", "قيم");
+        Button rateLater = B.Button("Rate Close Button", rate.transform, () => popups.TriggerPopupOff());
+        B.LangText("Later Text", rateLater.transform, "Later", "稍后", "稍後", "Más tarde", "لاحقا");
+    }
+
+    /// <summary>PersistentUI: score, coins, shop button, battery, level meter, and the bundle banner.</summary>
+    static void Persistent()
+    {
+        Canvas canvas = B.Canvas("Persistent Canvas");
+        PersistentUI ui = B.Add<PersistentUI>(canvas.gameObject);
+        Transform t = canvas.transform;
+
+        GameObject score = B.UI("Score", t);
+        ui.scoreText = B.Text("Score Text", score.transform, "0");
+        ui.bestText = B.LangText("Best Text", score.transform, "Best", "最佳", "最佳", "Récord", "الأفضل").text;
+
+        GameObject coins = B.UI("Coins", t);
+        ui.greenCurrency = B.Text("Green Coins Text", B.UI("Green Coins", coins.transform).transform, "0");
+        ui.yellowCurrency = B.Text("Yellow Coins Text", B.UI("Yellow Coins", coins.transform).transform, "0");
+        ui.redCurrency = B.Text("Red Coins Text", B.UI("Red Coins", coins.transform).transform, "0");
+        ui.universalCurrency = B.Text("Universal Coins Text", B.UI("Universal Coins", coins.transform).transform, "0");
+        ui.shopButton = B.Button("Shop Button", t, () => ui.ShopButton()).gameObject;
+
+        ui.batteryParent = B.UI("Battery", t);
+        ui.batteryFill = B.Image("Battery Fill", ui.batteryParent.transform);
+        ui.batterySlider = B.Add<Slider>(B.UI("Battery Cheat Slider", ui.batteryParent.transform, false));
+
+        ui.levelMeterPanel = B.Moving("Level Meter Panel", t, new Vector3(0f, 700f, 0f), new Vector3(0f, 1200f, 0f));
+        Transform meter = ui.levelMeterPanel.transform;
+        ui.levelMeter = B.Image("Level Meter", meter);
+        ui.levelledUpBar = B.Image("Levelled Up Bar", meter, false);
+        ui.levelText = B.LangText("Level Text", meter, "Level ", "等级 ", "等級 ", "Nivel ", " المستوى");
+        ui.expPercentage = B.Text("Exp Percentage", meter, "0/50", false);
+        ui.expParticle = B.Add<ParticleSystem>(B.Obj("Exp Particle", meter));
+        ui.expParticlePath = new RectTransform[4];
+        for (int i = 0; i < 4; i++)
+        {
+            ui.expParticlePath[i] = (RectTransform)B.UI("Exp Path " + i, meter).transform;
+            ui.expParticlePath[i].localPosition = new Vector3(-300f + 200f * i, i < 2 ? 0f : -20f, 0f);
+        }
+        ui.levelMeterPanel.text = ui.levelText.text;
+        ui.levelMeterPanel.icon = ui.levelMeter;
+
+        ui.expScorePanel = B.Moving("Exp Score Panel", t, new Vector3(0f, 500f, 0f), new Vector3(-1200f, 500f, 0f));
+        ui.expScore = B.Text("Exp Score", ui.expScorePanel.transform, "0");
+        ui.expScorePanel.text = ui.expScore;
+
+        // The bundle banner is a child of the persistent canvas, so it persists with it.
+        GameObject banner = B.UI("Bundle Banner", t);
+        BundleBannerUI bannerUI = B.Add<BundleBannerUI>(banner);
+        Button bannerButton = B.Button("Bundle Group", banner.transform, () => bannerUI.OnBundleSelected(), null, false);
+        bannerUI.bundleGroup = bannerButton.gameObject;
+        bannerUI.icon = B.Image("Bundle Icon", bannerButton.transform);
+        bannerUI.title = B.Text("Bundle Title", bannerButton.transform);
+        bannerUI.time = B.Text("Bundle Time", bannerButton.transform);
+        ui.bannerUI = bannerUI;
+    }
+
+    /// <summary>
+    /// The shop canvas (the parent ShopUI keeps across scenes): ShopUI with its IAP buttons, the
+    /// PurchaseHandler they call, and BundleUI (which must exist in every scene).
+    /// </summary>
+    static void Shop()
+    {
+        Canvas canvas = B.Canvas("Shop Canvas");
+        Transform t = canvas.transform;
+        PurchaseHandler purchases = B.Add<PurchaseHandler>(B.Obj("Purchase Handler", t));
+        purchases.gentleman = Catalogue.Gentleman;
+        purchases.welcomeBundle = Catalogue.WelcomeBundle;
+
+        GameObject shopObject = B.UI("Shop", t);
+        ShopUI shop = B.Add<ShopUI>(shopObject);
+        shop.masterRectTransform = (RectTransform)t;
+        shop.gentleman = Catalogue.Gentleman;
+        shop.blackScrim = B.Group("Shop Scrim", shopObject.transform, 0f);
+        shop.shopCanvas = B.Group("Shop Group", shopObject.transform, 0f);
+        shop.shopMenu = (RectTransform)B.UI("Shop Menu", shop.shopCanvas.transform).transform;
+        Transform menu = shop.shopMenu;
+        shop.menuAnimation = B.Add<GradientColor>(B.Image("Shop Gradient", menu).gameObject);
+        B.LangText("Shop Title", menu, "Shop", "商店", "商店", "Tienda", "المتجر");
+        shop.noConnectionPanel = B.UI("No Connection", menu, false);
+        B.LangText("No Connection Text", shop.noConnectionPanel.transform, "No connection", "无网络连接", "無網路連線", "Sin conexión", "لا يوجد اتصال");
+        shop.backButton = B.Button("Shop Back Button", menu, () => shop.HideShop());
+
+        Pack(menu, purchases, "Coins Small", "coins_small", "200", purchases.OnCoinSmallPurchaseComplete);
+        Pack(menu, purchases, "Coins Medium", "coins_medium", "1200", purchases.OnCoinMediumPurchaseComplete);
+        Pack(menu, purchases, "Coins Large", "coins_large", "2500", purchases.OnCoinLargePurchaseComplete);
+        Pack(menu, purchases, "Coins Jumbo", "coins_jumbo", "6500", purchases.OnCoinJumboPurchaseComplete);
+        Pack(menu, purchases, "Coin Exchange", "coin_exchange", "Exchange", purchases.OnCoinExchangePurchaseComplete);
+        IAPButton gentleman = Pack(menu, purchases, "Gentleman", "gentleman", null, purchases.OnGentlemanPurchaseComplete);
+        shop.gentlemanButtonGroup = B.Add<CanvasGroup>(gentleman.gameObject);
+        shop.gentlemanText = B.LangText("Gentleman Text", gentleman.transform, "Gentleman: double coins", "绅士：双倍硬币", "紳士：雙倍硬幣", "Caballero: monedas dobles", "رجل نبيل: عملات مضاعفة").text;
+        shop.gentlemanOwnedText = B.LangText("Gentleman Owned Text", gentleman.transform, "Owned", "已拥有", "已擁有", "Comprado", "مملوك").text;
+        shop.gentlemanOwnedText.gameObject.SetActive(false);
+
+        BundlePopup(t, purchases);
+    }
+
+    /// <summary>An IAP button: the Button the player taps and the IAPButton whose events the scene wires to PurchaseHandler.</summary>
+    static IAPButton Pack(Transform parent, PurchaseHandler purchases, string name, string productId, string label, Action<Product> onComplete)
+    {
+        Button button = B.Button(name + " Button", parent, null, label);
+        IAPButton iap = B.Add<IAPButton>(button.gameObject);
+        iap.productId = productId;
+        iap.onPurchaseComplete.AddListener(p => onComplete(p));
+        iap.onPurchaseFailed.AddListener((p, reason) => purchases.OnAnyPurchaseFailed(p, reason));
+        return iap;
+    }
+
+    /// <summary>BundleUI: the popup that previews a bundle, parked right of the screen under its scrim.</summary>
+    static void BundlePopup(Transform canvas, PurchaseHandler purchases)
+    {
+        GameObject root = B.UI("Bundle UI", canvas);
+        BundleUI bundle = B.Add<BundleUI>(root);
+        bundle.masterCanvas = (RectTransform)canvas;
+        bundle.scrim = B.Group("Bundle Scrim", root.transform, 0f);
+        bundle.bundlePopup = (RectTransform)B.UI("Bundle Popup", bundle.scrim.transform).transform;
+        bundle.bundlePopup.localPosition = new Vector3(1300f + 540f, 0f, 0f);
+        Transform popup = bundle.bundlePopup;
+
+        bundle.banner = B.Image("Bundle Banner", popup);
+        bundle.title = B.Text("Bundle Title", popup);
+        bundle.timeLeft = B.Text("Bundle Time Left", popup);
+        bundle.menuAnimation = B.Add<GradientColor>(B.Image("Bundle Gradient", popup).gameObject);
+        bundle.closeButton = B.Button("Bundle Close Button", popup, () => bundle.Hide());
+
+        GameObject spotlight = B.UI("Spotlight", popup);
+        bundle.spotlightAnimation = B.Add<Animator>(spotlight);
+        bundle.spotlightModelParent = B.Obj("Spotlight Model", spotlight.transform);
+        bundle.spotlightSprite = B.Image("Spotlight Sprite", spotlight.transform, false);
+        bundle.spotlightText = B.Text("Spotlight Text", spotlight.transform);
+
+        bundle.rewardPieces = new List<BundleRewardPiece>();
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject slot = B.UI("Reward Piece " + i, popup);
+            BundleRewardPiece piece = B.Add<BundleRewardPiece>(slot);
+            piece.image = B.Image("Reward Image", slot.transform);
+            piece.text = B.Text("Reward Text", slot.transform);
+            bundle.rewardPieces.Add(piece);
+        }
+
+        bundle.virtualPurchaseGroup = B.UI("Virtual Purchase", popup);
+        bundle.virtualPurchaseButton = B.Button("Bundle Purchase Button", bundle.virtualPurchaseGroup.transform, () => bundle.Purchase());
+        bundle.currentAmount = B.Text("Current Amount", bundle.virtualPurchaseButton.transform);
+        bundle.purchaseAmount = B.Text("Purchase Amount", bundle.virtualPurchaseButton.transform);
+        bundle.purchaseShop = B.Image("Purchase Shop", bundle.virtualPurchaseButton.transform, false);
+
+        bundle.welcomeBundlePurchaseButton = Pack(popup, purchases, "Welcome Bundle", "welcome_bundle", "$2.99", purchases.OnWeclomeBundlePurchaseComplete).GetComponent<Button>();
+        bundle.welcomeBundlePurchaseButton.gameObject.SetActive(false);
+    }
+
+    /// <summary>The studio splash: publisher logo, eight backgrounds, four droplets, the full droplet, title and tag line.</summary>
+    static void Splash()
+    {
+        Canvas canvas = B.Canvas("Splash Canvas");
+        BelvovelSplash splash = B.Add<BelvovelSplash>(canvas.gameObject);
+        Transform t = canvas.transform;
+
+        splash.publisherSplash = B.Group("Publisher Splash", t, 0f);
+        B.Image("Publisher Logo", splash.publisherSplash.transform);
+
+        splash.backgrounds = new GameObject[8];
+        for (int i = 0; i < splash.backgrounds.Length; i++)
+        {
+            splash.backgrounds[i] = B.Image("Background " + i, t, false).gameObject;
+        }
+        splash.droplets = new GameObject[4];
+        for (int i = 0; i < splash.droplets.Length; i++)
+        {
+            splash.droplets[i] = B.Image("Droplet " + i, t, false).gameObject;
+        }
+        splash.fullDroplet = B.Image("Full Droplet", t, false).gameObject;
+        splash.title = B.Text("Belvovel Title", t, "BELVOVEL", false).gameObject;
+        splash.tagLine = B.Text("Belvovel Tag Line", t, "games with a spark", false).gameObject;
+        splash.fadeImage = B.Image("Fade", t);
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for Google Play Games' GooglePlayGames.BasicApi types (compile-only): named by src's SDK fragment
+// GooglePlayGames/IClientImpl.cs, which nothing in the game calls.
+namespace GooglePlayGames.BasicApi
+{
+    public enum CommonStatusCodes
+    {
+        Success = 0,
+        SignInRequired = 4,
+        InternalError = 8
+    }
+
+    public class PlayerStats
+    {
+    }
+
+    public struct PlayGamesClientConfiguration
+    {
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for Google Play Games (sign-in service and a server): the server side, kept in memory, with read-only
+// views for tests and Reset for a fresh sign-in and an empty server.
+using System.Collections.Generic;
+
+namespace GooglePlayGames
+{
+    public static class PlayGamesStandIn
+    {
+        internal static readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
+        internal static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
+
+        // The Play Games account on the phone.
+        public static string playerId = "g1001";
+
+        // Achievement id -> progress (0 to 100).
+        public static IReadOnlyDictionary<string, double> Achievements
+        {
+            get { return achievements; }
+        }
+
+        // Leaderboard id -> the player's best score.
+        public static IReadOnlyDictionary<string, long> Scores
+        {
+            get { return scores; }
+        }
+
+        public static void Reset()
+        {
+            achievements.Clear();
+            scores.Clear();
+            PlayGamesPlatform.ResetState();
+        }
+    }
+}

@@ -1,0 +1,108 @@
+// Stand-in for Unity's UnityEngine.Events (engine; not rebuilt): UnityAction delegates, UnityEventBase, UnityEvent,
+// UnityEvent<T0> and UnityEvent<T0, T1>. Listeners are called in the order added; one added or removed during Invoke
+// takes effect from the next Invoke.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        internal List<Delegate> m_Calls = new List<Delegate>();
+
+        protected void AddCall(Delegate call)
+        {
+            m_Calls.Add(call);
+        }
+
+        protected void RemoveCall(Delegate call)
+        {
+            int i = m_Calls.IndexOf(call);
+            if (i >= 0)
+            {
+                m_Calls.RemoveAt(i);
+            }
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_Calls.Clear();
+        }
+
+        protected Delegate[] Calls()
+        {
+            return m_Calls.ToArray();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call)
+        {
+            AddCall(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            RemoveCall(call);
+        }
+
+        public void Invoke()
+        {
+            foreach (Delegate call in Calls())
+            {
+                ((UnityAction)call)();
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call)
+        {
+            AddCall(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            RemoveCall(call);
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (Delegate call in Calls())
+            {
+                ((UnityAction<T0>)call)(arg0);
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call)
+        {
+            AddCall(call);
+        }
+
+        public void RemoveListener(UnityAction<T0, T1> call)
+        {
+            RemoveCall(call);
+        }
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            foreach (Delegate call in Calls())
+            {
+                ((UnityAction<T0, T1>)call)(arg0, arg1);
+            }
+        }
+    }
+}

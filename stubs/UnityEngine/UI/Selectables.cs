@@ -1,0 +1,387 @@
+// Stand-in for Unity's UnityEngine.UI controls (engine; not rebuilt): Selectable, Button, Toggle, ToggleGroup, Slider,
+// Scrollbar and ScrollRect. Nothing is drawn; values, groups and events behave as Unity's. The host taps a control
+// through OnPointerClick, which (as in Unity) does nothing unless the control is active and interactable, counting
+// the CanvasGroups above it.
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        bool m_Interactable = true;
+        Graphic m_TargetGraphic;
+
+        public bool interactable
+        {
+            get { return m_Interactable; }
+            set { m_Interactable = value; }
+        }
+
+        public Graphic targetGraphic
+        {
+            get { return m_TargetGraphic; }
+            set { m_TargetGraphic = value; }
+        }
+
+        public Image image
+        {
+            get { return m_TargetGraphic as Image; }
+            set { m_TargetGraphic = value; }
+        }
+
+        // Its own flag, and every enabled CanvasGroup on this object and above allowing interaction
+        // (up to one that ignores its parent groups).
+        public virtual bool IsInteractable()
+        {
+            if (!m_Interactable)
+            {
+                return false;
+            }
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                foreach (CanvasGroup group in t.gameObject.GetComponents<CanvasGroup>())
+                {
+                    if (!group.enabled)
+                    {
+                        continue;
+                    }
+                    if (!group.interactable)
+                    {
+                        return false;
+                    }
+                    if (group.ignoreParentGroups)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return true;
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
+        {
+            get { return m_OnClick; }
+            set { m_OnClick = value; }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable())
+            {
+                return;
+            }
+            m_OnClick.Invoke();
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        bool m_IsOn;
+        ToggleGroup m_Group;
+        // The group this toggle is registered with (none while disabled).
+        ToggleGroup m_Registered;
+
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set
+            {
+                m_Group = value;
+                SetToggleGroup(value, true);
+            }
+        }
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set { Set(value, true); }
+        }
+
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            Set(value, false);
+        }
+
+        // Unity's rule: in an active group the last toggle on stays on unless the group allows switching off.
+        void Set(bool value, bool sendCallback)
+        {
+            if (m_IsOn == value)
+            {
+                return;
+            }
+            m_IsOn = value;
+            if (m_Group && m_Group.isActiveAndEnabled && IsActive())
+            {
+                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                {
+                    m_IsOn = true;
+                    m_Group.NotifyToggleOn(this, sendCallback);
+                }
+            }
+            if (sendCallback)
+            {
+                onValueChanged.Invoke(m_IsOn);
+            }
+        }
+
+        void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
+        {
+            if (m_Registered)
+            {
+                m_Registered.UnregisterToggle(this);
+            }
+            m_Registered = null;
+            if (setMemberValue)
+            {
+                m_Group = newGroup;
+            }
+            if (newGroup && IsActive())
+            {
+                newGroup.RegisterToggle(this);
+                m_Registered = newGroup;
+                if (m_IsOn)
+                {
+                    newGroup.NotifyToggleOn(this, true);
+                }
+            }
+        }
+
+        void OnEnable()
+        {
+            SetToggleGroup(m_Group, false);
+        }
+
+        void OnDisable()
+        {
+            SetToggleGroup(null, false);
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable())
+            {
+                return;
+            }
+            isOn = !isOn;
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        readonly List<Toggle> m_Toggles = new List<Toggle>();
+
+        public bool allowSwitchOff { get; set; }
+
+        internal void RegisterToggle(Toggle toggle)
+        {
+            if (!m_Toggles.Contains(toggle))
+            {
+                m_Toggles.Add(toggle);
+            }
+        }
+
+        internal void UnregisterToggle(Toggle toggle)
+        {
+            m_Toggles.Remove(toggle);
+        }
+
+        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        {
+            foreach (Toggle other in m_Toggles.ToArray())
+            {
+                if (ReferenceEquals(other, toggle))
+                {
+                    continue;
+                }
+                if (sendCallback)
+                {
+                    other.isOn = false;
+                }
+                else
+                {
+                    other.SetIsOnWithoutNotify(false);
+                }
+            }
+        }
+
+        public bool AnyTogglesOn()
+        {
+            foreach (Toggle t in m_Toggles)
+            {
+                if (t.isOn)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public IEnumerable<Toggle> ActiveToggles()
+        {
+            List<Toggle> on = new List<Toggle>();
+            foreach (Toggle t in m_Toggles)
+            {
+                if (t.isOn)
+                {
+                    on.Add(t);
+                }
+            }
+            return on;
+        }
+
+        public void SetAllTogglesOff(bool sendCallback = true)
+        {
+            bool old = allowSwitchOff;
+            allowSwitchOff = true;
+            foreach (Toggle t in m_Toggles.ToArray())
+            {
+                if (sendCallback)
+                {
+                    t.isOn = false;
+                }
+                else
+                {
+                    t.SetIsOnWithoutNotify(false);
+                }
+            }
+            allowSwitchOff = old;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        float m_Value;
+        float m_MinValue;
+        float m_MaxValue = 1f;
+        bool m_WholeNumbers;
+        SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public SliderEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public float minValue
+        {
+            get { return m_MinValue; }
+            set
+            {
+                m_MinValue = value;
+                Set(m_Value, true);
+            }
+        }
+
+        public float maxValue
+        {
+            get { return m_MaxValue; }
+            set
+            {
+                m_MaxValue = value;
+                Set(m_Value, true);
+            }
+        }
+
+        public bool wholeNumbers
+        {
+            get { return m_WholeNumbers; }
+            set
+            {
+                m_WholeNumbers = value;
+                Set(m_Value, true);
+            }
+        }
+
+        public float value
+        {
+            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            set { Set(value, true); }
+        }
+
+        public float normalizedValue
+        {
+            get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
+            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
+        }
+
+        public void SetValueWithoutNotify(float input)
+        {
+            Set(input, false);
+        }
+
+        void Set(float input, bool sendCallback)
+        {
+            float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            if (m_WholeNumbers)
+            {
+                v = Mathf.Round(v);
+            }
+            if (m_Value == v)
+            {
+                return;
+            }
+            m_Value = v;
+            if (sendCallback)
+            {
+                m_OnValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public class ScrollEvent : UnityEvent<float>
+        {
+        }
+
+        float m_Value;
+        ScrollEvent m_OnValueChanged = new ScrollEvent();
+
+        public ScrollEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public float value
+        {
+            get { return m_Value; }
+            set
+            {
+                float v = Mathf.Clamp01(value);
+                if (m_Value == v)
+                {
+                    return;
+                }
+                m_Value = v;
+                m_OnValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public Scrollbar verticalScrollbar { get; set; }
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using Xunit;
+
+// One engine per process: the tests share it, one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the tests that play the game through the host: each test starts from a reset engine
+/// and a fresh, empty persistentDataPath, boots the first scene through Commands (as the program
+/// does), and feeds it the host's commands.
+/// </summary>
+public abstract class HostFixture : IDisposable
+{
+    protected readonly string DataPath;
+
+    protected HostFixture()
+    {
+        Engine.Reset();
+        DataPath = Path.Combine(Path.GetTempPath(), "batteryboy-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(DataPath);
+        Application.SetPersistentDataPath(DataPath);
+    }
+
+    /// <summary>Writes a save file before boot: a new SaveData changed by the caller.</summary>
+    protected void WriteSave(Action<SaveData> change)
+    {
+        SaveData data = new SaveData();
+        change(data);
+        using (FileStream file = File.Create(GLOBALS.PATH_SAVE_DATA))
+        {
+            new BinaryFormatter().Serialize(file, data);
+        }
+    }
+
+    protected void Boot()
+    {
+        Commands.Boot(DataPath);
+    }
+
+    /// <summary>Runs host commands, one a line.</summary>
+    protected void Run(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Commands.Run(line);
+        }
+    }
+
+    protected string Scene
+    {
+        get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
+    }
+
+    /// <summary>What `show` prints.</summary>
+    protected string Screen
+    {
+        get { return Commands.Show(); }
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        try
+        {
+            Directory.Delete(DataPath, true);
+        }
+        catch (IOException)
+        {
+        }
+    }
+}

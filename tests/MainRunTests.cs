@@ -1,0 +1,183 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 4: a run in Main (jobs.md J5-J9). Each test boots a save whose tutorial is complete into
+/// Main's start screen, starts a run as the touch-to-start button does, and plays it with the host's
+/// touch, release and wait commands.
+/// </summary>
+public class MainRunTests : HostFixture
+{
+    /// <summary>Boots into Main on a completed-tutorial save (today's daily wheel already used).</summary>
+    void BootMain(Action<SaveData> change = null)
+    {
+        WriteSave(save =>
+        {
+            save.tutorialStep = TutorialStep.Complete;
+            save.lastCaseGeneration = DateTime.Now;
+            if (change != null)
+            {
+                change(save);
+            }
+        });
+        Boot();
+        Run("wait 6");
+        Assert.Equal("Main", Scene);
+    }
+
+    /// <summary>Starts the run and holds a finger at screen x (1080 wide; 540 is the middle).</summary>
+    void StartRun(float x = 540f)
+    {
+        Run("call StartScreen.OnStartGame", "touch " + x + " 1200");
+    }
+
+    /// <summary>Lets go and waits until the player has fallen out of the camera's view.</summary>
+    void FallOut()
+    {
+        Run("release");
+        for (int i = 0; i < 20 && !Player.instance.gameOver; i++)
+        {
+            Run("wait 0.5");
+        }
+        Assert.True(Player.instance.gameOver, "the player falls out of view and the run ends");
+    }
+
+    static SaveData SavedOnDisk()
+    {
+        using (FileStream file = File.OpenRead(GLOBALS.PATH_SAVE_DATA))
+        {
+            return (SaveData)new BinaryFormatter().Deserialize(file);
+        }
+    }
+
+    static int Score
+    {
+        get { return PersistentUI.instance.score; }
+    }
+
+    [Fact]
+    public void RunScoresAsThePlayerClimbsAndEndsOnAnObstacle()
+    {
+        BootMain();
+        StartRun();
+        Run("wait 1");
+        int first = Score;
+        Run("wait 1");
+        int second = Score;
+        Assert.True(first > 0, "the score rises from 0 (" + first + ")");
+        Assert.True(second > first, "and keeps rising (" + first + " then " + second + ")");
+        Assert.Contains("Score Text: " + second, Screen);
+
+        // Steer hard left, still holding: every beginner sheet opens with walls on both sides.
+        Run("touch 100 1200");
+        for (int i = 0; i < 20 && !Player.instance.gameOver; i++)
+        {
+            Run("wait 0.25");
+        }
+        Assert.True(Player.instance.gameOver, "the run ends on an obstacle while the finger is still down");
+        Assert.True(Score >= second, "the score is kept");
+
+        // The revive is offered first (the ad is ready); declining it shows the game-over screen.
+        Run("wait 2");
+        Assert.Contains("Continue Text", Screen);
+        Run("call GameOverScreen.DeclineContinueAd", "wait 3");
+        string screen = Screen;
+        Assert.Contains("Game Over Title: GAME OVER", screen);
+        Assert.DoesNotContain("Continue Text", screen);
+    }
+
+    [Fact]
+    public void CoinPickupCreditsCurrencyManagerAndTheSave()
+    {
+        BootMain();
+        int before = CurrencyManager.instance.Currency.GetTotal();
+        int savedBefore = SavedOnDisk().player_currency.GetTotal();
+
+        // The first sheet keeps coins in the middle of the lane.
+        StartRun();
+        Run("wait 2.5");
+
+        int after = CurrencyManager.instance.Currency.GetTotal();
+        Assert.True(after > before, "collected coins are credited (" + before + " then " + after + ")");
+        Assert.Equal(after, SaveManager.instance.saveData.player_currency.GetTotal());
+        Assert.Equal(after, SavedOnDisk().player_currency.GetTotal());
+        Assert.True(after > savedBefore);
+    }
+
+    [Fact]
+    public void NewHighScoreIsSaved()
+    {
+        BootMain(save => save.player_highScore = 1);
+        StartRun();
+        Run("wait 2");
+        FallOut();
+        int score = Score;
+        Assert.True(score > 1, "the run beats the old high score of 1 (" + score + ")");
+
+        Run("wait 2", "call GameOverScreen.DeclineContinueAd", "wait 3");
+        Assert.Equal(score, SaveManager.instance.saveData.player_highScore);
+        Assert.Contains("New High Score Text", Screen);
+
+        // Play again: the start screen shows the best score and writes the save.
+        Run("click Restart", "wait 3");
+        Assert.Equal("Main", Scene);
+        Assert.Contains("Score Text: " + score, Screen);
+        Assert.Equal(score, SavedOnDisk().player_highScore);
+    }
+
+    [Fact]
+    public void LevelUpShowsItsPrizeAndCreditsItsCoins()
+    {
+        // Level 2 needs 50 exp; a run of a few points crosses it.
+        BootMain(save => save.currentExp = 48);
+        Assert.Equal(1, LevelManager.instance.GetCurrentLevel());
+        StartRun();
+        Run("wait 1.5");
+        FallOut();
+        Run("wait 4");
+
+        Assert.Equal(2, LevelManager.instance.GetCurrentLevel());
+        Assert.True(PrizeManager.instance.levelPanel.activeInHierarchy, "the level panel shows");
+        string screen = Screen;
+        Assert.Contains("Reward Name: Level 2!", screen);
+        Assert.Contains("Sub Text: x100", screen);
+
+        // Level 1 → 2 gives 100 green coins, credited when the prize is closed.
+        int green = CurrencyManager.instance.Currency.green;
+        Run("click Prize Button 0", "wait 1");
+        Assert.Equal(green + 100, CurrencyManager.instance.Currency.green);
+        Assert.Equal(green + 100, SavedOnDisk().player_currency.green);
+        Assert.False(PrizeManager.instance.levelPanel.activeInHierarchy, "the popup closes");
+    }
+
+    [Fact]
+    public void ReviveContinuesTheRunOnce()
+    {
+        BootMain();
+        StartRun();
+        Run("wait 1.5");
+        FallOut();
+        int score = Score;
+        Run("wait 2");
+        Assert.Contains("Continue Text", Screen);
+
+        // The rewarded ad finishes, and the run resumes at the height of the score.
+        Run("call GameOverScreen.WatchContinueAd", "wait 3");
+        Assert.False(Player.instance.gameOver, "the run continues after the ad");
+        Assert.Equal(score, Score);
+        Assert.DoesNotContain("Continue Text", Screen);
+
+        Run("touch 540 1200", "wait 1");
+        Assert.True(Score > score, "the revived run scores on (" + score + " then " + Score + ")");
+
+        // A second end offers no revive: the game-over screen comes at once.
+        FallOut();
+        Run("wait 4");
+        string screen = Screen;
+        Assert.DoesNotContain("Continue Text", screen);
+        Assert.Contains("Game Over Title: GAME OVER", screen);
+    }
+}
