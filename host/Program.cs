@@ -301,19 +301,23 @@ public static class Commands
         {
             throw new ArgumentException("no type " + typeName);
         }
-        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
-            .Where(m => m.Name == methodName && m.GetParameters().Length >= args.Count && m.GetParameters().Count(p => !p.IsOptional) <= args.Count)
-            .OrderBy(m => m.GetParameters().Length)
-            .FirstOrDefault();
+        // The first overload (fewest parameters first) whose parameters the arguments parse to.
+        MethodInfo method = null;
+        object[] values = null;
+        foreach (MethodInfo candidate in type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+            .Where(m => m.Name == methodName && !m.IsGenericMethod && m.GetParameters().Length >= args.Count && m.GetParameters().Count(p => !p.IsOptional) <= args.Count)
+            .OrderBy(m => m.GetParameters().Length))
+        {
+            values = Arguments(candidate.GetParameters(), args);
+            if (values != null)
+            {
+                method = candidate;
+                break;
+            }
+        }
         if (method == null)
         {
-            throw new ArgumentException("no method " + methodName + " of " + typeName + " taking " + args.Count + " argument(s)");
-        }
-        ParameterInfo[] parameters = method.GetParameters();
-        object[] values = new object[parameters.Length];
-        for (int i = 0; i < parameters.Length; i++)
-        {
-            values[i] = i < args.Count ? Parse(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
+            throw new ArgumentException("no method " + methodName + " of " + typeName + " taking (" + string.Join(", ", args) + ")");
         }
         object instance = method.IsStatic ? null : Live(type);
         object result = method.Invoke(instance, values);
@@ -344,6 +348,23 @@ public static class Commands
             throw new ArgumentException("no live " + type.Name);
         }
         return found.GetValue(0);
+    }
+
+    static object[] Arguments(ParameterInfo[] parameters, List<string> args)
+    {
+        object[] values = new object[parameters.Length];
+        for (int i = 0; i < parameters.Length; i++)
+        {
+            try
+            {
+                values[i] = i < args.Count ? Parse(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+        return values;
     }
 
     static object Parse(string s, Type type)
@@ -411,7 +432,8 @@ public static class Commands
 
     /// <summary>
     /// The screen: the active scene's name, then every active, non-empty Text in hierarchy order
-    /// (texts under a CanvasGroup faded to zero are not on screen and are left out).
+    /// (texts under a CanvasGroup faded to zero, or parked past the edge of a screen canvas, are
+    /// not on screen and are left out).
     /// </summary>
     public static string Show()
     {
@@ -424,6 +446,22 @@ public static class Commands
         return screen.ToString();
     }
 
+    /// <summary>
+    /// Whether a UI element of a screen canvas (a root object with a Canvas, 1080×1920 around its
+    /// centre) has been moved past the screen's edge, as panels are parked when hidden.
+    /// </summary>
+    static bool OffScreen(Transform t)
+    {
+        Transform root = t.root;
+        if (root.GetComponent<Canvas>() == null)
+        {
+            return false;
+        }
+        Vector3 offset = t.position - root.position;
+        Vector3 scale = root.localScale;
+        return Mathf.Abs(offset.x / scale.x) > 540f || Mathf.Abs(offset.y / scale.y) > 960f;
+    }
+
     /// <summary>The lines Show prints for the texts: "Object Name: text".</summary>
     public static List<string> Texts()
     {
@@ -432,7 +470,7 @@ public static class Commands
         {
             Text text = go.GetComponent<Text>();
             bool interactable;
-            if (text == null || !text.enabled || string.IsNullOrEmpty(text.text) || GroupAlpha(go.transform, out interactable) <= 0f)
+            if (text == null || !text.enabled || string.IsNullOrEmpty(text.text) || GroupAlpha(go.transform, out interactable) <= 0f || OffScreen(go.transform))
             {
                 continue;
             }

@@ -2,20 +2,21 @@ using System;
 using Notifications;
 
 /// <summary>
-/// Schedules local notifications with the phone's notification service. Times are moved into the
-/// hours NotificationManager allows; scheduling an id again replaces the earlier one.
+/// Schedules local notifications with the phone's notification service, by NotificationUniqueID.
+/// Times are moved into the hours NotificationManager allows; the service replaces a notification
+/// scheduled again under the same id.
 /// </summary>
 public class AndroidNotificationScheduler : IPlatformNotificationScheduler
 {
 	public void Init()
 	{
+		// The service needs no setup here.
 	}
 
 	public void Schedule(NotificationData data)
 	{
 		DateTime fireTime = NotificationManager.GetDateInNotificationHourRange(DateTime.Now + data.delay);
 
-		PhoneNotifications.Cancel((int)data.uniqueId);
 		PhoneNotifications.Schedule((int)data.uniqueId, data.title, data.body, fireTime);
 	}
 

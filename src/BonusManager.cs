@@ -270,8 +270,8 @@ public class BonusManager : MonoBehaviour
             switch (coinColor)
             {
                 case BatteryState.None:
-                    // Currency arguments are ordered Green, Orange, Purple, Blue; only the landed
-                    // colour receives the amount, so 60 Blue becomes (0, 0, 0, 60).
+                    // Currency arguments are ordered green, yellow, red, universal; only the landed
+                    // colour receives the amount, so 60 None becomes (0, 0, 0, 60).
                     cacheShopMenuPack = new Currency(0, 0, 0, coinAmount);
                     break;
                 case BatteryState.GreenBattery:

@@ -86,7 +86,7 @@ public class ColorManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Each state maps to one level: Positive 1, Neutral 0.5, Negative 0.25. Any other state
+    /// Each state maps to one level: GreenBattery 1, YellowBattery 0.5, RedBattery 0.25. Any other state
     /// changes nothing.
     /// </summary>
     public void ChangeBatteryColors(BatteryState _color)

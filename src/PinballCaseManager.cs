@@ -327,7 +327,7 @@ public class PinballCaseManager : MonoBehaviour
 
 	/// <summary>
 	/// Replaces one easy case's prizes with a given list and saves it; the battery state picks the
-	/// case: Safe is green, Half is yellow and Low is red.
+	/// case: GreenBattery, YellowBattery or RedBattery.
 	/// </summary>
 	public void ForceGeneratePrizes(BatteryState _color, List<RewardObject> _prizes)
 	{

@@ -411,7 +411,7 @@ public class StartScreen : MonoBehaviour
                                                             (byte)(Mathf.Clamp01(batteryColor.b) * 255));
         string batteryPercent = (PersistentUI.instance.GetBatteryLevel() * 100).ToString("n0");
 
-        // Empty and any other state leave the previous text in place.
+        // None and any other state leave the previous text in place.
         switch (PersistentUI.instance.GetBatteryState())
         {
             case BatteryState.GreenBattery:

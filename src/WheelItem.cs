@@ -34,7 +34,7 @@ public class WheelItem : MonoBehaviour
         countText.gameObject.SetActive(true);
         countText.text = "x" + _amount;
 
-        // The coin sprite order is DoubleCharge, Apple, Quantum, then Empty at index 3, which
+        // The coin sprite order is GreenBattery, YellowBattery, RedBattery, then None at index 3, which
         // differs from the order of the switch cases.
         switch (_color)
         {

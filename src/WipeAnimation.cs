@@ -14,7 +14,8 @@ public class WipeAnimation : MonoBehaviour
 	float openAmount;
 	bool moved;
 
-	void Awake()
+	// Start rather than Awake, so the text is assigned by then.
+	void Start()
 	{
 		if (!moved)
 		{

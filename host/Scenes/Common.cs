@@ -451,7 +451,7 @@ public static class Common
 
         Button touch = At(Build.Button("Touch To Start", root.transform, () => global::StartScreen.instance.OnStartGame()), 0f, 0f, 1080f, 1920f);
         screen.touchToStart = touch;
-        screen.touchToStartText = At(Build.LangText("Touch To Start Text", root.transform, "Touch to start", "触摸开始", "觸摸開始", "Toca para empezar", "المس للبدء"), 0f, -500f, 800f, 120f).text;
+        screen.touchToStartText = At(Build.LangText("Touch To Start Text", touch.transform, "Touch to start", "触摸开始", "觸摸開始", "Toca para empezar", "المس للبدء"), 0f, -500f, 800f, 120f).text;
 
         Image customizeOutline = At(Build.Image("Customize Outline", root.transform), -350f, -750f, 240f, 240f);
         screen.customizeAnimation = Outline<OutlineAnimation>(customizeOutline.gameObject);
@@ -481,11 +481,9 @@ public static class Common
 
         Button wheel = At(Build.Button("Wheel Spin Ad", root.transform, () => global::StartScreen.instance.WatchCoinAd()), -400f, 500f, 200f, 200f);
         screen.wheelSpinAd = wheel.gameObject;
-        screen.wheelSpinText = new List<LanguageText>
-        {
-            Build.LangText("Wheel Spin Text", wheel.transform, "Free spin!", "免费转盘!", "免費轉盤!", "¡Giro gratis!", "دورة مجانية!"),
-            Build.LangText("Wheel Spin Failed Text", wheel.transform, "No ad available", "没有广告", "沒有廣告", "No hay anuncio", "لا يوجد إعلان"),
-        };
+        // Both strings sit on one Text: StartScreen enables the LanguageText whose string shows.
+        LanguageText spinText = Build.LangText("Wheel Spin Text", wheel.transform, "Free spin!", "免费转盘!", "免費轉盤!", "¡Giro gratis!", "دورة مجانية!");
+        screen.wheelSpinText = new List<LanguageText> { spinText, SecondString(spinText, "No ad available", "没有广告", "沒有廣告", "No hay anuncio", "لا يوجد إعلان") };
 
         Button reminder = At(Build.Button("Coin Reminder", root.transform, () => global::StartScreen.instance.ToggleCoinReminder()), 100f, 300f, 500f, 120f);
         screen.coinReminderPanel = (RectTransform)reminder.transform;
@@ -501,6 +499,19 @@ public static class Common
         // Indexed by (int)BatteryState: GreenBattery, YellowBattery, RedBattery.
         screen.coinReminderSprites = new List<Sprite> { Build.Blank<Sprite>("Green Coin"), Build.Blank<Sprite>("Yellow Coin"), Build.Blank<Sprite>("Red Coin") };
         return screen;
+    }
+
+    /// <summary>
+    /// A second LanguageText (off) on the same Text as first: code that switches between two strings
+    /// enables one of the pair, and its OnEnable writes its string.
+    /// </summary>
+    public static LanguageText SecondString(LanguageText first, params string[] texts)
+    {
+        LanguageText second = Build.Add<LanguageText>(first.gameObject);
+        second.languageText = Build.L(texts);
+        second.text = first.text;
+        second.enabled = false;
+        return second;
     }
 
     // ------------------------------------------------------------------------------------------

@@ -107,6 +107,11 @@ public static class FirstScene
     static void Wheel()
     {
         Canvas canvas = B.Canvas("Wheel Canvas");
+        // Screen Space - Camera, as WheelMovement reads the wheel's screen point through
+        // CameraMovement.canvasCamera: 10 units in front of that camera (Common.Cameras puts it at
+        // (-1000, 0, -10) with a 60° view), scaled so that one canvas unit is one screen pixel.
+        canvas.transform.position = new Vector3(-1000f, 0f, 0f);
+        canvas.transform.localScale = Vector3.one * (2f * 10f * Mathf.Tan(30f * Mathf.Deg2Rad) / 1920f);
         BonusManager bonus = B.Add<BonusManager>(canvas.gameObject);
         bonus.prizeWheelPanel = B.Group("Prize Wheel Panel", canvas.transform, 0f);
         Transform panel = bonus.prizeWheelPanel.transform;
@@ -128,7 +133,7 @@ public static class FirstScene
             WheelItem item = B.Add<WheelItem>(slot);
             item.highlightGroup = B.Group("Highlight", slot.transform, 0f);
             item.icon = B.Image("Icon", slot.transform);
-            item.countText = B.Text("Count", slot.transform, "x30");
+            item.countText = B.Text("Wheel Count " + i, slot.transform, "x30");
             item.timerIcon = B.Image("Timer", slot.transform, false);
             bonus.wheelPrizes.Add(item);
         }
@@ -145,7 +150,11 @@ public static class FirstScene
         PopupManager popups = B.Add<PopupManager>(canvas.gameObject);
         popups.showFacebookLogin = true;
         popups.popupWindow = B.Group("Popup Window", canvas.transform, 0f);
+        // PopupManager only fades and moves the window (parked below the screen when hidden), so its
+        // group stays interactable.
         popups.popupWindow.transform.localPosition = new Vector3(0f, -2000f, 0f);
+        popups.popupWindow.interactable = true;
+        popups.popupWindow.blocksRaycasts = true;
         Transform window = popups.popupWindow.transform;
 
         GameObject fb = B.UI("Facebook Popup", window);
@@ -206,6 +215,7 @@ public static class FirstScene
         ui.expScorePanel = B.Moving("Exp Score Panel", t, new Vector3(0f, 500f, 0f), new Vector3(-1200f, 500f, 0f));
         ui.expScore = B.Text("Exp Score", ui.expScorePanel.transform, "0");
         ui.expScorePanel.text = ui.expScore;
+        ui.expScorePanel.icon = B.Add<Image>(ui.expScorePanel.gameObject);
 
         // The bundle banner is a child of the persistent canvas, so it persists with it.
         GameObject banner = B.UI("Bundle Banner", t);
@@ -244,12 +254,13 @@ public static class FirstScene
         B.LangText("No Connection Text", shop.noConnectionPanel.transform, "No connection", "无网络连接", "無網路連線", "Sin conexión", "لا يوجد اتصال");
         shop.backButton = B.Button("Shop Back Button", menu, () => shop.HideShop());
 
-        Pack(menu, purchases, "Coins Small", "coins_small", "200", purchases.OnCoinSmallPurchaseComplete);
-        Pack(menu, purchases, "Coins Medium", "coins_medium", "1200", purchases.OnCoinMediumPurchaseComplete);
-        Pack(menu, purchases, "Coins Large", "coins_large", "2500", purchases.OnCoinLargePurchaseComplete);
-        Pack(menu, purchases, "Coins Jumbo", "coins_jumbo", "6500", purchases.OnCoinJumboPurchaseComplete);
-        Pack(menu, purchases, "Coin Exchange", "coin_exchange", "Exchange", purchases.OnCoinExchangePurchaseComplete);
-        IAPButton gentleman = Pack(menu, purchases, "Gentleman", "gentleman", null, purchases.OnGentlemanPurchaseComplete);
+        Pack(menu, purchases, "Coins Small", "coins_small", 0.99m, "200", purchases.OnCoinSmallPurchaseComplete);
+        Pack(menu, purchases, "Coins Medium", "coins_medium", 4.99m, "1200", purchases.OnCoinMediumPurchaseComplete);
+        Pack(menu, purchases, "Coins Large", "coins_large", 9.99m, "2500", purchases.OnCoinLargePurchaseComplete);
+        Pack(menu, purchases, "Coins Jumbo", "coins_jumbo", 19.99m, "6500", purchases.OnCoinJumboPurchaseComplete);
+        IAPButton exchange = Pack(menu, purchases, "Coin Exchange", "coin_exchange", 0.99m, null, purchases.OnCoinExchangePurchaseComplete);
+        B.LangText("Coin Exchange Text", exchange.transform, "Exchange all coins for universal", "全部兑换为通用硬币", "全部兌換為通用硬幣", "Cambia todo por monedas universales", "استبدل كل العملات بعملات عالمية");
+        IAPButton gentleman = Pack(menu, purchases, "Gentleman", "gentleman", 2.99m, null, purchases.OnGentlemanPurchaseComplete);
         shop.gentlemanButtonGroup = B.Add<CanvasGroup>(gentleman.gameObject);
         shop.gentlemanText = B.LangText("Gentleman Text", gentleman.transform, "Gentleman: double coins", "绅士：双倍硬币", "紳士：雙倍硬幣", "Caballero: monedas dobles", "رجل نبيل: عملات مضاعفة").text;
         shop.gentlemanOwnedText = B.LangText("Gentleman Owned Text", gentleman.transform, "Owned", "已拥有", "已擁有", "Comprado", "مملوك").text;
@@ -258,9 +269,13 @@ public static class FirstScene
         BundlePopup(t, purchases);
     }
 
-    /// <summary>An IAP button: the Button the player taps and the IAPButton whose events the scene wires to PurchaseHandler.</summary>
-    static IAPButton Pack(Transform parent, PurchaseHandler purchases, string name, string productId, string label, Action<Product> onComplete)
+    /// <summary>
+    /// An IAP button: the Button the player taps and the IAPButton whose events the scene wires to
+    /// PurchaseHandler; the product is listed in the store with its price (the IAP catalogue).
+    /// </summary>
+    static IAPButton Pack(Transform parent, PurchaseHandler purchases, string name, string productId, decimal price, string label, Action<Product> onComplete)
     {
+        Store.AddProduct(productId, price, "USD");
         Button button = B.Button(name + " Button", parent, null, label);
         IAPButton iap = B.Add<IAPButton>(button.gameObject);
         iap.productId = productId;
@@ -308,7 +323,7 @@ public static class FirstScene
         bundle.purchaseAmount = B.Text("Purchase Amount", bundle.virtualPurchaseButton.transform);
         bundle.purchaseShop = B.Image("Purchase Shop", bundle.virtualPurchaseButton.transform, false);
 
-        bundle.welcomeBundlePurchaseButton = Pack(popup, purchases, "Welcome Bundle", "welcome_bundle", "$2.99", purchases.OnWeclomeBundlePurchaseComplete).GetComponent<Button>();
+        bundle.welcomeBundlePurchaseButton = Pack(popup, purchases, "Welcome Bundle", "welcome_bundle", 2.99m, "$2.99", purchases.OnWeclomeBundlePurchaseComplete).GetComponent<Button>();
         bundle.welcomeBundlePurchaseButton.gameObject.SetActive(false);
     }
 

@@ -280,11 +280,9 @@ public static class MainScene
         settings.mainPanel = global::Build.Moving("Settings Main Panel", menu, Vector3.zero, new Vector3(-1200f, 0f, 0f));
         Transform main = settings.mainPanel.transform;
         settings.facebookButton = Common.At(global::Build.Button("Facebook Toggle", main, () => settings.FacebookToggle()), 0f, 250f, 600f, 120f);
-        settings.facebookText = new List<LanguageText>
-        {
-            global::Build.LangText("Facebook Login Text", settings.facebookButton.transform, "Log in to Facebook", "登录 Facebook", "登入 Facebook", "Iniciar sesión en Facebook", "تسجيل الدخول إلى فيسبوك"),
-            global::Build.LangText("Facebook Logout Text", settings.facebookButton.transform, "Log out of Facebook", "退出 Facebook", "登出 Facebook", "Cerrar sesión en Facebook", "تسجيل الخروج من فيسبوك"),
-        };
+        // Login and logout strings share one Text; SettingsUI enables the one that shows.
+        LanguageText login = global::Build.LangText("Facebook Toggle Text", settings.facebookButton.transform, "Log in to Facebook", "登录 Facebook", "登入 Facebook", "Iniciar sesión en Facebook", "تسجيل الدخول إلى فيسبوك");
+        settings.facebookText = new List<LanguageText> { login, Common.SecondString(login, "Log out of Facebook", "退出 Facebook", "登出 Facebook", "Cerrar sesión en Facebook", "تسجيل الخروج من فيسبوك") };
         settings.restorePurchasesButton = Common.At(global::Build.Button("Restore Purchases", main, null), 0f, 100f, 600f, 120f);
         settings.restorePurchasesButtonText = global::Build.Text("Restore Purchases Text", settings.restorePurchasesButton.transform, "Restore purchases");
         Button reset = Common.At(global::Build.Button("Reset Save", main, () => settings.ResetSavePress()), 0f, -50f, 600f, 120f);

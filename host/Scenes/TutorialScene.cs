@@ -23,6 +23,7 @@ public static class TutorialScene
         B.Add<CanvasGroup>(startObject);
         StartScreen startScreen = B.Add<StartScreen>(startObject);
         startScreen.touchToStartText = B.Text("Touch To Start", startObject.transform, "Touch to start");
+        B.Fill(startScreen);
 
         TutorialPlayer player = Common.Player<TutorialPlayer>(cameras.transform);
         startScreen.player = player;
@@ -113,6 +114,7 @@ public static class TutorialScene
         tutorial.batteryTargetSmallPos = new Vector3(440f, 900f, 0f);
         tutorial.batteryPivotSmallPos = new Vector3(1f, 1f, 0f);
 
+        Common.CoinAnimation(t);
         Common.Pointer(t);
         return tutorial;
     }

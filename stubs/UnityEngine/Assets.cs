@@ -44,31 +44,34 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
+        // Named shader properties; a list (not a dictionary) so that Instantiate copies them.
+        sealed class Property
+        {
+            public string name;
+            public Color color;
+            public float value;
+            public Texture texture;
+        }
+
+        List<Property> m_Properties = new List<Property>();
+
+        Material()
+        {
+        }
 
         public Material(Shader shader)
         {
             this.shader = shader;
-            m_Colors["_Color"] = Color.white;
+            SetColor("_Color", Color.white);
         }
 
         public Material(Material source)
         {
             shader = source.shader;
             name = source.name;
-            foreach (KeyValuePair<string, Color> p in source.m_Colors)
+            foreach (Property p in source.m_Properties)
             {
-                m_Colors[p.Key] = p.Value;
-            }
-            foreach (KeyValuePair<string, float> p in source.m_Floats)
-            {
-                m_Floats[p.Key] = p.Value;
-            }
-            foreach (KeyValuePair<string, Texture> p in source.m_Textures)
-            {
-                m_Textures[p.Key] = p.Value;
+                m_Properties.Add(new Property { name = p.name, color = p.color, value = p.value, texture = p.texture });
             }
         }
 
@@ -86,42 +89,60 @@ namespace UnityEngine
             set { SetTexture("_MainTex", value); }
         }
 
+        Property Find(string name, bool create)
+        {
+            foreach (Property p in m_Properties)
+            {
+                if (p.name == name)
+                {
+                    return p;
+                }
+            }
+            if (!create)
+            {
+                return null;
+            }
+            Property added = new Property { name = name };
+            m_Properties.Add(added);
+            return added;
+        }
+
         public bool HasProperty(string name)
         {
-            return m_Colors.ContainsKey(name) || m_Floats.ContainsKey(name) || m_Textures.ContainsKey(name);
+            return Find(name, false) != null;
         }
 
         public void SetColor(string name, Color value)
         {
-            m_Colors[name] = value;
+            Find(name, true).color = value;
         }
 
         public Color GetColor(string name)
         {
-            Color c;
-            return m_Colors.TryGetValue(name, out c) ? c : new Color(0f, 0f, 0f, 0f);
+            Property p = Find(name, false);
+            return p != null ? p.color : new Color(0f, 0f, 0f, 0f);
         }
 
         public void SetFloat(string name, float value)
         {
-            m_Floats[name] = value;
+            Find(name, true).value = value;
         }
 
         public float GetFloat(string name)
         {
-            float f;
-            return m_Floats.TryGetValue(name, out f) ? f : 0f;
+            Property p = Find(name, false);
+            return p != null ? p.value : 0f;
         }
 
         public void SetTexture(string name, Texture value)
         {
-            m_Textures[name] = value;
+            Find(name, true).texture = value;
         }
 
         public Texture GetTexture(string name)
         {
-            Texture t;
-            return m_Textures.TryGetValue(name, out t) ? t : null;
+            Property p = Find(name, false);
+            return p != null ? p.texture : null;
         }
     }
 

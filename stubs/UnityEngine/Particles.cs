@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.ParticleSystem with its MainModule, TrailModule and MinMaxGradient (engine; not rebuilt).
-// No particles are drawn; the system keeps its play state (time from Time.time), emitted count and module values.
+// No particles are drawn; the system keeps its play state (time from Time.time; playOnAwake starts it on OnEnable), emitted
+// count and module values.
 using System.Collections.Generic;
 
 namespace UnityEngine
