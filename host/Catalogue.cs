@@ -113,6 +113,8 @@ public static class Catalogue
         {
             Case("Multi Case", new Currency(0, 0, 0, 300), 4, 2, "Multi Case", "多彩宝箱", "多彩寶箱", "Caja múltiple", "صندوق متعدد"),
         };
+        // The multi case prefab holds its type (GenerateNewCases sets the easy cases' types, not this one's).
+        HardCases[0].type = CaseHandler.CaseType.Multi;
     }
 
     static void Reward(RewardObject reward, string id, RewardTier tier, Currency cost, RewardTheme theme, string[] names)

@@ -148,6 +148,8 @@ public static class Commands
                 Console.Write(Show());
                 break;
             case "quit":
+                // A phone pauses an app before it closes it.
+                Engine.Pause(true);
                 Engine.Quit();
                 Quitting = true;
                 break;
@@ -289,14 +291,15 @@ public static class Commands
 
     /// <summary>
     /// What a button wired to Type.Method does: on the live instance (the type's static `instance`,
-    /// else the first live component of that type), or a static method. Arguments are parsed to the
-    /// parameter types (numbers, booleans, enum names, strings); missing optional ones take their defaults.
+    /// else the first live component of that type), or a static method (of the game, the host or a
+    /// stand-in). Arguments are parsed to the parameter types (numbers, booleans, enum names,
+    /// strings); missing optional ones take their defaults.
     /// </summary>
     static void Call(string target, List<string> args)
     {
         int dot = target.LastIndexOf('.');
         string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-        Type type = typeof(SaveManager).Assembly.GetType(typeName) ?? typeof(Commands).Assembly.GetType(typeName);
+        Type type = typeof(SaveManager).Assembly.GetType(typeName) ?? typeof(Commands).Assembly.GetType(typeName) ?? typeof(Engine).Assembly.GetType(typeName);
         if (type == null)
         {
             throw new ArgumentException("no type " + typeName);

@@ -46,6 +46,15 @@ public class SettingsUI : MonoBehaviour
     }
 
     /// <summary>
+    /// The Facebook events are static, so a menu destroyed with its scene must not stay subscribed.
+    /// </summary>
+    private void OnDestroy()
+    {
+        FacebookManager.FB_Login -= OnFacebookLogin;
+        FacebookManager.FB_Logout -= OnFacebookLogout;
+    }
+
+    /// <summary>
     /// Starts the menu hidden one screen-height below and the back button off-screen to the left,
     /// so ShowSettings can slide both in.
     /// </summary>

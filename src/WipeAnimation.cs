@@ -34,11 +34,12 @@ public class WipeAnimation : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes text already in the current language.
+	/// Shows the given text (already in the current language), opening the panel.
 	/// </summary>
 	public void ChangeText(string newText)
 	{
 		text.text = newText;
+		Wipe(0f);
 	}
 
 	void MoveTo(float target, float delay)

@@ -226,8 +226,8 @@ public static class MainScene
 
     /// <summary>
     /// "Leaderboard" (LeaderboardUI): its canvas group and scrim (hidden), the sliding menu with the
-    /// scroll bar, the entry parent and "Loading scores" text, the entry prefab, and the back button
-    /// "Leaderboard Back" → Hide.
+    /// scroll bar (→ SpawnMore), the entry parent and "Loading scores" text, the entry prefab, and
+    /// the back button "Leaderboard Back" → Hide.
     /// </summary>
     public static LeaderboardUI Leaderboard(Transform canvas)
     {
@@ -239,11 +239,13 @@ public static class MainScene
         board.leaderboardCanvas = global::Build.Group("Leaderboard Group", root.transform, 0f);
         board.leaderboardMenu = Common.Rect("Leaderboard Menu", board.leaderboardCanvas.transform, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
         global::Build.LangText("Leaderboard Title", board.leaderboardMenu, "Friends", "好友", "好友", "Amigos", "الأصدقاء");
-        board.leaderboardScrollbar = global::Build.Add<Scrollbar>("Leaderboard Scrollbar", board.leaderboardMenu);
+        board.leaderboardScrollbar = Common.At(global::Build.Add<Scrollbar>("Leaderboard Scrollbar", board.leaderboardMenu), 470f, 0f, 40f, 1500f);
         board.leaderboardScrollbar.value = 1f;
+        // Scrolling near the bottom spawns the next page of entries.
+        board.leaderboardScrollbar.onValueChanged.AddListener(value => board.SpawnMore());
         board.leaderboardEntryParent = Common.Rect("Leaderboard Entries", board.leaderboardMenu, Vector2.zero, new Vector2(1000f, 1500f));
         board.loadingScores = global::Build.LangText("Loading Scores", board.leaderboardMenu, "Loading scores...", "正在加载分数...", "正在載入分數...", "Cargando puntuaciones...", "جار تحميل النتائج...").text;
-        board.backButton = global::Build.Button("Leaderboard Back", board.leaderboardCanvas.transform, () => board.Hide(), "Back");
+        board.backButton = LangButton("Leaderboard Back", board.leaderboardCanvas.transform, () => board.Hide(), Back);
 
         GameObject entry = global::Build.Prefab("Leaderboard Entry", false, true);
         LeaderboardEntryPrefab entryPrefab = global::Build.Add<LeaderboardEntryPrefab>(entry);
@@ -258,9 +260,9 @@ public static class MainScene
 
     /// <summary>
     /// "Settings" (SettingsUI): canvas group and scrim (hidden), the sliding menu with the sound
-    /// sliders, the main panel ("Facebook Toggle", "Restore Purchases", "Reset Save", "Language",
-    /// "Credits", "Replay Tutorial") and the language panel (one button a language), and the back
-    /// button "Settings Back" → HideSettings.
+    /// sliders ("SFX Slider" → AdjustSFX, "BGM Slider" → AdjustBGM), the main panel ("Facebook
+    /// Toggle", "Restore Purchases", "Reset Save", "Language", "Credits", "Replay Tutorial") and the
+    /// language panel (one button a language), and the back button "Settings Back" → HideSettings.
     /// </summary>
     public static SettingsUI Settings(Transform canvas)
     {
@@ -274,8 +276,12 @@ public static class MainScene
         Transform menu = settings.settingsMenu;
         global::Build.LangText("Settings Title", menu, "Settings", "设置", "設定", "Ajustes", "الإعدادات");
 
+        Common.At(global::Build.LangText("SFX Label", menu, "Sound", "音效", "音效", "Sonido", "الصوت"), 0f, 660f, 700f, 60f);
         settings.sfxSlider = Common.At(global::Build.Add<Slider>("SFX Slider", menu), 0f, 600f, 700f, 60f);
+        settings.sfxSlider.onValueChanged.AddListener(value => settings.AdjustSFX());
+        Common.At(global::Build.LangText("BGM Label", menu, "Music", "音乐", "音樂", "Música", "الموسيقى"), 0f, 540f, 700f, 60f);
         settings.bgmSlider = Common.At(global::Build.Add<Slider>("BGM Slider", menu), 0f, 480f, 700f, 60f);
+        settings.bgmSlider.onValueChanged.AddListener(value => settings.AdjustBGM());
 
         settings.mainPanel = global::Build.Moving("Settings Main Panel", menu, Vector3.zero, new Vector3(-1200f, 0f, 0f));
         Transform main = settings.mainPanel.transform;
@@ -287,9 +293,9 @@ public static class MainScene
         settings.restorePurchasesButtonText = global::Build.Text("Restore Purchases Text", settings.restorePurchasesButton.transform, "Restore purchases");
         Button reset = Common.At(global::Build.Button("Reset Save", main, () => settings.ResetSavePress()), 0f, -50f, 600f, 120f);
         settings.resetSaveText = global::Build.Text("Reset Save Text", reset.transform, "Reset Save");
-        Common.At(global::Build.Button("Language", main, () => settings.Language(), "Language"), 0f, -200f, 600f, 120f);
-        Common.At(global::Build.Button("Credits", main, () => settings.Credits(), "Credits"), 0f, -350f, 600f, 120f);
-        Common.At(global::Build.Button("Replay Tutorial", main, () => settings.Tutorial(), "Tutorial"), 0f, -500f, 600f, 120f);
+        Common.At(LangButton("Language", main, () => settings.Language(), "Language", "语言", "語言", "Idioma", "اللغة"), 0f, -200f, 600f, 120f);
+        Common.At(LangButton("Credits", main, () => settings.Credits(), "Credits", "制作人员", "製作人員", "Créditos", "الاعتمادات"), 0f, -350f, 600f, 120f);
+        Common.At(LangButton("Replay Tutorial", main, () => settings.Tutorial(), "Tutorial", "教程", "教學", "Tutorial", "الدرس التعليمي"), 0f, -500f, 600f, 120f);
 
         settings.languagePanel = global::Build.Moving("Settings Language Panel", menu, Vector3.zero, new Vector3(1200f, 0f, 0f));
         string[] languages = { "English", "简体中文", "繁體中文", "Español", "العربية" };
@@ -299,9 +305,19 @@ public static class MainScene
             Common.At(global::Build.Button("Language " + i, settings.languagePanel.transform, () => settings.ChangeLanguage(language), languages[i]), 0f, 300f - i * 150f, 600f, 120f);
         }
 
-        settings.backButton = global::Build.Button("Settings Back", settings.settingsCanvas.transform, () => settings.HideSettings(), "Back");
+        settings.backButton = LangButton("Settings Back", settings.settingsCanvas.transform, () => settings.HideSettings(), Back);
         settings.buttonOnSprite = global::Build.Blank<Sprite>("Button On");
         settings.buttonOffSprite = global::Build.Blank<Sprite>("Button Off");
         return settings;
+    }
+
+    static readonly string[] Back = { "Back", "返回", "返回", "Atrás", "رجوع" };
+
+    /// <summary>A button wired to onClick whose label "NAME Text" is a LanguageText with the given strings.</summary>
+    static Button LangButton(string name, Transform parent, System.Action onClick, params string[] texts)
+    {
+        Button button = global::Build.Button(name, parent, onClick);
+        global::Build.LangText(name + " Text", button.transform, texts);
+        return button;
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.UI controls (engine; not rebuilt): Selectable, Button, Toggle, ToggleGroup, Slider,
-// Scrollbar and ScrollRect. Nothing is drawn; values, groups and events behave as Unity's. The host taps a control
+// Stand-in for Unity's UnityEngine.UI controls (engine; not rebuilt): Selectable, Button, Toggle, ToggleGroup, Slider and
+// Scrollbar (dragged by their handles), and ScrollRect. Nothing is drawn; values, groups and events behave as Unity's. The host taps a control
 // through OnPointerClick, which (as in Unity) does nothing unless the control is active and interactable, counting
 // the CanvasGroups above it.
 using System.Collections.Generic;
@@ -265,7 +265,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
+    public class Slider : Selectable, IDragHandler
     {
         public class SliderEvent : UnityEvent<float>
         {
@@ -330,6 +330,18 @@ namespace UnityEngine.UI
             Set(input, false);
         }
 
+        // A drag along a horizontal slider: the handle follows the finger, so the value moves by the
+        // dragged share of the slider's width.
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            RectTransform rect = transform as RectTransform;
+            if (!IsActive() || !IsInteractable() || rect == null || rect.sizeDelta.x <= 0f)
+            {
+                return;
+            }
+            normalizedValue += eventData.delta.x / rect.sizeDelta.x;
+        }
+
         void Set(float input, bool sendCallback)
         {
             float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
@@ -349,7 +361,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Selectable
+    public class Scrollbar : Selectable, IDragHandler
     {
         public class ScrollEvent : UnityEvent<float>
         {
@@ -377,6 +389,18 @@ namespace UnityEngine.UI
                 m_Value = v;
                 m_OnValueChanged.Invoke(v);
             }
+        }
+
+        // A drag of the handle of a vertical scroll bar (1 at the top): the value follows the
+        // finger by the dragged share of the bar's height.
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            RectTransform rect = transform as RectTransform;
+            if (!IsActive() || !IsInteractable() || rect == null || rect.sizeDelta.y <= 0f)
+            {
+                return;
+            }
+            value += eventData.delta.y / rect.sizeDelta.y;
         }
     }
 

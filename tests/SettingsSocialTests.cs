@@ -1,0 +1,114 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using ArabicSupport;
+using Facebook.Unity;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 7, jobs J20, J22, J23 and J30: settings, languages, Facebook and the back button, played
+/// through Main's settings and start screen from a completed-tutorial save.
+/// </summary>
+public class SettingsSocialTests : HostFixture
+{
+    /// <summary>Boots into Main, closes the Facebook popup and, with settings=true, opens settings through the more buttons.</summary>
+    void BootMain(Action<SaveData> change = null, bool settings = true)
+    {
+        WriteSave(save =>
+        {
+            save.tutorialStep = TutorialStep.Complete;
+            save.lastCaseGeneration = DateTime.Now;
+            if (change != null)
+            {
+                change(save);
+            }
+        });
+        Boot();
+        Run("wait 8", "click \"Facebook Close Button\"", "wait 1", "click \"More Buttons\"", "wait 1");
+        Assert.Equal("Main", Scene);
+        if (settings)
+        {
+            Run("click Settings", "wait 1");
+            Assert.Contains("Settings Title: Settings", Screen);
+        }
+    }
+
+    static SaveData SavedOnDisk()
+    {
+        using (FileStream file = File.OpenRead(GLOBALS.PATH_SAVE_DATA))
+        {
+            return (SaveData)new BinaryFormatter().Deserialize(file);
+        }
+    }
+
+    [Fact]
+    public void TheArabicButtonReTextsEveryLanguageTextReshaped()
+    {
+        BootMain();
+        Run("click Language", "wait 1", "click \"Language 4\"", "wait 1");
+
+        Assert.Equal(Language.Arabic, SaveManager.instance.saveData.languageSetting);
+        LanguageText[] texts = UnityEngine.Object.FindObjectsOfType<LanguageText>().Where(t => t.isActiveAndEnabled).ToArray();
+        Assert.True(texts.Length > 20, "the screen holds many language texts");
+        Assert.All(texts, t => Assert.Equal(ArabicFixer.Fix(t.languageText[4], true, true), t.text.text));
+        // Reshaped: the letters are in their joined presentation forms.
+        string title = Commands.Texts().Single(line => line.StartsWith("Settings Title: ")).Substring(16);
+        Assert.All(title.Where(c => c != ' '), c => Assert.InRange(c, '\uFB50', '\uFEFF'));
+    }
+
+    [Fact]
+    public void TheFourthResetPressClearsTheSaveAndStartsTheTutorial()
+    {
+        BootMain(save =>
+        {
+            save.player_highScore = 42;
+            save.player_currency = new Currency(10, 20, 30, 40);
+        });
+        Run("click \"Reset Save\"", "click \"Reset Save\"", "click \"Reset Save\"");
+        Assert.Contains("Click</color> <color=yellow>1</color>", Screen);
+        Assert.Equal(42, SavedOnDisk().player_highScore);
+
+        Run("click \"Reset Save\"", "wait 5");
+        Assert.Equal("Tutorial", Scene);
+        SaveData saved = SavedOnDisk();
+        Assert.Equal(TutorialStep.Intro, saved.tutorialStep);
+        Assert.Equal(0, saved.player_highScore);
+        Assert.Equal(0, saved.player_currency.GetTotal());
+        Assert.Contains("Score Text: 0", Screen);
+    }
+
+    [Fact]
+    public void AfterAFacebookLoginTheLeaderboardShowsTheScoreThePlayerPosted()
+    {
+        FacebookStandIn.Reset();
+        FacebookStandIn.SetScore("2001", "Ann", 50);
+        FacebookStandIn.SetScore("2002", "Bob", 30);
+        BootMain(save => save.player_highScore = 42);
+
+        Run("click \"Facebook Toggle\"", "wait 1");
+        Assert.Contains("Facebook Toggle Text: Log out of Facebook", Screen);
+        Run("click \"Settings Back\"", "wait 1", "click Facebook", "wait 1");
+
+        string[] board = Commands.Texts().SkipWhile(line => !line.StartsWith("Leaderboard Title")).Skip(1).Take(9).ToArray();
+        Assert.Equal(new[]
+        {
+            "Rank: 1", "Display Name: Ann", "Entry Score: 50",
+            "Rank: 2", "Display Name: Player", "Entry Score: 42",
+            "Rank: 3", "Display Name: Bob", "Entry Score: 30",
+        }, board);
+    }
+
+    [Fact]
+    public void EscapeClosesTheOpenSettings()
+    {
+        BootMain();
+        Run("drag \"SFX Slider\" -350 0", "key Escape", "wait 1");
+
+        Assert.DoesNotContain("Settings Title", Screen);
+        Assert.Contains("Touch To Start Text: Touch to start", Screen);
+        // Closing saved the sound setting the slider set.
+        Assert.Equal(0.5f, SaveManager.instance.saveData.sfxSetting, 3);
+    }
+}
