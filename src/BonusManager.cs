@@ -307,7 +307,7 @@ public class BonusManager : MonoBehaviour
         {
             onActionsCoins.Add(PrizeManager.instance.EquipButton);
             equipStringCoins.Add(LanguageController.instance.equipString[(int)LanguageController.language]);
-            // equipMenu is true only for cosmetic prizes; itemCosts and the last string list stay
+            // _rental is true only for cosmetic prizes; itemCosts and the last string list stay
             // empty here.
             PrizeManager.instance.Show(onActionsCoins, equipStringCoins, itemCosts, items, new List<string>() , _rental: true, _noDuplicate: false);
         }

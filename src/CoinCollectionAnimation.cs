@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Coins fly from where they were won to the coin counter. Play's callback runs when its coin
-/// arrives; PlayMany credits the coins itself.
+/// Coins fly from where they were won to the coin counter and play the collect sound there.
+/// Play's callback runs when its coin arrives; PlayMany credits the coins itself.
 /// </summary>
 public class CoinCollectionAnimation : MonoBehaviour
 {
@@ -48,7 +48,8 @@ public class CoinCollectionAnimation : MonoBehaviour
 			return;
 		}
 
-		CurrencyManager.instance.AddCurrency(amount);
+		// Each coin plays the collect sound as it arrives.
+		CurrencyManager.instance.AddCurrency(amount, false);
 
 		if (amount.green > 0)
 		{
@@ -98,6 +99,8 @@ public class CoinCollectionAnimation : MonoBehaviour
 		{
 			Destroy(coin.gameObject);
 		}
+
+		AudioManager.instance.PlayAudioClip(SFXType.Collect);
 
 		if (onComplete != null)
 		{

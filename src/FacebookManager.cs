@@ -524,8 +524,8 @@ public class FacebookManager : MonoBehaviour
 
                     if (newScore && newScoreIndex != -1)
                     {
-                        // Existing entries are updated in place. The list is only re-sorted when
-                        // an entry is added.
+                        // Existing entries are updated in place; the list is re-sorted after the
+                        // merge.
                         FriendScores[newScoreIndex].score = friendData.data[i].score;
                         if(PersonalScore != null && FriendScores[newScoreIndex].id == PersonalScore.id)
                         {
@@ -548,11 +548,11 @@ public class FacebookManager : MonoBehaviour
                         }
                         
                         FriendScores.Add(new FBUserScore(friendData.data[i]));
-                        // Sorted by score descending, then by name descending. For example, 50
-                        // Ann, 50 Bob and 70 Cy become Cy, Bob, Ann.
-                        FriendScores = FriendScores.OrderByDescending(data => data.score).ThenByDescending(data => data.name).ToList();
                     }
                 }
+                // Sorted by score descending, then by name descending. For example, 50 Ann, 50 Bob
+                // and 70 Cy become Cy, Bob, Ann.
+                FriendScores = FriendScores.OrderByDescending(data => data.score).ThenByDescending(data => data.name).ToList();
             }
 
             // Iterating backwards keeps RemoveAt from skipping entries. Scores of zero or less,

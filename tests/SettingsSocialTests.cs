@@ -80,23 +80,27 @@ public class SettingsSocialTests : HostFixture
     }
 
     [Fact]
-    public void AfterAFacebookLoginTheLeaderboardShowsTheScoreThePlayerPosted()
+    public void AfterAFacebookLoginTheLeaderboardShowsTheHighScoreThePlayerPosted()
     {
         FacebookStandIn.Reset();
         FacebookStandIn.SetScore("2001", "Ann", 50);
-        FacebookStandIn.SetScore("2002", "Bob", 30);
-        BootMain(save => save.player_highScore = 42);
-
+        FacebookStandIn.SetScore("2002", "Bob", 12);
+        BootMain(save => save.player_highScore = 5);
         Run("click \"Facebook Toggle\"", "wait 1");
         Assert.Contains("Facebook Toggle Text: Log out of Facebook", Screen);
-        Run("click \"Settings Back\"", "wait 1", "click Facebook", "wait 1");
+
+        // A run held in the middle beats the high score of 5; the game over posts it.
+        Run("click \"Settings Back\"", "wait 1", "click \"Touch To Start\"", "touch 540 1200", "wait 12", "release", "wait 8",
+            "click \"No Thanks\"", "wait 4", "click Restart", "wait 4", "click \"More Buttons\"", "wait 1", "click Facebook", "wait 1");
+        int best = SaveManager.instance.saveData.player_highScore;
+        Assert.InRange(best, 13, 49);
 
         string[] board = Commands.Texts().SkipWhile(line => !line.StartsWith("Leaderboard Title")).Skip(1).Take(9).ToArray();
         Assert.Equal(new[]
         {
             "Rank: 1", "Display Name: Ann", "Entry Score: 50",
-            "Rank: 2", "Display Name: Player", "Entry Score: 42",
-            "Rank: 3", "Display Name: Bob", "Entry Score: 30",
+            "Rank: 2", "Display Name: Player", "Entry Score: " + best,
+            "Rank: 3", "Display Name: Bob", "Entry Score: 12",
         }, board);
     }
 
