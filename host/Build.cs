@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -31,8 +30,8 @@ public static class Build
         };
     }
 
-    /// <summary>Switches on the roots made so far (Build.Scene calls it after the builder).</summary>
-    public static void Activate()
+    /// <summary>Switches on the roots made so far, in the order they were made.</summary>
+    static void Activate()
     {
         List<GameObject> roots = new List<GameObject>(pending);
         pending.Clear();
@@ -109,17 +108,21 @@ public static class Build
     /// <summary>AddComponent, then the serialized defaults (see the class comment).</summary>
     public static T Add<T>(GameObject go) where T : Component
     {
-        // A transform is already there; any other component is added (several of a type are allowed).
-        T component = typeof(Transform).IsAssignableFrom(typeof(T)) ? go.GetComponent<T>() : go.AddComponent<T>();
+        T component = go.AddComponent<T>();
         Defaults(component);
         return component;
     }
 
     /// <summary>A new object holding one component.</summary>
-    public static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component
+    public static T Add<T>(string name, Transform parent = null) where T : Component
     {
-        bool ui = typeof(Graphic).IsAssignableFrom(typeof(T)) || typeof(Selectable).IsAssignableFrom(typeof(T)) || typeof(T) == typeof(CanvasGroup);
-        return Add<T>(ui ? UI(name, parent, active) : Obj(name, parent, active));
+        return Add<T>(IsUI(typeof(T)) ? UI(name, parent) : Obj(name, parent));
+    }
+
+    /// <summary>Whether a component lives on a UI object (a RectTransform).</summary>
+    static bool IsUI(Type type)
+    {
+        return typeof(Graphic).IsAssignableFrom(type) || typeof(Selectable).IsAssignableFrom(type) || type == typeof(CanvasGroup);
     }
 
     /// <summary>A data asset (ScriptableObject) with its name and serialized defaults.</summary>
@@ -164,7 +167,7 @@ public static class Build
         return blank;
     }
 
-    /// <summary>Sets a field (public or private, inherited too) by name. Lists and arrays convert into each other.</summary>
+    /// <summary>Sets a field (public or private, inherited too) by name.</summary>
     public static void Set(object target, string field, object value)
     {
         FieldInfo info = Field(target.GetType(), field);
@@ -172,21 +175,10 @@ public static class Build
         {
             throw new ArgumentException(target.GetType().Name + " has no field " + field);
         }
-        info.SetValue(target, Convert(value, info.FieldType));
+        info.SetValue(target, value);
     }
 
-    /// <summary>Reads a field (public or private, inherited too) by name.</summary>
-    public static T Get<T>(object target, string field)
-    {
-        FieldInfo info = Field(target.GetType(), field);
-        if (info == null)
-        {
-            throw new ArgumentException(target.GetType().Name + " has no field " + field);
-        }
-        return (T)info.GetValue(target);
-    }
-
-    public static FieldInfo Field(Type type, string field)
+    static FieldInfo Field(Type type, string field)
     {
         for (Type t = type; t != null; t = t.BaseType)
         {
@@ -197,46 +189,6 @@ public static class Build
             }
         }
         return null;
-    }
-
-    static object Convert(object value, Type to)
-    {
-        if (value == null || to.IsInstanceOfType(value))
-        {
-            return value;
-        }
-        if (value is IEnumerable items && !(value is string))
-        {
-            Type element = to.IsArray ? to.GetElementType() : (to.IsGenericType ? to.GetGenericArguments()[0] : null);
-            if (element != null)
-            {
-                IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-                foreach (object item in items)
-                {
-                    list.Add(Convert(item, element));
-                }
-                if (to.IsArray)
-                {
-                    Array array = Array.CreateInstance(element, list.Count);
-                    list.CopyTo(array, 0);
-                    return array;
-                }
-                return list;
-            }
-        }
-        if (typeof(Component).IsAssignableFrom(to) && value is GameObject go)
-        {
-            return go.GetComponent(to);
-        }
-        if (to == typeof(GameObject) && value is Component c)
-        {
-            return c.gameObject;
-        }
-        if (to.IsEnum)
-        {
-            return Enum.ToObject(to, value);
-        }
-        return System.Convert.ChangeType(value, to);
     }
 
     /// <summary>
@@ -357,8 +309,7 @@ public static class Build
         }
         if (typeof(Component).IsAssignableFrom(type))
         {
-            bool ui = typeof(Graphic).IsAssignableFrom(type) || typeof(Selectable).IsAssignableFrom(type) || type == typeof(CanvasGroup);
-            GameObject go = ui ? UI(name, parent) : Obj(name, parent);
+            GameObject go = IsUI(type) ? UI(name, parent) : Obj(name, parent);
             if (typeof(Selectable).IsAssignableFrom(type))
             {
                 go.AddComponent<Image>();
@@ -379,31 +330,47 @@ public static class Build
         }
     }
 
-    /// <summary>A screen canvas (1080×1920): a UI object holding a Canvas.</summary>
-    public static Canvas Canvas(string name, Transform parent = null, bool active = true)
+    /// <summary>A 1080×1920 UI canvas root drawn through the given camera (null: overlay).</summary>
+    public static Canvas Canvas(string name, Camera camera = null)
     {
-        GameObject go = UI(name, parent, active);
-        ((RectTransform)go.transform).sizeDelta = new Vector2(1080f, 1920f);
-        return Add<Canvas>(go);
+        Canvas canvas = Add<Canvas>(Rect(name, null, Vector2.zero, ScreenSize).gameObject);
+        canvas.worldCamera = camera;
+        return canvas;
+    }
+
+    /// <summary>The screen, 1080×1920 pixels.</summary>
+    public static readonly Vector2 ScreenSize = new Vector2(1080f, 1920f);
+
+    /// <summary>A RectTransform child at a local position with a size.</summary>
+    public static RectTransform Rect(string name, Transform parent, Vector2 localPosition, Vector2 size)
+    {
+        return At((RectTransform)UI(name, parent).transform, localPosition.x, localPosition.y, size.x, size.y);
+    }
+
+    /// <summary>Places a UI element: local position and size.</summary>
+    public static T At<T>(T component, float x, float y, float width, float height) where T : Component
+    {
+        RectTransform rect = (RectTransform)component.transform;
+        rect.localPosition = new Vector3(x, y, 0f);
+        rect.sizeDelta = new Vector2(width, height);
+        return component;
     }
 
     /// <summary>
-    /// A panel with AnimatedUIMovement that moves between two marker RectTransforms, its siblings
-    /// "NAME Shown" and "NAME Hidden" at the given local positions; it starts at the shown place.
+    /// An AnimatedUIMovement on the given UI object, with "Shown" and "Hidden" marker rects beside it
+    /// (shown at the object's place, hidden offset by hiddenOffset) and the object's Image/Text.
     /// </summary>
-    public static AnimatedUIMovement Moving(string name, Transform parent, Vector3 shown, Vector3 hidden, bool active = true)
+    public static AnimatedUIMovement Movement(GameObject target, Vector2 hiddenOffset)
     {
-        RectTransform shownMarker = (RectTransform)UI(name + " Shown", parent).transform;
-        shownMarker.localPosition = shown;
-        RectTransform hiddenMarker = (RectTransform)UI(name + " Hidden", parent).transform;
-        hiddenMarker.localPosition = hidden;
-        GameObject go = UI(name, parent, active);
-        go.transform.localPosition = shown;
-        AnimatedUIMovement moving = Add<AnimatedUIMovement>(go);
-        moving.shown = shownMarker;
-        moving.hidden = hiddenMarker;
-        moving.rectTransform = (RectTransform)go.transform;
-        return moving;
+        RectTransform rect = (RectTransform)target.transform;
+        AnimatedUIMovement movement = Add<AnimatedUIMovement>(target);
+        movement.rectTransform = rect;
+        Transform parent = rect.parent;
+        movement.shown = Rect(target.name + " Shown", parent, rect.localPosition, rect.sizeDelta);
+        movement.hidden = Rect(target.name + " Hidden", parent, (Vector2)rect.localPosition + hiddenOffset, rect.sizeDelta);
+        movement.icon = target.GetComponent<Image>();
+        movement.text = target.GetComponentInChildren<Text>(true);
+        return movement;
     }
 
     /// <summary>A UI Text showing the given string.</summary>
@@ -431,9 +398,9 @@ public static class Build
     }
 
     /// <summary>A CanvasGroup at the given alpha; interactable and blocking raycasts when visible.</summary>
-    public static CanvasGroup Group(string name, Transform parent, float alpha = 1f, bool active = true)
+    public static CanvasGroup Group(string name, Transform parent, float alpha = 1f)
     {
-        CanvasGroup group = Add<CanvasGroup>(UI(name, parent, active));
+        CanvasGroup group = Add<CanvasGroup>(UI(name, parent));
         group.alpha = alpha;
         group.interactable = alpha > 0f;
         group.blocksRaycasts = alpha > 0f;
@@ -461,6 +428,14 @@ public static class Build
         return button;
     }
 
+    /// <summary>A button wired to onClick whose label "NAME Text" is a LanguageText with the given strings.</summary>
+    public static Button LangButton(string name, Transform parent, Action onClick, params string[] texts)
+    {
+        Button button = Button(name, parent, onClick);
+        LangText(name + " Text", button.transform, texts);
+        return button;
+    }
+
     /// <summary>A per-language list in Language order (English, Chinese Simplified, Chinese Traditional, Spanish, Arabic); missing entries repeat the first.</summary>
     public static List<string> L(params string[] texts)
     {
@@ -476,23 +451,5 @@ public static class Build
     public static List<T> List<T>(params T[] items)
     {
         return new List<T>(items);
-    }
-
-    /// <summary>The first object named name under root (inactive ones too), depth first.</summary>
-    public static Transform Find(Transform root, string name)
-    {
-        if (root.name == name)
-        {
-            return root;
-        }
-        for (int i = 0; i < root.childCount; i++)
-        {
-            Transform found = Find(root.GetChild(i), name);
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
     }
 }

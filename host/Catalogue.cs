@@ -18,7 +18,7 @@ public static class Catalogue
     public static List<BundleObject> Bundles;
     public static List<CoinRewardObject> Coins;
     public static List<CharacterGroup> Groups;
-    public static AccessoryRewardObject None, Gentleman;
+    public static AccessoryRewardObject Gentleman;
     public static BundleObject WelcomeBundle;
     /// <summary>Coin sprites by colour: green, yellow, red, universal (CurrencyManager.coinSprites).</summary>
     public static Sprite[] CoinSprites;
@@ -34,14 +34,14 @@ public static class Catalogue
         };
 
         // Tracks
-        TrackRewardObject bbTheme = Track("T_000000", RewardTier.Free, new Currency(), BGMType.Main_Theme, BGMType.Shielded_Main_Theme, 128,
-            "BB Theme", "BB 主题曲", "BB 主題曲", "Tema BB", "لحن BB");
+        TrackRewardObject mainTheme = Track("T_000000", RewardTier.Free, new Currency(), BGMType.Main_Theme, BGMType.Shielded_Main_Theme, 128,
+            "Main Theme", "主题曲", "主題曲", "Tema principal", "اللحن الرئيسي");
         TrackRewardObject electro = Track("T_000001", RewardTier.Common, new Currency(150, 0, 0, 0), BGMType.Electro_Hiphop, BGMType.Shielded_Electro_Hiphop, 100,
             "Electro Hip-Hop", "电子嘻哈", "電子嘻哈", "Electro Hip-Hop", "إلكترو هيب هوب");
-        Tracks = Build.List(bbTheme, electro);
+        Tracks = Build.List(mainTheme, electro);
 
         // Accessories (before the characters: every character rig holds a positioner per part)
-        None = Accessory("A_000000", RewardTier.Free, new Currency(), RewardTheme.All, false, "None", "无", "無", "Ninguno", "لا شيء");
+        AccessoryRewardObject none = Accessory("A_000000", RewardTier.Free, new Currency(), RewardTheme.All, false, "None", "无", "無", "Ninguno", "لا شيء");
         AccessoryRewardObject shades = Accessory("A_000001", RewardTier.Common, new Currency(150, 0, 0, 0), RewardTheme.Eyewear, true,
             "Shades", "墨镜", "墨鏡", "Gafas de sol", "نظارات شمسية");
         AccessoryRewardObject sneakers = Accessory("A_000002", RewardTier.Common, new Currency(0, 150, 0, 0), RewardTheme.Footwear, true,
@@ -55,13 +55,13 @@ public static class Catalogue
         // Premium: sold only through the shop's IAP button; worn, it doubles the coins collected (Coin.cs).
         Gentleman = Accessory("A_000006", RewardTier.Premium, new Currency(), RewardTheme.Face, true,
             "Gentleman", "绅士", "紳士", "Caballero", "رجل نبيل");
-        Accessories = Build.List(None, shades, sneakers, topHat, crown, halo, Gentleman);
+        Accessories = Build.List(none, shades, sneakers, topHat, crown, halo, Gentleman);
 
         // Characters, each with its free default skin
         Characters = new List<CharacterRewardObject>();
         Skins = new List<SkinRewardObject>();
-        CharacterRewardObject boy = Character("C_000000", RewardTier.Free, new Currency(), new Color(0.2f, 0.8f, 1f), new Color(0.1f, 0.4f, 0.9f), new Color(1f, 0.9f, 0.2f), new Color(0.05f, 0.1f, 0.25f),
-            "Battery Boy", "电池男孩", "電池男孩", "Chico Batería", "فتى البطارية");
+        CharacterRewardObject volt = Character("C_000000", RewardTier.Free, new Currency(), new Color(0.2f, 0.8f, 1f), new Color(0.1f, 0.4f, 0.9f), new Color(1f, 0.9f, 0.2f), new Color(0.05f, 0.1f, 0.25f),
+            "Volt", "伏特", "伏特", "Volt", "فولت");
         CharacterRewardObject girl = Character("C_000001", RewardTier.Rare, new Currency(0, 300, 0, 0), new Color(1f, 0.4f, 0.7f), new Color(0.7f, 0.2f, 0.9f), new Color(1f, 1f, 1f), new Color(0.2f, 0.05f, 0.2f),
             "Battery Girl", "电池女孩", "電池女孩", "Chica Batería", "فتاة البطارية");
         CharacterRewardObject man = Character("C_000002", RewardTier.Epic, new Currency(0, 0, 300, 0), new Color(0.3f, 1f, 0.3f), new Color(0.1f, 0.6f, 0.1f), new Color(1f, 0.5f, 0f), new Color(0.02f, 0.15f, 0.05f),
@@ -70,20 +70,20 @@ public static class Catalogue
             "Battery Bot", "电池机器人", "電池機器人", "Robot Batería", "روبوت البطارية");
         foreach (CharacterRewardObject c in Characters)
         {
-            c.defaultTrack = bbTheme;
-            c.defaultAccessory = None;
+            c.defaultTrack = mainTheme;
+            c.defaultAccessory = none;
         }
         girl.defaultTrack = electro;
 
         // More skins
-        Skin("S_000010", boy, RewardTier.Common, new Currency(150, 0, 0, 0), RewardTheme.All, "Gold", "黄金", "黃金", "Oro", "ذهبي");
+        Skin("S_000010", volt, RewardTier.Common, new Currency(150, 0, 0, 0), RewardTheme.All, "Gold", "黄金", "黃金", "Oro", "ذهبي");
         Skin("S_000011", girl, RewardTier.Rare, new Currency(0, 300, 0, 0), RewardTheme.All, "Chrome", "铬金属", "鉻金屬", "Cromo", "كروم");
-        Skin("S_000012", boy, RewardTier.Epic, new Currency(0, 0, 300, 0), RewardTheme.Halloween, "Pumpkin", "南瓜", "南瓜", "Calabaza", "يقطين");
-        SkinRewardObject diamond = Skin("S_000013", boy, RewardTier.Legendary, new Currency(0, 0, 0, 900), RewardTheme.All, "Diamond", "钻石", "鑽石", "Diamante", "ماسي");
+        Skin("S_000012", volt, RewardTier.Epic, new Currency(0, 0, 300, 0), RewardTheme.Halloween, "Pumpkin", "南瓜", "南瓜", "Calabaza", "يقطين");
+        SkinRewardObject diamond = Skin("S_000013", volt, RewardTier.Legendary, new Currency(0, 0, 0, 900), RewardTheme.All, "Diamond", "钻石", "鑽石", "Diamante", "ماسي");
 
         Groups = new List<CharacterGroup>
         {
-            new CharacterGroup { label = "Classic", charList = Build.List(boy, girl, man) },
+            new CharacterGroup { label = "Classic", charList = Build.List(volt, girl, man) },
             new CharacterGroup { label = "Special", charList = Build.List(bot) },
         };
 

@@ -14,7 +14,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The console program that plays Unity's part: `Host [data folder]`, then one command a line on
 /// standard input (see Commands). The data folder is Application.persistentDataPath, where the save
-/// file and PlayerPrefs live; without one it is ~/.local/share/BatteryBoy (the local application
+/// file and PlayerPrefs live; without one it is ~/.local/share/battery-runner (the local application
 /// data folder of the user).
 /// </summary>
 public static class Program
@@ -42,7 +42,7 @@ public static class Program
 
     public static string DefaultDataPath()
     {
-        return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "BatteryBoy");
+        return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "battery-runner");
     }
 }
 
@@ -66,24 +66,12 @@ public static class Commands
 
         SceneManager.RegisterScene(FirstScene.Name, Build.Scene(FirstScene.Build));
         SceneManager.RegisterScene("Tutorial", Build.Scene(TutorialScene.Build));
-        Register("Main", "MainScene");
-        Register("Pinball", "PinballScene");
-        Register("CharacterSelect", "CharacterSelectScene");
+        SceneManager.RegisterScene("Main", Build.Scene(MainScene.Build));
+        SceneManager.RegisterScene("Pinball", Build.Scene(PinballScene.Build));
+        SceneManager.RegisterScene("CharacterSelect", Build.Scene(CharacterSelectScene.Build));
         SceneManager.RegisterScene("Credits", Build.Scene(CreditsScene.Build));
 
         SceneManager.LoadScene(FirstScene.Name);
-    }
-
-    /// <summary>
-    /// Registers the scene built by `public static void Build()` of the host class builderType
-    /// (host/Scenes/*Scene.cs). Looked up by name so the host still builds while a scene file is
-    /// being written; such a scene loads empty, with a note.
-    /// </summary>
-    static void Register(string scene, string builderType)
-    {
-        MethodInfo build = typeof(Commands).Assembly.GetType(builderType)?.GetMethod("Build", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
-        Action builder = build != null ? (Action)Delegate.CreateDelegate(typeof(Action), build) : () => Debug.Log("(scene " + scene + " has no builder yet)");
-        SceneManager.RegisterScene(scene, Build.Scene(builder));
     }
 
     /// <summary>Runs one command line; errors are printed, not thrown.</summary>

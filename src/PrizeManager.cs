@@ -459,6 +459,9 @@ public class PrizeManager : MonoBehaviour
             }
             else
             {
+                CoinCollectionAnimation.instance.PlayMany(amountToGive, CameraMovement.instance.canvasCamera.ViewportToScreenPoint(new Vector3(0.5f, -0.1f, 0)));
+                amountToGive = new Currency(0, 0, 0, 0);
+
                 if (hideCanvasGroup)
                 {
                     RenderSettings.fog = isFogEnabled;

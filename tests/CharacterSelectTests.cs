@@ -84,7 +84,7 @@ public class CharacterSelectTests : HostFixture
             save.player_unlocks["C_000001"] = true;
             save.player_unlocks["A_000001"] = true;
         });
-        Assert.Contains("Character Name: Battery Boy", Screen);
+        Assert.Contains("Character Name: Volt", Screen);
         Run("drag \"Platform Drag\" -300 0", "wait 1");
         string screen = Screen;
         Assert.Contains("Character Name: Battery Girl", screen);
@@ -112,14 +112,7 @@ public class CharacterSelectTests : HostFixture
         Assert.DoesNotContain("Prize Button 0 Text", Screen);
 
         Store.answerPaid = true;
-        try
-        {
-            Run("click \"Coins Small Button\"", "wait 2");
-        }
-        finally
-        {
-            Store.answerPaid = false;
-        }
+        Run("click \"Coins Small Button\"", "wait 2");
         Assert.Contains("Prize Button 0 Text: Continue", Screen);
         Run("click \"Prize Button 0\"", "wait 2");
         Assert.Equal(200, CurrencyManager.instance.Currency.universal);

@@ -1,16 +1,21 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
+using Facebook.Unity;
+using GooglePlayGames;
+using Notifications;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 // One engine per process: the tests share it, one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Base of the tests that play the game through the host: each test starts from a reset engine
-/// and a fresh, empty persistentDataPath, boots the first scene through Commands (as the program
-/// does), and feeds it the host's commands.
+/// Base of the tests that play the game through the host: each test starts from a reset engine,
+/// empty stand-in servers (Facebook, Play Games), no scheduled phone notifications, a store that
+/// answers unpaid and a fresh, empty persistentDataPath, boots the first scene through Commands
+/// (as the program does), and feeds it the host's commands.
 /// </summary>
 public abstract class HostFixture : IDisposable
 {
@@ -19,7 +24,11 @@ public abstract class HostFixture : IDisposable
     protected HostFixture()
     {
         Engine.Reset();
-        DataPath = Path.Combine(Path.GetTempPath(), "batteryboy-test-" + Guid.NewGuid().ToString("N"));
+        FacebookStandIn.Reset();
+        PlayGamesStandIn.Reset();
+        PhoneNotifications.CancelAll();
+        Store.answerPaid = false;
+        DataPath = Path.Combine(Path.GetTempPath(), "battery-runner-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataPath);
         Application.SetPersistentDataPath(DataPath);
     }

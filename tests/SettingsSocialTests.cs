@@ -82,7 +82,6 @@ public class SettingsSocialTests : HostFixture
     [Fact]
     public void AfterAFacebookLoginTheLeaderboardShowsTheHighScoreThePlayerPosted()
     {
-        FacebookStandIn.Reset();
         FacebookStandIn.SetScore("2001", "Ann", 50);
         FacebookStandIn.SetScore("2002", "Bob", 12);
         BootMain(save => save.player_highScore = 5);

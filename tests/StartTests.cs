@@ -14,7 +14,7 @@ public class StartTests : HostFixture
         Assert.True(File.Exists(GLOBALS.PATH_SAVE_DATA), "a new save file is written");
         Assert.Equal(TutorialStep.Intro, SaveManager.instance.saveData.tutorialStep);
         string screen = Screen;
-        Assert.Contains("Battery Boy runs on your phone's battery!", screen);
+        Assert.Contains("Your battery runs on your phone's battery!", screen);
         Assert.Contains("% Battery", screen);
     }
 

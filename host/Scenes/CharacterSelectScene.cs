@@ -18,13 +18,11 @@ public static class CharacterSelectScene
 {
     public static void Build()
     {
-        CameraMovement cameras = Common.Cameras();
-        Common.Rhythm();
-        Common.Colors(new[] { cameras.GetComponent<Camera>(), cameras.backgroundCamera });
+        CameraMovement cameras = Common.Stage(true);
 
         CharacterPlatformHolder holder = Platforms();
 
-        Canvas canvas = Common.Canvas("Character Select Canvas", cameras.canvasCamera);
+        Canvas canvas = B.Canvas("Character Select Canvas", cameras.canvasCamera);
         Transform ui = canvas.transform;
         CharacterSelect select = B.Add<CharacterSelect>(canvas.gameObject);
         select.masterCanvas = (RectTransform)ui;
@@ -78,7 +76,7 @@ public static class CharacterSelectScene
     static void Controls(CharacterSelect select, CharacterPlatformHolder holder, Transform ui)
     {
         CanvasGroup controls = B.Group("Platform Controls", ui);
-        PlatformDrag drag = B.Add<PlatformDrag>(Common.At(B.Image("Platform Drag", controls.transform), 0f, 0f, 1080f, 1200f).gameObject);
+        PlatformDrag drag = B.Add<PlatformDrag>(B.At(B.Image("Platform Drag", controls.transform), 0f, 0f, 1080f, 1200f).gameObject);
         drag.platformHolder = holder;
         drag.controlsGroup = controls;
         select.platformDrag = drag;
@@ -91,23 +89,23 @@ public static class CharacterSelectScene
         Arrow("Previous Arrow", controls.transform, -440f, 50f, Vector3.left, holder.PreviousCharacter);
         Arrow("Next Arrow", controls.transform, 440f, 50f, Vector3.right, holder.NextCharacter);
 
-        select.characterName = Common.At(B.Text("Character Name", ui), 0f, 700f, 800f, 120f);
+        select.characterName = B.At(B.Text("Character Name", ui), 0f, 700f, 800f, 120f);
 
-        Button play = Common.At(B.Button("Play Button", ui, () => CharacterSelect.instance.OnPlayButton()), 0f, -700f, 300f, 300f);
-        select.playButton = Common.Movement(play.gameObject, new Vector2(0f, -600f));
+        Button play = B.At(B.Button("Play Button", ui, () => CharacterSelect.instance.OnPlayButton()), 0f, -700f, 300f, 300f);
+        select.playButton = B.Movement(play.gameObject, new Vector2(0f, -600f));
         select.playText = B.LangText("Play Text", play.transform, "Play", "开始", "開始", "Jugar", "العب").gameObject;
         select.buyText = B.LangText("Buy Text", play.transform, "Buy", "购买", "購買", "Comprar", "اشتر").gameObject;
 
-        select.backButton = Common.At(B.Button("Locked Back", ui, () => CharacterSelect.instance.LockedCharacterBack(), "Back"), -400f, -850f, 200f, 120f);
+        select.backButton = B.At(B.Button("Locked Back", ui, () => CharacterSelect.instance.LockedCharacterBack(), "Back"), -400f, -850f, 200f, 120f);
 
-        Button rental = Common.At(B.Button("Rental Ad", ui, () => CharacterSelect.instance.WatchRentalAd()), 400f, 850f, 240f, 160f);
+        Button rental = B.At(B.Button("Rental Ad", ui, () => CharacterSelect.instance.WatchRentalAd()), 400f, 850f, 240f, 160f);
         select.rentalAdButton = rental.gameObject;
         select.adButtonText = B.LangText("Rental Ad Text", rental.transform, "Rent an item!", "租借物品！", "租借物品！", "¡Alquila un objeto!", "استأجر غرضا!").text;
     }
 
     static GameObject Arrow(string name, Transform parent, float x, float y, Vector3 direction, UnityAction onClick)
     {
-        Button arrow = Common.At(B.Button(name, parent), x, y, 120f, 120f);
+        Button arrow = B.At(B.Button(name, parent), x, y, 120f, 120f);
         arrow.onClick.AddListener(onClick);
         PlatformArrowAnimator animator = B.Add<PlatformArrowAnimator>(arrow.gameObject);
         animator.direction = direction;
@@ -139,13 +137,13 @@ public static class CharacterSelectScene
 
     static AnimatedUIMovement Tab(string name, Transform ui, int state, float y, string label)
     {
-        Button tab = Common.At(B.Button(name, ui, () => CharacterSelect.instance.OnTabSelected(state), label), 440f, y, 160f, 160f);
-        return Common.Movement(tab.gameObject, new Vector2(400f, 0f));
+        Button tab = B.At(B.Button(name, ui, () => CharacterSelect.instance.OnTabSelected(state), label), 440f, y, 160f, 160f);
+        return B.Movement(tab.gameObject, new Vector2(400f, 0f));
     }
 
     static Image NewMarker(Transform parent, string name = "New")
     {
-        Image marker = Common.At(B.Image(name, parent, false), 60f, 60f, 60f, 60f);
+        Image marker = B.At(B.Image(name, parent, false), 60f, 60f, 60f, 60f);
         B.Text(name + " Text", marker.transform, "!");
         return marker;
     }
@@ -158,14 +156,14 @@ public static class CharacterSelectScene
     static void Popups(CharacterSelect select, Transform ui)
     {
         select.customizeScrim = B.Image("Customize Scrim", ui, false).gameObject;
-        select.generalPopupCloseButton = Common.At(B.Button("Close Popup", select.customizeScrim.transform, () => CharacterSelect.instance.OnClosePopup(), "Close"), 400f, 300f, 140f, 140f);
+        select.generalPopupCloseButton = B.At(B.Button("Close Popup", select.customizeScrim.transform, () => CharacterSelect.instance.OnClosePopup(), "Close"), 400f, 300f, 140f, 140f);
         select.accessoriesCloseButton = (RectTransform)select.generalPopupCloseButton.transform;
 
-        GameObject customize = Common.At(B.Image("Customize Popup", ui), 0f, -560f, 1080f, 800f).gameObject;
-        select.customizePopup = Common.Movement(customize, new Vector2(0f, -1200f));
-        LanguageText customizeTitle = Common.At(B.LangText("Customize Title", customize.transform, "Customize", "自定义", "自訂", "Personalizar", "تخصيص"), 0f, 340f, 900f, 80f);
-        select.themeSelectParent = Common.At(B.Add<ToggleGroup>(B.UI("Themes", customize.transform)), 0f, 240f, 1000f, 120f).transform;
-        ScrollRect scroll = Common.At(B.Add<ScrollRect>(B.UI("Item Scroll", customize.transform)), 0f, -60f, 1000f, 480f);
+        GameObject customize = B.At(B.Image("Customize Popup", ui), 0f, -560f, 1080f, 800f).gameObject;
+        select.customizePopup = B.Movement(customize, new Vector2(0f, -1200f));
+        LanguageText customizeTitle = B.At(B.LangText("Customize Title", customize.transform, "Customize", "自定义", "自訂", "Personalizar", "تخصيص"), 0f, 340f, 900f, 80f);
+        select.themeSelectParent = B.At(B.Add<ToggleGroup>(B.UI("Themes", customize.transform)), 0f, 240f, 1000f, 120f).transform;
+        ScrollRect scroll = B.At(B.Add<ScrollRect>(B.UI("Item Scroll", customize.transform)), 0f, -60f, 1000f, 480f);
         select.itemSelectScroll = scroll;
         select.itemSelectScrollBar = B.Add<Scrollbar>("Item Scroll Bar", scroll.transform);
         scroll.verticalScrollbar = select.itemSelectScrollBar;
@@ -173,10 +171,10 @@ public static class CharacterSelectScene
         B.Add<GridLayoutGroup>(items);
         select.itemSelectParent = B.Add<ToggleGroup>(items).transform;
 
-        GameObject tracks = Common.At(B.Image("Track Popup", ui), 0f, -560f, 1080f, 800f).gameObject;
-        select.trackPopup = Common.Movement(tracks, new Vector2(0f, -1200f));
-        LanguageText trackTitle = Common.At(B.LangText("Track Title", tracks.transform, "Music", "音乐", "音樂", "Música", "موسيقى"), 0f, 340f, 900f, 80f);
-        select.trackSelectParent = Common.At(B.Add<ToggleGroup>(B.UI("Tracks", tracks.transform)), 0f, -40f, 1000f, 600f).transform;
+        GameObject tracks = B.At(B.Image("Track Popup", ui), 0f, -560f, 1080f, 800f).gameObject;
+        select.trackPopup = B.Movement(tracks, new Vector2(0f, -1200f));
+        LanguageText trackTitle = B.At(B.LangText("Track Title", tracks.transform, "Music", "音乐", "音樂", "Música", "موسيقى"), 0f, 340f, 900f, 80f);
+        select.trackSelectParent = B.At(B.Add<ToggleGroup>(B.UI("Tracks", tracks.transform)), 0f, -40f, 1000f, 600f).transform;
 
         // Indexed by CustomSelectState (Track, Skins, Accessory): skins and accessories share the customise popup.
         select.titleTexts = new List<LanguageText> { trackTitle, customizeTitle, customizeTitle };
@@ -276,10 +274,10 @@ public static class CharacterSelectScene
         popup.purchasePopupGroup.localPosition = new Vector3(-1840f, 0f, 0f);
         Transform group = popup.purchasePopupGroup;
 
-        popup.itemName = Common.At(B.Text("Item Name", group), 0f, 400f, 800f, 100f);
-        popup.icon = Common.At(B.Image("Item Icon", group), 0f, 150f, 300f, 300f);
-        popup.itemRarity = Common.At(B.Text("Item Rarity", group), 0f, -40f, 600f, 80f);
-        popup.closeButton = Common.At(B.Button("Purchase Close", group, () => PurchasePopup.instance.Hide(), "Close"), 400f, 450f, 120f, 120f);
+        popup.itemName = B.At(B.Text("Item Name", group), 0f, 400f, 800f, 100f);
+        popup.icon = B.At(B.Image("Item Icon", group), 0f, 150f, 300f, 300f);
+        popup.itemRarity = B.At(B.Text("Item Rarity", group), 0f, -40f, 600f, 80f);
+        popup.closeButton = B.At(B.Button("Purchase Close", group, () => PurchasePopup.instance.Hide(), "Close"), 400f, 450f, 120f, 120f);
 
         popup.virtualParent = B.UI("Virtual", group);
         string[] colours = { "Green", "Yellow", "Red" };
@@ -290,7 +288,7 @@ public static class CharacterSelectScene
         popup.universalElements = new List<PurchasePopup.UniversalElementList>();
         for (int i = 0; i < 3; i++)
         {
-            GameObject box = Common.At(B.Image(colours[i] + " Cost", popup.virtualParent.transform), (i - 1) * 320f, -150f, 300f, 120f).gameObject;
+            GameObject box = B.At(B.Image(colours[i] + " Cost", popup.virtualParent.transform), (i - 1) * 320f, -150f, 300f, 120f).gameObject;
             popup.costBoxes[i] = box;
             popup.ownedColorText[i] = B.Text(colours[i] + " Owned", box.transform);
             popup.costColorText[i] = B.Text(colours[i] + " Price", box.transform);
@@ -298,7 +296,7 @@ public static class CharacterSelectScene
             popup.ownedUniversalText[i] = B.Text(colours[i] + " Universal", box.transform);
             popup.universalElements.Add(new PurchasePopup.UniversalElementList { elementList = B.List(universalIcon.gameObject, popup.ownedUniversalText[i].gameObject) });
         }
-        popup.purchaseButton = Common.At(B.Button("Purchase Button", popup.virtualParent.transform, () => PurchasePopup.instance.Purchase()), 0f, -350f, 500f, 160f);
+        popup.purchaseButton = B.At(B.Button("Purchase Button", popup.virtualParent.transform, () => PurchasePopup.instance.Purchase()), 0f, -350f, 500f, 160f);
         popup.purchaseButtonText = new List<LanguageText>
         {
             B.LangText("Get Coins Text", popup.purchaseButton.transform, "Get more coins", "获取更多金币", "獲取更多金幣", "Consigue monedas", "احصل على عملات"),
@@ -307,8 +305,8 @@ public static class CharacterSelectScene
         popup.purchaseShopIcon = B.Image("Purchase Shop Icon", popup.purchaseButton.transform, false);
 
         popup.premiumParent = B.UI("Premium", group, false);
-        popup.itemDescriptionText = Common.At(B.Text("Item Description", popup.premiumParent.transform), 0f, -150f, 800f, 100f);
-        Button gentleman = Common.At(B.Button("Gentleman Purchase", popup.premiumParent.transform, null, "$2.99"), 0f, -350f, 500f, 160f);
+        popup.itemDescriptionText = B.At(B.Text("Item Description", popup.premiumParent.transform), 0f, -150f, 800f, 100f);
+        Button gentleman = B.At(B.Button("Gentleman Purchase", popup.premiumParent.transform, null, "$2.99"), 0f, -350f, 500f, 160f);
         PurchaseHandler purchases = B.Add<PurchaseHandler>(gentleman.gameObject);
         purchases.gentleman = Catalogue.Gentleman;
         purchases.welcomeBundle = Catalogue.WelcomeBundle;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Kino;
 using UnityEngine;
 using UnityEngine.UI;
+using B = Build;
 
 /// <summary>
 /// Builders of the pieces several scenes hold (Main, Tutorial, Pinball, CharacterSelect, Credits).
@@ -48,7 +49,7 @@ public static class Common
         {
             if (material == null)
             {
-                material = Build.Blank<Material>(name);
+                material = B.Blank<Material>(name);
                 material.color = color;
             }
             return material;
@@ -60,17 +61,30 @@ public static class Common
     // ------------------------------------------------------------------------------------------
 
     /// <summary>
+    /// The objects every game scene opens with, in this order: the cameras (Cameras), "Rhythm Manager"
+    /// (the beat clock of the current track) and "Color Manager" (Colors) tinting the background
+    /// camera, and the main camera too when tintMainCamera. Returns the CameraMovement.
+    /// </summary>
+    public static CameraMovement Stage(bool tintMainCamera)
+    {
+        CameraMovement cameras = Cameras();
+        B.Add<RhythmManager>("Rhythm Manager");
+        Colors(tintMainCamera ? new[] { cameras.GetComponent<Camera>(), cameras.backgroundCamera } : new[] { cameras.backgroundCamera });
+        return cameras;
+    }
+
+    /// <summary>
     /// "Main Camera" (tagged MainCamera) with CameraMovement, Kino glitches and its particle effects;
     /// the reference cameras (start, 3 game, 2 boost; their Camera components off, as view markers);
     /// the background camera on a background stage set 1000 units aside and the UI canvas camera set
     /// 1000 units the other way, so neither sees the play plane (a Renderer leaving the view of every
     /// enabled camera ends the run). Returns the CameraMovement; its fields hold every camera.
     /// </summary>
-    public static CameraMovement Cameras()
+    static CameraMovement Cameras()
     {
         // Reference views: positions are offsets from the player's height (CameraMovement adds
         // the player's y), looking along +z at the play plane.
-        GameObject positions = Build.Obj("Camera Positions");
+        GameObject positions = B.Obj("Camera Positions");
         Camera startCamera = Cam("Start Camera", positions.transform, new Vector3(0f, 1.5f, -8f), new Vector3(5f, 0f, 0f), 50f, false);
         Camera[] gameCameras =
         {
@@ -84,14 +98,14 @@ public static class Common
             Cam("Boost Camera 1", positions.transform, new Vector3(-3f, 2f, -17f), new Vector3(0f, 10f, 0f), 65f, false),
         };
 
-        GameObject mainObject = Build.Obj("Main Camera");
+        GameObject mainObject = B.Obj("Main Camera");
         mainObject.tag = "MainCamera";
         mainObject.transform.position = gameCameras[0].transform.position;
-        Camera main = Build.Add<Camera>(mainObject);
+        Camera main = B.Add<Camera>(mainObject);
         main.fieldOfView = gameCameras[0].fieldOfView;
-        AnalogGlitch analog = Build.Add<AnalogGlitch>(mainObject);
-        DigitalGlitch digital = Build.Add<DigitalGlitch>(mainObject);
-        CameraMovement movement = Build.Add<CameraMovement>(mainObject);
+        AnalogGlitch analog = B.Add<AnalogGlitch>(mainObject);
+        DigitalGlitch digital = B.Add<DigitalGlitch>(mainObject);
+        CameraMovement movement = B.Add<CameraMovement>(mainObject);
 
         movement.startCamera = startCamera;
         movement.gameCameras = gameCameras;
@@ -100,30 +114,30 @@ public static class Common
         movement.digitalEffect = digital;
 
         // Effects ride on the main camera.
-        movement.persistentParticleParent = Build.Obj("Persistent Particles", mainObject.transform);
+        movement.persistentParticleParent = B.Obj("Persistent Particles", mainObject.transform);
         movement.persistentParticleParent.transform.localPosition = new Vector3(0f, 0f, 10f);
         movement.portalEffect = Particles("Portal Effect", mainObject.transform, new Vector3(0f, 0f, 5f));
         movement.confettiEffect = Particles("Confetti", mainObject.transform, new Vector3(0f, 6f, 10f));
         movement.boostParticles = Particles("Boost Particles", mainObject.transform, new Vector3(0f, 0f, 8f));
         movement.coinParticles = Particles("Coin Particles", mainObject.transform, new Vector3(0f, -4f, 8f));
         movement.coinConversionParticles = Particles("Coin Conversion Particles", mainObject.transform, new Vector3(0f, 0f, 8f));
-        movement.greenCoins = new[] { Build.Obj("Green Coin", movement.coinConversionParticles.transform) };
-        movement.yellowCoins = new[] { Build.Obj("Yellow Coin", movement.coinConversionParticles.transform) };
-        movement.redCoins = new[] { Build.Obj("Red Coin", movement.coinConversionParticles.transform) };
+        movement.greenCoins = new[] { B.Obj("Green Coin", movement.coinConversionParticles.transform) };
+        movement.yellowCoins = new[] { B.Obj("Yellow Coin", movement.coinConversionParticles.transform) };
+        movement.redCoins = new[] { B.Obj("Red Coin", movement.coinConversionParticles.transform) };
 
         // Background stage, aside from the play plane; CameraTo keeps this camera's local y at 0.
-        GameObject stage = Build.Obj("Background Stage");
+        GameObject stage = B.Obj("Background Stage");
         stage.transform.position = new Vector3(1000f, 0f, 0f);
         movement.backgroundCamera = Cam("Background Camera", stage.transform, new Vector3(0f, 0f, -15f), Vector3.zero, 60f, true);
-        GameObject backdrop = Build.Obj("Circuit Backdrop", stage.transform);
+        GameObject backdrop = B.Obj("Circuit Backdrop", stage.transform);
         backdrop.transform.localPosition = new Vector3(0f, 0f, 20f);
         backdrop.transform.localScale = new Vector3(40f, 80f, 1f);
-        Build.Add<MeshRenderer>(backdrop).sharedMaterial = Mats.Circuit;
+        B.Add<MeshRenderer>(backdrop).sharedMaterial = Mats.Circuit;
 
         // The UI canvases render through this camera (Screen Space - Camera).
-        GameObject canvasCameraObject = Build.Obj("Canvas Camera");
+        GameObject canvasCameraObject = B.Obj("Canvas Camera");
         canvasCameraObject.transform.position = new Vector3(-1000f, 0f, -10f);
-        movement.canvasCamera = Build.Add<Camera>(canvasCameraObject);
+        movement.canvasCamera = B.Add<Camera>(canvasCameraObject);
         movement.canvasCamera.fieldOfView = 60f;
 
         return movement;
@@ -132,10 +146,10 @@ public static class Common
     /// <summary>A camera object; enabled=false makes it a view marker (a reference camera).</summary>
     public static Camera Cam(string name, Transform parent, Vector3 localPosition, Vector3 localEuler, float fieldOfView, bool enabled)
     {
-        GameObject go = Build.Obj(name, parent);
+        GameObject go = B.Obj(name, parent);
         go.transform.localPosition = localPosition;
         go.transform.localEulerAngles = localEuler;
-        Camera camera = Build.Add<Camera>(go);
+        Camera camera = B.Add<Camera>(go);
         camera.fieldOfView = fieldOfView;
         camera.enabled = enabled;
         return camera;
@@ -144,12 +158,12 @@ public static class Common
     /// <summary>A ParticleSystem (with its ParticleSystemRenderer) on a child object.</summary>
     public static ParticleSystem Particles(string name, Transform parent, Vector3 localPosition = default(Vector3), bool active = true)
     {
-        GameObject go = Build.Obj(name, parent, active);
+        GameObject go = B.Obj(name, parent, active);
         go.transform.localPosition = localPosition;
-        ParticleSystem system = Build.Add<ParticleSystem>(go);
+        ParticleSystem system = B.Add<ParticleSystem>(go);
         if (go.GetComponent<ParticleSystemRenderer>() == null)
         {
-            Build.Add<ParticleSystemRenderer>(go);
+            B.Add<ParticleSystemRenderer>(go);
         }
         return system;
     }
@@ -158,34 +172,23 @@ public static class Common
     // Managers
     // ------------------------------------------------------------------------------------------
 
-    /// <summary>"Rhythm Manager" holding the scene's RhythmManager (beat clock of the current track).</summary>
-    public static RhythmManager Rhythm()
-    {
-        return Build.Add<RhythmManager>("Rhythm Manager");
-    }
-
     /// <summary>
     /// "Color Manager" with the battery colours, the shared materials (Mats), the given background
-    /// cameras and images it tints, the fogs and one rarity colour per RewardTier (Free..Premium).
+    /// cameras it tints (null: none), the fogs and one rarity colour per RewardTier (Free..Premium).
     /// </summary>
-    public static ColorManager Colors(Camera[] cameraBG, Text[] batteryTexts = null, Image[] backgroundImages = null)
+    public static ColorManager Colors(Camera[] cameraBG)
     {
-        ColorManager colors = Build.Add<ColorManager>("Color Manager");
+        ColorManager colors = B.Add<ColorManager>("Color Manager");
         colors.postiveBattery = new Color(0.1921569f, 0.7843137f, 0f);
         colors.neutralBattery = new Color(0.9960784f, 0.7803922f, 0.01960784f);
         colors.negativeBattery = new Color(0.9294118f, 0f, 0.007843138f);
         colors.batteryMaterials = new[] { Mats.Battery };
         colors.darkBatteryMaterials = new[] { Mats.DarkBattery };
-        colors.batteryTexts = batteryTexts ?? new Text[0];
-        colors.cameraBG = cameraBG ?? new Camera[0];
+        colors.cameraBG = cameraBG ?? colors.cameraBG;
         colors.obstacleMaterialsMain = new[] { Mats.ObstacleMain };
         colors.obstacleMaterialsSecondary = new[] { Mats.ObstacleSecondary };
         colors.obstacleMaterialsTertiary = new[] { Mats.ObstacleTertiary };
-        colors.obstacleImagesMain = new Image[0];
-        colors.obstacleImagesSecondary = new Image[0];
-        colors.obstacleImagesTertiary = new Image[0];
         colors.backgroundMaterials = new[] { Mats.Background };
-        colors.backgroundImages = backgroundImages ?? new Image[0];
         colors.circuitMaterial = Mats.Circuit;
         colors.gameFog = new FogValues(13f, 18f);
         colors.characterSelectFog = new FogValues(6f, 10f);
@@ -206,67 +209,13 @@ public static class Common
     // UI
     // ------------------------------------------------------------------------------------------
 
-    /// <summary>A 1080×1920 UI canvas root drawn through the given camera (null: overlay).</summary>
-    public static Canvas Canvas(string name, Camera camera = null)
-    {
-        Canvas canvas = Build.Canvas(name);
-        if (camera != null)
-        {
-            canvas.worldCamera = camera;
-        }
-        return canvas;
-    }
-
-    /// <summary>A RectTransform child at a local position with a size.</summary>
-    public static RectTransform Rect(string name, Transform parent, Vector2 localPosition, Vector2 size, bool active = true)
-    {
-        RectTransform rect = (RectTransform)Build.UI(name, parent, active).transform;
-        rect.localPosition = localPosition;
-        rect.sizeDelta = size;
-        return rect;
-    }
-
-    /// <summary>Places a UI element: local position and size.</summary>
-    public static T At<T>(T component, float x, float y, float width = 200f, float height = 100f) where T : Component
-    {
-        RectTransform rect = component.transform as RectTransform;
-        if (rect != null)
-        {
-            rect.localPosition = new Vector3(x, y, 0f);
-            rect.sizeDelta = new Vector2(width, height);
-        }
-        else
-        {
-            component.transform.localPosition = new Vector3(x, y, 0f);
-        }
-        return component;
-    }
-
-    /// <summary>
-    /// An AnimatedUIMovement on the given UI object, with "Shown" and "Hidden" marker rects beside it
-    /// (shown at the object's place, hidden offset by hiddenOffset) and the object's Image/Text.
-    /// </summary>
-    public static AnimatedUIMovement Movement(GameObject target, Vector2 hiddenOffset, float time = 0.25f)
-    {
-        RectTransform rect = (RectTransform)target.transform;
-        AnimatedUIMovement movement = Build.Add<AnimatedUIMovement>(target);
-        movement.rectTransform = rect;
-        Transform parent = rect.parent;
-        movement.shown = Rect(target.name + " Shown", parent, rect.localPosition, rect.sizeDelta);
-        movement.hidden = Rect(target.name + " Hidden", parent, (Vector2)rect.localPosition + hiddenOffset, rect.sizeDelta);
-        movement.icon = target.GetComponent<Image>();
-        movement.text = target.GetComponentInChildren<Text>(true);
-        movement.time = time;
-        return movement;
-    }
-
     /// <summary>
     /// An OutlineAnimation (or OutlineTextAnimation) with two animations: 0 a soft pulse, 1 a strong
     /// looping pulse (StartScreen shows 1 on the first eligible button, 0 on the next).
     /// </summary>
     public static T Outline<T>(GameObject target) where T : OutlineAnimation
     {
-        T outline = Build.Add<T>(target);
+        T outline = B.Add<T>(target);
         outline.outline = target.GetComponent<Graphic>();
         outline.animations = new List<OutlineAnimationValues>
         {
@@ -282,15 +231,15 @@ public static class Common
     /// </summary>
     public static TutorialPointer Pointer(Transform canvas)
     {
-        GameObject root = Build.UI("Tutorial Pointer", canvas);
-        GameObject pointerParent = Build.UI("Pointer Parent", root.transform);
-        Image pointer = Build.Image("Pointer", pointerParent.transform);
-        At(pointer, 0f, 0f, 120f, 160f);
-        Image tapDot = Build.Image("Tap Dot", pointerParent.transform);
-        At(tapDot, 0f, 0f, 60f, 60f);
-        TutorialPointer tutorialPointer = Build.Add<TutorialPointer>(root);
-        Build.Set(tutorialPointer, "pointer", pointer);
-        Build.Set(tutorialPointer, "tapDot", tapDot);
+        GameObject root = B.UI("Tutorial Pointer", canvas);
+        GameObject pointerParent = B.UI("Pointer Parent", root.transform);
+        Image pointer = B.Image("Pointer", pointerParent.transform);
+        B.At(pointer, 0f, 0f, 120f, 160f);
+        Image tapDot = B.Image("Tap Dot", pointerParent.transform);
+        B.At(tapDot, 0f, 0f, 60f, 60f);
+        TutorialPointer tutorialPointer = B.Add<TutorialPointer>(root);
+        B.Set(tutorialPointer, "pointer", pointer);
+        B.Set(tutorialPointer, "tapDot", tapDot);
         return tutorialPointer;
     }
 
@@ -300,9 +249,9 @@ public static class Common
     /// </summary>
     public static CoinCollectionAnimation CoinAnimation(Transform canvas)
     {
-        GameObject root = Build.UI("Coin Collection", canvas);
-        CoinCollectionAnimation animation = Build.Add<CoinCollectionAnimation>(root);
-        Image coinPrefab = Build.Image("Flying Coin", Build.Prefab("Flying Coin Holder", false, true).transform);
+        GameObject root = B.UI("Coin Collection", canvas);
+        CoinCollectionAnimation animation = B.Add<CoinCollectionAnimation>(root);
+        Image coinPrefab = B.Image("Flying Coin", B.Prefab("Flying Coin Holder", false, true).transform);
         ((RectTransform)coinPrefab.transform).sizeDelta = new Vector2(80f, 80f);
         animation.coinPrefab = coinPrefab;
         if (PersistentUI.instance != null && PersistentUI.instance.universalCurrency != null)
@@ -311,7 +260,7 @@ public static class Common
         }
         else
         {
-            animation.target = Rect("Coin Target", root.transform, new Vector2(-440f, 880f), new Vector2(80f, 80f));
+            animation.target = B.Rect("Coin Target", root.transform, new Vector2(-440f, 880f), new Vector2(80f, 80f));
         }
         animation.flightTime = 0.5f;
         return animation;
@@ -324,42 +273,41 @@ public static class Common
     /// </summary>
     public static PrizeManager Prize(Transform canvas)
     {
-        GameObject root = Build.UI("Prize Popup", canvas);
-        ((RectTransform)root.transform).sizeDelta = new Vector2(1080f, 1920f);
-        CanvasGroup group = Build.Add<CanvasGroup>(root);
+        GameObject root = B.Rect("Prize Popup", canvas, Vector2.zero, B.ScreenSize).gameObject;
+        CanvasGroup group = B.Add<CanvasGroup>(root);
         group.alpha = 0f;
         group.interactable = false;
         group.blocksRaycasts = false;
 
-        PrizeManager prize = Build.Add<PrizeManager>(root);
+        PrizeManager prize = B.Add<PrizeManager>(root);
         prize.canvasGroup = group;
 
-        GameObject model = Build.Obj("Character Model Parent", root.transform);
+        GameObject model = B.Obj("Character Model Parent", root.transform);
         model.transform.localPosition = new Vector3(0f, 100f, -200f);
         model.transform.localScale = Vector3.one * 150f;
         prize.characterModelParent = model.transform;
 
-        RectTransform spriteParent = Rect("Sprite Parent", root.transform, new Vector2(0f, 100f), new Vector2(800f, 800f));
+        RectTransform spriteParent = B.Rect("Sprite Parent", root.transform, new Vector2(0f, 100f), new Vector2(800f, 800f));
         prize.spriteParent = spriteParent;
-        prize.spriteIcon = At(Build.Image("Sprite Icon", spriteParent), 0f, 0f, 400f, 400f);
+        prize.spriteIcon = B.At(B.Image("Sprite Icon", spriteParent), 0f, 0f, 400f, 400f);
 
-        prize.rewardName = At(Build.Text("Reward Name", root.transform, ""), 0f, 600f, 900f, 120f);
-        prize.nameBar = Movement(At(Build.Image("Name Bar", root.transform), 0f, 600f, 1080f, 160f).gameObject, new Vector2(-1200f, 0f));
-        prize.leftBorder = Movement(At(Build.Image("Left Border", root.transform), -500f, 100f, 40f, 900f).gameObject, new Vector2(-300f, 0f));
-        prize.rightBorder = Movement(At(Build.Image("Right Border", root.transform), 500f, 100f, 40f, 900f).gameObject, new Vector2(300f, 0f));
+        prize.rewardName = B.At(B.Text("Reward Name", root.transform, ""), 0f, 600f, 900f, 120f);
+        prize.nameBar = B.Movement(B.At(B.Image("Name Bar", root.transform), 0f, 600f, 1080f, 160f).gameObject, new Vector2(-1200f, 0f));
+        prize.leftBorder = B.Movement(B.At(B.Image("Left Border", root.transform), -500f, 100f, 40f, 900f).gameObject, new Vector2(-300f, 0f));
+        prize.rightBorder = B.Movement(B.At(B.Image("Right Border", root.transform), 500f, 100f, 40f, 900f).gameObject, new Vector2(300f, 0f));
 
-        GameObject extra = Build.UI("Extra Text", root.transform);
+        GameObject extra = B.UI("Extra Text", root.transform);
         prize.extraTextParent = extra;
-        prize.subText = At(Build.Text("Sub Text", extra.transform, ""), 0f, -420f, 900f, 100f);
-        prize.flavorText = At(Build.Text("Flavor Text", extra.transform, ""), 0f, -520f, 900f, 100f);
+        prize.subText = B.At(B.Text("Sub Text", extra.transform, ""), 0f, -420f, 900f, 100f);
+        prize.flavorText = B.At(B.Text("Flavor Text", extra.transform, ""), 0f, -520f, 900f, 100f);
 
-        Image duplicate = At(Build.Image("Duplicate", root.transform), 0f, -300f, 500f, 100f);
-        Build.Text("Duplicate Text", duplicate.transform, "Duplicate!");
-        prize.duplicateText = Movement(duplicate.gameObject, new Vector2(0f, -1200f));
-        prize.coin = Movement(At(Build.Image("Duplicate Coin", root.transform), -100f, -380f, 80f, 80f).gameObject, new Vector2(0f, -1200f));
-        Image plus = At(Build.Image("Plus", root.transform), 60f, -380f, 200f, 80f);
-        Build.Text("Plus Text", plus.transform, "+");
-        prize.plusText = Movement(plus.gameObject, new Vector2(0f, -1200f));
+        Image duplicate = B.At(B.Image("Duplicate", root.transform), 0f, -300f, 500f, 100f);
+        B.Text("Duplicate Text", duplicate.transform, "Duplicate!");
+        prize.duplicateText = B.Movement(duplicate.gameObject, new Vector2(0f, -1200f));
+        prize.coin = B.Movement(B.At(B.Image("Duplicate Coin", root.transform), -100f, -380f, 80f, 80f).gameObject, new Vector2(0f, -1200f));
+        Image plus = B.At(B.Image("Plus", root.transform), 60f, -380f, 200f, 80f);
+        B.Text("Plus Text", plus.transform, "+");
+        prize.plusText = B.Movement(plus.gameObject, new Vector2(0f, -1200f));
 
         prize.buttons = new List<Button>();
         prize.buttonAnimations = new List<OutlineAnimation>();
@@ -367,20 +315,20 @@ public static class Common
         for (int i = 0; i < 3; i++)
         {
             float x = (i - 1) * 340f;
-            Image outline = At(Build.Image("Prize Button Outline " + i, root.transform), x, -720f, 320f, 140f);
+            Image outline = B.At(B.Image("Prize Button Outline " + i, root.transform), x, -720f, 320f, 140f);
             prize.buttonAnimations.Add(Outline<OutlineAnimation>(outline.gameObject));
-            Button button = At(Build.Button("Prize Button " + i, root.transform), x, -720f, 300f, 120f);
+            Button button = B.At(B.Button("Prize Button " + i, root.transform), x, -720f, 300f, 120f);
             prize.buttons.Add(button);
-            prize.buttonTexts.Add(Build.Text("Prize Button " + i + " Text", button.transform, ""));
+            prize.buttonTexts.Add(B.Text("Prize Button " + i + " Text", button.transform, ""));
         }
-        prize.trackSprite = Build.Blank<Sprite>("Track Icon");
+        prize.trackSprite = B.Blank<Sprite>("Track Icon");
 
-        GameObject levelPanel = Build.UI("Level Panel", root.transform, false);
+        GameObject levelPanel = B.UI("Level Panel", root.transform, false);
         prize.levelPanel = levelPanel;
-        prize.levelMeter = At(Build.Image("Level Meter", levelPanel.transform), 0f, 800f, 700f, 40f);
-        prize.levelText = Build.LangText("Level Text", levelPanel.transform, "Level ", "等级 ", "等級 ", "Nivel ", "المستوى ");
-        At(prize.levelText, -300f, 860f, 300f, 60f);
-        prize.expPercentage = At(Build.Text("Level Exp", levelPanel.transform, ""), 300f, 860f, 300f, 60f);
+        prize.levelMeter = B.At(B.Image("Level Meter", levelPanel.transform), 0f, 800f, 700f, 40f);
+        prize.levelText = B.LangText("Level Text", levelPanel.transform, "Level ", "等级 ", "等級 ", "Nivel ", "المستوى ");
+        B.At(prize.levelText, -300f, 860f, 300f, 60f);
+        prize.expPercentage = B.At(B.Text("Level Exp", levelPanel.transform, ""), 300f, 860f, 300f, 60f);
 
         prize.currentRewards = new List<RewardObject>();
         return prize;
@@ -395,36 +343,36 @@ public static class Common
     /// </summary>
     public static GameOverScreen GameOver(Transform canvas)
     {
-        GameObject root = Build.UI("Game Over Screen", canvas);
-        GameOverScreen screen = Build.Add<GameOverScreen>(root);
+        GameObject root = B.UI("Game Over Screen", canvas);
+        GameOverScreen screen = B.Add<GameOverScreen>(root);
 
-        CanvasGroup continueGroup = Build.Group("Continue Ad Group", root.transform, 0f);
+        CanvasGroup continueGroup = B.Group("Continue Ad Group", root.transform, 0f);
         screen.continueAdGroup = continueGroup;
-        screen.continueText = At(Build.Text("Continue Text", continueGroup.transform, "Continue?"), 0f, 300f, 800f, 120f);
-        At(Build.Button("Watch Ad", continueGroup.transform, () => GameOverScreen.instance.WatchContinueAd(), "Watch ad to revive"), 0f, 0f, 600f, 160f);
-        At(Build.Button("No Thanks", continueGroup.transform, () => GameOverScreen.instance.DeclineContinueAd(), "No thanks"), 0f, -250f, 400f, 120f);
+        screen.continueText = B.At(B.Text("Continue Text", continueGroup.transform, "Continue?"), 0f, 300f, 800f, 120f);
+        B.At(B.Button("Watch Ad", continueGroup.transform, () => GameOverScreen.instance.WatchContinueAd(), "Watch ad to revive"), 0f, 0f, 600f, 160f);
+        B.At(B.Button("No Thanks", continueGroup.transform, () => GameOverScreen.instance.DeclineContinueAd(), "No thanks"), 0f, -250f, 400f, 120f);
 
-        CanvasGroup gameOverCanvas = Build.Group("Game Over Canvas", root.transform, 0f);
+        CanvasGroup gameOverCanvas = B.Group("Game Over Canvas", root.transform, 0f);
         screen.gameOverCanvas = gameOverCanvas;
 
-        CanvasGroup baseGroup = Build.Group("Base Game Over Group", gameOverCanvas.transform, 0f);
+        CanvasGroup baseGroup = B.Group("Base Game Over Group", gameOverCanvas.transform, 0f);
         screen.baseGameOverGroup = baseGroup;
-        At(Build.Text("Game Over Title", baseGroup.transform, "GAME OVER"), 0f, 500f, 800f, 160f);
-        screen.restartButton = At(Build.Button("Restart", baseGroup.transform, () => global::Player.instance.RestartGame(), "Play again"), 0f, -300f, 500f, 160f);
-        At(Build.Button("Invite", baseGroup.transform, () => GameOverScreen.instance.FacebookButton(), "Invite friends"), 0f, -520f, 400f, 120f);
+        B.At(B.Text("Game Over Title", baseGroup.transform, "GAME OVER"), 0f, 500f, 800f, 160f);
+        screen.restartButton = B.At(B.Button("Restart", baseGroup.transform, () => global::Player.instance.RestartGame(), "Play again"), 0f, -300f, 500f, 160f);
+        B.At(B.Button("Invite", baseGroup.transform, () => GameOverScreen.instance.FacebookButton(), "Invite friends"), 0f, -520f, 400f, 120f);
 
-        CanvasGroup pinballGroup = Build.Group("Pinball Prompt Group", gameOverCanvas.transform, 0f);
+        CanvasGroup pinballGroup = B.Group("Pinball Prompt Group", gameOverCanvas.transform, 0f);
         screen.pinballPromptGroup = pinballGroup;
-        Image pinballMask = At(Build.Image("Pinball Mask", pinballGroup.transform), 0f, 0f, 400f, 400f);
+        Image pinballMask = B.At(B.Image("Pinball Mask", pinballGroup.transform), 0f, 0f, 400f, 400f);
         screen.pinballMask = pinballMask;
-        Image pinballOutline = At(Build.Image("Pinball Outline", pinballGroup.transform), 0f, 0f, 420f, 420f);
+        Image pinballOutline = B.At(B.Image("Pinball Outline", pinballGroup.transform), 0f, 0f, 420f, 420f);
         screen.pinballAnimation = Outline<OutlineAnimation>(pinballOutline.gameObject);
-        screen.pinballIcon = At(Build.Image("Pinball Icon", pinballGroup.transform), 0f, 0f, 300f, 300f);
-        At(Build.Button("Play Pinball", pinballGroup.transform, () => global::StartScreen.instance.PinballScreen(), "Open a case!"), 0f, -260f, 500f, 120f);
+        screen.pinballIcon = B.At(B.Image("Pinball Icon", pinballGroup.transform), 0f, 0f, 300f, 300f);
+        B.At(B.Button("Play Pinball", pinballGroup.transform, () => global::StartScreen.instance.PinballScreen(), "Open a case!"), 0f, -260f, 500f, 120f);
 
-        Text highScore = At(Build.Text("New High Score Outline", gameOverCanvas.transform, "NEW HIGH SCORE!", false), 0f, 750f, 800f, 140f);
+        Text highScore = B.At(B.Text("New High Score Outline", gameOverCanvas.transform, "NEW HIGH SCORE!", false), 0f, 750f, 800f, 140f);
         screen.highScoreAnimation = Outline<OutlineTextAnimation>(highScore.gameObject);
-        screen.highScoreText = At(Build.Text("New High Score Text", gameOverCanvas.transform, "New best!", false), 0f, 650f, 600f, 100f).gameObject;
+        screen.highScoreText = B.At(B.Text("New High Score Text", gameOverCanvas.transform, "New best!", false), 0f, 650f, 600f, 100f).gameObject;
 
         screen.coinRewardMaterial = Mats.Coin;
         screen.universalCoinMaterial = Mats.UniversalCoin;
@@ -442,26 +390,25 @@ public static class Common
     /// </summary>
     public static StartScreen StartScreen(Transform canvas, Player player, LeaderboardUI leaderboard = null, SettingsUI settings = null)
     {
-        GameObject root = Build.UI("Start Screen", canvas);
-        ((RectTransform)root.transform).sizeDelta = new Vector2(1080f, 1920f);
-        Build.Add<CanvasGroup>(root);
-        StartScreen screen = Build.Add<StartScreen>(root);
+        GameObject root = B.Rect("Start Screen", canvas, Vector2.zero, B.ScreenSize).gameObject;
+        B.Add<CanvasGroup>(root);
+        StartScreen screen = B.Add<StartScreen>(root);
         screen.player = player;
         screen.leaderboardMenu = leaderboard;
 
-        Button touch = At(Build.Button("Touch To Start", root.transform, () => global::StartScreen.instance.OnStartGame()), 0f, 0f, 1080f, 1920f);
+        Button touch = B.At(B.Button("Touch To Start", root.transform, () => global::StartScreen.instance.OnStartGame()), 0f, 0f, 1080f, 1920f);
         screen.touchToStart = touch;
-        screen.touchToStartText = At(Build.LangText("Touch To Start Text", touch.transform, "Touch to start", "触摸开始", "觸摸開始", "Toca para empezar", "المس للبدء"), 0f, -500f, 800f, 120f).text;
+        screen.touchToStartText = B.At(B.LangText("Touch To Start Text", touch.transform, "Touch to start", "触摸开始", "觸摸開始", "Toca para empezar", "المس للبدء"), 0f, -500f, 800f, 120f).text;
 
-        Image customizeOutline = At(Build.Image("Customize Outline", root.transform), -350f, -750f, 240f, 240f);
+        Image customizeOutline = B.At(B.Image("Customize Outline", root.transform), -350f, -750f, 240f, 240f);
         screen.customizeAnimation = Outline<OutlineAnimation>(customizeOutline.gameObject);
-        screen.customizeButton = At(Build.Button("Customize", root.transform, () => global::StartScreen.instance.CharacterSelectScreen(), "Customize"), -350f, -750f, 220f, 220f);
-        Image pinballOutline = At(Build.Image("Pinball Outline", root.transform), 350f, -750f, 240f, 240f);
+        screen.customizeButton = B.At(B.Button("Customize", root.transform, () => global::StartScreen.instance.CharacterSelectScreen(), "Customize"), -350f, -750f, 220f, 220f);
+        Image pinballOutline = B.At(B.Image("Pinball Outline", root.transform), 350f, -750f, 240f, 240f);
         screen.pinballAnimation = Outline<OutlineAnimation>(pinballOutline.gameObject);
-        screen.pinballButton = At(Build.Button("Pinball", root.transform, () => global::StartScreen.instance.PinballScreen(), "Pinball"), 350f, -750f, 220f, 220f);
+        screen.pinballButton = B.At(B.Button("Pinball", root.transform, () => global::StartScreen.instance.PinballScreen(), "Pinball"), 350f, -750f, 220f, 220f);
 
-        Button toggle = At(Build.Button("More Buttons", root.transform, () => global::StartScreen.instance.ToggleMoreButtons()), 440f, 820f, 140f, 140f);
-        screen.moreButtonsToggle = Movement(toggle.gameObject, new Vector2(0f, 0f));
+        Button toggle = B.At(B.Button("More Buttons", root.transform, () => global::StartScreen.instance.ToggleMoreButtons()), 440f, 820f, 140f, 140f);
+        screen.moreButtonsToggle = B.Movement(toggle.gameObject, new Vector2(0f, 0f));
         screen.moreButtonsToggle.hidden.localEulerAngles = Vector3.zero;
         screen.moreButtonsToggle.shown.localEulerAngles = new Vector3(0f, 0f, 90f);
         screen.moreButtons = new List<AnimatedUIMovement>();
@@ -475,29 +422,29 @@ public static class Common
         };
         for (int i = 0; i < names.Length; i++)
         {
-            Button button = At(Build.Button(names[i], root.transform, actions[i], names[i]), 440f, 660f - i * 160f, 140f, 140f);
-            screen.moreButtons.Add(Movement(button.gameObject, new Vector2(0f, 820f - (660f - i * 160f))));
+            Button button = B.At(B.Button(names[i], root.transform, actions[i], names[i]), 440f, 660f - i * 160f, 140f, 140f);
+            screen.moreButtons.Add(B.Movement(button.gameObject, new Vector2(0f, 820f - (660f - i * 160f))));
         }
 
-        Button wheel = At(Build.Button("Wheel Spin Ad", root.transform, () => global::StartScreen.instance.WatchCoinAd()), -400f, 500f, 200f, 200f);
+        Button wheel = B.At(B.Button("Wheel Spin Ad", root.transform, () => global::StartScreen.instance.WatchCoinAd()), -400f, 500f, 200f, 200f);
         screen.wheelSpinAd = wheel.gameObject;
         // Both strings sit on one Text: StartScreen enables the LanguageText whose string shows.
-        LanguageText spinText = Build.LangText("Wheel Spin Text", wheel.transform, "Free spin!", "免费转盘!", "免費轉盤!", "¡Giro gratis!", "دورة مجانية!");
+        LanguageText spinText = B.LangText("Wheel Spin Text", wheel.transform, "Free spin!", "免费转盘!", "免費轉盤!", "¡Giro gratis!", "دورة مجانية!");
         screen.wheelSpinText = new List<LanguageText> { spinText, SecondString(spinText, "No ad available", "没有广告", "沒有廣告", "No hay anuncio", "لا يوجد إعلان") };
 
-        Button reminder = At(Build.Button("Coin Reminder", root.transform, () => global::StartScreen.instance.ToggleCoinReminder()), 100f, 300f, 500f, 120f);
+        Button reminder = B.At(B.Button("Coin Reminder", root.transform, () => global::StartScreen.instance.ToggleCoinReminder()), 100f, 300f, 500f, 120f);
         screen.coinReminderPanel = (RectTransform)reminder.transform;
-        screen.coinReminderIcon = At(Build.Image("Coin Reminder Icon", reminder.transform), -200f, 0f, 80f, 80f);
-        screen.coinReminderText = At(Build.Text("Coin Reminder Text", reminder.transform, ""), 40f, 0f, 400f, 100f);
-        GameObject strings = Build.UI("Coin Reminder Strings", root.transform, false);
+        screen.coinReminderIcon = B.At(B.Image("Coin Reminder Icon", reminder.transform), -200f, 0f, 80f, 80f);
+        screen.coinReminderText = B.At(B.Text("Coin Reminder Text", reminder.transform, ""), 40f, 0f, 400f, 100f);
+        GameObject strings = B.UI("Coin Reminder Strings", root.transform, false);
         screen.coinReminderString = new List<LanguageText>
         {
-            Build.LangText("Green Reminder", strings.transform, "% battery: green coins today", "% 电量：今天是绿色金币", "% 電量：今天是綠色金幣", "% de batería: monedas verdes hoy", "% بطارية: عملات خضراء اليوم"),
-            Build.LangText("Yellow Reminder", strings.transform, "% battery: yellow coins today", "% 电量：今天是黄色金币", "% 電量：今天是黃色金幣", "% de batería: monedas amarillas hoy", "% بطارية: عملات صفراء اليوم"),
-            Build.LangText("Red Reminder", strings.transform, "% battery: red coins today", "% 电量：今天是红色金币", "% 電量：今天是紅色金幣", "% de batería: monedas rojas hoy", "% بطارية: عملات حمراء اليوم"),
+            B.LangText("Green Reminder", strings.transform, "% battery: green coins today", "% 电量：今天是绿色金币", "% 電量：今天是綠色金幣", "% de batería: monedas verdes hoy", "% بطارية: عملات خضراء اليوم"),
+            B.LangText("Yellow Reminder", strings.transform, "% battery: yellow coins today", "% 电量：今天是黄色金币", "% 電量：今天是黃色金幣", "% de batería: monedas amarillas hoy", "% بطارية: عملات صفراء اليوم"),
+            B.LangText("Red Reminder", strings.transform, "% battery: red coins today", "% 电量：今天是红色金币", "% 電量：今天是紅色金幣", "% de batería: monedas rojas hoy", "% بطارية: عملات حمراء اليوم"),
         };
         // Indexed by (int)BatteryState: GreenBattery, YellowBattery, RedBattery.
-        screen.coinReminderSprites = new List<Sprite> { Build.Blank<Sprite>("Green Coin"), Build.Blank<Sprite>("Yellow Coin"), Build.Blank<Sprite>("Red Coin") };
+        screen.coinReminderSprites = new List<Sprite> { B.Blank<Sprite>("Green Coin"), B.Blank<Sprite>("Yellow Coin"), B.Blank<Sprite>("Red Coin") };
         return screen;
     }
 
@@ -507,8 +454,8 @@ public static class Common
     /// </summary>
     public static LanguageText SecondString(LanguageText first, params string[] texts)
     {
-        LanguageText second = Build.Add<LanguageText>(first.gameObject);
-        second.languageText = Build.L(texts);
+        LanguageText second = B.Add<LanguageText>(first.gameObject);
+        second.languageText = B.L(texts);
         second.text = first.text;
         second.enabled = false;
         return second;
@@ -526,25 +473,25 @@ public static class Common
     /// and a "Sharing" child whose sharingCam (off) rides on sharingParent (the main camera).
     /// Subclass fields (tutorial, ...) are left to the caller.
     /// </summary>
-    public static T Player<T>(Transform sharingParent, string name = "Player") where T : Player
+    public static T Player<T>(Transform sharingParent) where T : Player
     {
-        GameObject go = Build.Obj(name);
+        GameObject go = B.Obj("Player");
         go.tag = "Player";
         go.transform.position = Vector3.zero;
 
-        Rigidbody body = Build.Add<Rigidbody>(go);
+        Rigidbody body = B.Add<Rigidbody>(go);
         body.useGravity = false;
         body.isKinematic = false;
 
-        BoxCollider solid = Build.Add<BoxCollider>(go);
+        BoxCollider solid = B.Add<BoxCollider>(go);
         solid.size = Vector3.one * 0.8f;
-        BoxCollider trigger = Build.Add<BoxCollider>(go);
+        BoxCollider trigger = B.Add<BoxCollider>(go);
         trigger.size = Vector3.one;
         trigger.isTrigger = true;
 
-        Build.Add<MeshRenderer>(go).sharedMaterial = Mats.Player;
+        B.Add<MeshRenderer>(go).sharedMaterial = Mats.Player;
 
-        T player = Build.Add<T>(go);
+        T player = B.Add<T>(go);
         player.physicsCollider = solid;
         player.triggerCollider = trigger;
         player.xBound = X_BOUND;
@@ -552,15 +499,15 @@ public static class Common
         player.shieldParticles = Particles("Shield Particles", go.transform, Vector3.zero, false);
         player.magnetParticles = Particles("Magnet Particles", go.transform, Vector3.zero, false);
         player.magnetParticles.gameObject.tag = "Magnet";
-        BoxCollider magnetField = Build.Add<BoxCollider>(player.magnetParticles.gameObject);
+        BoxCollider magnetField = B.Add<BoxCollider>(player.magnetParticles.gameObject);
         magnetField.size = new Vector3(7f, 7f, 2f);
         magnetField.isTrigger = true;
         player.reviveParticles = Particles("Revive Particles", go.transform);
 
-        GameObject sharingObject = Build.Obj("Sharing", go.transform);
-        Sharing sharing = Build.Add<Sharing>(sharingObject);
+        GameObject sharingObject = B.Obj("Sharing", go.transform);
+        Sharing sharing = B.Add<Sharing>(sharingObject);
         sharing.sharingCam = Cam("Sharing Camera", sharingParent, Vector3.zero, Vector3.zero, 60f, false);
-        Build.Set(player, "sharing", sharing);
+        B.Set(player, "sharing", sharing);
         return player;
     }
 
@@ -597,22 +544,22 @@ public static class Common
     /// </summary>
     public static ObstacleManager Obstacles(SheetLists sheets, GameObject friendPrefab = null)
     {
-        GameObject go = Build.Obj("Obstacle Manager");
-        ObstacleManager manager = Build.Add<ObstacleManager>(go);
+        GameObject go = B.Obj("Obstacle Manager");
+        ObstacleManager manager = B.Add<ObstacleManager>(go);
         manager.obstacleSheetPrefab = SheetPrefab();
-        GameObject worldCanvas = Build.UI("World Space Canvas");
-        Build.Add<Canvas>(worldCanvas);
+        GameObject worldCanvas = B.UI("World Space Canvas");
+        B.Add<Canvas>(worldCanvas);
         manager.worldSpaceCanvas = worldCanvas;
         manager.friendPrefab = friendPrefab;
-        Build.Set(manager, "tutorialSheet", sheets.tutorial);
-        Build.Set(manager, "creditsSheet", sheets.credits);
-        Build.Set(manager, "beginnerSheets", sheets.beginner);
-        Build.Set(manager, "easySheets", sheets.easy);
-        Build.Set(manager, "mediumSheets", sheets.medium);
-        Build.Set(manager, "hardSheets", sheets.hard);
-        Build.Set(manager, "expertSheets", sheets.expert);
-        Build.Set(manager, "powerupSheets", sheets.powerup);
-        Build.Set(manager, "portalSheets", sheets.portal);
+        B.Set(manager, "tutorialSheet", sheets.tutorial);
+        B.Set(manager, "creditsSheet", sheets.credits);
+        B.Set(manager, "beginnerSheets", sheets.beginner);
+        B.Set(manager, "easySheets", sheets.easy);
+        B.Set(manager, "mediumSheets", sheets.medium);
+        B.Set(manager, "hardSheets", sheets.hard);
+        B.Set(manager, "expertSheets", sheets.expert);
+        B.Set(manager, "powerupSheets", sheets.powerup);
+        B.Set(manager, "portalSheets", sheets.portal);
         return manager;
     }
 
@@ -622,8 +569,8 @@ public static class Common
     /// </summary>
     public static GameObject SheetPrefab()
     {
-        GameObject go = Build.Prefab("Obstacle Sheet");
-        ObstacleSheet sheet = Build.Add<ObstacleSheet>(go);
+        GameObject go = B.Prefab("Obstacle Sheet");
+        ObstacleSheet sheet = B.Add<ObstacleSheet>(go);
         sheet.blockPrefabs = BlockPrefabs();
         sheet.templateList = EmptyTemplates();
         return go;
@@ -635,8 +582,8 @@ public static class Common
     /// </summary>
     public static ObstacleSheet Sheet(string name, float height)
     {
-        GameObject go = Build.Prefab(name);
-        ObstacleSheet sheet = Build.Add<ObstacleSheet>(go);
+        GameObject go = B.Prefab(name);
+        ObstacleSheet sheet = B.Add<ObstacleSheet>(go);
         sheet.height = height;
         sheet.templateList = EmptyTemplates();
         sheet.blockPrefabs = new List<ObstacleBlock>();
@@ -645,20 +592,19 @@ public static class Common
 
     /// <summary>
     /// Adds a template block of type T to the sheet at a local position (x across the lane, y up
-    /// from the sheet's base), with a local scale and a z rotation; set the type's fields on the result.
+    /// from the sheet's base) and with a local scale; set the type's fields on the result.
     /// </summary>
-    public static T Block<T>(ObstacleSheet sheet, float x, float y, Vector3? scale = null, float zRotation = 0f) where T : ObstacleBlock
+    public static T Block<T>(ObstacleSheet sheet, float x, float y, Vector3? scale = null) where T : ObstacleBlock
     {
         int index = Array.IndexOf(BlockTypes, typeof(T));
         if (index < 0)
         {
             throw new ArgumentException(typeof(T).Name + " is not a sheet block type");
         }
-        GameObject go = Build.Obj(typeof(T).Name + " " + sheet.templateList[index].obstacleBlocks.Count, sheet.transform);
+        GameObject go = B.Obj(typeof(T).Name + " " + sheet.templateList[index].obstacleBlocks.Count, sheet.transform);
         go.transform.localPosition = new Vector3(x, y, 0f);
         go.transform.localScale = scale ?? Vector3.one;
-        go.transform.localEulerAngles = new Vector3(0f, 0f, zRotation);
-        T block = Build.Add<T>(go);
+        T block = B.Add<T>(go);
         sheet.templateList[index].obstacleBlocks.Add(block);
         return block;
     }
@@ -686,18 +632,18 @@ public static class Common
         GameObject coin = BlockPrefab("Coin");
         Box(coin, new Vector3(0.7f, 0.7f, 0.7f), true);
         Render(coin, Mats.UniversalCoin);
-        prefabs.Add(Build.Add<Coin>(coin));
+        prefabs.Add(B.Add<Coin>(coin));
 
         // 1 Wall: a solid bar (scaled by the template).
         GameObject wall = BlockPrefab("Wall", "Obstacle");
         Box(wall, Vector3.one, false);
         Render(wall, Mats.ObstacleMain);
-        prefabs.Add(Build.Add<Wall>(wall));
+        prefabs.Add(B.Add<Wall>(wall));
 
         // 2 Portal: a lane-wide trigger tagged Portal with three arrows a side.
         GameObject portal = BlockPrefab("Portal", "Portal");
         Box(portal, new Vector3(9f, 0.6f, 2f), true);
-        Portal portalBlock = Build.Add<Portal>(portal);
+        Portal portalBlock = B.Add<Portal>(portal);
         portalBlock.leftArrows = new MeshRenderer[3];
         portalBlock.rightArrows = new MeshRenderer[3];
         for (int i = 0; i < 3; i++)
@@ -715,11 +661,11 @@ public static class Common
         Box(lift, new Vector3(3f, 0.6f, 1f), false);
         Box(lift, new Vector3(9f, 3f, 2f), true, new Vector3(0f, -2f, 0f));
         Render(lift, Mats.ObstacleMain);
-        prefabs.Add(Build.Add<SideLift>(lift));
+        prefabs.Add(B.Add<SideLift>(lift));
 
         // 4 Thwomp: two solid 3-wide halves that close to ±1.5 and open to ±3.5.
         GameObject thwomp = BlockPrefab("Thwomp", "Obstacle");
-        Thwomp thwompBlock = Build.Add<Thwomp>(thwomp);
+        Thwomp thwompBlock = B.Add<Thwomp>(thwomp);
         thwompBlock.leftThwomp = Hazard(thwomp, "Left Thwomp", new Vector3(-1.5f, 0f, 0f), new Vector3(3f, 0.8f, 1f), Mats.ObstacleSecondary);
         thwompBlock.rightThwomp = Hazard(thwomp, "Right Thwomp", new Vector3(1.5f, 0f, 0f), new Vector3(3f, 0.8f, 1f), Mats.ObstacleSecondary);
         thwompBlock.closePositionX = 1.5f;
@@ -730,20 +676,20 @@ public static class Common
         GameObject field = BlockPrefab("Field", "Obstacle");
         Box(field, new Vector3(2f, 2f, 1f), false);
         Render(field, Mats.ObstacleTertiary);
-        prefabs.Add(Build.Add<Field>(field));
+        prefabs.Add(B.Add<Field>(field));
 
         // 6 Spinner: a solid 4-long bar that spins about z.
         GameObject spinner = BlockPrefab("Spinner", "Obstacle");
         Box(spinner, new Vector3(4f, 0.4f, 1f), false);
         Render(spinner, Mats.ObstacleMain);
-        prefabs.Add(Build.Add<Spinner>(spinner));
+        prefabs.Add(B.Add<Spinner>(spinner));
 
         // 7 Bumper: a solid 1.2 block with its hit particles as child 0.
         GameObject bumper = BlockPrefab("Bumper", "Obstacle");
         Particles("Bumper Particles", bumper.transform);
         Box(bumper, new Vector3(1.2f, 1.2f, 1f), false);
         Render(bumper, Mats.ObstacleSecondary);
-        prefabs.Add(Build.Add<BumperBlock>(bumper));
+        prefabs.Add(B.Add<BumperBlock>(bumper));
 
         // 8 Gate and 9 Spinning Gate: two solid posts and the current between them (solid,
         // switched on and off), four rings of two parts each.
@@ -753,14 +699,14 @@ public static class Common
         // 10 Mole: the mole pops between z 0.4 (in the play plane) and z -0.8 (out of it).
         GameObject mole = BlockPrefab("Mole");
         Render(mole, Mats.ObstacleTertiary);
-        Mole moleBlock = Build.Add<Mole>(mole);
+        Mole moleBlock = B.Add<Mole>(mole);
         moleBlock.mole = Hazard(mole, "Mole Body", new Vector3(0f, 0f, 0.4f), new Vector3(1.5f, 1.5f, 0.6f), Mats.ObstacleMain);
         moleBlock.changeFrequency = 1f;
         prefabs.Add(moleBlock);
 
         // 11 Lines: three solid 3-long lines that slide between x ±1.5 (children, read in Awake).
         GameObject lines = BlockPrefab("Lines");
-        Lines linesBlock = Build.Add<Lines>(lines);
+        Lines linesBlock = B.Add<Lines>(lines);
         for (int i = 0; i < 3; i++)
         {
             Hazard(lines, "Line " + i, new Vector3(1.5f, i * 0.8f, 0f), new Vector3(3f, 0.3f, 1f), Mats.ObstacleMain);
@@ -773,29 +719,29 @@ public static class Common
         // 12 Boost: trigger with three arrows.
         GameObject boost = BlockPrefab("Boost");
         Box(boost, new Vector3(1.5f, 1.5f, 1.5f), true);
-        Boost boostBlock = Build.Add<Boost>(boost);
-        boostBlock.arrowSprites = new[] { Build.Blank<Sprite>("Arrow Off"), Build.Blank<Sprite>("Arrow On") };
+        Boost boostBlock = B.Add<Boost>(boost);
+        boostBlock.arrowSprites = new[] { B.Blank<Sprite>("Arrow Off"), B.Blank<Sprite>("Arrow On") };
         boostBlock.arrowRenderers = new SpriteRenderer[3];
         for (int i = 0; i < 3; i++)
         {
-            boostBlock.arrowRenderers[i] = Build.Add<SpriteRenderer>(Child(boost, "Arrow " + i, new Vector3(0f, -0.4f + i * 0.4f, 0f), Vector3.one * 0.5f));
+            boostBlock.arrowRenderers[i] = B.Add<SpriteRenderer>(Child(boost, "Arrow " + i, new Vector3(0f, -0.4f + i * 0.4f, 0f), Vector3.one * 0.5f));
         }
         prefabs.Add(boostBlock);
 
         // 13 Shield: trigger with its shield sprite.
         GameObject shield = BlockPrefab("Shield");
         Box(shield, new Vector3(1.5f, 1.5f, 1.5f), true);
-        Shield shieldBlock = Build.Add<Shield>(shield);
-        shieldBlock.shield = Build.Add<SpriteRenderer>(Child(shield, "Shield Sprite", Vector3.zero, Vector3.one));
+        Shield shieldBlock = B.Add<Shield>(shield);
+        shieldBlock.shield = B.Add<SpriteRenderer>(Child(shield, "Shield Sprite", Vector3.zero, Vector3.one));
         prefabs.Add(shieldBlock);
 
         // 14 Magnet: trigger with the magnet and spark sprites.
         GameObject magnet = BlockPrefab("Magnet");
         Box(magnet, new Vector3(1.5f, 1.5f, 1.5f), true);
-        Magnet magnetBlock = Build.Add<Magnet>(magnet);
-        magnetBlock.magnet = Build.Add<SpriteRenderer>(Child(magnet, "Magnet Sprite", Vector3.zero, Vector3.one));
-        magnetBlock.electric = Build.Add<SpriteRenderer>(Child(magnet, "Electric Sprite", Vector3.zero, Vector3.one));
-        magnetBlock.magnetSprites = new[] { Build.Blank<Sprite>("Magnet Idle"), Build.Blank<Sprite>("Magnet Charged") };
+        Magnet magnetBlock = B.Add<Magnet>(magnet);
+        magnetBlock.magnet = B.Add<SpriteRenderer>(Child(magnet, "Magnet Sprite", Vector3.zero, Vector3.one));
+        magnetBlock.electric = B.Add<SpriteRenderer>(Child(magnet, "Electric Sprite", Vector3.zero, Vector3.one));
+        magnetBlock.magnetSprites = new[] { B.Blank<Sprite>("Magnet Idle"), B.Blank<Sprite>("Magnet Charged") };
         prefabs.Add(magnetBlock);
 
         // 15 Tutorial blocker: a solid 3-wide block and the trigger where the player stops.
@@ -803,13 +749,13 @@ public static class Common
         Box(blocker, new Vector3(3f, 0.6f, 1f), false);
         Box(blocker, new Vector3(3f, 2.4f, 2f), true, new Vector3(0f, -1.6f, 0f));
         Render(blocker, Mats.ObstacleMain);
-        prefabs.Add(Build.Add<TutorialBlocker>(blocker));
+        prefabs.Add(B.Add<TutorialBlocker>(blocker));
 
         // 16 Fan: blades (a solid blade prefab) turn under "Blades".
         GameObject fan = BlockPrefab("Fan");
-        Fan fanBlock = Build.Add<Fan>(fan);
+        Fan fanBlock = B.Add<Fan>(fan);
         fanBlock.bladesParent = Child(fan, "Blades", Vector3.zero, Vector3.one).transform;
-        GameObject blade = Build.Prefab("Fan Blade");
+        GameObject blade = B.Prefab("Fan Blade");
         blade.tag = "Obstacle";
         Box(blade, new Vector3(2.2f, 0.3f, 1f), false, new Vector3(1.1f, 0f, 0f));
         Render(blade, Mats.ObstacleSecondary);
@@ -826,7 +772,7 @@ public static class Common
     static T Gate<T>(string name) where T : ElectricGate
     {
         GameObject gate = BlockPrefab(name, "Obstacle");
-        T block = Build.Add<T>(gate);
+        T block = B.Add<T>(gate);
         Hazard(gate, "Left Post", new Vector3(-2f, 0f, 0f), new Vector3(0.5f, 0.5f, 1f), Mats.ObstacleSecondary);
         Hazard(gate, "Right Post", new Vector3(2f, 0f, 0f), new Vector3(0.5f, 0.5f, 1f), Mats.ObstacleSecondary);
         block.electricCurrent = Hazard(gate, "Electric Current", Vector3.zero, new Vector3(3.5f, 0.25f, 1f), Mats.GateOn);
@@ -850,7 +796,7 @@ public static class Common
     /// <summary>A block prefab object (saved inactive), optionally tagged.</summary>
     static GameObject BlockPrefab(string name, string tag = null)
     {
-        GameObject go = Build.Prefab(name);
+        GameObject go = B.Prefab(name);
         if (tag != null)
         {
             go.tag = tag;
@@ -859,9 +805,10 @@ public static class Common
         return go;
     }
 
-    static GameObject Child(GameObject parent, string name, Vector3 localPosition, Vector3 localScale)
+    /// <summary>A child object at a local position and scale.</summary>
+    public static GameObject Child(GameObject parent, string name, Vector3 localPosition, Vector3 localScale)
     {
-        GameObject go = Build.Obj(name, parent.transform);
+        GameObject go = B.Obj(name, parent.transform);
         go.transform.localPosition = localPosition;
         go.transform.localScale = localScale;
         return go;
@@ -880,7 +827,7 @@ public static class Common
     /// <summary>Adds a BoxCollider of the given size (before scale) and centre.</summary>
     public static BoxCollider Box(GameObject go, Vector3 size, bool trigger, Vector3 center = default(Vector3))
     {
-        BoxCollider box = Build.Add<BoxCollider>(go);
+        BoxCollider box = B.Add<BoxCollider>(go);
         box.size = size;
         box.center = center;
         box.isTrigger = trigger;
@@ -889,7 +836,7 @@ public static class Common
 
     static MeshRenderer Render(GameObject go, Material material)
     {
-        MeshRenderer renderer = Build.Add<MeshRenderer>(go);
+        MeshRenderer renderer = B.Add<MeshRenderer>(go);
         renderer.sharedMaterial = material;
         return renderer;
     }

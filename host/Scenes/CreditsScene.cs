@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using B = Build;
 
 /// <summary>
@@ -11,9 +10,7 @@ public static class CreditsScene
 {
     public static void Build()
     {
-        CameraMovement cameras = Common.Cameras();
-        Common.Rhythm();
-        Common.Colors(new[] { cameras.backgroundCamera });
+        CameraMovement cameras = Common.Stage(false);
         Common.Player<CreditsPlayer>(cameras.transform);
         Common.Obstacles(new Common.SheetLists { credits = Sheet() });
         B.Add<CreditsController>("Credits Controller");
@@ -21,8 +18,8 @@ public static class CreditsScene
 
     static readonly string[] Lines =
     {
-        "BATTERY BOY",
-        "A game by Belvovel",
+        "BATTERY RUNNER",
+        "A battery-themed climbing runner",
         "Game Design",
         "Programming",
         "Art and Animation",

@@ -7,7 +7,7 @@ using Kino;
 using B = Build;
 
 /// <summary>
-/// The first scene (build index 0, loaded at app start): the Belvovel splash and every persistent
+/// The first scene (build index 0, loaded at app start): the splash (BelvovelSplash) and every persistent
 /// manager. The roots are switched on in the order below, which is the script execution order the
 /// game needs (jobs.md §1.3): SaveManager first; UnlocksManager before CharacterManager;
 /// CharacterManager and ColorManager before PersistentUI, whose OnEnable tints the battery at once.
@@ -33,7 +33,7 @@ public static class FirstScene
 
         SocialManager social = B.Add<SocialManager>("SocialManager");
         social.defaultUserSprite = B.Blank<Sprite>("Default User");
-        social.rateUsAndroidLink = "market://details?id=com.belvovel.batteryboy";
+        social.rateUsAndroidLink = "market://details?id=YOUR_ANDROID_PACKAGE_NAME";
         social.rateUsIOSLink = "itms-apps://itunes.apple.com/app/id0000000000";
 
         LanguageController language = B.Add<LanguageController>("LanguageController");
@@ -60,7 +60,7 @@ public static class FirstScene
         PinballCaseManager cases = B.Add<PinballCaseManager>("PinballCaseManager");
         cases.easyCases = Catalogue.EasyCases;
         cases.hardCases = Catalogue.HardCases;
-        cases.notificationTitle = B.L("Battery Boy", "电池男孩", "電池男孩", "Battery Boy", "فتى البطارية");
+        cases.notificationTitle = B.L("Daily prize", "每日奖励", "每日獎勵", "Premio diario", "الجائزة اليومية");
         cases.dailyRewardNotifcation = B.L("Your daily prize wheel is charged!", "每日转盘已充满电！", "每日轉盤已充滿電！", "¡Tu ruleta diaria está cargada!", "عجلة الجوائز اليومية مشحونة!");
 
         Common.Colors(null);
@@ -85,7 +85,7 @@ public static class FirstScene
         loading.loadingText = B.LangText("Loading Text", loading.loadingGroup.transform, "Loading", "加载中", "載入中", "Cargando", "جار التحميل");
 
         loading.titleGroup = B.Group("Title Group", t, 0f);
-        B.LangText("Title", loading.titleGroup.transform, "Battery Boy", "电池男孩", "電池男孩", "Battery Boy", "فتى البطارية");
+        B.LangText("Title", loading.titleGroup.transform, "Battery Runner", "电池跑酷", "電池跑酷", "Battery Runner", "عداء البطارية");
 
         loading.miniLoadGroup = B.Group("Mini Load", t, 0f);
         loading.miniLoadAnimator = B.Add<Animator>(B.Image("Spinner", loading.miniLoadGroup.transform).gameObject);
@@ -167,7 +167,7 @@ public static class FirstScene
 
         GameObject rate = B.UI("Rate Us Popup", window);
         B.Add<PopupEventObject>(rate).eventType = PopupEventObject.PopupEventTypes.RateUs;
-        B.LangText("Rate Us Text", rate.transform, "Enjoying Battery Boy? Rate us!", "喜欢电池男孩吗？给我们评分！", "喜歡電池男孩嗎？給我們評分！", "¿Te gusta Battery Boy? ¡Califícanos!", "هل تستمتع بفتى البطارية؟ قيمنا!");
+        B.LangText("Rate Us Text", rate.transform, "Enjoying the game? Rate us!", "喜欢这个游戏吗？给我们评分！", "喜歡這個遊戲嗎？給我們評分！", "¿Te gusta el juego? ¡Califícanos!", "هل تستمتع باللعبة؟ قيمنا!");
         Button rateButton = B.Button("Rate Button", rate.transform, () => { SocialManager.instance.RateUs(); popups.TriggerPopupOff(); });
         B.LangText("Rate Text", rateButton.transform, "Rate", "评分", "評分", "Calificar", "قيم");
         Button rateLater = B.Button("Rate Close Button", rate.transform, () => popups.TriggerPopupOff());
@@ -196,7 +196,7 @@ public static class FirstScene
         ui.batteryFill = B.Image("Battery Fill", ui.batteryParent.transform);
         ui.batterySlider = B.Add<Slider>(B.UI("Battery Cheat Slider", ui.batteryParent.transform, false));
 
-        ui.levelMeterPanel = B.Moving("Level Meter Panel", t, new Vector3(0f, 700f, 0f), new Vector3(0f, 1200f, 0f));
+        ui.levelMeterPanel = B.Movement(B.Rect("Level Meter Panel", t, new Vector2(0f, 700f), new Vector2(100f, 100f)).gameObject, new Vector2(0f, 500f));
         Transform meter = ui.levelMeterPanel.transform;
         ui.levelMeter = B.Image("Level Meter", meter);
         ui.levelledUpBar = B.Image("Levelled Up Bar", meter, false);
@@ -212,7 +212,7 @@ public static class FirstScene
         ui.levelMeterPanel.text = ui.levelText.text;
         ui.levelMeterPanel.icon = ui.levelMeter;
 
-        ui.expScorePanel = B.Moving("Exp Score Panel", t, new Vector3(0f, 500f, 0f), new Vector3(-1200f, 500f, 0f));
+        ui.expScorePanel = B.Movement(B.Rect("Exp Score Panel", t, new Vector2(0f, 500f), new Vector2(100f, 100f)).gameObject, new Vector2(-1200f, 0f));
         ui.expScore = B.Text("Exp Score", ui.expScorePanel.transform, "0");
         ui.expScorePanel.text = ui.expScore;
         ui.expScorePanel.icon = B.Add<Image>(ui.expScorePanel.gameObject);
@@ -348,8 +348,8 @@ public static class FirstScene
             splash.droplets[i] = B.Image("Droplet " + i, t, false).gameObject;
         }
         splash.fullDroplet = B.Image("Full Droplet", t, false).gameObject;
-        splash.title = B.Text("Belvovel Title", t, "BELVOVEL", false).gameObject;
-        splash.tagLine = B.Text("Belvovel Tag Line", t, "games with a spark", false).gameObject;
+        splash.title = B.Text("Studio Title", t, "STUDIO", false).gameObject;
+        splash.tagLine = B.Text("Studio Tag Line", t, "games with a spark", false).gameObject;
         splash.fadeImage = B.Image("Fade", t);
     }
 }

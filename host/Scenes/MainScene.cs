@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using B = Build;
 
 /// <summary>
 /// The "Main" scene: the start screen and the run (jobs.md J4-J9, J26, J27). Objects are made in the
@@ -14,15 +15,13 @@ public static class MainScene
 {
     public static void Build()
     {
-        CameraMovement cameras = Common.Cameras();
-        Common.Rhythm();
-        Common.Colors(new[] { cameras.GetComponent<Camera>(), cameras.backgroundCamera });
+        CameraMovement cameras = Common.Stage(true);
 
         Player player = Common.Player<Player>(cameras.transform);
 
         Common.Obstacles(Sheets(), FriendPrefab());
 
-        Canvas canvas = Common.Canvas("Main Canvas", cameras.canvasCamera);
+        Canvas canvas = B.Canvas("Main Canvas", cameras.canvasCamera);
         Transform ui = canvas.transform;
         LeaderboardUI leaderboard = Leaderboard(ui);
         SettingsUI settings = Settings(ui);
@@ -205,16 +204,16 @@ public static class MainScene
     /// </summary>
     public static GameObject FriendPrefab()
     {
-        GameObject marker = global::Build.Prefab("Friend Marker", false, true);
+        GameObject marker = B.Prefab("Friend Marker", false, true);
         marker.transform.localPosition = new Vector3(0f, 0.5f, 0f);
-        FriendReward friend = global::Build.Add<FriendReward>(marker);
+        FriendReward friend = B.Add<FriendReward>(marker);
         friend.localCollider = Common.Box(marker, new Vector3(10f, 0.6f, 2f), true);
-        friend.alphaFadeGroup = global::Build.Add<CanvasGroup>(marker);
-        friend.leftBar = Common.At(global::Build.Image("Left Bar", marker.transform), -3f, 0f, 3f, 0.15f);
-        friend.rightBar = Common.At(global::Build.Image("Right Bar", marker.transform), 3f, 0f, 3f, 0.15f);
-        friend.icon = Common.At(global::Build.Image("Friend Icon", marker.transform), 0f, 0.6f, 0.8f, 0.8f);
-        friend.friendName = Common.At(global::Build.Text("Friend Name", marker.transform), 0f, -0.4f, 3f, 0.4f);
-        friend.scoreText = Common.At(global::Build.Text("Friend Score", marker.transform), 0f, -0.8f, 3f, 0.4f);
+        friend.alphaFadeGroup = B.Add<CanvasGroup>(marker);
+        friend.leftBar = B.At(B.Image("Left Bar", marker.transform), -3f, 0f, 3f, 0.15f);
+        friend.rightBar = B.At(B.Image("Right Bar", marker.transform), 3f, 0f, 3f, 0.15f);
+        friend.icon = B.At(B.Image("Friend Icon", marker.transform), 0f, 0.6f, 0.8f, 0.8f);
+        friend.friendName = B.At(B.Text("Friend Name", marker.transform), 0f, -0.4f, 3f, 0.4f);
+        friend.scoreText = B.At(B.Text("Friend Score", marker.transform), 0f, -0.8f, 3f, 0.4f);
         friend.friendRewardColor = new Color(1f, 0.85f, 0.2f);
         friend.localUserColor = new Color(0.3f, 0.9f, 1f);
         return marker;
@@ -231,29 +230,28 @@ public static class MainScene
     /// </summary>
     public static LeaderboardUI Leaderboard(Transform canvas)
     {
-        GameObject root = global::Build.UI("Leaderboard", canvas);
-        ((RectTransform)root.transform).sizeDelta = new Vector2(1080f, 1920f);
-        LeaderboardUI board = global::Build.Add<LeaderboardUI>(root);
+        GameObject root = B.Rect("Leaderboard", canvas, Vector2.zero, B.ScreenSize).gameObject;
+        LeaderboardUI board = B.Add<LeaderboardUI>(root);
         board.masterRectTransform = (RectTransform)canvas;
-        board.blackScrim = global::Build.Group("Leaderboard Scrim", root.transform, 0f);
-        board.leaderboardCanvas = global::Build.Group("Leaderboard Group", root.transform, 0f);
-        board.leaderboardMenu = Common.Rect("Leaderboard Menu", board.leaderboardCanvas.transform, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
-        global::Build.LangText("Leaderboard Title", board.leaderboardMenu, "Friends", "好友", "好友", "Amigos", "الأصدقاء");
-        board.leaderboardScrollbar = Common.At(global::Build.Add<Scrollbar>("Leaderboard Scrollbar", board.leaderboardMenu), 470f, 0f, 40f, 1500f);
+        board.blackScrim = B.Group("Leaderboard Scrim", root.transform, 0f);
+        board.leaderboardCanvas = B.Group("Leaderboard Group", root.transform, 0f);
+        board.leaderboardMenu = B.Rect("Leaderboard Menu", board.leaderboardCanvas.transform, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
+        B.LangText("Leaderboard Title", board.leaderboardMenu, "Friends", "好友", "好友", "Amigos", "الأصدقاء");
+        board.leaderboardScrollbar = B.At(B.Add<Scrollbar>("Leaderboard Scrollbar", board.leaderboardMenu), 470f, 0f, 40f, 1500f);
         board.leaderboardScrollbar.value = 1f;
         // Scrolling near the bottom spawns the next page of entries.
         board.leaderboardScrollbar.onValueChanged.AddListener(value => board.SpawnMore());
-        board.leaderboardEntryParent = Common.Rect("Leaderboard Entries", board.leaderboardMenu, Vector2.zero, new Vector2(1000f, 1500f));
-        board.loadingScores = global::Build.LangText("Loading Scores", board.leaderboardMenu, "Loading scores...", "正在加载分数...", "正在載入分數...", "Cargando puntuaciones...", "جار تحميل النتائج...").text;
-        board.backButton = LangButton("Leaderboard Back", board.leaderboardCanvas.transform, () => board.Hide(), Back);
+        board.leaderboardEntryParent = B.Rect("Leaderboard Entries", board.leaderboardMenu, Vector2.zero, new Vector2(1000f, 1500f));
+        board.loadingScores = B.LangText("Loading Scores", board.leaderboardMenu, "Loading scores...", "正在加载分数...", "正在載入分數...", "Cargando puntuaciones...", "جار تحميل النتائج...").text;
+        board.backButton = B.LangButton("Leaderboard Back", board.leaderboardCanvas.transform, () => board.Hide(), Back);
 
-        GameObject entry = global::Build.Prefab("Leaderboard Entry", false, true);
-        LeaderboardEntryPrefab entryPrefab = global::Build.Add<LeaderboardEntryPrefab>(entry);
-        entryPrefab.rank = global::Build.Text("Rank", entry.transform);
-        entryPrefab.profilePic = global::Build.Image("Profile Picture", entry.transform);
-        entryPrefab.youOutline = global::Build.Image("You Outline", entry.transform, false);
-        entryPrefab.displayName = global::Build.Text("Display Name", entry.transform);
-        entryPrefab.score = global::Build.Text("Entry Score", entry.transform);
+        GameObject entry = B.Prefab("Leaderboard Entry", false, true);
+        LeaderboardEntryPrefab entryPrefab = B.Add<LeaderboardEntryPrefab>(entry);
+        entryPrefab.rank = B.Text("Rank", entry.transform);
+        entryPrefab.profilePic = B.Image("Profile Picture", entry.transform);
+        entryPrefab.youOutline = B.Image("You Outline", entry.transform, false);
+        entryPrefab.displayName = B.Text("Display Name", entry.transform);
+        entryPrefab.score = B.Text("Entry Score", entry.transform);
         board.entryPrefab = entryPrefab;
         return board;
     }
@@ -266,58 +264,49 @@ public static class MainScene
     /// </summary>
     public static SettingsUI Settings(Transform canvas)
     {
-        GameObject root = global::Build.UI("Settings", canvas);
-        ((RectTransform)root.transform).sizeDelta = new Vector2(1080f, 1920f);
-        SettingsUI settings = global::Build.Add<SettingsUI>(root);
+        GameObject root = B.Rect("Settings", canvas, Vector2.zero, B.ScreenSize).gameObject;
+        SettingsUI settings = B.Add<SettingsUI>(root);
         settings.masterRectTransform = (RectTransform)canvas;
-        settings.blackScrim = global::Build.Group("Settings Scrim", root.transform, 0f);
-        settings.settingsCanvas = global::Build.Group("Settings Group", root.transform, 0f);
-        settings.settingsMenu = Common.Rect("Settings Menu", settings.settingsCanvas.transform, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
+        settings.blackScrim = B.Group("Settings Scrim", root.transform, 0f);
+        settings.settingsCanvas = B.Group("Settings Group", root.transform, 0f);
+        settings.settingsMenu = B.Rect("Settings Menu", settings.settingsCanvas.transform, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
         Transform menu = settings.settingsMenu;
-        global::Build.LangText("Settings Title", menu, "Settings", "设置", "設定", "Ajustes", "الإعدادات");
+        B.LangText("Settings Title", menu, "Settings", "设置", "設定", "Ajustes", "الإعدادات");
 
-        Common.At(global::Build.LangText("SFX Label", menu, "Sound", "音效", "音效", "Sonido", "الصوت"), 0f, 660f, 700f, 60f);
-        settings.sfxSlider = Common.At(global::Build.Add<Slider>("SFX Slider", menu), 0f, 600f, 700f, 60f);
+        B.At(B.LangText("SFX Label", menu, "Sound", "音效", "音效", "Sonido", "الصوت"), 0f, 660f, 700f, 60f);
+        settings.sfxSlider = B.At(B.Add<Slider>("SFX Slider", menu), 0f, 600f, 700f, 60f);
         settings.sfxSlider.onValueChanged.AddListener(value => settings.AdjustSFX());
-        Common.At(global::Build.LangText("BGM Label", menu, "Music", "音乐", "音樂", "Música", "الموسيقى"), 0f, 540f, 700f, 60f);
-        settings.bgmSlider = Common.At(global::Build.Add<Slider>("BGM Slider", menu), 0f, 480f, 700f, 60f);
+        B.At(B.LangText("BGM Label", menu, "Music", "音乐", "音樂", "Música", "الموسيقى"), 0f, 540f, 700f, 60f);
+        settings.bgmSlider = B.At(B.Add<Slider>("BGM Slider", menu), 0f, 480f, 700f, 60f);
         settings.bgmSlider.onValueChanged.AddListener(value => settings.AdjustBGM());
 
-        settings.mainPanel = global::Build.Moving("Settings Main Panel", menu, Vector3.zero, new Vector3(-1200f, 0f, 0f));
+        settings.mainPanel = B.Movement(B.UI("Settings Main Panel", menu), new Vector2(-1200f, 0f));
         Transform main = settings.mainPanel.transform;
-        settings.facebookButton = Common.At(global::Build.Button("Facebook Toggle", main, () => settings.FacebookToggle()), 0f, 250f, 600f, 120f);
+        settings.facebookButton = B.At(B.Button("Facebook Toggle", main, () => settings.FacebookToggle()), 0f, 250f, 600f, 120f);
         // Login and logout strings share one Text; SettingsUI enables the one that shows.
-        LanguageText login = global::Build.LangText("Facebook Toggle Text", settings.facebookButton.transform, "Log in to Facebook", "登录 Facebook", "登入 Facebook", "Iniciar sesión en Facebook", "تسجيل الدخول إلى فيسبوك");
+        LanguageText login = B.LangText("Facebook Toggle Text", settings.facebookButton.transform, "Log in to Facebook", "登录 Facebook", "登入 Facebook", "Iniciar sesión en Facebook", "تسجيل الدخول إلى فيسبوك");
         settings.facebookText = new List<LanguageText> { login, Common.SecondString(login, "Log out of Facebook", "退出 Facebook", "登出 Facebook", "Cerrar sesión en Facebook", "تسجيل الخروج من فيسبوك") };
-        settings.restorePurchasesButton = Common.At(global::Build.Button("Restore Purchases", main, null), 0f, 100f, 600f, 120f);
-        settings.restorePurchasesButtonText = global::Build.Text("Restore Purchases Text", settings.restorePurchasesButton.transform, "Restore purchases");
-        Button reset = Common.At(global::Build.Button("Reset Save", main, () => settings.ResetSavePress()), 0f, -50f, 600f, 120f);
-        settings.resetSaveText = global::Build.Text("Reset Save Text", reset.transform, "Reset Save");
-        Common.At(LangButton("Language", main, () => settings.Language(), "Language", "语言", "語言", "Idioma", "اللغة"), 0f, -200f, 600f, 120f);
-        Common.At(LangButton("Credits", main, () => settings.Credits(), "Credits", "制作人员", "製作人員", "Créditos", "الاعتمادات"), 0f, -350f, 600f, 120f);
-        Common.At(LangButton("Replay Tutorial", main, () => settings.Tutorial(), "Tutorial", "教程", "教學", "Tutorial", "الدرس التعليمي"), 0f, -500f, 600f, 120f);
+        settings.restorePurchasesButton = B.At(B.Button("Restore Purchases", main, null), 0f, 100f, 600f, 120f);
+        settings.restorePurchasesButtonText = B.Text("Restore Purchases Text", settings.restorePurchasesButton.transform, "Restore purchases");
+        Button reset = B.At(B.Button("Reset Save", main, () => settings.ResetSavePress()), 0f, -50f, 600f, 120f);
+        settings.resetSaveText = B.Text("Reset Save Text", reset.transform, "Reset Save");
+        B.At(B.LangButton("Language", main, () => settings.Language(), "Language", "语言", "語言", "Idioma", "اللغة"), 0f, -200f, 600f, 120f);
+        B.At(B.LangButton("Credits", main, () => settings.Credits(), "Credits", "制作人员", "製作人員", "Créditos", "الاعتمادات"), 0f, -350f, 600f, 120f);
+        B.At(B.LangButton("Replay Tutorial", main, () => settings.Tutorial(), "Tutorial", "教程", "教學", "Tutorial", "الدرس التعليمي"), 0f, -500f, 600f, 120f);
 
-        settings.languagePanel = global::Build.Moving("Settings Language Panel", menu, Vector3.zero, new Vector3(1200f, 0f, 0f));
+        settings.languagePanel = B.Movement(B.UI("Settings Language Panel", menu), new Vector2(1200f, 0f));
         string[] languages = { "English", "简体中文", "繁體中文", "Español", "العربية" };
         for (int i = 0; i < languages.Length; i++)
         {
             int language = i;
-            Common.At(global::Build.Button("Language " + i, settings.languagePanel.transform, () => settings.ChangeLanguage(language), languages[i]), 0f, 300f - i * 150f, 600f, 120f);
+            B.At(B.Button("Language " + i, settings.languagePanel.transform, () => settings.ChangeLanguage(language), languages[i]), 0f, 300f - i * 150f, 600f, 120f);
         }
 
-        settings.backButton = LangButton("Settings Back", settings.settingsCanvas.transform, () => settings.HideSettings(), Back);
-        settings.buttonOnSprite = global::Build.Blank<Sprite>("Button On");
-        settings.buttonOffSprite = global::Build.Blank<Sprite>("Button Off");
+        settings.backButton = B.LangButton("Settings Back", settings.settingsCanvas.transform, () => settings.HideSettings(), Back);
+        settings.buttonOnSprite = B.Blank<Sprite>("Button On");
+        settings.buttonOffSprite = B.Blank<Sprite>("Button Off");
         return settings;
     }
 
     static readonly string[] Back = { "Back", "返回", "返回", "Atrás", "رجوع" };
-
-    /// <summary>A button wired to onClick whose label "NAME Text" is a LanguageText with the given strings.</summary>
-    static Button LangButton(string name, Transform parent, System.Action onClick, params string[] texts)
-    {
-        Button button = global::Build.Button(name, parent, onClick);
-        global::Build.LangText(name + " Text", button.transform, texts);
-        return button;
-    }
 }

@@ -24,9 +24,7 @@ public static class PinballScene
 
     public static void Build()
     {
-        CameraMovement cameras = Common.Cameras();
-        Common.Rhythm();
-        Common.Colors(new[] { cameras.GetComponent<Camera>(), cameras.backgroundCamera });
+        CameraMovement cameras = Common.Stage(true);
 
         GameObject table = B.Obj("Pinball Table");
         PinballCamera pinballCamera = B.Add<PinballCamera>(B.Obj("Pinball Cameras", table.transform));
@@ -92,7 +90,7 @@ public static class PinballScene
         Paddle left = Flipper(table, "Left Flipper", -2f, 0);
         Paddle right = Flipper(table, "Right Flipper", 2f, 1);
 
-        Canvas canvas = Common.Canvas("Pinball Canvas", cameras.canvasCamera);
+        Canvas canvas = B.Canvas("Pinball Canvas", cameras.canvasCamera);
         PinballUI ui = B.Add<PinballUI>(canvas.gameObject);
         controller.pinballUI = ui;
         ui.masterRectTransform = (RectTransform)canvas.transform;
@@ -116,13 +114,13 @@ public static class PinballScene
         ui.controlGroup = B.Group("Controls", canvas.transform, 0f);
         ui.controlGroup.interactable = true;
         Transform controls = ui.controlGroup.transform;
-        Common.At(B.Button("Left Flipper Button", controls, () => { left.PaddlePress(); left.PaddleRelease(); }), -270f, -800f, 540f, 320f);
-        Common.At(B.Button("Right Flipper Button", controls, () => { right.PaddlePress(); right.PaddleRelease(); }), 270f, -800f, 540f, 320f);
-        Common.At(B.Button("Pump Button", controls, () => { ui.Pump(); ui.ReleasePump(); }), -400f, -450f, 200f, 200f);
-        plunger.pullButton = Common.At(B.Image("Pull Button", controls), 400f, -450f, 200f, 300f);
-        controller.handPullAnimation = Common.At(B.Image("Hand Pull Hint", controls), 400f, -300f, 120f, 160f).gameObject;
+        B.At(B.Button("Left Flipper Button", controls, () => { left.PaddlePress(); left.PaddleRelease(); }), -270f, -800f, 540f, 320f);
+        B.At(B.Button("Right Flipper Button", controls, () => { right.PaddlePress(); right.PaddleRelease(); }), 270f, -800f, 540f, 320f);
+        B.At(B.Button("Pump Button", controls, () => { ui.Pump(); ui.ReleasePump(); }), -400f, -450f, 200f, 200f);
+        plunger.pullButton = B.At(B.Image("Pull Button", controls), 400f, -450f, 200f, 300f);
+        controller.handPullAnimation = B.At(B.Image("Hand Pull Hint", controls), 400f, -300f, 120f, 160f).gameObject;
         B.LangText("Pull Hint Text", controller.handPullAnimation.transform, "Pull down to launch", "向下拉发射", "向下拉發射", "Tira hacia abajo para lanzar", "اسحب للأسفل للإطلاق");
-        controller.tapPumpAnimation = Common.At(B.Image("Tap Pump Hint", controls, false), -400f, -300f, 120f, 160f).gameObject;
+        controller.tapPumpAnimation = B.At(B.Image("Tap Pump Hint", controls, false), -400f, -300f, 120f, 160f).gameObject;
         B.LangText("Pump Hint Text", controller.tapPumpAnimation.transform, "Tap to pump", "点击打气", "點擊打氣", "Toca para bombear", "انقر للضخ");
 
         Prompt(ui, canvas.transform);
@@ -140,11 +138,11 @@ public static class PinballScene
         ui.pinballPrompt = B.Group("Pinball Prompt", canvas, 0f);
         Transform prompt = ui.pinballPrompt.transform;
         ui.promptScrim = B.Image("Prompt Scrim", prompt).gameObject;
-        ui.promptMenu = Common.Rect("Prompt Menu", prompt, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
-        Common.At(B.LangText("Prompt Title", ui.promptMenu, "Daily Cases", "每日宝箱", "每日寶箱", "Cajas diarias", "الصناديق اليومية"), 0f, 760f, 800f, 120f);
-        ui.caseUIParent = Common.Rect("Case Cards", ui.promptMenu, Vector2.zero, new Vector2(1000f, 1300f));
-        ui.caseTimerText = Common.At(B.LangText("Case Timer", ui.promptMenu, "New cases in", "新宝箱倒计时", "新寶箱倒數", "Nuevas cajas en", "صناديق جديدة خلال"), 0f, -700f, 800f, 120f);
-        ui.backButton = Common.At(B.Button("Pinball Back", prompt, () => ui.BackToGame(), "Back"), -400f, 860f, 200f, 120f);
+        ui.promptMenu = B.Rect("Prompt Menu", prompt, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
+        B.At(B.LangText("Prompt Title", ui.promptMenu, "Daily Cases", "每日宝箱", "每日寶箱", "Cajas diarias", "الصناديق اليومية"), 0f, 760f, 800f, 120f);
+        ui.caseUIParent = B.Rect("Case Cards", ui.promptMenu, Vector2.zero, new Vector2(1000f, 1300f));
+        ui.caseTimerText = B.At(B.LangText("Case Timer", ui.promptMenu, "New cases in", "新宝箱倒计时", "新寶箱倒數", "Nuevas cajas en", "صناديق جديدة خلال"), 0f, -700f, 800f, 120f);
+        ui.backButton = B.At(B.Button("Pinball Back", prompt, () => ui.BackToGame(), "Back"), -400f, 860f, 200f, 120f);
         ui.caseSmallPrefab = Card("Case Card", 3);
         ui.caseLargePrefab = Card("Multi Case Card", 6);
     }
@@ -158,32 +156,32 @@ public static class PinballScene
         GameObject root = B.Prefab(name, false, true);
         ((RectTransform)root.transform).sizeDelta = new Vector2(900f, prizes > 3 ? 420f : 280f);
         CaseHandlerUI card = B.Add<CaseHandlerUI>(root);
-        card.title = Common.At(B.Text("Case Title", root.transform), 0f, 100f, 600f, 80f);
+        card.title = B.At(B.Text("Case Title", root.transform), 0f, 100f, 600f, 80f);
         card.coinSprites = new[] { Catalogue.CoinSprites[0], Catalogue.CoinSprites[1], Catalogue.CoinSprites[2] };
         card.currencyIcon = new Image[3];
         card.currencyText = new Text[3];
         for (int i = 0; i < 3; i++)
         {
-            card.currencyIcon[i] = Common.At(B.Image("Cost Icon " + i, root.transform), -380f, 40f - 60f * i, 50f, 50f);
-            card.currencyText[i] = Common.At(B.Text("Cost Text " + i, card.currencyIcon[i].transform), 80f, 0f, 120f, 50f);
+            card.currencyIcon[i] = B.At(B.Image("Cost Icon " + i, root.transform), -380f, 40f - 60f * i, 50f, 50f);
+            card.currencyText[i] = B.At(B.Text("Cost Text " + i, card.currencyIcon[i].transform), 80f, 0f, 120f, 50f);
         }
         card.prizeIcons = new Image[prizes];
         card.prizeOutlines = new Image[prizes];
         for (int i = 0; i < prizes; i++)
         {
             float x = -200f + 130f * (i % 3), y = 20f - 130f * (i / 3);
-            card.prizeOutlines[i] = Common.At(B.Image("Prize Outline " + i, root.transform), x, y, 120f, 120f);
-            card.prizeIcons[i] = Common.At(B.Image("Prize Icon " + i, root.transform), x, y, 100f, 100f);
+            card.prizeOutlines[i] = B.At(B.Image("Prize Outline " + i, root.transform), x, y, 120f, 120f);
+            card.prizeIcons[i] = B.At(B.Image("Prize Icon " + i, root.transform), x, y, 100f, 100f);
         }
-        Image outline = Common.At(B.Image("Play Outline", root.transform), 330f, 0f, 220f, 140f);
+        Image outline = B.At(B.Image("Play Outline", root.transform), 330f, 0f, 220f, 140f);
         card.playButtonAnimation = Common.Outline<OutlineAnimation>(outline.gameObject);
-        card.playButton = Common.At(B.Button("Play Button", root.transform), 330f, 0f, 200f, 120f);
+        card.playButton = B.At(B.Button("Play Button", root.transform), 330f, 0f, 200f, 120f);
         card.playButtonText = new List<LanguageText>
         {
             B.LangText("Need Text", card.playButton.transform, "Need", "还需", "還需", "Faltan", "تحتاج"),
             B.LangText("Play Text", card.playButton.transform, "Play", "开始", "開始", "Jugar", "العب"),
         };
-        card.shopButtonOverlay = Common.At(B.Button("Case Shop Button", root.transform, () => card.OpenShop(), "Shop", false), 330f, -90f, 200f, 80f).gameObject;
+        card.shopButtonOverlay = B.At(B.Button("Case Shop Button", root.transform, () => card.OpenShop(), "Shop", false), 330f, -90f, 200f, 80f).gameObject;
         return card;
     }
 
@@ -201,8 +199,8 @@ public static class PinballScene
         GameObject icon = B.UI("Prize Canvas", go.transform);
         icon.transform.localPosition = new Vector3(0f, 0f, -0.3f);
         icon.transform.localScale = Vector3.one * 0.01f;
-        bumper.progressFill = Common.At(B.Image("Progress Fill", icon.transform), 0f, 0f, 90f, 90f);
-        bumper.prizeIcon = Common.At(B.Image("Prize Icon", icon.transform), 0f, 0f, 60f, 60f);
+        bumper.progressFill = B.At(B.Image("Progress Fill", icon.transform), 0f, 0f, 90f, 90f);
+        bumper.prizeIcon = B.At(B.Image("Prize Icon", icon.transform), 0f, 0f, 60f, 60f);
         return go;
     }
 
@@ -225,10 +223,7 @@ public static class PinballScene
 
     static MeshRenderer Mesh(GameObject parent, string name, Vector3 localPosition, Vector3 localScale)
     {
-        GameObject go = B.Obj(name, parent.transform);
-        go.transform.localPosition = localPosition;
-        go.transform.localScale = localScale;
-        return B.Add<MeshRenderer>(go);
+        return B.Add<MeshRenderer>(Common.Child(parent, name, localPosition, localScale));
     }
 
     /// <summary>One material per CaseType (Green, Yellow, Red, Multi).</summary>

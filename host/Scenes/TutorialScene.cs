@@ -14,11 +14,9 @@ public static class TutorialScene
 {
     public static void Build()
     {
-        CameraMovement cameras = Common.Cameras();
-        Common.Rhythm();
-        Common.Colors(new[] { cameras.backgroundCamera });
+        CameraMovement cameras = Common.Stage(false);
 
-        Canvas startCanvas = Common.Canvas("Start Screen Canvas", cameras.canvasCamera);
+        Canvas startCanvas = B.Canvas("Start Screen Canvas", cameras.canvasCamera);
         GameObject startObject = B.UI("Start Screen", startCanvas.transform);
         B.Add<CanvasGroup>(startObject);
         StartScreen startScreen = B.Add<StartScreen>(startObject);
@@ -69,7 +67,7 @@ public static class TutorialScene
     /// <summary>The Tutorial component on its canvas: the intro panel's two pages and the four instruction panels.</summary>
     static Tutorial Intro(TutorialPlayer player, StartScreen startScreen, Camera canvasCamera)
     {
-        Canvas canvas = Common.Canvas("Tutorial Canvas", canvasCamera);
+        Canvas canvas = B.Canvas("Tutorial Canvas", canvasCamera);
         Tutorial tutorial = B.Add<Tutorial>(canvas.gameObject);
         tutorial.startScreen = startScreen;
         tutorial.tutorialPlayer = player;
@@ -89,23 +87,23 @@ public static class TutorialScene
         Transform intro = tutorial.introPanel.transform;
 
         tutorial.firstPage = B.Group("First Page", intro);
-        Common.At(B.LangText("First Page Text", tutorial.firstPage.transform,
-            "Battery Boy runs on your phone's battery!", "电池男孩靠你手机的电量奔跑！", "電池男孩靠你手機的電量奔跑！",
-            "¡Battery Boy funciona con la batería de tu teléfono!", "فتى البطارية يعمل ببطارية هاتفك!"), 0f, 500f, 900f, 200f);
-        tutorial.batteryLevelText = Common.At(B.LangText("Battery Level Text", tutorial.firstPage.transform,
+        B.At(B.LangText("First Page Text", tutorial.firstPage.transform,
+            "Your battery runs on your phone's battery!", "你的电池靠手机的电量运行！", "你的電池靠手機的電量運行！",
+            "¡Tu batería funciona con la batería de tu teléfono!", "بطاريتك تعمل ببطارية هاتفك!"), 0f, 500f, 900f, 200f);
+        tutorial.batteryLevelText = B.At(B.LangText("Battery Level Text", tutorial.firstPage.transform,
             "Battery", "电量", "電量", "batería", "البطارية"), 0f, -350f, 700f, 120f);
-        tutorial.pageOneContinueGroup = Common.At(B.Group("Page One Continue", tutorial.firstPage.transform, 0f), 0f, -650f, 400f, 140f);
-        Continue(tutorial.pageOneContinueGroup.transform, "First Page Continue", () => tutorial.FirstPageContinue());
+        tutorial.pageOneContinueGroup = B.At(B.Group("Page One Continue", tutorial.firstPage.transform, 0f), 0f, -650f, 400f, 140f);
+        B.LangButton("First Page Continue", tutorial.pageOneContinueGroup.transform, () => tutorial.FirstPageContinue(), Continue);
 
         tutorial.secondPage = B.Group("Second Page", intro);
-        Common.At(B.LangText("Second Page Text", tutorial.secondPage.transform,
+        B.At(B.LangText("Second Page Text", tutorial.secondPage.transform,
             "The lower your battery, the harder the climb and the rarer the coins!", "电量越低，攀爬越难，硬币越稀有！", "電量越低，攀爬越難，硬幣越稀有！",
             "¡Cuanta menos batería, más difícil la subida y más raras las monedas!", "كلما قلت البطارية، صعب الصعود وندرت العملات!"), 0f, 500f, 900f, 200f);
-        tutorial.difficultySlider = Common.At(B.Add<Slider>(B.UI("Difficulty Slider", tutorial.secondPage.transform)), 0f, 0f, 700f, 60f);
-        Common.At(B.LangText("Hard Label", tutorial.secondPage.transform, "Hard", "困难", "困難", "Difícil", "صعب"), -350f, -80f, 200f, 60f);
-        Common.At(B.LangText("Easy Label", tutorial.secondPage.transform, "Easy", "简单", "簡單", "Fácil", "سهل"), 350f, -80f, 200f, 60f);
-        tutorial.pageTwoContinueGroup = Common.At(B.Group("Page Two Continue", tutorial.secondPage.transform, 0f), 0f, -650f, 400f, 140f);
-        Continue(tutorial.pageTwoContinueGroup.transform, "Second Page Continue", () => tutorial.SecondPageContinue());
+        tutorial.difficultySlider = B.At(B.Add<Slider>(B.UI("Difficulty Slider", tutorial.secondPage.transform)), 0f, 0f, 700f, 60f);
+        B.At(B.LangText("Hard Label", tutorial.secondPage.transform, "Hard", "困难", "困難", "Difícil", "صعب"), -350f, -80f, 200f, 60f);
+        B.At(B.LangText("Easy Label", tutorial.secondPage.transform, "Easy", "简单", "簡單", "Fácil", "سهل"), 350f, -80f, 200f, 60f);
+        tutorial.pageTwoContinueGroup = B.At(B.Group("Page Two Continue", tutorial.secondPage.transform, 0f), 0f, -650f, 400f, 140f);
+        B.LangButton("Second Page Continue", tutorial.pageTwoContinueGroup.transform, () => tutorial.SecondPageContinue(), Continue);
 
         // PersistentUI's battery: large in the middle of page one, then small in the top right corner.
         tutorial.batteryLargeSca = new Vector3(2.5f, 2.5f, 1f);
@@ -122,16 +120,12 @@ public static class TutorialScene
     static WipeAnimation Instruction(Transform canvas, int index, params string[] texts)
     {
         GameObject panel = B.UI("Instruction " + index, canvas);
-        Common.At(B.Image("Instruction Background", panel.transform), 0f, 0f, 900f, 140f);
+        B.At(B.Image("Instruction Background", panel.transform), 0f, 0f, 900f, 140f);
         panel.transform.localPosition = new Vector3(0f, 600f, 0f);
         WipeAnimation wipe = B.Add<WipeAnimation>(panel);
         wipe.text = B.LangText("Instruction Text " + index, panel.transform, texts).text;
         return wipe;
     }
 
-    static void Continue(Transform group, string name, System.Action onClick)
-    {
-        Button button = B.Button(name, group, onClick);
-        B.LangText(name + " Text", button.transform, "Continue", "继续", "繼續", "Continuar", "استمر");
-    }
+    static readonly string[] Continue = { "Continue", "继续", "繼續", "Continuar", "استمر" };
 }

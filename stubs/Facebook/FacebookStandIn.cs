@@ -19,12 +19,6 @@ namespace Facebook.Unity
         public static string playerId = "1001";
         public static string playerName = "Player";
 
-        // Every score the server holds, in the order first stored.
-        public static IReadOnlyList<FacebookScore> Scores
-        {
-            get { return scores.AsReadOnly(); }
-        }
-
         // Stores a user's score, as posting /me/scores does for the signed-in player (a test adds friends this way).
         public static void SetScore(string userId, string name, int score)
         {

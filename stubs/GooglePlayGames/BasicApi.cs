@@ -4,9 +4,6 @@ namespace GooglePlayGames.BasicApi
 {
     public enum CommonStatusCodes
     {
-        Success = 0,
-        SignInRequired = 4,
-        InternalError = 8
     }
 
     public class PlayerStats

@@ -14,7 +14,6 @@ namespace GooglePlayGames.Native.Cwrapper
     {
         public enum ResponseStatus
         {
-            Valid = 1,
             ErrorInternal = -2
         }
     }

@@ -1,5 +1,6 @@
-// Stand-in for Google Play Games (sign-in service and a server): the server side, kept in memory, with read-only
-// views for tests and Reset for a fresh sign-in and an empty server.
+// Stand-in for Google Play Games (sign-in service and a server): the server side, kept in memory (achievement id ->
+// progress 0 to 100, leaderboard id -> the player's best score), the phone's account, and Reset for a fresh sign-in
+// and an empty server.
 using System.Collections.Generic;
 
 namespace GooglePlayGames
@@ -11,18 +12,6 @@ namespace GooglePlayGames
 
         // The Play Games account on the phone.
         public static string playerId = "g1001";
-
-        // Achievement id -> progress (0 to 100).
-        public static IReadOnlyDictionary<string, double> Achievements
-        {
-            get { return achievements; }
-        }
-
-        // Leaderboard id -> the player's best score.
-        public static IReadOnlyDictionary<string, long> Scores
-        {
-            get { return scores; }
-        }
 
         public static void Reset()
         {

@@ -8,7 +8,7 @@ public class LTDescr
 
     // The object the tween belongs to (cancel by object); null for tweens that belong to none.
     internal GameObject target;
-    internal bool hasTarget;
+    internal bool hasTarget = true;
     internal bool alive = true;
     internal float createdAt;
 
@@ -41,10 +41,9 @@ public class LTDescr
     private Action<float> onUpdateFloat;
     private Action<Color> onUpdateColor;
 
-    internal LTDescr(GameObject target, bool hasTarget, float time)
+    internal LTDescr(GameObject target, float time)
     {
         this.target = target;
-        this.hasTarget = hasTarget;
         this.time = time;
         id = ++lastId;
     }

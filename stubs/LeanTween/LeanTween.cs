@@ -314,7 +314,7 @@ public static class LeanTween
             UnityEngine.Object.DontDestroyOnLoad(holder);
             runner = holder.AddComponent<LeanTweenRunner>();
         }
-        LTDescr d = new LTDescr(target, true, time);
+        LTDescr d = new LTDescr(target, time);
         d.createdAt = Time.time;
         tweens.Add(d);
         return d;

@@ -11,61 +11,18 @@ internal static class LeanTweenEase
         {
             case LeanTweenType.easeInQuad: return (float)(x * x);
             case LeanTweenType.easeOutQuad: return (float)(1 - (1 - x) * (1 - x));
-            case LeanTweenType.easeInOutQuad: return (float)(x < 0.5 ? 2 * x * x : 1 - Math.Pow(-2 * x + 2, 2) / 2);
-            case LeanTweenType.easeInCubic: return (float)(x * x * x);
-            case LeanTweenType.easeOutCubic: return (float)(1 - Math.Pow(1 - x, 3));
-            case LeanTweenType.easeInOutCubic: return (float)(x < 0.5 ? 4 * x * x * x : 1 - Math.Pow(-2 * x + 2, 3) / 2);
-            case LeanTweenType.easeInQuart: return (float)Math.Pow(x, 4);
-            case LeanTweenType.easeOutQuart: return (float)(1 - Math.Pow(1 - x, 4));
-            case LeanTweenType.easeInOutQuart: return (float)(x < 0.5 ? 8 * Math.Pow(x, 4) : 1 - Math.Pow(-2 * x + 2, 4) / 2);
-            case LeanTweenType.easeInQuint: return (float)Math.Pow(x, 5);
-            case LeanTweenType.easeOutQuint: return (float)(1 - Math.Pow(1 - x, 5));
-            case LeanTweenType.easeInOutQuint: return (float)(x < 0.5 ? 16 * Math.Pow(x, 5) : 1 - Math.Pow(-2 * x + 2, 5) / 2);
             case LeanTweenType.easeInSine: return (float)(1 - Math.Cos(x * Math.PI / 2));
             case LeanTweenType.easeOutSine: return (float)Math.Sin(x * Math.PI / 2);
             case LeanTweenType.easeInOutSine: return (float)(-(Math.Cos(Math.PI * x) - 1) / 2);
             case LeanTweenType.easeInExpo: return (float)(x <= 0 ? 0 : Math.Pow(2, 10 * x - 10));
-            case LeanTweenType.easeOutExpo: return (float)(x >= 1 ? 1 : 1 - Math.Pow(2, -10 * x));
-            case LeanTweenType.easeInOutExpo:
-                if (x <= 0) return 0f;
-                if (x >= 1) return 1f;
-                return (float)(x < 0.5 ? Math.Pow(2, 20 * x - 10) / 2 : (2 - Math.Pow(2, -20 * x + 10)) / 2);
             case LeanTweenType.easeInCirc: return (float)(1 - Math.Sqrt(1 - x * x));
             case LeanTweenType.easeOutCirc: return (float)Math.Sqrt(1 - (x - 1) * (x - 1));
             case LeanTweenType.easeInOutCirc:
                 return (float)(x < 0.5
                     ? (1 - Math.Sqrt(1 - 4 * x * x)) / 2
                     : (Math.Sqrt(1 - Math.Pow(-2 * x + 2, 2)) + 1) / 2);
-            case LeanTweenType.easeInBounce: return 1f - OutBounce(1 - x);
-            case LeanTweenType.easeOutBounce: return OutBounce(x);
             case LeanTweenType.easeInOutBounce:
                 return (float)(x < 0.5 ? (1 - OutBounce(1 - 2 * x)) / 2 : (1 + OutBounce(2 * x - 1)) / 2);
-            case LeanTweenType.easeInBack: return (float)(BackC3 * x * x * x - BackC1 * x * x);
-            case LeanTweenType.easeOutBack: return (float)(1 + BackC3 * Math.Pow(x - 1, 3) + BackC1 * Math.Pow(x - 1, 2));
-            case LeanTweenType.easeInOutBack:
-                {
-                    double c2 = BackC1 * 1.525;
-                    return (float)(x < 0.5
-                        ? Math.Pow(2 * x, 2) * ((c2 + 1) * 2 * x - c2) / 2
-                        : (Math.Pow(2 * x - 2, 2) * ((c2 + 1) * (x * 2 - 2) + c2) + 2) / 2);
-                }
-            case LeanTweenType.easeInElastic:
-                if (x <= 0) return 0f;
-                if (x >= 1) return 1f;
-                return (float)(-Math.Pow(2, 10 * x - 10) * Math.Sin((x * 10 - 10.75) * (2 * Math.PI / 3)));
-            case LeanTweenType.easeOutElastic:
-                if (x <= 0) return 0f;
-                if (x >= 1) return 1f;
-                return (float)(Math.Pow(2, -10 * x) * Math.Sin((x * 10 - 0.75) * (2 * Math.PI / 3)) + 1);
-            case LeanTweenType.easeInOutElastic:
-                {
-                    if (x <= 0) return 0f;
-                    if (x >= 1) return 1f;
-                    double c5 = 2 * Math.PI / 4.5;
-                    return (float)(x < 0.5
-                        ? -(Math.Pow(2, 20 * x - 10) * Math.Sin((20 * x - 11.125) * c5)) / 2
-                        : Math.Pow(2, -20 * x + 10) * Math.Sin((20 * x - 11.125) * c5) / 2 + 1);
-                }
             case LeanTweenType.easeSpring:
                 // Overshoots, swings back and settles on the target.
                 return (float)((Math.Sin(x * Math.PI * (0.2 + 2.5 * x * x * x)) * Math.Pow(1 - x, 2.2) + x) * (1 + 1.2 * (1 - x)));
@@ -85,9 +42,6 @@ internal static class LeanTweenEase
     {
         return ease == LeanTweenType.punch || ease == LeanTweenType.easeShake;
     }
-
-    private const double BackC1 = 1.70158;
-    private const double BackC3 = BackC1 + 1;
 
     private static float OutBounce(double x)
     {

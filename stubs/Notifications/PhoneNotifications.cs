@@ -10,19 +10,13 @@ namespace Notifications
 {
     public class ScheduledNotification
     {
-        internal ScheduledNotification(int id, string title, string body, DateTime fireTime)
+        internal ScheduledNotification(int id, DateTime fireTime)
         {
             this.id = id;
-            this.title = title;
-            this.body = body;
             this.fireTime = fireTime;
         }
 
         public int id { get; private set; }
-
-        public string title { get; private set; }
-
-        public string body { get; private set; }
 
         public DateTime fireTime { get; private set; }
     }
@@ -40,7 +34,7 @@ namespace Notifications
         // Scheduling an id again replaces the earlier notification.
         public static void Schedule(int id, string title, string body, DateTime fireTime)
         {
-            scheduled[id] = new ScheduledNotification(id, title, body, fireTime);
+            scheduled[id] = new ScheduledNotification(id, fireTime);
             Debug.Log("[Phone] notification " + id + " scheduled for " + fireTime.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture)
                 + ": " + title + " - " + body);
         }

@@ -7,15 +7,11 @@ namespace UnityEngine
 {
     public enum TextureWrapMode
     {
-        Repeat = 0,
-        Clamp = 1,
-        Mirror = 2,
-        MirrorOnce = 3
+        Clamp = 1
     }
 
     public enum NetworkReachability
     {
-        NotReachable = 0,
         ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
@@ -49,8 +45,6 @@ namespace UnityEngine
         {
             public string name;
             public Color color;
-            public float value;
-            public Texture texture;
         }
 
         List<Property> m_Properties = new List<Property>();
@@ -59,19 +53,13 @@ namespace UnityEngine
         {
         }
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-            SetColor("_Color", Color.white);
-        }
-
         public Material(Material source)
         {
             shader = source.shader;
             name = source.name;
             foreach (Property p in source.m_Properties)
             {
-                m_Properties.Add(new Property { name = p.name, color = p.color, value = p.value, texture = p.texture });
+                m_Properties.Add(new Property { name = p.name, color = p.color });
             }
         }
 
@@ -81,12 +69,6 @@ namespace UnityEngine
         {
             get { return GetColor("_Color"); }
             set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
         }
 
         Property Find(string name, bool create)
@@ -107,11 +89,6 @@ namespace UnityEngine
             return added;
         }
 
-        public bool HasProperty(string name)
-        {
-            return Find(name, false) != null;
-        }
-
         public void SetColor(string name, Color value)
         {
             Find(name, true).color = value;
@@ -121,28 +98,6 @@ namespace UnityEngine
         {
             Property p = Find(name, false);
             return p != null ? p.color : new Color(0f, 0f, 0f, 0f);
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            Find(name, true).value = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            Property p = Find(name, false);
-            return p != null ? p.value : 0f;
-        }
-
-        public void SetTexture(string name, Texture value)
-        {
-            Find(name, true).texture = value;
-        }
-
-        public Texture GetTexture(string name)
-        {
-            Property p = Find(name, false);
-            return p != null ? p.texture : null;
         }
     }
 
@@ -184,24 +139,16 @@ namespace UnityEngine
         }
     }
 
+    // Nothing is drawn, so a sprite keeps neither its texture nor its rect.
     public sealed class Sprite : Object
     {
         Sprite()
         {
         }
 
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
-        // Unity's pivot argument is normalized (0..1); the property gives it in pixels.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            Sprite sprite = new Sprite();
-            sprite.texture = texture;
-            sprite.rect = rect;
-            sprite.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            return sprite;
+            return new Sprite();
         }
     }
 
@@ -209,11 +156,6 @@ namespace UnityEngine
     {
         public Font()
         {
-        }
-
-        public Font(string name)
-        {
-            this.name = name;
         }
     }
 
@@ -246,26 +188,6 @@ namespace UnityEngine
     {
         GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-        public GradientColorKey[] colorKeys
-        {
-            get { return (GradientColorKey[])m_ColorKeys.Clone(); }
-            set { SetKeys(value, m_AlphaKeys); }
-        }
-
-        public GradientAlphaKey[] alphaKeys
-        {
-            get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
-            set { SetKeys(m_ColorKeys, value); }
-        }
-
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            m_ColorKeys = (GradientColorKey[])colorKeys.Clone();
-            m_AlphaKeys = (GradientAlphaKey[])alphaKeys.Clone();
-            Array.Sort(m_ColorKeys, (a, b) => a.time.CompareTo(b.time));
-            Array.Sort(m_AlphaKeys, (a, b) => a.time.CompareTo(b.time));
-        }
 
         // Blends between the keys on each side of time (clamped to 0..1); colour and alpha separately.
         public Color Evaluate(float time)
@@ -336,14 +258,6 @@ namespace UnityEngine
             inTangent = 0f;
             outTangent = 0f;
         }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
     [Serializable]
@@ -369,27 +283,6 @@ namespace UnityEngine
                 m_Keys = (Keyframe[])value.Clone();
                 Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
             }
-        }
-
-        public int length
-        {
-            get { return m_Keys.Length; }
-        }
-
-        public Keyframe this[int index]
-        {
-            get { return m_Keys[index]; }
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
 
         // Cubic Hermite between neighbouring keys using their tangents; clamped outside the keys (Unity's default wrap).

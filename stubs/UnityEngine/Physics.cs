@@ -94,11 +94,10 @@ namespace UnityEngine
             return Math.Abs(Vector3.Dot(d, axisX)) <= half.x && Math.Abs(Vector3.Dot(d, axisY)) <= half.y && Math.Abs(Vector3.Dot(d, axisZ)) <= half.z;
         }
 
-        // Slab test in the box's frame; gives the entry distance and the face normal hit.
-        public bool Raycast(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+        // Slab test in the box's frame; gives the entry distance.
+        public bool Raycast(Vector3 origin, Vector3 direction, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             Vector3 d = origin - center;
             float tMin = float.NegativeInfinity;
             float tMax = float.PositiveInfinity;
@@ -118,18 +117,13 @@ namespace UnityEngine
                 }
                 float t1 = (-h - o) / v;
                 float t2 = (h - o) / v;
-                Vector3 n = v > 0f ? -axis : axis;
                 if (t1 > t2)
                 {
                     float tmp = t1;
                     t1 = t2;
                     t2 = tmp;
                 }
-                if (t1 > tMin)
-                {
-                    tMin = t1;
-                    normal = n;
-                }
+                tMin = Math.Max(tMin, t1);
                 tMax = Math.Min(tMax, t2);
                 if (tMin > tMax)
                 {
@@ -211,14 +205,12 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
+        VelocityChange = 2
     }
 
     public class Rigidbody : Component
     {
-        // Accumulated since the last step: forces act over the step (Force, Acceleration), impulses at once.
+        // Accumulated since the last step: forces act over the step, velocity changes at once (unit mass and inertia).
         Vector3 m_Acceleration;
         Vector3 m_VelocityChange;
         Vector3 m_AngularAcceleration;
@@ -227,7 +219,6 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1f;
 
         public void AddForce(Vector3 force)
         {
@@ -241,27 +232,20 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            switch (mode)
+            if (mode == ForceMode.VelocityChange)
             {
-                case ForceMode.Force:
-                    m_Acceleration += force / mass;
-                    break;
-                case ForceMode.Acceleration:
-                    m_Acceleration += force;
-                    break;
-                case ForceMode.Impulse:
-                    m_VelocityChange += force / mass;
-                    break;
-                case ForceMode.VelocityChange:
-                    m_VelocityChange += force;
-                    break;
+                m_VelocityChange += force;
+            }
+            else
+            {
+                m_Acceleration += force;
             }
         }
 
-        // Unit inertia: torque changes angular velocity (radians per second) over the step.
+        // Torque changes angular velocity (radians per second) over the step.
         public void AddTorque(Vector3 torque)
         {
-            m_AngularAcceleration += torque / mass;
+            m_AngularAcceleration += torque;
         }
 
         internal void Step(float dt)
@@ -298,28 +282,11 @@ namespace UnityEngine
     {
         readonly Collider m_Collider;
         readonly Rigidbody m_Rigidbody;
-        readonly Vector3 m_RelativeVelocity;
 
-        internal Collision(Collider other, Rigidbody otherBody, Vector3 relativeVelocity)
+        internal Collision(Collider other, Rigidbody otherBody)
         {
             m_Collider = other;
             m_Rigidbody = otherBody;
-            m_RelativeVelocity = relativeVelocity;
-        }
-
-        public Collider collider
-        {
-            get { return m_Collider; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return m_Rigidbody; }
-        }
-
-        public Vector3 relativeVelocity
-        {
-            get { return m_RelativeVelocity; }
         }
 
         public Transform transform
@@ -335,58 +302,24 @@ namespace UnityEngine
 
     public struct Ray
     {
-        Vector3 m_Origin;
-        Vector3 m_Direction;
-
         public Ray(Vector3 origin, Vector3 direction)
         {
-            m_Origin = origin;
-            m_Direction = direction.normalized;
+            this.origin = origin;
+            this.direction = direction.normalized;
         }
 
-        public Vector3 origin
-        {
-            get { return m_Origin; }
-            set { m_Origin = value; }
-        }
-
-        public Vector3 direction
-        {
-            get { return m_Direction; }
-            set { m_Direction = value.normalized; }
-        }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return m_Origin + m_Direction * distance;
-        }
+        public Vector3 origin { get; }
+        public Vector3 direction { get; }
     }
 
     public struct RaycastHit
     {
         internal Collider m_Collider;
         internal Vector3 m_Point;
-        internal Vector3 m_Normal;
-        internal float m_Distance;
-
-        public Collider collider
-        {
-            get { return m_Collider; }
-        }
 
         public Vector3 point
         {
             get { return m_Point; }
-        }
-
-        public Vector3 normal
-        {
-            get { return m_Normal; }
-        }
-
-        public float distance
-        {
-            get { return m_Distance; }
         }
 
         public Rigidbody rigidbody
@@ -540,10 +473,8 @@ namespace UnityEngine
             }
             else
             {
-                Vector3 va = ra ? ra.velocity : Vector3.zero;
-                Vector3 vb = rb ? rb.velocity : Vector3.zero;
-                AddTo(messages, a, ra, "OnCollision" + phase, new Collision(b, rb, vb - va));
-                AddTo(messages, b, rb, "OnCollision" + phase, new Collision(a, ra, va - vb));
+                AddTo(messages, a, ra, "OnCollision" + phase, new Collision(b, rb));
+                AddTo(messages, b, rb, "OnCollision" + phase, new Collision(a, ra));
             }
         }
 
@@ -557,27 +488,18 @@ namespace UnityEngine
             }
         }
 
+        // Nearest enabled collider box on an active object along the ray; boxes holding the origin are not hit (as Unity).
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
-            return Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
-        }
-
-        // Nearest enabled collider box on an active object along the ray; boxes holding the origin are not hit (as Unity).
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-        {
             hitInfo = new RaycastHit();
-            Vector3 dir = direction.normalized;
+            Vector3 origin = ray.origin;
+            Vector3 dir = ray.direction;
             if (dir == Vector3.zero)
             {
                 return false;
             }
             bool found = false;
-            float best = maxDistance;
+            float best = float.PositiveInfinity;
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
                 if (!c.enabled)
@@ -590,15 +512,12 @@ namespace UnityEngine
                     continue;
                 }
                 float distance;
-                Vector3 normal;
-                if (box.Raycast(origin, dir, out distance, out normal) && distance <= best)
+                if (box.Raycast(origin, dir, out distance) && distance <= best)
                 {
                     best = distance;
                     found = true;
                     hitInfo.m_Collider = c;
-                    hitInfo.m_Distance = distance;
                     hitInfo.m_Point = origin + dir * distance;
-                    hitInfo.m_Normal = normal;
                 }
             }
             return found;

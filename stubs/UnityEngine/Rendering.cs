@@ -25,11 +25,6 @@ namespace UnityEngine
             set { m_Enabled = value; }
         }
 
-        public bool isVisible
-        {
-            get { return s_Visible.Contains(this); }
-        }
-
         public Material sharedMaterial
         {
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
@@ -190,7 +185,7 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
-        public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
+        public Color backgroundColor { get; set; }
 
         // The enabled camera tagged "MainCamera" on an active object.
         public static Camera main
@@ -208,27 +203,10 @@ namespace UnityEngine
             }
         }
 
-        // Normalized viewport rectangle on the screen.
-        public Rect rect
-        {
-            get { return m_Rect; }
-            set { m_Rect = value; }
-        }
-
         public Rect pixelRect
         {
             get { return new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, m_Rect.width * Screen.width, m_Rect.height * Screen.height); }
             set { m_Rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
-        }
-
-        public int pixelWidth
-        {
-            get { return (int)Math.Round(pixelRect.width); }
-        }
-
-        public int pixelHeight
-        {
-            get { return (int)Math.Round(pixelRect.height); }
         }
 
         public float aspect
@@ -301,42 +279,31 @@ namespace UnityEngine
 
     public enum FogMode
     {
-        Linear = 1,
-        Exponential = 2,
-        ExponentialSquared = 3
+        Linear = 1
     }
 
     public static class RenderSettings
     {
         public static bool fog { get; set; }
-        public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
-        public static float fogDensity { get; set; } = 0.01f;
+        public static Color fogColor { get; set; }
+        public static FogMode fogMode { get; set; }
         public static float fogStartDistance { get; set; }
-        public static float fogEndDistance { get; set; } = 300f;
+        public static float fogEndDistance { get; set; }
 
+        // Only fog is read back.
         internal static void ResetState()
         {
             fog = false;
-            fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-            fogMode = FogMode.ExponentialSquared;
-            fogDensity = 0.01f;
-            fogStartDistance = 0f;
-            fogEndDistance = 300f;
         }
     }
 
     // Editor drawing; nothing is drawn.
     public static class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static Color color { get; set; }
+        public static Matrix4x4 matrix { get; set; }
 
         public static void DrawCube(Vector3 center, Vector3 size)
-        {
-        }
-
-        public static void DrawWireCube(Vector3 center, Vector3 size)
         {
         }
     }

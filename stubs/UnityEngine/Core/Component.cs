@@ -73,7 +73,7 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Coroutines.Start(this, routine, null);
+            return Coroutines.Start(this, routine);
         }
 
         // Starts the coroutine method of this object by name (any access), passing value if it takes one.
@@ -81,7 +81,7 @@ namespace UnityEngine
         {
             IEnumerator routine = Runtime.CallCoroutineMethod(this, methodName, value);
             if (routine == null) return null;
-            return Coroutines.Start(this, routine, methodName);
+            return Coroutines.Start(this, routine);
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -92,11 +92,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             Coroutines.StopByEnumerator(this, routine);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            Coroutines.StopByName(this, methodName);
         }
 
         public void StopAllCoroutines()

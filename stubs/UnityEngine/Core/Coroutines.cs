@@ -39,7 +39,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Root;
-        internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         // What it waits for: resume no earlier than frame m_Frame, and then only when the condition holds.
@@ -57,7 +56,7 @@ namespace UnityEngine
     {
         static readonly List<Coroutine> s_Running = new List<Coroutine>();
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -69,7 +68,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+            Coroutine co = new Coroutine { m_Owner = owner, m_Root = routine };
             co.m_Stack.Push(routine);
             s_Running.Add(co);
             Step(co);
@@ -202,14 +201,6 @@ namespace UnityEngine
             foreach (Coroutine co in s_Running)
             {
                 if (ReferenceEquals(co.m_Owner, owner) && !co.m_Done && co.m_Root == routine) Kill(co);
-            }
-        }
-
-        internal static void StopByName(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine co in s_Running)
-            {
-                if (ReferenceEquals(co.m_Owner, owner) && !co.m_Done && co.m_MethodName == methodName) Kill(co);
             }
         }
 

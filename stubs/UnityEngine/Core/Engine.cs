@@ -203,7 +203,7 @@ namespace UnityEngine
             object result = Invoke(target, m, null);
             if (result is IEnumerator routine && target is MonoBehaviour mb)
             {
-                Coroutines.Start(mb, routine, null);
+                Coroutines.Start(mb, routine);
             }
         }
 
@@ -235,7 +235,7 @@ namespace UnityEngine
             object result = Invoke(target, chosen, chosen.GetParameters().Length == 1 ? new[] { value } : null);
             if (result is IEnumerator routine && target is MonoBehaviour mb)
             {
-                Coroutines.Start(mb, routine, null);
+                Coroutines.Start(mb, routine);
             }
             return true;
         }
@@ -519,7 +519,6 @@ namespace UnityEngine
             Input.Clear();
             PlayerPrefs.ClearCache();
             Resources.ClearCache();
-            Application.ResetState();
             SystemInfo.ResetState();
             SceneManagement.SceneManager.ResetState();
             ComponentState.Reset();

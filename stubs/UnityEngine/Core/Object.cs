@@ -175,7 +175,7 @@ namespace UnityEngine
                 else if (worldStays)
                 {
                     t.localPosition = src.position;
-                    t.localRotation = src.rotation;
+                    t.m_LocalRotation = src.rotation;
                     t.localScale = src.lossyScale;
                     if (parent is not null) t.SetParent(parent, true);
                 }

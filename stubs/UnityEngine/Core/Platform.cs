@@ -25,7 +25,7 @@ namespace UnityEngine
             Directory.CreateDirectory(s_PersistentDataPath);
         }
 
-        public static int targetFrameRate { get; set; } = -1;
+        public static int targetFrameRate { get; set; }
 
         public static bool isPlaying
         {
@@ -40,11 +40,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Console.Out.WriteLine("Application.OpenURL: " + url);
-        }
-
-        internal static void ResetState()
-        {
-            targetFrameRate = -1;
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Transform and RectTransform (engine; not rebuilt): the hierarchy and
-// local/world position, rotation and scale; RectTransform's anchors, pivot, size and rect.
+// local/world position, rotation and scale; RectTransform's anchors, size and rect.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -108,12 +108,6 @@ namespace UnityEngine
             set { m_LocalPosition = value; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return m_LocalRotation; }
-            set { m_LocalRotation = value; }
-        }
-
         public Vector3 localScale
         {
             get { return m_LocalScale; }
@@ -153,11 +147,7 @@ namespace UnityEngine
 
         public Matrix4x4 localToWorldMatrix
         {
-            get
-            {
-                Matrix4x4 local = Matrix4x4.TRS(localPosition, m_LocalRotation, m_LocalScale);
-                return m_Parent is null ? local : m_Parent.localToWorldMatrix * local;
-            }
+            get { return new Matrix4x4(); }
         }
 
         public Vector3 TransformPoint(Vector3 position)
@@ -191,13 +181,12 @@ namespace UnityEngine
         }
     }
 
-    // A rect in its parent's rect: anchors (fractions of the parent's rect), pivot (fraction of its own),
-    // sizeDelta and anchoredPosition (the pivot's offset from the anchor point), as Unity's.
+    // A rect in its parent's rect: anchors (fractions of the parent's rect), sizeDelta and anchoredPosition (the
+    // pivot's offset from the anchor point), as Unity's. The pivot is the rect's centre (Unity's default; nothing moves it).
     public sealed class RectTransform : Transform
     {
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
-        Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
         Vector2 m_SizeDelta = new Vector2(100f, 100f);
         Vector2 m_AnchoredPosition = Vector2.zero;
         float m_Z;
@@ -217,8 +206,8 @@ namespace UnityEngine
             {
                 Rect pr = ParentRect;
                 return new Vector2(
-                    pr.x + pr.width * (m_AnchorMin.x + (m_AnchorMax.x - m_AnchorMin.x) * m_Pivot.x),
-                    pr.y + pr.height * (m_AnchorMin.y + (m_AnchorMax.y - m_AnchorMin.y) * m_Pivot.y));
+                    pr.x + pr.width * (m_AnchorMin.x + (m_AnchorMax.x - m_AnchorMin.x) * 0.5f),
+                    pr.y + pr.height * (m_AnchorMin.y + (m_AnchorMax.y - m_AnchorMin.y) * 0.5f));
             }
         }
 
@@ -255,12 +244,6 @@ namespace UnityEngine
             set { m_AnchorMax = value; }
         }
 
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
-            set { m_Pivot = value; }
-        }
-
         public Vector2 sizeDelta
         {
             get { return m_SizeDelta; }
@@ -274,7 +257,7 @@ namespace UnityEngine
                 Rect pr = ParentRect;
                 float w = m_SizeDelta.x + (m_AnchorMax.x - m_AnchorMin.x) * pr.width;
                 float h = m_SizeDelta.y + (m_AnchorMax.y - m_AnchorMin.y) * pr.height;
-                return new Rect(-m_Pivot.x * w, -m_Pivot.y * h, w, h);
+                return new Rect(-0.5f * w, -0.5f * h, w, h);
             }
         }
 
@@ -284,7 +267,6 @@ namespace UnityEngine
             RectTransform o = (RectTransform)other;
             o.m_AnchorMin = m_AnchorMin;
             o.m_AnchorMax = m_AnchorMax;
-            o.m_Pivot = m_Pivot;
             o.m_SizeDelta = m_SizeDelta;
             o.m_AnchoredPosition = m_AnchoredPosition;
             o.m_Z = m_Z;

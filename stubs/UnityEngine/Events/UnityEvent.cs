@@ -13,20 +13,11 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        internal List<Delegate> m_Calls = new List<Delegate>();
+        List<Delegate> m_Calls = new List<Delegate>();
 
         protected void AddCall(Delegate call)
         {
             m_Calls.Add(call);
-        }
-
-        protected void RemoveCall(Delegate call)
-        {
-            int i = m_Calls.IndexOf(call);
-            if (i >= 0)
-            {
-                m_Calls.RemoveAt(i);
-            }
         }
 
         public void RemoveAllListeners()
@@ -48,11 +39,6 @@ namespace UnityEngine.Events
             AddCall(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveCall(call);
-        }
-
         public void Invoke()
         {
             foreach (Delegate call in Calls())
@@ -70,11 +56,6 @@ namespace UnityEngine.Events
             AddCall(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveCall(call);
-        }
-
         public void Invoke(T0 arg0)
         {
             foreach (Delegate call in Calls())
@@ -90,11 +71,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0, T1> call)
         {
             AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction<T0, T1> call)
-        {
-            RemoveCall(call);
         }
 
         public void Invoke(T0 arg0, T1 arg1)

@@ -1,16 +1,8 @@
-// Stand-in for Unity's UnityEngine.Serialization.FormerlySerializedAsAttribute (engine; not rebuilt). src only imports the namespace.
-using System;
-
+// Stand-in for Unity's UnityEngine.Serialization.FormerlySerializedAsAttribute (engine; not rebuilt). src only imports
+// the namespace; the attribute keeps the namespace in existence.
 namespace UnityEngine.Serialization
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
-    public class FormerlySerializedAsAttribute : Attribute
+    public class FormerlySerializedAsAttribute : System.Attribute
     {
-        public string oldName { get; private set; }
-
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-            this.oldName = oldName;
-        }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.UI graphics (engine; not rebuilt): Graphic, MaskableGraphic, Image and Text.
-// Nothing is drawn; they hold their values. CrossFadeAlpha / CrossFadeColor fade the CanvasRenderer over time.
+// Nothing is drawn; they hold their values.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -10,7 +10,6 @@ namespace UnityEngine.UI
         CanvasRenderer m_CanvasRenderer;
 
         public virtual Color color { get; set; } = Color.white;
-        public virtual bool raycastTarget { get; set; } = true;
 
         public RectTransform rectTransform
         {
@@ -33,30 +32,18 @@ namespace UnityEngine.UI
             }
         }
 
-        // Fades the CanvasRenderer's alpha (not color.a) from its present value over duration seconds.
+        // Nothing is drawn and nothing reads a renderer's alpha or colour back, so fades change nothing.
         public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
-            canvasRenderer.FadeTo(new Color(1f, 1f, 1f, alpha), duration, false, true);
         }
 
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
         {
-            CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
-        }
-
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
-        {
-            if (!useRGB && !useAlpha)
-            {
-                return;
-            }
-            canvasRenderer.FadeTo(targetColor, duration, useRGB, useAlpha);
         }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Image : MaskableGraphic

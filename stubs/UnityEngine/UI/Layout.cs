@@ -6,12 +6,12 @@ namespace UnityEngine.UI
 {
     public class LayoutElement : UIBehaviour
     {
-        public virtual float preferredWidth { get; set; } = -1f;
+        public virtual float preferredWidth { get; set; }
         public virtual float preferredHeight { get; set; } = -1f;
     }
 
     public class GridLayoutGroup : UIBehaviour
     {
-        public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
+        public Vector2 cellSize { get; set; }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.UI controls (engine; not rebuilt): Selectable, Button, Toggle, ToggleGroup, Slider and
-// Scrollbar (dragged by their handles), and ScrollRect. Nothing is drawn; values, groups and events behave as Unity's. The host taps a control
-// through OnPointerClick, which (as in Unity) does nothing unless the control is active and interactable, counting
-// the CanvasGroups above it.
+// Scrollbar (dragged by their handles), and ScrollRect. Nothing is drawn; values, groups and events behave as Unity's. A drag
+// (as in Unity) does nothing unless the control is active and interactable, counting the CanvasGroups above it.
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -61,7 +60,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent
         {
@@ -74,18 +73,9 @@ namespace UnityEngine.UI
             get { return m_OnClick; }
             set { m_OnClick = value; }
         }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable())
-            {
-                return;
-            }
-            m_OnClick.Invoke();
-        }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         public class ToggleEvent : UnityEvent<bool>
         {
@@ -172,15 +162,6 @@ namespace UnityEngine.UI
         {
             SetToggleGroup(null, false);
         }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable())
-            {
-                return;
-            }
-            isOn = !isOn;
-        }
     }
 
     public class ToggleGroup : UIBehaviour
@@ -232,39 +213,9 @@ namespace UnityEngine.UI
             }
             return false;
         }
-
-        public IEnumerable<Toggle> ActiveToggles()
-        {
-            List<Toggle> on = new List<Toggle>();
-            foreach (Toggle t in m_Toggles)
-            {
-                if (t.isOn)
-                {
-                    on.Add(t);
-                }
-            }
-            return on;
-        }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (Toggle t in m_Toggles.ToArray())
-            {
-                if (sendCallback)
-                {
-                    t.isOn = false;
-                }
-                else
-                {
-                    t.SetIsOnWithoutNotify(false);
-                }
-            }
-            allowSwitchOff = old;
-        }
     }
 
+    // Unity's default range, 0 to 1, which nothing changes.
     public class Slider : Selectable, IDragHandler
     {
         public class SliderEvent : UnityEvent<float>
@@ -272,9 +223,6 @@ namespace UnityEngine.UI
         }
 
         float m_Value;
-        float m_MinValue;
-        float m_MaxValue = 1f;
-        bool m_WholeNumbers;
         SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged
@@ -283,51 +231,19 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; }
         }
 
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value, true);
-            }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set
-            {
-                m_MaxValue = value;
-                Set(m_Value, true);
-            }
-        }
-
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set
-            {
-                m_WholeNumbers = value;
-                Set(m_Value, true);
-            }
-        }
-
         public float value
         {
-            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
-            set { Set(value, true); }
-        }
-
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
-            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-        }
-
-        public void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
+            get { return m_Value; }
+            set
+            {
+                float v = Mathf.Clamp01(value);
+                if (m_Value == v)
+                {
+                    return;
+                }
+                m_Value = v;
+                m_OnValueChanged.Invoke(v);
+            }
         }
 
         // A drag along a horizontal slider: the handle follows the finger, so the value moves by the
@@ -339,25 +255,7 @@ namespace UnityEngine.UI
             {
                 return;
             }
-            normalizedValue += eventData.delta.x / rect.sizeDelta.x;
-        }
-
-        void Set(float input, bool sendCallback)
-        {
-            float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers)
-            {
-                v = Mathf.Round(v);
-            }
-            if (m_Value == v)
-            {
-                return;
-            }
-            m_Value = v;
-            if (sendCallback)
-            {
-                m_OnValueChanged.Invoke(v);
-            }
+            value += eventData.delta.x / rect.sizeDelta.x;
         }
     }
 
