@@ -1,6 +1,5 @@
 // Stand-in for Unity Ads (ad service): the service starts itself with the app and always has an ad ready; an ad
 // that is shown plays to its end and reports Finished through the options' resultCallback on a later frame.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements

@@ -2,7 +2,6 @@
 // UnityEngine.Social use it; sign-in succeeds; achievements and scores are kept in memory (PlayGamesStandIn)
 // and printed, and the Show*UI calls print what is kept.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;

@@ -267,22 +267,14 @@ namespace UnityEngine
 
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys ?? new Keyframe[0];
+            m_Keys = (Keyframe[])keys.Clone();
+            Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
         }
 
+        // An empty curve, as a serialized field gets one.
         public AnimationCurve()
         {
             m_Keys = new Keyframe[0];
-        }
-
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])m_Keys.Clone(); }
-            set
-            {
-                m_Keys = (Keyframe[])value.Clone();
-                Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
-            }
         }
 
         // Cubic Hermite between neighbouring keys using their tangents; clamped outside the keys (Unity's default wrap).

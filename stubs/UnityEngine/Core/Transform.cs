@@ -147,7 +147,11 @@ namespace UnityEngine
 
         public Matrix4x4 localToWorldMatrix
         {
-            get { return new Matrix4x4(); }
+            get
+            {
+                Matrix4x4 local = Matrix4x4.TRS(localPosition, m_LocalRotation, m_LocalScale);
+                return m_Parent is null ? local : m_Parent.localToWorldMatrix * local;
+            }
         }
 
         public Vector3 TransformPoint(Vector3 position)
