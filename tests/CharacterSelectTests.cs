@@ -16,26 +16,12 @@ public class CharacterSelectTests : HostFixture
     /// <summary>Boots a completed-tutorial save into Main; select=true then opens character select as the Customize button does.</summary>
     void BootWith(Action<SaveData> change, bool select = true)
     {
-        WriteSave(save =>
-        {
-            save.tutorialStep = TutorialStep.Complete;
-            save.lastCaseGeneration = DateTime.Now;
-            change(save);
-        });
-        Boot();
+        BootCompleted(change);
         Run("wait 6");
         if (select)
         {
             Run("call StartScreen.CharacterSelectScreen", "wait 4");
             Assert.Equal("CharacterSelect", Scene);
-        }
-    }
-
-    static SaveData SavedOnDisk()
-    {
-        using (FileStream file = File.OpenRead(GLOBALS.PATH_SAVE_DATA))
-        {
-            return (SaveData)new BinaryFormatter().Deserialize(file);
         }
     }
 

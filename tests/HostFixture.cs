@@ -49,6 +49,26 @@ public abstract class HostFixture : IDisposable
         Commands.Boot(DataPath);
     }
 
+    /// <summary>Boots a save whose tutorial is Complete, with today's cases and wheel already given, changed by the caller.</summary>
+    protected void BootCompleted(Action<SaveData> change = null)
+    {
+        WriteSave(save =>
+        {
+            save.tutorialStep = TutorialStep.Complete;
+            save.lastCaseGeneration = DateTime.Now;
+            change?.Invoke(save);
+        });
+        Boot();
+    }
+
+    protected static SaveData SavedOnDisk()
+    {
+        using (FileStream file = File.OpenRead(GLOBALS.PATH_SAVE_DATA))
+        {
+            return (SaveData)new BinaryFormatter().Deserialize(file);
+        }
+    }
+
     /// <summary>Runs host commands, one a line.</summary>
     protected void Run(params string[] lines)
     {

@@ -14,16 +14,7 @@ public class MainRunTests : HostFixture
     /// <summary>Boots into Main on a completed-tutorial save (today's daily wheel already used).</summary>
     void BootMain(Action<SaveData> change = null)
     {
-        WriteSave(save =>
-        {
-            save.tutorialStep = TutorialStep.Complete;
-            save.lastCaseGeneration = DateTime.Now;
-            if (change != null)
-            {
-                change(save);
-            }
-        });
-        Boot();
+        BootCompleted(change);
         Run("wait 6");
         Assert.Equal("Main", Scene);
     }
@@ -43,14 +34,6 @@ public class MainRunTests : HostFixture
             Run("wait 0.5");
         }
         Assert.True(Player.instance.gameOver, "the player falls out of view and the run ends");
-    }
-
-    static SaveData SavedOnDisk()
-    {
-        using (FileStream file = File.OpenRead(GLOBALS.PATH_SAVE_DATA))
-        {
-            return (SaveData)new BinaryFormatter().Deserialize(file);
-        }
     }
 
     static int Score

@@ -14,13 +14,11 @@ public class PinballTests : HostFixture
     /// <summary>Boots into Main; daily=true leaves the last case generation on yesterday, so today's wheel and cases are due.</summary>
     void BootMain(bool daily, Currency coins = null)
     {
-        WriteSave(save =>
+        BootCompleted(save =>
         {
-            save.tutorialStep = TutorialStep.Complete;
             save.lastCaseGeneration = daily ? DateTime.Now.AddDays(-1) : DateTime.Now;
             save.player_currency = coins ?? new Currency();
         });
-        Boot();
         Run("wait 6");
         Assert.Equal("Main", Scene);
     }

@@ -16,13 +16,7 @@ public class RulesTests : HostFixture
     /// <summary>Boots a completed-tutorial save (today's daily wheel already used) into Main.</summary>
     void BootMain(Action<SaveData> change = null, float battery = -1f)
     {
-        WriteSave(save =>
-        {
-            save.tutorialStep = TutorialStep.Complete;
-            save.lastCaseGeneration = DateTime.Now;
-            change?.Invoke(save);
-        });
-        Boot();
+        BootCompleted(change);
         if (battery >= 0f)
         {
             Run("battery " + battery.ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -38,14 +32,6 @@ public class RulesTests : HostFixture
         Engine.Reset();
         Boot();
         Run("wait 6");
-    }
-
-    static SaveData SavedOnDisk()
-    {
-        using (FileStream file = File.OpenRead(GLOBALS.PATH_SAVE_DATA))
-        {
-            return (SaveData)new BinaryFormatter().Deserialize(file);
-        }
     }
 
     static int[] Coins(Currency c)

@@ -16,30 +16,13 @@ public class SettingsSocialTests : HostFixture
     /// <summary>Boots into Main, closes the Facebook popup and, with settings=true, opens settings through the more buttons.</summary>
     void BootMain(Action<SaveData> change = null, bool settings = true)
     {
-        WriteSave(save =>
-        {
-            save.tutorialStep = TutorialStep.Complete;
-            save.lastCaseGeneration = DateTime.Now;
-            if (change != null)
-            {
-                change(save);
-            }
-        });
-        Boot();
+        BootCompleted(change);
         Run("wait 8", "click \"Facebook Close Button\"", "wait 1", "click \"More Buttons\"", "wait 1");
         Assert.Equal("Main", Scene);
         if (settings)
         {
             Run("click Settings", "wait 1");
             Assert.Contains("Settings Title: Settings", Screen);
-        }
-    }
-
-    static SaveData SavedOnDisk()
-    {
-        using (FileStream file = File.OpenRead(GLOBALS.PATH_SAVE_DATA))
-        {
-            return (SaveData)new BinaryFormatter().Deserialize(file);
         }
     }
 
