@@ -215,21 +215,13 @@ namespace UnityEngine.UI
         }
     }
 
-    // Unity's default range, 0 to 1, which nothing changes.
-    public class Slider : Selectable, IDragHandler
+    // What Slider and Scrollbar share: Unity's default range, 0 to 1, which nothing changes, and a
+    // handle that follows the finger, so a drag moves the value by the dragged share of the control.
+    public abstract class DraggedValue : Selectable, IDragHandler
     {
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
         float m_Value;
-        SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
 
         public float value
         {
@@ -242,63 +234,39 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_Value = v;
-                m_OnValueChanged.Invoke(v);
+                onValueChanged.Invoke(v);
             }
         }
 
-        // A drag along a horizontal slider: the handle follows the finger, so the value moves by the
-        // dragged share of the slider's width.
+        // The drag along the control's axis and the control's length on it.
+        protected abstract float Along(Vector2 vector);
+
         public virtual void OnDrag(PointerEventData eventData)
         {
             RectTransform rect = transform as RectTransform;
-            if (!IsActive() || !IsInteractable() || rect == null || rect.sizeDelta.x <= 0f)
+            if (!IsActive() || !IsInteractable() || rect == null || Along(rect.sizeDelta) <= 0f)
             {
                 return;
             }
-            value += eventData.delta.x / rect.sizeDelta.x;
+            value += Along(eventData.delta) / Along(rect.sizeDelta);
         }
     }
 
-    public class Scrollbar : Selectable, IDragHandler
+    // A horizontal slider.
+    public class Slider : DraggedValue
     {
-        public class ScrollEvent : UnityEvent<float>
+        protected override float Along(Vector2 vector)
         {
+            return vector.x;
         }
+    }
 
-        float m_Value;
-        ScrollEvent m_OnValueChanged = new ScrollEvent();
-
-        public ScrollEvent onValueChanged
+    // A vertical scroll bar, 1 at the top.
+    public class Scrollbar : DraggedValue
+    {
+        protected override float Along(Vector2 vector)
         {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
-        public float value
-        {
-            get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp01(value);
-                if (m_Value == v)
-                {
-                    return;
-                }
-                m_Value = v;
-                m_OnValueChanged.Invoke(v);
-            }
-        }
-
-        // A drag of the handle of a vertical scroll bar (1 at the top): the value follows the
-        // finger by the dragged share of the bar's height.
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            RectTransform rect = transform as RectTransform;
-            if (!IsActive() || !IsInteractable() || rect == null || rect.sizeDelta.y <= 0f)
-            {
-                return;
-            }
-            value += eventData.delta.y / rect.sizeDelta.y;
+            return vector.y;
         }
     }
 
