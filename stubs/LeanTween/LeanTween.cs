@@ -75,54 +75,25 @@ public static class LeanTween
 
     public static LTDescr moveLocalX(GameObject gameObject, float to, float time)
     {
-        LTDescr d = Add(gameObject, time);
-        d.readFrom = () => new Vector3(gameObject.transform.localPosition.x, 0f, 0f);
-        d.to = new Vector3(to, 0f, 0f);
-        d.apply = v =>
-        {
-            Vector3 p = gameObject.transform.localPosition;
-            gameObject.transform.localPosition = new Vector3(v.x, p.y, p.z);
-        };
-        return d;
+        Transform t = gameObject.transform;
+        return Single(gameObject, to, time, () => t.localPosition.x, x => t.localPosition = new Vector3(x, t.localPosition.y, t.localPosition.z));
     }
 
     public static LTDescr moveLocalY(GameObject gameObject, float to, float time)
     {
-        LTDescr d = Add(gameObject, time);
-        d.readFrom = () => new Vector3(gameObject.transform.localPosition.y, 0f, 0f);
-        d.to = new Vector3(to, 0f, 0f);
-        d.apply = v =>
-        {
-            Vector3 p = gameObject.transform.localPosition;
-            gameObject.transform.localPosition = new Vector3(p.x, v.x, p.z);
-        };
-        return d;
+        Transform t = gameObject.transform;
+        return Single(gameObject, to, time, () => t.localPosition.y, y => t.localPosition = new Vector3(t.localPosition.x, y, t.localPosition.z));
     }
 
     public static LTDescr moveY(GameObject gameObject, float to, float time)
     {
-        LTDescr d = Add(gameObject, time);
-        d.readFrom = () => new Vector3(gameObject.transform.position.y, 0f, 0f);
-        d.to = new Vector3(to, 0f, 0f);
-        d.apply = v =>
-        {
-            Vector3 p = gameObject.transform.position;
-            gameObject.transform.position = new Vector3(p.x, v.x, p.z);
-        };
-        return d;
+        Transform t = gameObject.transform;
+        return Single(gameObject, to, time, () => t.position.y, y => t.position = new Vector3(t.position.x, y, t.position.z));
     }
 
     public static LTDescr moveY(RectTransform rectTrans, float to, float time)
     {
-        LTDescr d = Add(rectTrans.gameObject, time);
-        d.readFrom = () => new Vector3(rectTrans.anchoredPosition.y, 0f, 0f);
-        d.to = new Vector3(to, 0f, 0f);
-        d.apply = v =>
-        {
-            Vector2 p = rectTrans.anchoredPosition;
-            rectTrans.anchoredPosition = new Vector2(p.x, v.x);
-        };
-        return d;
+        return Single(rectTrans.gameObject, to, time, () => rectTrans.anchoredPosition.y, y => rectTrans.anchoredPosition = new Vector2(rectTrans.anchoredPosition.x, y));
     }
 
     // Euler angles turn the short way round to the target.
@@ -302,6 +273,16 @@ public static class LeanTween
             }
         }
         tweens.RemoveAll(d => !d.alive);
+    }
+
+    // A tween of one value that is read from the object when it starts and written back each frame.
+    private static LTDescr Single(GameObject target, float to, float time, Func<float> read, Action<float> write)
+    {
+        LTDescr d = Add(target, time);
+        d.readFrom = () => new Vector3(read(), 0f, 0f);
+        d.to = new Vector3(to, 0f, 0f);
+        d.apply = v => write(v.x);
+        return d;
     }
 
     private static LTDescr Add(GameObject target, float time)
