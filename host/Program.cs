@@ -123,7 +123,12 @@ public static class Commands
                 Drag(args[0], F(args[1]), F(args[2]), args.Count > 4 ? new Vector2(F(args[3]), F(args[4])) : new Vector2(540f, 960f));
                 break;
             case "key":
-                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[0], true));
+                // A phone's only key is the back button; the W and X cheat keys are wired to nothing.
+                if (!args[0].Equals("Escape", StringComparison.OrdinalIgnoreCase))
+                {
+                    throw new ArgumentException("the phone has no " + args[0] + " key; Escape is its back button");
+                }
+                Input.PressKey(KeyCode.Escape);
                 Engine.Frame();
                 break;
             case "move":
@@ -278,7 +283,7 @@ public static class Commands
     }
 
     /// <summary>
-    /// What a button wired to Type.Method does: on the live instance (the type's static `instance`,
+    /// What a button wired to public Type.Method does: on the live instance (the type's static `instance`,
     /// else the first live component of that type), or a static method (of the game, the host or a
     /// stand-in). Arguments are parsed to the parameter types (numbers, booleans, enum names,
     /// strings); missing optional ones take their defaults.
@@ -292,10 +297,15 @@ public static class Commands
         {
             throw new ArgumentException("no type " + typeName);
         }
-        // The first overload (fewest parameters first) whose parameters the arguments parse to.
+        // The cheat and debug hooks are wired to nothing.
+        if (CheatHooks.Contains(methodName))
+        {
+            throw new ArgumentException(methodName + " is a cheat or debug hook, not a button of the game");
+        }
+        // The first public overload (fewest parameters first) whose parameters the arguments parse to.
         MethodInfo method = null;
         object[] values = null;
-        foreach (MethodInfo candidate in type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+        foreach (MethodInfo candidate in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .Where(m => m.Name == methodName && !m.IsGenericMethod && m.GetParameters().Length >= args.Count && m.GetParameters().Count(p => !p.IsOptional) <= args.Count)
             .OrderBy(m => m.GetParameters().Length))
         {
@@ -312,15 +322,14 @@ public static class Commands
         }
         object instance = method.IsStatic ? null : Live(type);
         object result = method.Invoke(instance, values);
-        if (result is IEnumerator routine && instance is MonoBehaviour behaviour)
-        {
-            behaviour.StartCoroutine(routine);
-        }
-        else if (method.ReturnType != typeof(void))
+        // A button discards what it calls returns, so a coroutine method does not run.
+        if (method.ReturnType != typeof(void) && !(result is IEnumerator))
         {
             Console.WriteLine(target + " = " + (result ?? "null"));
         }
     }
+
+    static readonly string[] CheatHooks = { "CheatButton", "BatteryLevelCheat", "UnlockAll", "LoginTest" };
 
     static object Live(Type type)
     {
