@@ -96,31 +96,16 @@ public static class LeanTween
         return Single(rectTrans.gameObject, to, time, () => rectTrans.anchoredPosition.y, y => rectTrans.anchoredPosition = new Vector2(rectTrans.anchoredPosition.x, y));
     }
 
-    // Euler angles turn the short way round to the target.
     public static LTDescr rotate(GameObject gameObject, Vector3 to, float time)
     {
-        LTDescr d = Add(gameObject, time);
-        d.readFrom = () =>
-        {
-            Vector3 f = gameObject.transform.eulerAngles;
-            d.to = NearestAngles(f, to);
-            return f;
-        };
-        d.apply = v => gameObject.transform.eulerAngles = v;
-        return d;
+        Transform t = gameObject.transform;
+        return Angles(gameObject, to, time, () => t.eulerAngles, v => t.eulerAngles = v);
     }
 
     public static LTDescr rotateLocal(GameObject gameObject, Vector3 to, float time)
     {
-        LTDescr d = Add(gameObject, time);
-        d.readFrom = () =>
-        {
-            Vector3 f = gameObject.transform.localEulerAngles;
-            d.to = NearestAngles(f, to);
-            return f;
-        };
-        d.apply = v => gameObject.transform.localEulerAngles = v;
-        return d;
+        Transform t = gameObject.transform;
+        return Angles(gameObject, to, time, () => t.localEulerAngles, v => t.localEulerAngles = v);
     }
 
     public static LTDescr rotateZ(GameObject gameObject, float to, float time)
@@ -273,6 +258,20 @@ public static class LeanTween
             }
         }
         tweens.RemoveAll(d => !d.alive);
+    }
+
+    // Euler angles turn the short way round to the target.
+    private static LTDescr Angles(GameObject target, Vector3 to, float time, Func<Vector3> read, Action<Vector3> write)
+    {
+        LTDescr d = Add(target, time);
+        d.readFrom = () =>
+        {
+            Vector3 f = read();
+            d.to = NearestAngles(f, to);
+            return f;
+        };
+        d.apply = write;
+        return d;
     }
 
     // A tween of one value that is read from the object when it starts and written back each frame.
