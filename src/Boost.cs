@@ -65,7 +65,7 @@ public class Boost : ObstacleBlock
         camIndex = CameraMovement.instance.currentCamIndex;
         boostCamIndex = Random.Range(0, CameraMovement.instance.boostCameras.Length);
 
-        CameraMovement.instance.CameraTo(CameraMovement.instance.boostCameras[boostCamIndex], 1f);
+        CameraMovement.instance.CameraTo(CameraMovement.instance.boostCameras[boostCamIndex], 1f, true);
         AudioManager.instance.PlayAudioClip(SFXType.charge_up);
 
         // One second of charge-up while the camera moves before the launch.

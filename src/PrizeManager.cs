@@ -70,7 +70,7 @@ public class PrizeManager : MonoBehaviour
 
     void OnApplicationQuit()
     {
-        if (currentRewards.Count > 1)
+        if (currentRewards.Count > 0)
         {
             currentRewards.RemoveAt(0);
             for (int i = 0; i < currentRewards.Count; i++)
@@ -94,8 +94,6 @@ public class PrizeManager : MonoBehaviour
                             amountToGive += new Currency(0, 0, coin.amount, 0);
                             break;
                     }
-
-                    CurrencyManager.instance.AddCurrency(amountToGive, false, false);
                 }
                 else
                 {
@@ -103,6 +101,7 @@ public class PrizeManager : MonoBehaviour
                 }
             }
 
+            CurrencyManager.instance.AddCurrency(amountToGive, false, false);
             SaveManager.instance.Save();
         }
     }
@@ -402,7 +401,7 @@ public class PrizeManager : MonoBehaviour
 
             if (currentRewards.Count > 0)
             {
-                Show(currentButtonActions, currentButtonTexts, currentButtonAnimations, currentRewards, currentForcedNames);
+                Show(currentButtonActions, currentButtonTexts, currentButtonAnimations, currentRewards, currentForcedNames, false, currentNoDuplicates);
             }
             else
             {
@@ -455,7 +454,7 @@ public class PrizeManager : MonoBehaviour
 
             if (currentRewards.Count > 0)
             {
-                Show(currentButtonActions, currentButtonTexts, currentButtonAnimations, currentRewards, currentForcedNames);
+                Show(currentButtonActions, currentButtonTexts, currentButtonAnimations, currentRewards, currentForcedNames, false, currentNoDuplicates);
             }
             else
             {

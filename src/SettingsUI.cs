@@ -155,11 +155,13 @@ public class SettingsUI : MonoBehaviour
         facebookButton.interactable = false;
         if(FB.IsLoggedIn)
         {
+            FacebookManager.FB_Logout -= OnFacebookLogout;
             FacebookManager.FB_Logout += OnFacebookLogout;
             FacebookManager.instance.Logout();
         }
         else
         {
+            FacebookManager.FB_Login -= OnFacebookLogin;
             FacebookManager.FB_Login += OnFacebookLogin;
             FacebookManager.instance.Login();
         }
@@ -172,6 +174,7 @@ public class SettingsUI : MonoBehaviour
     {
         facebookButton.interactable = true;
 
+        FacebookManager.FB_Logout -= OnFacebookLogout;
         FacebookManager.FB_Logout += OnFacebookLogout;
         FacebookManager.FB_Login -= OnFacebookLogin;
 
@@ -183,6 +186,7 @@ public class SettingsUI : MonoBehaviour
     {
         facebookButton.interactable = true;
 
+        FacebookManager.FB_Login -= OnFacebookLogin;
         FacebookManager.FB_Login += OnFacebookLogin;
         FacebookManager.FB_Logout -= OnFacebookLogout;
 

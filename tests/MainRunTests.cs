@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
@@ -134,6 +135,36 @@ public class MainRunTests : HostFixture
         Assert.Equal(green + 100, CurrencyManager.instance.Currency.green);
         Assert.Equal(green + 100, SavedOnDisk().player_currency.green);
         Assert.False(PrizeManager.instance.levelPanel.activeInHierarchy, "the popup closes");
+    }
+
+    [Fact]
+    public void ABoostLiftsThePlayerAndTheRunGoesOn()
+    {
+        BootMain();
+        StartRun();
+        Run("wait 0.5");
+        // The top sheet is refilled with the boost's power-up sheet, as the special cadence does.
+        ObstacleManager manager = ObstacleManager.instance;
+        ObstacleSheet top = manager.sheetControllers[manager.sheetControllers.Count - 1];
+        ObstacleSheet boost = manager.allSheets.Single(sheet => sheet.name == "Power-up Boost");
+        top.Reset();
+        top.templateList = boost.templateList;
+        top.height = boost.height;
+        top.Setup();
+        float boostY = top.transform.position.y;
+
+        for (int i = 0; i < 40 && !Boost.isBoosting && !Player.instance.gameOver; i++)
+        {
+            Run("wait 0.25");
+        }
+        Assert.True(Boost.isBoosting, "the player takes the boost");
+        Run("wait 3");
+        Assert.False(Player.instance.gameOver, "the run goes on through the boost");
+        Assert.True(Player.instance.transform.position.y > boostY + 70f, "the boost lifts the player 75 units");
+        int score = Score;
+        Run("wait 1");
+        Assert.True(Score > score, "and the score keeps rising");
+        Assert.DoesNotContain("Continue Text", Screen);
     }
 
     [Fact]

@@ -220,6 +220,53 @@ public class RulesTests : HostFixture
     }
 
     [Fact]
+    public void QuittingOnAPrizePopupKeepsEachCoinRewardOnce()
+    {
+        // One level gained (1 to 2, 100 green); the app closes while its prize shows.
+        BootMain(save => save.currentExp = 48);
+        LevelManager.instance.StartCoroutine(LevelManager.instance.GiveExpRoutine(5));
+        Run("wait 5");
+        Assert.Contains("Sub Text: x100", Screen);
+        Run("quit");
+        Assert.Equal(new[] { 100, 0, 0, 0 }, Coins(SavedOnDisk().player_currency));
+
+        // Three levels gained (2 to 5: 100 yellow, 50 red, 100 universal), closed on the first.
+        Engine.Reset();
+        Boot();
+        Run("wait 6");
+        LevelManager.instance.StartCoroutine(LevelManager.instance.GiveExpRoutine(500 - 53));
+        Run("wait 5");
+        Assert.Equal(3, PrizeManager.instance.currentRewards.Count);
+        Run("quit");
+        Assert.Equal(new[] { 100, 100, 50, 100 }, Coins(SavedOnDisk().player_currency));
+    }
+
+    [Fact]
+    public void ABundleWithAnItemOwnedLeavesItOutOfThePriceAndPaysNoDuplicateCoins()
+    {
+        // The Royal bundle (crown, top hat, Electro Hip-Hop, 100 universal coins) with the top hat owned.
+        BootMain(save =>
+        {
+            save.player_first_open = DateTime.Now.AddDays(-10);
+            save.lastBundlePicked = DateTime.Now.AddDays(-10);
+            save.currentBundleID = string.Empty;
+            save.player_currency = new Currency(0, 0, 0, 1500);
+            save.player_unlocks["A_000003"] = true;
+        });
+        Assert.Contains("Bundle Title: Royal Bundle", Screen);
+        Run("click \"Bundle Group\"", "wait 1", "click \"Bundle Purchase Button\"", "wait 2");
+        Assert.Equal(700, CurrencyManager.instance.Currency.universal);
+
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.DoesNotContain("Duplicate", Screen);
+            Run("click \"Prize Button 0\"", "wait 2");
+        }
+        Assert.Equal(800, CurrencyManager.instance.Currency.universal);
+        Assert.Equal(800, SavedOnDisk().player_currency.universal);
+    }
+
+    [Fact]
     public void DuringTheTutorialALockBuysNothingAndPlayOnALockedCharacterOffersItInstead()
     {
         // The tutorial's last step in character select, with coins enough for anything.

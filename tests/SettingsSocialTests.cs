@@ -87,6 +87,21 @@ public class SettingsSocialTests : HostFixture
     }
 
     [Fact]
+    public void ALoginFromThePopupAfterSettingsOpenedTwiceAndASceneChangeFetchesFriendsScores()
+    {
+        FacebookStandIn.SetScore("2001", "Ann", 50);
+        BootCompleted();
+        Run("wait 8", "click \"More Buttons\"", "wait 1", "click Settings", "wait 1", "click \"Settings Back\"", "wait 1",
+            "click Settings", "wait 1", "click \"Settings Back\"", "wait 1",
+            "click Customize", "wait 4", "click \"Play Button\"", "wait 4");
+        Assert.Equal("Main", Scene);
+
+        Run("click \"Facebook Login Button\"", "wait 2");
+        Assert.Contains(FacebookManager.instance.FriendScores, score => score.name == "Ann" && score.score == 50);
+        Assert.True(Commands.Find("Friends Parent").transform.childCount > 0, "the friends' markers are placed");
+    }
+
+    [Fact]
     public void EscapeClosesTheOpenSettings()
     {
         BootMain();
