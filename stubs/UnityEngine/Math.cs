@@ -307,35 +307,9 @@ namespace UnityEngine
         }
     }
 
-    // Only handed from Transform.localToWorldMatrix to Gizmos.matrix (gizmos draw nothing): built by TRS and
-    // products. Row-major values for column vectors, as in Unity: p' = M * p.
+    // Only handed from Transform.localToWorldMatrix to Gizmos.matrix (gizmos draw nothing), so it holds no values.
     public struct Matrix4x4
     {
-        float[] m_Values;
-
-        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
-        {
-            Vector3 x = q * new Vector3(s.x, 0f, 0f);
-            Vector3 y = q * new Vector3(0f, s.y, 0f);
-            Vector3 z = q * new Vector3(0f, 0f, s.z);
-            return new Matrix4x4 { m_Values = new float[] { x.x, y.x, z.x, pos.x, x.y, y.y, z.y, pos.y, x.z, y.z, z.z, pos.z, 0f, 0f, 0f, 1f } };
-        }
-
-        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-        {
-            float[] r = new float[16];
-            for (int i = 0; i < 4; i++)
-            {
-                for (int j = 0; j < 4; j++)
-                {
-                    for (int k = 0; k < 4; k++)
-                    {
-                        r[i * 4 + j] += a.m_Values[i * 4 + k] * b.m_Values[k * 4 + j];
-                    }
-                }
-            }
-            return new Matrix4x4 { m_Values = r };
-        }
     }
 
     public struct Mathf

@@ -145,13 +145,10 @@ namespace UnityEngine
             get { return m_Parent is null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
         }
 
+        // Only read for Gizmos.matrix, which draws nothing.
         public Matrix4x4 localToWorldMatrix
         {
-            get
-            {
-                Matrix4x4 local = Matrix4x4.TRS(localPosition, m_LocalRotation, m_LocalScale);
-                return m_Parent is null ? local : m_Parent.localToWorldMatrix * local;
-            }
+            get { return new Matrix4x4(); }
         }
 
         public Vector3 TransformPoint(Vector3 position)
