@@ -159,164 +159,23 @@ namespace UnityEngine
         }
     }
 
-    public struct GradientColorKey
-    {
-        public Color color;
-        public float time;
-
-        public GradientColorKey(Color col, float time)
-        {
-            color = col;
-            this.time = time;
-        }
-    }
-
-    public struct GradientAlphaKey
-    {
-        public float alpha;
-        public float time;
-
-        public GradientAlphaKey(float alpha, float time)
-        {
-            this.alpha = alpha;
-            this.time = time;
-        }
-    }
-
+    // Nothing can set keys, so every gradient is Unity's default: white.
     [Serializable]
     public class Gradient
     {
-        GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
-        GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-        // Blends between the keys on each side of time (clamped to 0..1); colour and alpha separately.
         public Color Evaluate(float time)
         {
-            time = Mathf.Clamp01(time);
-            Color c = Color.white;
-            if (m_ColorKeys.Length > 0)
-            {
-                int i = 0;
-                while (i < m_ColorKeys.Length && m_ColorKeys[i].time < time)
-                {
-                    i++;
-                }
-                if (i == 0)
-                {
-                    c = m_ColorKeys[0].color;
-                }
-                else if (i == m_ColorKeys.Length)
-                {
-                    c = m_ColorKeys[i - 1].color;
-                }
-                else
-                {
-                    GradientColorKey a = m_ColorKeys[i - 1];
-                    GradientColorKey b = m_ColorKeys[i];
-                    c = Color.Lerp(a.color, b.color, (time - a.time) / (b.time - a.time));
-                }
-            }
-            float alpha = 1f;
-            if (m_AlphaKeys.Length > 0)
-            {
-                int i = 0;
-                while (i < m_AlphaKeys.Length && m_AlphaKeys[i].time < time)
-                {
-                    i++;
-                }
-                if (i == 0)
-                {
-                    alpha = m_AlphaKeys[0].alpha;
-                }
-                else if (i == m_AlphaKeys.Length)
-                {
-                    alpha = m_AlphaKeys[i - 1].alpha;
-                }
-                else
-                {
-                    GradientAlphaKey a = m_AlphaKeys[i - 1];
-                    GradientAlphaKey b = m_AlphaKeys[i];
-                    alpha = Mathf.Lerp(a.alpha, b.alpha, (time - a.time) / (b.time - a.time));
-                }
-            }
-            c.a = alpha;
-            return c;
+            return Color.white;
         }
     }
 
-    public struct Keyframe
-    {
-        public float time;
-        public float value;
-        public float inTangent;
-        public float outTangent;
-
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-            inTangent = 0f;
-            outTangent = 0f;
-        }
-    }
-
+    // Nothing can set keys, so every curve is empty, as a serialized field gets one, and gives 0.
     [Serializable]
     public class AnimationCurve
     {
-        Keyframe[] m_Keys;
-
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            m_Keys = (Keyframe[])keys.Clone();
-            Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
-        }
-
-        // An empty curve, as a serialized field gets one.
-        public AnimationCurve()
-        {
-            m_Keys = new Keyframe[0];
-        }
-
-        // Cubic Hermite between neighbouring keys using their tangents; clamped outside the keys (Unity's default wrap).
         public float Evaluate(float time)
         {
-            if (m_Keys.Length == 0)
-            {
-                return 0f;
-            }
-            if (time <= m_Keys[0].time)
-            {
-                return m_Keys[0].value;
-            }
-            Keyframe last = m_Keys[m_Keys.Length - 1];
-            if (time >= last.time)
-            {
-                return last.value;
-            }
-            int i = 1;
-            while (m_Keys[i].time < time)
-            {
-                i++;
-            }
-            Keyframe k0 = m_Keys[i - 1];
-            Keyframe k1 = m_Keys[i];
-            float dt = k1.time - k0.time;
-            if (dt <= 0f)
-            {
-                return k1.value;
-            }
-            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent))
-            {
-                return k0.value;
-            }
-            float t = (time - k0.time) / dt;
-            float t2 = t * t;
-            float t3 = t2 * t;
-            float h00 = 2f * t3 - 3f * t2 + 1f;
-            float h10 = t3 - 2f * t2 + t;
-            float h01 = -2f * t3 + 3f * t2;
-            float h11 = t3 - t2;
-            return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
+            return 0f;
         }
     }
 }
