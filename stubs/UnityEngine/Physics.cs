@@ -459,7 +459,7 @@ namespace UnityEngine
             {
                 if (m.target && m.target.activeInHierarchy)
                 {
-                    m.target.SendMessage(m.method, m.argument, SendMessageOptions.DontRequireReceiver);
+                    m.target.SendMessage(m.method, m.argument);
                 }
             }
         }

@@ -128,14 +128,14 @@ namespace UnityEngine
             {
                 if (r)
                 {
-                    r.gameObject.SendMessage("OnBecameVisible", null, SendMessageOptions.DontRequireReceiver);
+                    r.gameObject.SendMessage("OnBecameVisible", null);
                 }
             }
             foreach (Renderer r in hidden)
             {
                 if (r)
                 {
-                    r.gameObject.SendMessage("OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
+                    r.gameObject.SendMessage("OnBecameInvisible", null);
                 }
             }
         }

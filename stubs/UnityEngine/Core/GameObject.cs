@@ -1,16 +1,10 @@
 // Stand-in for Unity's UnityEngine.GameObject (engine; not rebuilt): components, active state, tag, layer,
-// scene membership and SendMessage.
+// scene membership and the engine's messages.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
-    }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
@@ -176,23 +170,17 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        // Calls the method by name (any access, inherited too) on every MonoBehaviour of this object.
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver)
+        // The engine's messages (physics, visibility): calls the method by name (any access, inherited too) on every
+        // MonoBehaviour of this object.
+        internal void SendMessage(string methodName, object value)
         {
-            bool received = false;
-            if (activeInHierarchy)
+            if (!activeInHierarchy) return;
+            foreach (Component c in m_Components.ToArray())
             {
-                foreach (Component c in m_Components.ToArray())
+                if (c is MonoBehaviour mb && !mb.m_Destroyed)
                 {
-                    if (c is MonoBehaviour mb && !mb.m_Destroyed)
-                    {
-                        received |= Runtime.SendMessageTo(mb, methodName, value);
-                    }
+                    Runtime.SendMessageTo(mb, methodName, value);
                 }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
 
