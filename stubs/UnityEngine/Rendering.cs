@@ -182,8 +182,6 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public Color backgroundColor { get; set; }
 
@@ -227,7 +225,7 @@ namespace UnityEngine
         // Half the view's width and height at distance z from the camera.
         void HalfExtentsAt(float z, out float halfWidth, out float halfHeight)
         {
-            halfHeight = orthographic ? orthographicSize : z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
+            halfHeight = z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
             halfWidth = halfHeight * aspect;
         }
 
