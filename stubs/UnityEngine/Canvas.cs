@@ -19,7 +19,6 @@ namespace UnityEngine
 
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; }
-        public bool ignoreParentGroups { get; set; }
     }
 
     // Nothing is drawn and nothing reads a renderer's alpha back, so it keeps none.

@@ -30,8 +30,7 @@ namespace UnityEngine.UI
             set { m_TargetGraphic = value; }
         }
 
-        // Its own flag, and every enabled CanvasGroup on this object and above allowing interaction
-        // (up to one that ignores its parent groups).
+        // Its own flag, and every enabled CanvasGroup on this object and above allowing interaction.
         public virtual bool IsInteractable()
         {
             if (!m_Interactable)
@@ -49,10 +48,6 @@ namespace UnityEngine.UI
                     if (!group.interactable)
                     {
                         return false;
-                    }
-                    if (group.ignoreParentGroups)
-                    {
-                        return true;
                     }
                 }
             }
