@@ -73,8 +73,8 @@ public static class PinballScene
         plunger.ball = body;
         plunger.entirePinballParent = table.transform;
         plunger.plungerAnimation = B.Add<Animator>(plungerObject);
-        plunger.plungerAnimation.AddState("Plunger_Anim_Tension", 1f);
-        plunger.plungerAnimation.AddState("Plunger_Anim_Release", 0.2f);
+        plunger.plungerAnimation.AddState("Plunger_Anim_Tension");
+        plunger.plungerAnimation.AddState("Plunger_Anim_Release");
         plunger.pullPower = 1200f;
         plunger.maxPull = 1f;
         controller.plunger = plunger;

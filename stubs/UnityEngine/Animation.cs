@@ -1,6 +1,6 @@
 // Stand-in for Unity's animation state machine (engine; not rebuilt): UnityEngine.Animator, AnimatorStateInfo and
 // StateMachineBehaviour. No clip moves anything: the Animator holds its bool parameters, speed and current state, and
-// calls the state behaviours' OnStateEnter / OnStateExit when Play changes state.
+// calls the state behaviours' OnStateExit when Play leaves a state.
 using System;
 using System.Collections.Generic;
 
@@ -13,10 +13,6 @@ namespace UnityEngine
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
-        {
-        }
-
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
         }
@@ -53,8 +49,8 @@ namespace UnityEngine
         }
 
         // Scene-builder hook (not Unity API; Unity reads states from the controller asset): a state of layer 0
-        // and the behaviours attached to it. No clip plays, so its length is not kept.
-        public void AddState(string stateName, float length, params StateMachineBehaviour[] behaviours)
+        // and the behaviours attached to it.
+        public void AddState(string stateName, params StateMachineBehaviour[] behaviours)
         {
             State state = Find(StringToHash(stateName));
             if (state == null)
@@ -91,7 +87,7 @@ namespace UnityEngine
         }
 
         // A state the controller lacks is refused with a warning, as Unity does. Changing state calls the old
-        // state's OnStateExit and the new one's OnStateEnter. No clip plays, so normalizedTime is not kept.
+        // state's OnStateExit. No clip plays, so normalizedTime is not kept.
         public void Play(string stateName, int layer, float normalizedTime)
         {
             int hash = StringToHash(stateName);
@@ -110,7 +106,6 @@ namespace UnityEngine
             }
             m_State = hash;
             m_HasState = true;
-            Notify(m_State, b => b.OnStateEnter(this, new AnimatorStateInfo(), 0));
         }
 
         void Notify(int state, Action<StateMachineBehaviour> call)
