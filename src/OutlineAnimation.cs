@@ -28,11 +28,6 @@ public class OutlineAnimation : MonoBehaviour
 	/// </summary>
 	public void Show(int animationIndex)
 	{
-		if (animations == null || animationIndex < 0 || animationIndex >= animations.Count)
-		{
-			return;
-		}
-
 		Reset();
 		playingIndex = animationIndex;
 
@@ -64,7 +59,7 @@ public class OutlineAnimation : MonoBehaviour
 
 	void OnEnable()
 	{
-		if (playingIndex >= 0 && playingIndex < animations.Count)
+		if (playingIndex >= 0)
 		{
 			StartCoroutine(PlayRoutine(animations[playingIndex]));
 		}
