@@ -71,34 +71,22 @@ public class CoinCollectionAnimation : MonoBehaviour
 
 	IEnumerator FlyRoutine(Vector3 from, BatteryState state, Action onComplete)
 	{
-		Image coin = null;
+		Image coin = Instantiate(coinPrefab, transform);
+		coin.sprite = GetCoinSprite(state);
+		coin.gameObject.SetActive(true);
+		coin.transform.position = from;
 
-		if (coinPrefab)
-		{
-			coin = Instantiate(coinPrefab, transform);
-			coin.sprite = GetCoinSprite(state);
-			coin.gameObject.SetActive(true);
-			coin.transform.position = from;
-		}
-
-		Vector3 to = target ? target.position : from;
+		Vector3 to = target.position;
 		float time = 0f;
 
 		while (time < flightTime)
 		{
 			yield return null;
 			time += Time.deltaTime;
-
-			if (coin)
-			{
-				coin.transform.position = from + (to - from) * Mathf.Clamp01(time / flightTime);
-			}
+			coin.transform.position = from + (to - from) * Mathf.Clamp01(time / flightTime);
 		}
 
-		if (coin)
-		{
-			Destroy(coin.gameObject);
-		}
+		Destroy(coin.gameObject);
 
 		AudioManager.instance.PlayAudioClip(SFXType.Collect);
 
@@ -114,13 +102,6 @@ public class CoinCollectionAnimation : MonoBehaviour
 	Sprite GetCoinSprite(BatteryState state)
 	{
 		int index = state == BatteryState.None ? 3 : (int)state;
-		Sprite[] sprites = CurrencyManager.instance ? CurrencyManager.instance.coinSprites : null;
-
-		if (sprites == null || index >= sprites.Length)
-		{
-			return null;
-		}
-
-		return sprites[index];
+		return CurrencyManager.instance.coinSprites[index];
 	}
 }
