@@ -46,7 +46,7 @@ public class Currency
 			Math.Max(0, Math.Min(cost.red, red)),
 			0);
 
-		spend.universal = Math.Max(0, Math.Min(universal, Math.Max(0, cost.universal) + GetShortfall(cost)));
+		spend.universal = Math.Max(0, Math.Min(universal, cost.universal + GetShortfall(cost)));
 
 		return spend;
 	}
