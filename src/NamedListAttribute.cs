@@ -5,10 +5,8 @@ using UnityEngine;
 /// </summary>
 public class NamedListAttribute : PropertyAttribute
 {
-	public readonly string[] names;
-
+	// The names are for the inspector; nothing reads them at run time, so they are not kept.
 	public NamedListAttribute(params string[] names)
 	{
-		this.names = names;
 	}
 }
