@@ -14,7 +14,7 @@ public class WipeAnimation : MonoBehaviour
 	float openAmount;
 	bool moved;
 
-	// Start rather than Awake, so the text is assigned by then.
+	// Starts closed unless Wipe or Unwipe ran first (even while the object was inactive).
 	void Start()
 	{
 		if (!moved)
