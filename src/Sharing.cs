@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The end-of-run postcard. On a phone, CaptureScreenshot renders the moment the run ends through
-/// sharingCam and GeneratePostcard puts the shot and the share text on the share sheet. This build
-/// draws nothing, so the shot is only noted and the postcard text is logged.
+/// The end-of-run postcard. CaptureScreenshot switches sharingCam on and notes the score as the run
+/// ends; GeneratePostcard then logs the share text with that score, once per capture.
 /// </summary>
 public class Sharing : MonoBehaviour
 {
