@@ -128,14 +128,14 @@ namespace UnityEngine
             {
                 if (r)
                 {
-                    r.gameObject.SendMessage("OnBecameVisible", null, SendMessageOptions.DontRequireReceiver);
+                    r.gameObject.SendMessage("OnBecameVisible", null);
                 }
             }
             foreach (Renderer r in hidden)
             {
                 if (r)
                 {
-                    r.gameObject.SendMessage("OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
+                    r.gameObject.SendMessage("OnBecameInvisible", null);
                 }
             }
         }
@@ -166,7 +166,7 @@ namespace UnityEngine
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;
-        public AnimationCurve widthCurve { get; set; } = new AnimationCurve(new Keyframe(0f, 1f));
+        public AnimationCurve widthCurve { get; set; } = new AnimationCurve();
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
         public Gradient colorGradient { get; set; } = new Gradient();
@@ -182,8 +182,6 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public Color backgroundColor { get; set; }
 
@@ -227,7 +225,7 @@ namespace UnityEngine
         // Half the view's width and height at distance z from the camera.
         void HalfExtentsAt(float z, out float halfWidth, out float halfHeight)
         {
-            halfHeight = orthographic ? orthographicSize : z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
+            halfHeight = z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
             halfWidth = halfHeight * aspect;
         }
 
