@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -408,10 +409,10 @@ public static class Build
     }
 
     /// <summary>
-    /// A Button (with its Image) whose onClick runs the action, as a button wired in the inspector
-    /// to a method; label adds a child Text "Text".
+    /// A Button (with its Image) whose onClick is wired to onClick's methods, one listener each, as
+    /// a scene file wires a button to methods of objects; label adds a child Text "Text".
     /// </summary>
-    public static Button Button(string name, Transform parent, Action onClick = null, string label = null, bool active = true)
+    public static Button Button(string name, Transform parent, UnityAction onClick = null, string label = null, bool active = true)
     {
         GameObject go = UI(name, parent, active);
         Image image = Add<Image>(go);
@@ -419,7 +420,10 @@ public static class Build
         button.targetGraphic = image;
         if (onClick != null)
         {
-            button.onClick.AddListener(() => onClick());
+            foreach (UnityAction method in onClick.GetInvocationList())
+            {
+                button.onClick.AddListener(method);
+            }
         }
         if (label != null)
         {
@@ -429,7 +433,7 @@ public static class Build
     }
 
     /// <summary>A button wired to onClick whose label "NAME Text" is a LanguageText with the given strings.</summary>
-    public static Button LangButton(string name, Transform parent, Action onClick, params string[] texts)
+    public static Button LangButton(string name, Transform parent, UnityAction onClick, params string[] texts)
     {
         Button button = Button(name, parent, onClick);
         LangText(name + " Text", button.transform, texts);

@@ -55,7 +55,7 @@ public static class Commands
 {
     public static bool Quitting { get; private set; }
 
-    static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+    static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
     /// <summary>Points persistentDataPath at the folder, registers every scene and loads the first one.</summary>
     public static void Boot(string dataPath)
@@ -86,13 +86,13 @@ public static class Commands
         {
             Do(words[0].ToLowerInvariant(), words.Skip(1).ToList());
         }
-        catch (Exception e)
+        catch (Exception exception)
         {
-            if (e is TargetInvocationException && e.InnerException != null)
+            if (exception is TargetInvocationException && exception.InnerException != null)
             {
-                e = e.InnerException;
+                exception = exception.InnerException;
             }
-            Console.WriteLine("error: " + words[0] + ": " + e.Message);
+            Console.WriteLine("error: " + words[0] + ": " + exception.Message);
         }
     }
 
@@ -101,10 +101,10 @@ public static class Commands
         switch (command)
         {
             case "wait":
-                Engine.Run(F(args[0]));
+                Engine.Run(Number(args[0]));
                 break;
             case "touch":
-                Input.SetTouch(new Vector2(F(args[0]), F(args[1])));
+                Input.SetTouch(new Vector2(Number(args[0]), Number(args[1])));
                 Engine.Frame();
                 break;
             case "release":
@@ -112,7 +112,11 @@ public static class Commands
                 Engine.Frame();
                 break;
             case "click":
-                Click(string.Join(" ", args));
+                if (args.Count > 2)
+                {
+                    throw new ArgumentException("click NAME [N]: a name with spaces goes in double quotes");
+                }
+                Click(args[0], args.Count > 1 ? int.Parse(args[1], Invariant) : 0);
                 Engine.Frame();
                 break;
             case "call":
@@ -120,7 +124,7 @@ public static class Commands
                 Engine.Frame();
                 break;
             case "drag":
-                Drag(args[0], F(args[1]), F(args[2]), args.Count > 4 ? new Vector2(F(args[3]), F(args[4])) : new Vector2(540f, 960f));
+                Drag(args[0], Number(args[1]), Number(args[2]), args.Count > 4 ? new Vector2(Number(args[3]), Number(args[4])) : new Vector2(540f, 960f));
                 break;
             case "key":
                 // A phone's only key is the back button; the W and X cheat keys are wired to nothing.
@@ -132,10 +136,10 @@ public static class Commands
                 Engine.Frame();
                 break;
             case "move":
-                Find(args[0], false).transform.position = new Vector3(F(args[1]), F(args[2]), F(args[3]));
+                Find(args[0], false).transform.position = new Vector3(Number(args[1]), Number(args[2]), Number(args[3]));
                 break;
             case "battery":
-                SystemInfo.SetBatteryLevel(F(args[0]));
+                SystemInfo.SetBatteryLevel(Number(args[0]));
                 break;
             case "show":
                 Console.Write(Show());
@@ -152,9 +156,9 @@ public static class Commands
         }
     }
 
-    static float F(string s)
+    static float Number(string text)
     {
-        return float.Parse(s, NumberStyles.Float, Inv);
+        return float.Parse(text, NumberStyles.Float, Invariant);
     }
 
     static List<string> Split(string line)
@@ -193,9 +197,9 @@ public static class Commands
     public static List<Transform> Roots()
     {
         List<Transform> roots = new List<Transform>();
-        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        foreach (Transform transform in UnityEngine.Object.FindObjectsOfType<Transform>())
         {
-            Transform root = t.root;
+            Transform root = transform.root;
             if (!roots.Contains(root))
             {
                 roots.Add(root);
@@ -215,23 +219,23 @@ public static class Commands
         return all;
     }
 
-    static void Walk(Transform t, List<GameObject> all, bool activeOnly)
+    static void Walk(Transform node, List<GameObject> all, bool activeOnly)
     {
-        if (activeOnly && !t.gameObject.activeInHierarchy)
+        if (activeOnly && !node.gameObject.activeInHierarchy)
         {
             return;
         }
-        all.Add(t.gameObject);
-        for (int i = 0; i < t.childCount; i++)
+        all.Add(node.gameObject);
+        for (int i = 0; i < node.childCount; i++)
         {
-            Walk(t.GetChild(i), all, activeOnly);
+            Walk(node.GetChild(i), all, activeOnly);
         }
     }
 
     /// <summary>The first object named name (active ones, or any under a live root).</summary>
     public static GameObject Find(string name, bool activeOnly = true)
     {
-        GameObject found = Hierarchy(activeOnly).FirstOrDefault(go => go.name == name);
+        GameObject found = Hierarchy(activeOnly).FirstOrDefault(candidate => candidate.name == name);
         if (found == null)
         {
             throw new ArgumentException("no " + (activeOnly ? "active " : "") + "object named " + name);
@@ -240,13 +244,13 @@ public static class Commands
     }
 
     /// <summary>Effective alpha of the CanvasGroups above (and on) an object.</summary>
-    static float GroupAlpha(Transform t, out bool interactable)
+    static float GroupAlpha(Transform node, out bool interactable)
     {
         float alpha = 1f;
         interactable = true;
-        for (; t != null; t = t.parent)
+        for (; node != null; node = node.parent)
         {
-            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            CanvasGroup group = node.GetComponent<CanvasGroup>();
             if (group != null && group.enabled)
             {
                 alpha *= group.alpha;
@@ -256,102 +260,119 @@ public static class Commands
         return alpha;
     }
 
-    static void Click(string name)
+    /// <summary>
+    /// The live controls a player can tap or slide: Buttons, Toggles, Sliders and Scrollbars that are
+    /// active, enabled and interactable, under no CanvasGroup that blocks them, in hierarchy order.
+    /// </summary>
+    static List<Selectable> Tappable()
     {
-        foreach (GameObject go in Hierarchy().Where(go => go.name == name))
+        List<Selectable> controls = new List<Selectable>();
+        foreach (GameObject gameObject in Hierarchy())
         {
-            Button button = go.GetComponent<Button>();
-            Toggle toggle = go.GetComponent<Toggle>();
-            Selectable selectable = (Selectable)button ?? toggle;
-            bool groupsAllow;
-            GroupAlpha(go.transform, out groupsAllow);
-            if (selectable == null || !selectable.enabled || !selectable.interactable || !groupsAllow)
+            foreach (Selectable selectable in gameObject.GetComponents<Selectable>())
             {
-                continue;
+                bool groupsAllow;
+                GroupAlpha(gameObject.transform, out groupsAllow);
+                if (selectable.enabled && selectable.interactable && groupsAllow)
+                {
+                    controls.Add(selectable);
+                }
             }
-            if (button != null)
-            {
-                button.onClick.Invoke();
-            }
-            else
-            {
-                toggle.isOn = !toggle.isOn;
-            }
-            return;
         }
-        throw new ArgumentException("no active, interactable button named " + name);
+        return controls;
+    }
+
+    /// <summary>Taps the index-th tappable Button or Toggle named name (0 the first).</summary>
+    static void Click(string name, int index)
+    {
+        Selectable selectable = Tappable().Where(control => control.name == name && (control is Button || control is Toggle)).ElementAtOrDefault(index);
+        if (selectable == null)
+        {
+            throw new ArgumentException("no active, interactable button named " + name + (index > 0 ? " at index " + index : ""));
+        }
+        if (selectable is Button button)
+        {
+            button.onClick.Invoke();
+        }
+        else
+        {
+            Toggle toggle = (Toggle)selectable;
+            toggle.isOn = !toggle.isOn;
+        }
     }
 
     /// <summary>
-    /// What a button wired to public Type.Method does: on the live instance (the type's static `instance`,
-    /// else the first live component of that type), or a static method (of the game, the host or a
-    /// stand-in). Arguments are parsed to the parameter types (numbers, booleans, enum names,
-    /// strings); missing optional ones take their defaults.
+    /// What a control wired to Type.Method does when the player uses it: the method is called on the
+    /// object a live, tappable control's event is wired to (see Tappable), with the arguments parsed
+    /// to its parameters (numbers, booleans, enum names, strings; missing optional ones take their
+    /// defaults). The one other thing reachable is the stand-in servers' own set-up: a public static
+    /// method of a stand-in's *StandIn class (a friend posting a Facebook score).
     /// </summary>
     static void Call(string target, List<string> args)
     {
         int dot = target.LastIndexOf('.');
         string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-        Type type = typeof(SaveManager).Assembly.GetType(typeName) ?? typeof(Commands).Assembly.GetType(typeName) ?? typeof(Engine).Assembly.GetType(typeName);
-        if (type == null)
+        Type standIn = typeof(Engine).Assembly.GetType(typeName);
+        if (standIn != null && standIn.Name.EndsWith("StandIn"))
         {
-            throw new ArgumentException("no type " + typeName);
-        }
-        // The cheat and debug hooks are wired to nothing.
-        if (CheatHooks.Contains(methodName))
-        {
-            throw new ArgumentException(methodName + " is a cheat or debug hook, not a button of the game");
-        }
-        // The first public overload (fewest parameters first) whose parameters the arguments parse to.
-        MethodInfo method = null;
-        object[] values = null;
-        foreach (MethodInfo candidate in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-            .Where(m => m.Name == methodName && !m.IsGenericMethod && m.GetParameters().Length >= args.Count && m.GetParameters().Count(p => !p.IsOptional) <= args.Count)
-            .OrderBy(m => m.GetParameters().Length))
-        {
-            values = Arguments(candidate.GetParameters(), args);
-            if (values != null)
+            MethodInfo setUp = standIn.GetMethods(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(method => method.Name == methodName && Arguments(method.GetParameters(), args) != null);
+            if (setUp == null)
             {
-                method = candidate;
-                break;
+                throw new ArgumentException("no method " + methodName + " of " + typeName + " taking (" + string.Join(", ", args) + ")");
+            }
+            setUp.Invoke(null, Arguments(setUp.GetParameters(), args));
+            return;
+        }
+        foreach (Selectable control in Tappable())
+        {
+            foreach (Delegate listener in Listeners(control))
+            {
+                if (listener.Method.Name == methodName && listener.Target is UnityEngine.Object wired && wired != null && IsType(wired.GetType(), typeName))
+                {
+                    object[] values = Arguments(listener.Method.GetParameters(), args);
+                    if (values == null)
+                    {
+                        throw new ArgumentException(target + " takes (" + string.Join(", ", listener.Method.GetParameters().Select(parameter => parameter.ParameterType.Name)) + ")");
+                    }
+                    listener.Method.Invoke(wired, values);
+                    return;
+                }
             }
         }
-        if (method == null)
-        {
-            throw new ArgumentException("no method " + methodName + " of " + typeName + " taking (" + string.Join(", ", args) + ")");
-        }
-        object instance = method.IsStatic ? null : Live(type);
-        object result = method.Invoke(instance, values);
-        // A button discards what it calls returns, so a coroutine method does not run.
-        if (method.ReturnType != typeof(void) && !(result is IEnumerator))
-        {
-            Console.WriteLine(target + " = " + (result ?? "null"));
-        }
+        throw new ArgumentException(target + " is not wired to a button, toggle or slider on screen");
     }
 
-    static readonly string[] CheatHooks = { "CheatButton", "BatteryLevelCheat", "UnlockAll", "LoginTest" };
-
-    static object Live(Type type)
+    /// <summary>Whether the type, or a type it derives from, has the given name (plain or with its namespace).</summary>
+    static bool IsType(Type type, string name)
     {
-        FieldInfo field = type.GetField("instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy);
-        PropertyInfo property = type.GetProperty("instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy);
-        object instance = field != null ? field.GetValue(null) : property?.GetValue(null);
-        if (instance is UnityEngine.Object o && o != null && type.IsInstanceOfType(o))
+        for (; type != null; type = type.BaseType)
         {
-            return o;
+            if (type.Name == name || type.FullName == name)
+            {
+                return true;
+            }
         }
-        MethodInfo find = typeof(UnityEngine.Object).GetMethods(BindingFlags.Public | BindingFlags.Static)
-            .First(m => m.Name == "FindObjectsOfType" && m.IsGenericMethod && m.GetParameters().Length == 0);
-        Array found = (Array)find.MakeGenericMethod(type).Invoke(null, null);
-        if (found.Length == 0)
+        return false;
+    }
+
+    /// <summary>The listeners of a control's event (a button's onClick, a toggle's or slider's onValueChanged), one per method.</summary>
+    static IEnumerable<Delegate> Listeners(Selectable control)
+    {
+        object controlEvent = control is Button button ? button.onClick : control.GetType().GetProperty("onValueChanged")?.GetValue(control) ?? control.GetType().GetField("onValueChanged")?.GetValue(control);
+        if (controlEvent == null)
         {
-            throw new ArgumentException("no live " + type.Name);
+            return Enumerable.Empty<Delegate>();
         }
-        return found.GetValue(0);
+        MethodInfo calls = typeof(UnityEngine.Events.UnityEventBase).GetMethod("Calls", BindingFlags.NonPublic | BindingFlags.Instance);
+        return ((Delegate[])calls.Invoke(controlEvent, null)).SelectMany(listener => listener.GetInvocationList());
     }
 
     static object[] Arguments(ParameterInfo[] parameters, List<string> args)
     {
+        if (args.Count > parameters.Length || parameters.Skip(args.Count).Any(parameter => !parameter.IsOptional))
+        {
+            return null;
+        }
         object[] values = new object[parameters.Length];
         for (int i = 0; i < parameters.Length; i++)
         {
@@ -367,21 +388,21 @@ public static class Commands
         return values;
     }
 
-    static object Parse(string s, Type type)
+    static object Parse(string text, Type type)
     {
         if (type == typeof(string))
         {
-            return s;
+            return text;
         }
         if (type.IsEnum)
         {
-            return Enum.Parse(type, s, true);
+            return Enum.Parse(type, text, true);
         }
         if (type == typeof(bool))
         {
-            return bool.Parse(s);
+            return bool.Parse(text);
         }
-        return Convert.ChangeType(s, type, Inv);
+        return Convert.ChangeType(text, type, Invariant);
     }
 
     /// <summary>
@@ -391,27 +412,27 @@ public static class Commands
     /// </summary>
     static void Drag(string name, float dx, float dy, Vector2 start)
     {
-        GameObject go = Find(name);
+        GameObject gameObject = Find(name);
         const int steps = 10;
         Vector2 step = new Vector2(dx / steps, dy / steps);
         PointerEventData data = Pointer(start, Vector2.zero, start);
-        Each<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+        Each<IPointerDownHandler>(gameObject, handler => handler.OnPointerDown(data));
         Engine.Frame();
-        Each<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
+        Each<IBeginDragHandler>(gameObject, handler => handler.OnBeginDrag(data));
         for (int i = 1; i <= steps; i++)
         {
             data = Pointer(start + step * i, step, start);
-            Each<IDragHandler>(go, h => h.OnDrag(data));
+            Each<IDragHandler>(gameObject, handler => handler.OnDrag(data));
             Engine.Frame();
         }
-        Each<IEndDragHandler>(go, h => h.OnEndDrag(data));
-        Each<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+        Each<IEndDragHandler>(gameObject, handler => handler.OnEndDrag(data));
+        Each<IPointerUpHandler>(gameObject, handler => handler.OnPointerUp(data));
         Engine.Frame();
     }
 
-    static void Each<T>(GameObject go, Action<T> call) where T : class
+    static void Each<T>(GameObject gameObject, Action<T> call) where T : class
     {
-        foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
+        foreach (MonoBehaviour behaviour in gameObject.GetComponents<MonoBehaviour>())
         {
             if (behaviour is T handler && behaviour.isActiveAndEnabled)
             {
@@ -450,14 +471,14 @@ public static class Commands
     /// Whether a UI element of a screen canvas (a root object with a Canvas, 1080×1920 around its
     /// centre) has been moved past the screen's edge, as panels are parked when hidden.
     /// </summary>
-    static bool OffScreen(Transform t)
+    static bool OffScreen(Transform node)
     {
-        Transform root = t.root;
+        Transform root = node.root;
         if (root.GetComponent<Canvas>() == null)
         {
             return false;
         }
-        Vector3 offset = t.position - root.position;
+        Vector3 offset = node.position - root.position;
         Vector3 scale = root.localScale;
         return Mathf.Abs(offset.x / scale.x) > 540f || Mathf.Abs(offset.y / scale.y) > 960f;
     }
@@ -466,15 +487,15 @@ public static class Commands
     public static List<string> Texts()
     {
         List<string> lines = new List<string>();
-        foreach (GameObject go in Hierarchy())
+        foreach (GameObject gameObject in Hierarchy())
         {
-            Text text = go.GetComponent<Text>();
+            Text text = gameObject.GetComponent<Text>();
             bool interactable;
-            if (text == null || !text.enabled || string.IsNullOrEmpty(text.text) || GroupAlpha(go.transform, out interactable) <= 0f || OffScreen(go.transform))
+            if (text == null || !text.enabled || string.IsNullOrEmpty(text.text) || GroupAlpha(gameObject.transform, out interactable) <= 0f || OffScreen(gameObject.transform))
             {
                 continue;
             }
-            lines.Add(go.name + ": " + text.text.Replace("\r", "").Replace("\n", " / "));
+            lines.Add(gameObject.name + ": " + text.text.Replace("\r", "").Replace("\n", " / "));
         }
         return lines;
     }

@@ -20,7 +20,7 @@ public class CharacterSelectTests : HostFixture
         Run("wait 6");
         if (select)
         {
-            Run("call StartScreen.CharacterSelectScreen", "wait 4");
+            Run("click Customize", "wait 4");
             Assert.Equal("CharacterSelect", Scene);
         }
     }

@@ -23,7 +23,7 @@ public class MainRunTests : HostFixture
     /// <summary>Starts the run and holds a finger at screen x (1080 wide; 540 is the middle).</summary>
     void StartRun(float x = 540f)
     {
-        Run("call StartScreen.OnStartGame", "touch " + x + " 1200");
+        Run("click \"Touch To Start\"", "touch " + x + " 1200");
     }
 
     /// <summary>Lets go and waits until the player has fallen out of the camera's view.</summary>
@@ -67,7 +67,7 @@ public class MainRunTests : HostFixture
         // The revive is offered first (the ad is ready); declining it shows the game-over screen.
         Run("wait 2");
         Assert.Contains("Continue Text", Screen);
-        Run("call GameOverScreen.DeclineContinueAd", "wait 3");
+        Run("click \"No Thanks\"", "wait 3");
         string screen = Screen;
         Assert.Contains("Game Over Title: GAME OVER", screen);
         Assert.DoesNotContain("Continue Text", screen);
@@ -101,7 +101,7 @@ public class MainRunTests : HostFixture
         int score = Score;
         Assert.True(score > 1, "the run beats the old high score of 1 (" + score + ")");
 
-        Run("wait 2", "call GameOverScreen.DeclineContinueAd", "wait 3");
+        Run("wait 2", "click \"No Thanks\"", "wait 3");
         Assert.Equal(score, SaveManager.instance.saveData.player_highScore);
         Assert.Contains("New High Score Text", Screen);
 
@@ -131,7 +131,7 @@ public class MainRunTests : HostFixture
 
         // Level 1 → 2 gives 100 green coins, credited when the prize is closed.
         int green = CurrencyManager.instance.Currency.green;
-        Run("click Prize Button 0", "wait 1");
+        Run("click \"Prize Button 0\"", "wait 1");
         Assert.Equal(green + 100, CurrencyManager.instance.Currency.green);
         Assert.Equal(green + 100, SavedOnDisk().player_currency.green);
         Assert.False(PrizeManager.instance.levelPanel.activeInHierarchy, "the popup closes");
@@ -179,7 +179,7 @@ public class MainRunTests : HostFixture
         Assert.Contains("Continue Text", Screen);
 
         // The rewarded ad finishes, and the run resumes at the height of the score.
-        Run("call GameOverScreen.WatchContinueAd", "wait 3");
+        Run("click \"Watch Ad\"", "wait 3");
         Assert.False(Player.instance.gameOver, "the run continues after the ad");
         Assert.Equal(score, Score);
         Assert.DoesNotContain("Continue Text", Screen);

@@ -71,7 +71,7 @@ public class PinballTests : HostFixture
         Assert.Equal(easyIndex, SaveManager.instance.saveData.startEasyCaseIndex);
 
         // The pinball prompt's green card shows those prizes.
-        Run("call StartScreen.PinballScreen", "wait 4");
+        Run("click Pinball", "wait 4");
         CaseHandlerUI card = PinballController.instance.pinballUI.caseList.Single(c => c.type == CaseHandler.CaseType.Green);
         Assert.Equal(green.Select(id => Reward(id).icon), card.prizeIcons.Select(i => i.sprite));
         Assert.Contains("Case Title: Green Coins", Screen);
@@ -82,9 +82,9 @@ public class PinballTests : HostFixture
     {
         // Only the green case (100 green) is affordable, so its play button is the one that takes a tap.
         BootMain(false, new Currency(100, 0, 20, 0));
-        Run("call StartScreen.PinballScreen", "wait 4");
+        Run("click Pinball", "wait 4");
         Assert.Equal("Pinball", Scene);
-        Run("click Play Button", "wait 1");
+        Run("click \"Play Button\"", "wait 1");
         PinballController table = PinballController.instance;
         Assert.Equal(CaseHandler.CaseType.Green, table.currentCase.type);
         Assert.Equal(0, CurrencyManager.instance.Currency.green);
@@ -112,7 +112,7 @@ public class PinballTests : HostFixture
         Assert.True(bumper == null, "the paying bumper is gone");
 
         // Continue plays again: the table reloads with the prompt.
-        Run("click Prize Button 0", "wait 4");
+        Run("click \"Prize Button 0\"", "wait 4");
         Assert.Equal("Pinball", Scene);
         Assert.Contains("Prompt Title: Daily Cases", Screen);
     }
@@ -124,7 +124,7 @@ public class PinballTests : HostFixture
         Assert.Contains("Spin Text: Spin!", Screen);
 
         // Flick the wheel: the drag's last step turns it faster than the spin threshold.
-        Run("drag \"Prize Wheel\" 0 900 900 500", "wait 3");
+        Run("drag \"Prize Wheel\" 0 900 900 500", "wait 9");
         BonusManager bonus = BonusManager.instance;
         float z = bonus.wheelMovement.prizeWheel.transform.localEulerAngles.z;
         // The one slot lit up is the one turned to the pointer at the top (slot i is laid out at -60i degrees).
@@ -135,7 +135,7 @@ public class PinballTests : HostFixture
         Assert.Contains("Sub Text: x" + coins.amount, Screen);
 
         Currency before = CurrencyManager.instance.Currency + new Currency();
-        Run("click Prize Button 0", "wait 2");
+        Run("click \"Prize Button 0\"", "wait 2");
         Currency gain = CurrencyManager.instance.Currency - before;
         Currency expected = new Currency();
         expected.SetToState(coins.color, coins.amount);

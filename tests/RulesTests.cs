@@ -42,7 +42,7 @@ public class RulesTests : HostFixture
     /// <summary>Starts a run held in the middle (the first sheet keeps coins there) for the given seconds.</summary>
     void HoldRun(float seconds)
     {
-        Run("call StartScreen.OnStartGame", "touch 540 1200", "wait " + seconds);
+        Run("click \"Touch To Start\"", "touch 540 1200", "wait " + seconds);
     }
 
     [Fact]
@@ -58,7 +58,7 @@ public class RulesTests : HostFixture
             Run("wait 0.5");
         }
         Assert.True(Player.instance.gameOver, "the run ends");
-        Run("wait 2", "call GameOverScreen.DeclineContinueAd", "wait 3");
+        Run("wait 2", "click \"No Thanks\"", "wait 3");
         Currency low = CurrencyManager.instance.Currency;
         Assert.True(low.red > 0, "coins are credited red");
         Assert.Equal(new[] { 0, 0, low.red, 0 }, Coins(low));
@@ -77,14 +77,14 @@ public class RulesTests : HostFixture
     {
         // Owned, and put on in character select.
         BootMain(save => save.player_unlocks["A_000006"] = true);
-        Run("call StartScreen.CharacterSelectScreen", "wait 4", "click \"Accessories Tab\"", "wait 1");
+        Run("click Customize", "wait 4", "click \"Accessories Tab\"", "wait 1");
         UnityEngine.Object.FindObjectsOfType<ItemTogglePrefab>().First(item => item.unlockId == "A_000006").toggle.isOn = true;
         Run("wait 1", "click \"Close Popup\"", "wait 1", "click \"Play Button\"", "wait 4");
         Assert.Equal("Main", Scene);
         Assert.Equal("A_000006", Player.instance.CharacterRig.EquippedAccessory.unlockId);
 
         // Every credit in the run, frame by frame, is two coins (one coin alone would add 1).
-        Run("call StartScreen.OnStartGame", "touch 540 1200");
+        Run("click \"Touch To Start\"", "touch 540 1200");
         List<int> credits = new List<int>();
         int total = CurrencyManager.instance.Currency.GetTotal();
         for (int frame = 0; frame < 150; frame++)
@@ -126,8 +126,8 @@ public class RulesTests : HostFixture
                 save.player_unlocks[id] = true;
             }
         });
-        Run("call StartScreen.CharacterSelectScreen", "wait 4", "call CharacterSelect.WatchRentalAd", "wait 2",
-            "drag \"Prize Wheel\" 0 900 900 500", "wait 3");
+        Run("click Customize", "wait 4", "click \"Rental Ad\"", "wait 2",
+            "drag \"Prize Wheel\" 0 900 900 500", "wait 9");
         RewardObject rented = PrizeManager.instance.currentRewards[0];
         Assert.Equal("A_000004", rented.unlockId);
         Assert.True(UnlocksManager.instance.CheckUnlocked(rented), "a rental counts as owned");
@@ -135,7 +135,7 @@ public class RulesTests : HostFixture
         Assert.False(SaveManager.instance.saveData.player_unlocks["A_000004"]);
 
         // Equip puts it on and plays.
-        Run("click Prize Button 1", "wait 4");
+        Run("click \"Prize Button 1\"", "wait 4");
         Assert.Equal("Main", Scene);
         Assert.Equal("A_000004", SavedOnDisk().player_characters["C_000000"].character_accessory);
         Assert.Equal("A_000004", Player.instance.CharacterRig.EquippedAccessory.unlockId);
@@ -152,7 +152,7 @@ public class RulesTests : HostFixture
     {
         // 70 green and 40 universal pay the green case (100 green) with 30 universal coins; no other case is affordable.
         BootMain(save => save.player_currency = new Currency(70, 0, 0, 40));
-        Run("call StartScreen.PinballScreen", "wait 4", "click Play Button", "wait 1");
+        Run("click Pinball", "wait 4", "click \"Play Button\"", "wait 1");
         Assert.Equal(CaseHandler.CaseType.Green, PinballController.instance.currentCase.type);
         Assert.Equal(new[] { 0, 0, 0, 10 }, Coins(CurrencyManager.instance.Currency));
 
@@ -177,7 +177,7 @@ public class RulesTests : HostFixture
                 save.player_unlocks[id] = true;
             }
         });
-        Run("call StartScreen.PinballScreen", "wait 4", "click Play Button", "wait 1");
+        Run("click Pinball", "wait 4", "click \"Play Button\"", "wait 1");
         Run("touch 900 700", "touch 900 300", "release", "wait 1");
         PinballController table = PinballController.instance;
         Assert.True(table.ballFired, "the ball passed the closing wall");
@@ -191,7 +191,7 @@ public class RulesTests : HostFixture
         Run("wait 3");
         Assert.True(PrizeManager.instance.duplicateText.gameObject.activeInHierarchy, "the prize shows as a duplicate");
 
-        Run("click Prize Button 0", "wait 4");
+        Run("click \"Prize Button 0\"", "wait 4");
         Assert.Equal(new[] { 0, 0, 0, 25 }, Coins(CurrencyManager.instance.Currency));
         Assert.Equal(25, SavedOnDisk().player_currency.universal);
     }
@@ -209,12 +209,12 @@ public class RulesTests : HostFixture
         Assert.Equal((BatteryState.RedBattery, 50), (first.color, first.amount));
 
         // Continue shows the next level's reward; nothing is credited until the last closes.
-        Run("click Prize Button 0", "wait 2");
+        Run("click \"Prize Button 0\"", "wait 2");
         CoinRewardObject second = (CoinRewardObject)PrizeManager.instance.currentRewards[0];
         Assert.Equal((BatteryState.None, 100), (second.color, second.amount));
         Assert.Equal(0, CurrencyManager.instance.Currency.GetTotal());
 
-        Run("click Prize Button 0", "wait 2");
+        Run("click \"Prize Button 0\"", "wait 2");
         Assert.Equal(new[] { 0, 0, 50, 100 }, Coins(CurrencyManager.instance.Currency));
         Assert.Equal(new[] { 0, 0, 50, 100 }, Coins(SavedOnDisk().player_currency));
     }
@@ -275,7 +275,7 @@ public class RulesTests : HostFixture
             save.tutorialStep = TutorialStep.CharacterSelectEnd;
             save.player_currency = new Currency(0, 0, 0, 5000);
         });
-        Run("call StartScreen.CharacterSelectScreen", "wait 4", "click \"Accessories Tab\"", "wait 1");
+        Run("click Customize", "wait 4", "click \"Accessories Tab\"", "wait 1");
         Assert.Equal("CharacterSelect", Scene);
         ItemTogglePrefab locked = UnityEngine.Object.FindObjectsOfType<ItemTogglePrefab>().First(item => item.locked.gameObject.activeSelf);
         locked.locked.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();

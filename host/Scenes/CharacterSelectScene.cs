@@ -91,14 +91,14 @@ public static class CharacterSelectScene
 
         select.characterName = B.At(B.Text("Character Name", ui), 0f, 700f, 800f, 120f);
 
-        Button play = B.At(B.Button("Play Button", ui, () => CharacterSelect.instance.OnPlayButton()), 0f, -700f, 300f, 300f);
+        Button play = B.At(B.Button("Play Button", ui, select.OnPlayButton), 0f, -700f, 300f, 300f);
         select.playButton = B.Movement(play.gameObject, new Vector2(0f, -600f));
         select.playText = B.LangText("Play Text", play.transform, "Play", "开始", "開始", "Jugar", "العب").gameObject;
         select.buyText = B.LangText("Buy Text", play.transform, "Buy", "购买", "購買", "Comprar", "اشتر").gameObject;
 
-        select.backButton = B.At(B.Button("Locked Back", ui, () => CharacterSelect.instance.LockedCharacterBack(), "Back"), -400f, -850f, 200f, 120f);
+        select.backButton = B.At(B.Button("Locked Back", ui, select.LockedCharacterBack, "Back"), -400f, -850f, 200f, 120f);
 
-        Button rental = B.At(B.Button("Rental Ad", ui, () => CharacterSelect.instance.WatchRentalAd()), 400f, 850f, 240f, 160f);
+        Button rental = B.At(B.Button("Rental Ad", ui, select.WatchRentalAd), 400f, 850f, 240f, 160f);
         select.rentalAdButton = rental.gameObject;
         select.adButtonText = B.LangText("Rental Ad Text", rental.transform, "Rent an item!", "租借物品！", "租借物品！", "¡Alquila un objeto!", "استأجر غرضا!").text;
     }
@@ -156,7 +156,7 @@ public static class CharacterSelectScene
     static void Popups(CharacterSelect select, Transform ui)
     {
         select.customizeScrim = B.Image("Customize Scrim", ui, false).gameObject;
-        select.generalPopupCloseButton = B.At(B.Button("Close Popup", select.customizeScrim.transform, () => CharacterSelect.instance.OnClosePopup(), "Close"), 400f, 300f, 140f, 140f);
+        select.generalPopupCloseButton = B.At(B.Button("Close Popup", select.customizeScrim.transform, select.OnClosePopup, "Close"), 400f, 300f, 140f, 140f);
         select.accessoriesCloseButton = (RectTransform)select.generalPopupCloseButton.transform;
 
         GameObject customize = B.At(B.Image("Customize Popup", ui), 0f, -560f, 1080f, 800f).gameObject;
@@ -277,7 +277,7 @@ public static class CharacterSelectScene
         popup.itemName = B.At(B.Text("Item Name", group), 0f, 400f, 800f, 100f);
         popup.icon = B.At(B.Image("Item Icon", group), 0f, 150f, 300f, 300f);
         popup.itemRarity = B.At(B.Text("Item Rarity", group), 0f, -40f, 600f, 80f);
-        popup.closeButton = B.At(B.Button("Purchase Close", group, () => PurchasePopup.instance.Hide(), "Close"), 400f, 450f, 120f, 120f);
+        popup.closeButton = B.At(B.Button("Purchase Close", group, popup.Hide, "Close"), 400f, 450f, 120f, 120f);
 
         popup.virtualParent = B.UI("Virtual", group);
         string[] colours = { "Green", "Yellow", "Red" };
@@ -296,7 +296,7 @@ public static class CharacterSelectScene
             popup.ownedUniversalText[i] = B.Text(colours[i] + " Universal", box.transform);
             popup.universalElements.Add(new PurchasePopup.UniversalElementList { elementList = B.List(universalIcon.gameObject, popup.ownedUniversalText[i].gameObject) });
         }
-        popup.purchaseButton = B.At(B.Button("Purchase Button", popup.virtualParent.transform, () => PurchasePopup.instance.Purchase()), 0f, -350f, 500f, 160f);
+        popup.purchaseButton = B.At(B.Button("Purchase Button", popup.virtualParent.transform, popup.Purchase), 0f, -350f, 500f, 160f);
         popup.purchaseButtonText = new List<LanguageText>
         {
             B.LangText("Get Coins Text", popup.purchaseButton.transform, "Get more coins", "获取更多金币", "獲取更多金幣", "Consigue monedas", "احصل على عملات"),
@@ -310,6 +310,7 @@ public static class CharacterSelectScene
         PurchaseHandler purchases = B.Add<PurchaseHandler>(gentleman.gameObject);
         purchases.gentleman = Catalogue.Gentleman;
         purchases.welcomeBundle = Catalogue.WelcomeBundle;
+        gentleman.onClick.AddListener(purchases.OnPurchaseInitiated);
         popup.gentlemanButton = B.Add<IAPButton>(gentleman.gameObject);
         popup.gentlemanButton.productId = "gentleman";
         popup.gentlemanButton.onPurchaseComplete.AddListener(purchases.OnGentlemanPurchaseComplete);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Kino;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using B = Build;
 
@@ -341,7 +342,7 @@ public static class Common
     /// → FacebookButton), the pinball prompt ("Play Pinball" → StartScreen.PinballScreen) and the new
     /// high score outline text. Both groups start hidden.
     /// </summary>
-    public static GameOverScreen GameOver(Transform canvas)
+    public static GameOverScreen GameOver(Transform canvas, Player player, StartScreen start)
     {
         GameObject root = B.UI("Game Over Screen", canvas);
         GameOverScreen screen = B.Add<GameOverScreen>(root);
@@ -349,8 +350,8 @@ public static class Common
         CanvasGroup continueGroup = B.Group("Continue Ad Group", root.transform, 0f);
         screen.continueAdGroup = continueGroup;
         screen.continueText = B.At(B.Text("Continue Text", continueGroup.transform, "Continue?"), 0f, 300f, 800f, 120f);
-        B.At(B.Button("Watch Ad", continueGroup.transform, () => GameOverScreen.instance.WatchContinueAd(), "Watch ad to revive"), 0f, 0f, 600f, 160f);
-        B.At(B.Button("No Thanks", continueGroup.transform, () => GameOverScreen.instance.DeclineContinueAd(), "No thanks"), 0f, -250f, 400f, 120f);
+        B.At(B.Button("Watch Ad", continueGroup.transform, screen.WatchContinueAd, "Watch ad to revive"), 0f, 0f, 600f, 160f);
+        B.At(B.Button("No Thanks", continueGroup.transform, screen.DeclineContinueAd, "No thanks"), 0f, -250f, 400f, 120f);
 
         CanvasGroup gameOverCanvas = B.Group("Game Over Canvas", root.transform, 0f);
         screen.gameOverCanvas = gameOverCanvas;
@@ -358,8 +359,8 @@ public static class Common
         CanvasGroup baseGroup = B.Group("Base Game Over Group", gameOverCanvas.transform, 0f);
         screen.baseGameOverGroup = baseGroup;
         B.At(B.Text("Game Over Title", baseGroup.transform, "GAME OVER"), 0f, 500f, 800f, 160f);
-        screen.restartButton = B.At(B.Button("Restart", baseGroup.transform, () => global::Player.instance.RestartGame(), "Play again"), 0f, -300f, 500f, 160f);
-        B.At(B.Button("Invite", baseGroup.transform, () => GameOverScreen.instance.FacebookButton(), "Invite friends"), 0f, -520f, 400f, 120f);
+        screen.restartButton = B.At(B.Button("Restart", baseGroup.transform, player.RestartGame, "Play again"), 0f, -300f, 500f, 160f);
+        B.At(B.Button("Invite", baseGroup.transform, screen.FacebookButton, "Invite friends"), 0f, -520f, 400f, 120f);
 
         CanvasGroup pinballGroup = B.Group("Pinball Prompt Group", gameOverCanvas.transform, 0f);
         screen.pinballPromptGroup = pinballGroup;
@@ -368,7 +369,7 @@ public static class Common
         Image pinballOutline = B.At(B.Image("Pinball Outline", pinballGroup.transform), 0f, 0f, 420f, 420f);
         screen.pinballAnimation = Outline<OutlineAnimation>(pinballOutline.gameObject);
         screen.pinballIcon = B.At(B.Image("Pinball Icon", pinballGroup.transform), 0f, 0f, 300f, 300f);
-        B.At(B.Button("Play Pinball", pinballGroup.transform, () => global::StartScreen.instance.PinballScreen(), "Open a case!"), 0f, -260f, 500f, 120f);
+        B.At(B.Button("Play Pinball", pinballGroup.transform, start.PinballScreen, "Open a case!"), 0f, -260f, 500f, 120f);
 
         Text highScore = B.At(B.Text("New High Score Outline", gameOverCanvas.transform, "NEW HIGH SCORE!", false), 0f, 750f, 800f, 140f);
         screen.highScoreAnimation = Outline<OutlineTextAnimation>(highScore.gameObject);
@@ -396,29 +397,29 @@ public static class Common
         screen.player = player;
         screen.leaderboardMenu = leaderboard;
 
-        Button touch = B.At(B.Button("Touch To Start", root.transform, () => global::StartScreen.instance.OnStartGame()), 0f, 0f, 1080f, 1920f);
+        Button touch = B.At(B.Button("Touch To Start", root.transform, screen.OnStartGame), 0f, 0f, 1080f, 1920f);
         screen.touchToStart = touch;
         screen.touchToStartText = B.At(B.LangText("Touch To Start Text", touch.transform, "Touch to start", "触摸开始", "觸摸開始", "Toca para empezar", "المس للبدء"), 0f, -500f, 800f, 120f).text;
 
         Image customizeOutline = B.At(B.Image("Customize Outline", root.transform), -350f, -750f, 240f, 240f);
         screen.customizeAnimation = Outline<OutlineAnimation>(customizeOutline.gameObject);
-        screen.customizeButton = B.At(B.Button("Customize", root.transform, () => global::StartScreen.instance.CharacterSelectScreen(), "Customize"), -350f, -750f, 220f, 220f);
+        screen.customizeButton = B.At(B.Button("Customize", root.transform, screen.CharacterSelectScreen, "Customize"), -350f, -750f, 220f, 220f);
         Image pinballOutline = B.At(B.Image("Pinball Outline", root.transform), 350f, -750f, 240f, 240f);
         screen.pinballAnimation = Outline<OutlineAnimation>(pinballOutline.gameObject);
-        screen.pinballButton = B.At(B.Button("Pinball", root.transform, () => global::StartScreen.instance.PinballScreen(), "Pinball"), 350f, -750f, 220f, 220f);
+        screen.pinballButton = B.At(B.Button("Pinball", root.transform, screen.PinballScreen, "Pinball"), 350f, -750f, 220f, 220f);
 
-        Button toggle = B.At(B.Button("More Buttons", root.transform, () => global::StartScreen.instance.ToggleMoreButtons()), 440f, 820f, 140f, 140f);
+        Button toggle = B.At(B.Button("More Buttons", root.transform, screen.ToggleMoreButtons), 440f, 820f, 140f, 140f);
         screen.moreButtonsToggle = B.Movement(toggle.gameObject, new Vector2(0f, 0f));
         screen.moreButtonsToggle.hidden.localEulerAngles = Vector3.zero;
         screen.moreButtonsToggle.shown.localEulerAngles = new Vector3(0f, 0f, 90f);
         screen.moreButtons = new List<AnimatedUIMovement>();
         string[] names = { "Settings", "Leaderboard", "Achievements", "Facebook" };
-        Action[] actions =
+        UnityAction[] actions =
         {
-            () => { if (settings != null) settings.ShowSettings(); },
-            () => global::StartScreen.instance.LeaderboardButton(),
-            () => global::StartScreen.instance.AchievementsButton(),
-            () => global::StartScreen.instance.FacebookButton(),
+            settings != null ? settings.ShowSettings : (UnityAction)null,
+            screen.LeaderboardButton,
+            screen.AchievementsButton,
+            screen.FacebookButton,
         };
         for (int i = 0; i < names.Length; i++)
         {
@@ -426,13 +427,13 @@ public static class Common
             screen.moreButtons.Add(B.Movement(button.gameObject, new Vector2(0f, 820f - (660f - i * 160f))));
         }
 
-        Button wheel = B.At(B.Button("Wheel Spin Ad", root.transform, () => global::StartScreen.instance.WatchCoinAd()), -400f, 500f, 200f, 200f);
+        Button wheel = B.At(B.Button("Wheel Spin Ad", root.transform, screen.WatchCoinAd), -400f, 500f, 200f, 200f);
         screen.wheelSpinAd = wheel.gameObject;
         // Both strings sit on one Text: StartScreen enables the LanguageText whose string shows.
         LanguageText spinText = B.LangText("Wheel Spin Text", wheel.transform, "Free spin!", "免费转盘!", "免費轉盤!", "¡Giro gratis!", "دورة مجانية!");
         screen.wheelSpinText = new List<LanguageText> { spinText, SecondString(spinText, "No ad available", "没有广告", "沒有廣告", "No hay anuncio", "لا يوجد إعلان") };
 
-        Button reminder = B.At(B.Button("Coin Reminder", root.transform, () => global::StartScreen.instance.ToggleCoinReminder()), 100f, 300f, 500f, 120f);
+        Button reminder = B.At(B.Button("Coin Reminder", root.transform, screen.ToggleCoinReminder), 100f, 300f, 500f, 120f);
         screen.coinReminderPanel = (RectTransform)reminder.transform;
         screen.coinReminderIcon = B.At(B.Image("Coin Reminder Icon", reminder.transform), -200f, 0f, 80f, 80f);
         screen.coinReminderText = B.At(B.Text("Coin Reminder Text", reminder.transform, ""), 40f, 0f, 400f, 100f);

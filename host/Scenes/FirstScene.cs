@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Kino;
@@ -66,7 +67,7 @@ public static class FirstScene
         Common.Colors(null);
         Loading();
         Wheel();
-        Popups();
+        Popups(facebook, social);
         B.Add<BackButtonHandler>("BackButtonHandler");
         Persistent();
         Shop();
@@ -121,7 +122,7 @@ public static class FirstScene
         movement.prizeWheel = wheel;
         movement.triangleBit = B.Image("Triangle", panel);
         movement.spinThreshold = 4f;
-        movement.friction = 0.98f;
+        movement.friction = 0.015f;
         bonus.wheelMovement = movement;
 
         bonus.wheelPrizes = new List<WheelItem>();
@@ -138,13 +139,13 @@ public static class FirstScene
             bonus.wheelPrizes.Add(item);
         }
 
-        Button spin = B.Button("Spin Button", panel, () => movement.SpinButton());
+        Button spin = B.Button("Spin Button", panel, movement.SpinButton);
         B.LangText("Spin Text", spin.transform, "Spin!", "旋转！", "旋轉！", "¡Girar!", "أدر!");
         bonus.spinButton = spin.gameObject;
     }
 
     /// <summary>PopupManager with its two popups (Facebook login, rate us) under the popup window.</summary>
-    static void Popups()
+    static void Popups(FacebookManager facebook, SocialManager social)
     {
         Canvas canvas = B.Canvas("Popup Canvas");
         PopupManager popups = B.Add<PopupManager>(canvas.gameObject);
@@ -160,17 +161,17 @@ public static class FirstScene
         GameObject fb = B.UI("Facebook Popup", window);
         B.Add<PopupEventObject>(fb).eventType = PopupEventObject.PopupEventTypes.FacebookLogin;
         B.LangText("Facebook Popup Text", fb.transform, "Log in to race your friends!", "登录与好友比赛！", "登入與好友比賽！", "¡Inicia sesión y compite con tus amigos!", "سجل الدخول وتسابق مع أصدقائك!");
-        Button login = B.Button("Facebook Login Button", fb.transform, () => { FacebookManager.instance.Login(); popups.TriggerPopupOff(); });
+        Button login = B.Button("Facebook Login Button", fb.transform, (UnityAction)facebook.Login + popups.TriggerPopupOff);
         B.LangText("Login Text", login.transform, "Log in", "登录", "登入", "Iniciar sesión", "تسجيل الدخول");
-        Button later = B.Button("Facebook Close Button", fb.transform, () => popups.TriggerPopupOff());
+        Button later = B.Button("Facebook Close Button", fb.transform, popups.TriggerPopupOff);
         B.LangText("Close Text", later.transform, "Not now", "以后再说", "以後再說", "Ahora no", "ليس الآن");
 
         GameObject rate = B.UI("Rate Us Popup", window);
         B.Add<PopupEventObject>(rate).eventType = PopupEventObject.PopupEventTypes.RateUs;
         B.LangText("Rate Us Text", rate.transform, "Enjoying the game? Rate us!", "喜欢这个游戏吗？给我们评分！", "喜歡這個遊戲嗎？給我們評分！", "¿Te gusta el juego? ¡Califícanos!", "هل تستمتع باللعبة؟ قيمنا!");
-        Button rateButton = B.Button("Rate Button", rate.transform, () => { SocialManager.instance.RateUs(); popups.TriggerPopupOff(); });
+        Button rateButton = B.Button("Rate Button", rate.transform, (UnityAction)social.RateUs + popups.TriggerPopupOff);
         B.LangText("Rate Text", rateButton.transform, "Rate", "评分", "評分", "Calificar", "قيم");
-        Button rateLater = B.Button("Rate Close Button", rate.transform, () => popups.TriggerPopupOff());
+        Button rateLater = B.Button("Rate Close Button", rate.transform, popups.TriggerPopupOff);
         B.LangText("Later Text", rateLater.transform, "Later", "稍后", "稍後", "Más tarde", "لاحقا");
     }
 
@@ -190,7 +191,7 @@ public static class FirstScene
         ui.yellowCurrency = B.Text("Yellow Coins Text", B.UI("Yellow Coins", coins.transform).transform, "0");
         ui.redCurrency = B.Text("Red Coins Text", B.UI("Red Coins", coins.transform).transform, "0");
         ui.universalCurrency = B.Text("Universal Coins Text", B.UI("Universal Coins", coins.transform).transform, "0");
-        ui.shopButton = B.Button("Shop Button", t, () => ui.ShopButton()).gameObject;
+        ui.shopButton = B.Button("Shop Button", t, ui.ShopButton).gameObject;
 
         ui.batteryParent = B.UI("Battery", t);
         ui.batteryFill = B.Image("Battery Fill", ui.batteryParent.transform);
@@ -220,7 +221,7 @@ public static class FirstScene
         // The bundle banner is a child of the persistent canvas, so it persists with it.
         GameObject banner = B.UI("Bundle Banner", t);
         BundleBannerUI bannerUI = B.Add<BundleBannerUI>(banner);
-        Button bannerButton = B.Button("Bundle Group", banner.transform, () => bannerUI.OnBundleSelected(), null, false);
+        Button bannerButton = B.Button("Bundle Group", banner.transform, bannerUI.OnBundleSelected, null, false);
         bannerUI.bundleGroup = bannerButton.gameObject;
         bannerUI.icon = B.Image("Bundle Icon", bannerButton.transform);
         bannerUI.title = B.Text("Bundle Title", bannerButton.transform);
@@ -252,7 +253,7 @@ public static class FirstScene
         B.LangText("Shop Title", menu, "Shop", "商店", "商店", "Tienda", "المتجر");
         shop.noConnectionPanel = B.UI("No Connection", menu, false);
         B.LangText("No Connection Text", shop.noConnectionPanel.transform, "No connection", "无网络连接", "無網路連線", "Sin conexión", "لا يوجد اتصال");
-        shop.backButton = B.Button("Shop Back Button", menu, () => shop.HideShop());
+        shop.backButton = B.Button("Shop Back Button", menu, shop.HideShop);
 
         Pack(menu, purchases, "Coins Small", "coins_small", 0.99m, "200", purchases.OnCoinSmallPurchaseComplete);
         Pack(menu, purchases, "Coins Medium", "coins_medium", 4.99m, "1200", purchases.OnCoinMediumPurchaseComplete);
@@ -276,7 +277,7 @@ public static class FirstScene
     static IAPButton Pack(Transform parent, PurchaseHandler purchases, string name, string productId, decimal price, string label, Action<Product> onComplete)
     {
         Store.AddProduct(productId, price, "USD");
-        Button button = B.Button(name + " Button", parent, null, label);
+        Button button = B.Button(name + " Button", parent, purchases.OnPurchaseInitiated, label);
         IAPButton iap = B.Add<IAPButton>(button.gameObject);
         iap.productId = productId;
         iap.onPurchaseComplete.AddListener(p => onComplete(p));
@@ -299,7 +300,7 @@ public static class FirstScene
         bundle.title = B.Text("Bundle Title", popup);
         bundle.timeLeft = B.Text("Bundle Time Left", popup);
         bundle.menuAnimation = B.Add<GradientColor>(B.Image("Bundle Gradient", popup).gameObject);
-        bundle.closeButton = B.Button("Bundle Close Button", popup, () => bundle.Hide());
+        bundle.closeButton = B.Button("Bundle Close Button", popup, bundle.Hide);
 
         GameObject spotlight = B.UI("Spotlight", popup);
         bundle.spotlightAnimation = B.Add<Animator>(spotlight);
@@ -318,7 +319,7 @@ public static class FirstScene
         }
 
         bundle.virtualPurchaseGroup = B.UI("Virtual Purchase", popup);
-        bundle.virtualPurchaseButton = B.Button("Bundle Purchase Button", bundle.virtualPurchaseGroup.transform, () => bundle.Purchase());
+        bundle.virtualPurchaseButton = B.Button("Bundle Purchase Button", bundle.virtualPurchaseGroup.transform, bundle.Purchase);
         bundle.currentAmount = B.Text("Current Amount", bundle.virtualPurchaseButton.transform);
         bundle.purchaseAmount = B.Text("Purchase Amount", bundle.virtualPurchaseButton.transform);
         bundle.purchaseShop = B.Image("Purchase Shop", bundle.virtualPurchaseButton.transform, false);

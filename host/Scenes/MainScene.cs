@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using B = Build;
 
@@ -25,8 +26,8 @@ public static class MainScene
         Transform ui = canvas.transform;
         LeaderboardUI leaderboard = Leaderboard(ui);
         SettingsUI settings = Settings(ui);
-        Common.StartScreen(ui, player, leaderboard, settings);
-        Common.GameOver(ui);
+        StartScreen start = Common.StartScreen(ui, player, leaderboard, settings);
+        Common.GameOver(ui, player, start);
         Common.Prize(ui);
         Common.CoinAnimation(ui);
         Common.Pointer(ui);
@@ -243,7 +244,7 @@ public static class MainScene
         board.leaderboardScrollbar.onValueChanged.AddListener(value => board.SpawnMore());
         board.leaderboardEntryParent = B.Rect("Leaderboard Entries", board.leaderboardMenu, Vector2.zero, new Vector2(1000f, 1500f));
         board.loadingScores = B.LangText("Loading Scores", board.leaderboardMenu, "Loading scores...", "正在加载分数...", "正在載入分數...", "Cargando puntuaciones...", "جار تحميل النتائج...").text;
-        board.backButton = B.LangButton("Leaderboard Back", board.leaderboardCanvas.transform, () => board.Hide(), Back);
+        board.backButton = B.LangButton("Leaderboard Back", board.leaderboardCanvas.transform, board.Hide, Back);
 
         GameObject entry = B.Prefab("Leaderboard Entry", false, true);
         LeaderboardEntryPrefab entryPrefab = B.Add<LeaderboardEntryPrefab>(entry);
@@ -282,17 +283,17 @@ public static class MainScene
 
         settings.mainPanel = B.Movement(B.UI("Settings Main Panel", menu), new Vector2(-1200f, 0f));
         Transform main = settings.mainPanel.transform;
-        settings.facebookButton = B.At(B.Button("Facebook Toggle", main, () => settings.FacebookToggle()), 0f, 250f, 600f, 120f);
+        settings.facebookButton = B.At(B.Button("Facebook Toggle", main, settings.FacebookToggle), 0f, 250f, 600f, 120f);
         // Login and logout strings share one Text; SettingsUI enables the one that shows.
         LanguageText login = B.LangText("Facebook Toggle Text", settings.facebookButton.transform, "Log in to Facebook", "登录 Facebook", "登入 Facebook", "Iniciar sesión en Facebook", "تسجيل الدخول إلى فيسبوك");
         settings.facebookText = new List<LanguageText> { login, Common.SecondString(login, "Log out of Facebook", "退出 Facebook", "登出 Facebook", "Cerrar sesión en Facebook", "تسجيل الخروج من فيسبوك") };
         settings.restorePurchasesButton = B.At(B.Button("Restore Purchases", main, null), 0f, 100f, 600f, 120f);
         settings.restorePurchasesButtonText = B.Text("Restore Purchases Text", settings.restorePurchasesButton.transform, "Restore purchases");
-        Button reset = B.At(B.Button("Reset Save", main, () => settings.ResetSavePress()), 0f, -50f, 600f, 120f);
+        Button reset = B.At(B.Button("Reset Save", main, settings.ResetSavePress), 0f, -50f, 600f, 120f);
         settings.resetSaveText = B.Text("Reset Save Text", reset.transform, "Reset Save");
-        B.At(B.LangButton("Language", main, () => settings.Language(), "Language", "语言", "語言", "Idioma", "اللغة"), 0f, -200f, 600f, 120f);
-        B.At(B.LangButton("Credits", main, () => settings.Credits(), "Credits", "制作人员", "製作人員", "Créditos", "الاعتمادات"), 0f, -350f, 600f, 120f);
-        B.At(B.LangButton("Replay Tutorial", main, () => settings.Tutorial(), "Tutorial", "教程", "教學", "Tutorial", "الدرس التعليمي"), 0f, -500f, 600f, 120f);
+        B.At(B.LangButton("Language", main, settings.Language, "Language", "语言", "語言", "Idioma", "اللغة"), 0f, -200f, 600f, 120f);
+        B.At(B.LangButton("Credits", main, settings.Credits, "Credits", "制作人员", "製作人員", "Créditos", "الاعتمادات"), 0f, -350f, 600f, 120f);
+        B.At(B.LangButton("Replay Tutorial", main, settings.Tutorial, "Tutorial", "教程", "教學", "Tutorial", "الدرس التعليمي"), 0f, -500f, 600f, 120f);
 
         settings.languagePanel = B.Movement(B.UI("Settings Language Panel", menu), new Vector2(1200f, 0f));
         string[] languages = { "English", "简体中文", "繁體中文", "Español", "العربية" };
@@ -302,7 +303,7 @@ public static class MainScene
             B.At(B.Button("Language " + i, settings.languagePanel.transform, () => settings.ChangeLanguage(language), languages[i]), 0f, 300f - i * 150f, 600f, 120f);
         }
 
-        settings.backButton = B.LangButton("Settings Back", settings.settingsCanvas.transform, () => settings.HideSettings(), Back);
+        settings.backButton = B.LangButton("Settings Back", settings.settingsCanvas.transform, settings.HideSettings, Back);
         settings.buttonOnSprite = B.Blank<Sprite>("Button On");
         settings.buttonOffSprite = B.Blank<Sprite>("Button Off");
         return settings;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using B = Build;
 
@@ -114,9 +115,9 @@ public static class PinballScene
         ui.controlGroup = B.Group("Controls", canvas.transform, 0f);
         ui.controlGroup.interactable = true;
         Transform controls = ui.controlGroup.transform;
-        B.At(B.Button("Left Flipper Button", controls, () => { left.PaddlePress(); left.PaddleRelease(); }), -270f, -800f, 540f, 320f);
-        B.At(B.Button("Right Flipper Button", controls, () => { right.PaddlePress(); right.PaddleRelease(); }), 270f, -800f, 540f, 320f);
-        B.At(B.Button("Pump Button", controls, () => { ui.Pump(); ui.ReleasePump(); }), -400f, -450f, 200f, 200f);
+        B.At(B.Button("Left Flipper Button", controls, (UnityAction)left.PaddlePress + left.PaddleRelease), -270f, -800f, 540f, 320f);
+        B.At(B.Button("Right Flipper Button", controls, (UnityAction)right.PaddlePress + right.PaddleRelease), 270f, -800f, 540f, 320f);
+        B.At(B.Button("Pump Button", controls, (UnityAction)ui.Pump + ui.ReleasePump), -400f, -450f, 200f, 200f);
         plunger.pullButton = B.At(B.Image("Pull Button", controls), 400f, -450f, 200f, 300f);
         controller.handPullAnimation = B.At(B.Image("Hand Pull Hint", controls), 400f, -300f, 120f, 160f).gameObject;
         B.LangText("Pull Hint Text", controller.handPullAnimation.transform, "Pull down to launch", "向下拉发射", "向下拉發射", "Tira hacia abajo para lanzar", "اسحب للأسفل للإطلاق");
@@ -142,7 +143,7 @@ public static class PinballScene
         B.At(B.LangText("Prompt Title", ui.promptMenu, "Daily Cases", "每日宝箱", "每日寶箱", "Cajas diarias", "الصناديق اليومية"), 0f, 760f, 800f, 120f);
         ui.caseUIParent = B.Rect("Case Cards", ui.promptMenu, Vector2.zero, new Vector2(1000f, 1300f));
         ui.caseTimerText = B.At(B.LangText("Case Timer", ui.promptMenu, "New cases in", "新宝箱倒计时", "新寶箱倒數", "Nuevas cajas en", "صناديق جديدة خلال"), 0f, -700f, 800f, 120f);
-        ui.backButton = B.At(B.Button("Pinball Back", prompt, () => ui.BackToGame(), "Back"), -400f, 860f, 200f, 120f);
+        ui.backButton = B.At(B.Button("Pinball Back", prompt, ui.BackToGame, "Back"), -400f, 860f, 200f, 120f);
         ui.caseSmallPrefab = Card("Case Card", 3);
         ui.caseLargePrefab = Card("Multi Case Card", 6);
     }
@@ -181,7 +182,7 @@ public static class PinballScene
             B.LangText("Need Text", card.playButton.transform, "Need", "还需", "還需", "Faltan", "تحتاج"),
             B.LangText("Play Text", card.playButton.transform, "Play", "开始", "開始", "Jugar", "العب"),
         };
-        card.shopButtonOverlay = B.At(B.Button("Case Shop Button", root.transform, () => card.OpenShop(), "Shop", false), 330f, -90f, 200f, 80f).gameObject;
+        card.shopButtonOverlay = B.At(B.Button("Case Shop Button", root.transform, card.OpenShop, "Shop", false), 330f, -90f, 200f, 80f).gameObject;
         return card;
     }
 

@@ -93,7 +93,7 @@ public static class TutorialScene
         tutorial.batteryLevelText = B.At(B.LangText("Battery Level Text", tutorial.firstPage.transform,
             "Battery", "电量", "電量", "batería", "البطارية"), 0f, -350f, 700f, 120f);
         tutorial.pageOneContinueGroup = B.At(B.Group("Page One Continue", tutorial.firstPage.transform, 0f), 0f, -650f, 400f, 140f);
-        B.LangButton("First Page Continue", tutorial.pageOneContinueGroup.transform, () => tutorial.FirstPageContinue(), Continue);
+        B.LangButton("First Page Continue", tutorial.pageOneContinueGroup.transform, tutorial.FirstPageContinue, Continue);
 
         tutorial.secondPage = B.Group("Second Page", intro);
         B.At(B.LangText("Second Page Text", tutorial.secondPage.transform,
@@ -103,7 +103,7 @@ public static class TutorialScene
         B.At(B.LangText("Hard Label", tutorial.secondPage.transform, "Hard", "困难", "困難", "Difícil", "صعب"), -350f, -80f, 200f, 60f);
         B.At(B.LangText("Easy Label", tutorial.secondPage.transform, "Easy", "简单", "簡單", "Fácil", "سهل"), 350f, -80f, 200f, 60f);
         tutorial.pageTwoContinueGroup = B.At(B.Group("Page Two Continue", tutorial.secondPage.transform, 0f), 0f, -650f, 400f, 140f);
-        B.LangButton("Second Page Continue", tutorial.pageTwoContinueGroup.transform, () => tutorial.SecondPageContinue(), Continue);
+        B.LangButton("Second Page Continue", tutorial.pageTwoContinueGroup.transform, tutorial.SecondPageContinue, Continue);
 
         // PersistentUI's battery: large in the middle of page one, then small in the top right corner.
         tutorial.batteryLargeSca = new Vector3(2.5f, 2.5f, 1f);
