@@ -8,8 +8,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 7, jobs J20, J22, J23 and J30: settings, languages, Facebook and the back button, played
-/// through Main's settings and start screen from a completed-tutorial save.
+/// Issue 7, jobs J20-J23, J25 and J30: settings, languages, Play Games, Facebook, the credits and the
+/// back button, played through Main's settings and start screen from a completed-tutorial save.
 /// </summary>
 public class SettingsSocialTests : HostFixture
 {
@@ -99,6 +99,46 @@ public class SettingsSocialTests : HostFixture
         Run("click \"Facebook Login Button\"", "wait 2");
         Assert.Contains(FacebookManager.instance.FriendScores, score => score.name == "Ann" && score.score == 50);
         Assert.True(Commands.Find("Friends Parent").transform.childCount > 0, "the friends' markers are placed");
+    }
+
+    /// <summary>J21: a run past 50 earns Battery Baby, and the more buttons report the high score to Play Games.</summary>
+    [Fact]
+    public void AFinishedRunsScoreAndAchievementReachPlayGames()
+    {
+        BootMain(settings: false);
+        Run("click \"Touch To Start\"", "touch 540 1200", "wait 25", "release", "wait 8",
+            "click \"No Thanks\"", "wait 4", "click Restart", "wait 4", "click \"More Buttons\"", "wait 1");
+        int best = SaveManager.instance.saveData.player_highScore;
+        Assert.InRange(best, 50, 99);
+
+        // The stand-in prints what its server keeps when the game opens its achievements and leaderboards.
+        TextWriter console = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            Run("click Leaderboard", "click Achievements");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("achievements: GOOGLE_ACHIEVEMENT_ID_BATTERY_BABY 100%", printed.ToString());
+        Assert.Contains("leaderboards: GOOGLE_LEADERBOARD_ID_SCORE " + best + ",", printed.ToString());
+    }
+
+    /// <summary>J25: Credits from settings plays the credits climb, and falling off screen goes back to Main.</summary>
+    [Fact]
+    public void CreditsPlayTheCreditsSceneAndReturnToMain()
+    {
+        BootMain();
+        Run("click Credits", "wait 3");
+        Assert.Equal("Credits", Scene);
+        Assert.Contains("Credits Text: Thanks for playing!", Screen);
+
+        Run("touch 540 1200", "wait 5", "release", "wait 8");
+        Assert.Equal("Main", Scene);
+        Assert.Contains("Touch To Start Text: Touch to start", Screen);
     }
 
     [Fact]
