@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 4: a run in Main (jobs.md J5-J9). Each test boots a save whose tutorial is complete into
+/// Issue 4: a run in Main (jobs.md J5-J9, and J27's shield track). Each test boots a save whose tutorial is complete into
 /// Main's start screen, starts a run as the touch-to-start button does, and plays it with the host's
 /// touch, release and wait commands.
 /// </summary>
@@ -35,6 +35,19 @@ public class MainRunTests : HostFixture
             Run("wait 0.5");
         }
         Assert.True(Player.instance.gameOver, "the player falls out of view and the run ends");
+    }
+
+    /// <summary>Refills the top sheet with the named power-up sheet, as the special cadence does; returns its height.</summary>
+    static float PowerUpOnTop(string name)
+    {
+        ObstacleManager manager = ObstacleManager.instance;
+        ObstacleSheet top = manager.sheetControllers[manager.sheetControllers.Count - 1];
+        ObstacleSheet powerUp = manager.allSheets.Single(sheet => sheet.name == name);
+        top.Reset();
+        top.templateList = powerUp.templateList;
+        top.height = powerUp.height;
+        top.Setup();
+        return top.transform.position.y;
     }
 
     static int Score
@@ -143,15 +156,7 @@ public class MainRunTests : HostFixture
         BootMain();
         StartRun();
         Run("wait 0.5");
-        // The top sheet is refilled with the boost's power-up sheet, as the special cadence does.
-        ObstacleManager manager = ObstacleManager.instance;
-        ObstacleSheet top = manager.sheetControllers[manager.sheetControllers.Count - 1];
-        ObstacleSheet boost = manager.allSheets.Single(sheet => sheet.name == "Power-up Boost");
-        top.Reset();
-        top.templateList = boost.templateList;
-        top.height = boost.height;
-        top.Setup();
-        float boostY = top.transform.position.y;
+        float boostY = PowerUpOnTop("Power-up Boost");
 
         for (int i = 0; i < 40 && !Boost.isBoosting && !Player.instance.gameOver; i++)
         {
@@ -165,6 +170,37 @@ public class MainRunTests : HostFixture
         Run("wait 1");
         Assert.True(Score > score, "and the score keeps rising");
         Assert.DoesNotContain("Continue Text", Screen);
+    }
+
+    /// <summary>J27: a shield switches the character's track to its shield version until an obstacle breaks it.</summary>
+    [Fact]
+    public void AShieldPlaysTheShieldTrackUntilAHitBreaksIt()
+    {
+        BootMain();
+        StartRun();
+        Run("wait 0.5");
+        PowerUpOnTop("Power-up Shield");
+        TrackRewardObject track = CharacterManager.instance.currentCharacter.track;
+        Assert.Equal(track.bgmType, RhythmManager.instance.currentBGMType);
+
+        for (int i = 0; i < 40 && !Player.instance.isShielded; i++)
+        {
+            Run("wait 0.25");
+        }
+        Assert.True(Player.instance.isShielded, "the player takes the shield");
+        Assert.Equal(track.shieldBgmType, RhythmManager.instance.currentBGMType);
+        Assert.Equal("Shielded BB Theme", AudioManager.instance.BGMAudioSource.clip.name);
+
+        // Steer hard left into the walls: the shield takes the hit and the run goes on.
+        Run("touch 100 1200");
+        for (int i = 0; i < 40 && Player.instance.isShielded; i++)
+        {
+            Run("wait 0.25");
+        }
+        Assert.False(Player.instance.isShielded, "an obstacle breaks the shield");
+        Assert.False(Player.instance.gameOver);
+        Assert.Equal(track.bgmType, RhythmManager.instance.currentBGMType);
+        Assert.Equal("BB Theme", AudioManager.instance.BGMAudioSource.clip.name);
     }
 
     [Fact]
