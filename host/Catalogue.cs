@@ -29,8 +29,8 @@ public static class Catalogue
     {
         CoinSprites = new Sprite[]
         {
-            Build.Blank<Sprite>("Green Coin"), Build.Blank<Sprite>("Yellow Coin"),
-            Build.Blank<Sprite>("Red Coin"), Build.Blank<Sprite>("Universal Coin")
+            Builder.Blank<Sprite>("Green Coin"), Builder.Blank<Sprite>("Yellow Coin"),
+            Builder.Blank<Sprite>("Red Coin"), Builder.Blank<Sprite>("Universal Coin")
         };
 
         // Tracks
@@ -38,7 +38,7 @@ public static class Catalogue
             "Main Theme", "主题曲", "主題曲", "Tema principal", "اللحن الرئيسي");
         TrackRewardObject electro = Track("T_000001", RewardTier.Common, new Currency(150, 0, 0, 0), BGMType.Electro_Hiphop, BGMType.Shielded_Electro_Hiphop, 100,
             "Electro Hip-Hop", "电子嘻哈", "電子嘻哈", "Electro Hip-Hop", "إلكترو هيب هوب");
-        Tracks = Build.List(mainTheme, electro);
+        Tracks = Builder.List(mainTheme, electro);
 
         // Accessories (before the characters: every character rig holds a positioner per part)
         AccessoryRewardObject none = Accessory("A_000000", RewardTier.Free, new Currency(), RewardTheme.All, false, "None", "无", "無", "Ninguno", "لا شيء");
@@ -55,7 +55,7 @@ public static class Catalogue
         // Premium: sold only through the shop's IAP button; worn, it doubles the coins collected (Coin.cs).
         Gentleman = Accessory("A_000006", RewardTier.Premium, new Currency(), RewardTheme.Face, true,
             "Gentleman", "绅士", "紳士", "Caballero", "رجل نبيل");
-        Accessories = Build.List(none, shades, sneakers, topHat, crown, halo, Gentleman);
+        Accessories = Builder.List(none, shades, sneakers, topHat, crown, halo, Gentleman);
 
         // Characters, each with its free default skin
         Characters = new List<CharacterRewardObject>();
@@ -83,18 +83,18 @@ public static class Catalogue
 
         Groups = new List<CharacterGroup>
         {
-            new CharacterGroup { label = "Classic", charList = Build.List(volt, girl, man) },
-            new CharacterGroup { label = "Special", charList = Build.List(bot) },
+            new CharacterGroup { label = "Classic", charList = Builder.List(volt, girl, man) },
+            new CharacterGroup { label = "Special", charList = Builder.List(bot) },
         };
 
         // Bundles: bundles[0] is the premium welcome bundle of the first week
-        WelcomeBundle = Bundle("B_1", true, new Currency(), new Currency(0, 0, 0, 500), Build.List<RewardObject>(girl, Skins.Find(s => s.unlockId == "S_000011"), shades),
+        WelcomeBundle = Bundle("B_1", true, new Currency(), new Currency(0, 0, 0, 500), Builder.List<RewardObject>(girl, Skins.Find(s => s.unlockId == "S_000011"), shades),
             "Welcome Bundle", "新手礼包", "新手禮包", "Paquete de bienvenida", "حزمة الترحيب");
-        BundleObject royal = Bundle("B_2", false, new Currency(0, 0, 0, 1200), new Currency(0, 0, 0, 100), Build.List<RewardObject>(crown, topHat, electro),
+        BundleObject royal = Bundle("B_2", false, new Currency(0, 0, 0, 1200), new Currency(0, 0, 0, 100), Builder.List<RewardObject>(crown, topHat, electro),
             "Royal Bundle", "皇家礼包", "皇家禮包", "Paquete real", "الحزمة الملكية");
-        BundleObject legend = Bundle("B_3", false, new Currency(0, 0, 0, 3000), new Currency(0, 0, 0, 200), Build.List<RewardObject>(bot, diamond, halo),
+        BundleObject legend = Bundle("B_3", false, new Currency(0, 0, 0, 3000), new Currency(0, 0, 0, 200), Builder.List<RewardObject>(bot, diamond, halo),
             "Legend Bundle", "传奇礼包", "傳奇禮包", "Paquete leyenda", "حزمة الأسطورة");
-        Bundles = Build.List(WelcomeBundle, royal, legend);
+        Bundles = Builder.List(WelcomeBundle, royal, legend);
 
         Coins = new List<CoinRewardObject>
         {
@@ -122,14 +122,14 @@ public static class Catalogue
         reward.unlockId = id;
         reward.tier = tier;
         reward.cost = cost;
-        reward.rewardName = Build.L(names);
-        reward.icon = Build.Blank<Sprite>(names[0] + " Icon");
-        reward.themes = theme == RewardTheme.All ? Build.List(RewardTheme.All) : Build.List(RewardTheme.All, theme);
+        reward.rewardName = Builder.PerLanguage(names);
+        reward.icon = Builder.Blank<Sprite>(names[0] + " Icon");
+        reward.themes = theme == RewardTheme.All ? Builder.List(RewardTheme.All) : Builder.List(RewardTheme.All, theme);
     }
 
     static TrackRewardObject Track(string id, RewardTier tier, Currency cost, BGMType bgm, BGMType shieldBgm, float bpm, params string[] names)
     {
-        TrackRewardObject track = Build.Asset<TrackRewardObject>(names[0]);
+        TrackRewardObject track = Builder.Asset<TrackRewardObject>(names[0]);
         Reward(track, id, tier, cost, RewardTheme.All, names);
         track.bgmType = bgm;
         track.shieldBgmType = shieldBgm;
@@ -140,13 +140,13 @@ public static class Catalogue
 
     static AccessoryRewardObject Accessory(string id, RewardTier tier, Currency cost, RewardTheme theme, bool visual, params string[] names)
     {
-        AccessoryRewardObject accessory = Build.Asset<AccessoryRewardObject>(names[0]);
+        AccessoryRewardObject accessory = Builder.Asset<AccessoryRewardObject>(names[0]);
         Reward(accessory, id, tier, cost, theme, names);
         accessory.parts = new List<AccessoryPart>();
         if (visual)
         {
-            GameObject part = Build.Prefab(names[0] + " Visual", true);
-            Build.Add<MeshRenderer>(part);
+            GameObject part = Builder.Prefab(names[0] + " Visual", true);
+            Builder.Add<MeshRenderer>(part);
             accessory.parts.Add(new AccessoryPart { visual = part });
         }
         return accessory;
@@ -154,7 +154,7 @@ public static class Catalogue
 
     static CharacterRewardObject Character(string id, RewardTier tier, Currency cost, Color main, Color secondary, Color tertiary, Color background, params string[] names)
     {
-        CharacterRewardObject character = Build.Asset<CharacterRewardObject>(names[0]);
+        CharacterRewardObject character = Builder.Asset<CharacterRewardObject>(names[0]);
         Reward(character, id, tier, cost, RewardTheme.All, names);
         character.mainColor = main;
         character.secondaryColor = secondary;
@@ -176,16 +176,16 @@ public static class Catalogue
     /// </summary>
     static GameObject CharacterPrefab(string name)
     {
-        GameObject root = Build.Prefab(name, true);
-        GameObject parent = Build.Obj("Parent", root.transform);
-        GameObject model = Build.Obj("Model", parent.transform);
-        MeshRenderer body = Build.Add<MeshRenderer>(model);
-        Animator animator = Build.Add<Animator>(model);
-        PlayerAnimation animation = Build.Add<PlayerAnimation>(model);
+        GameObject root = Builder.Prefab(name, true);
+        GameObject parent = Builder.Obj("Parent", root.transform);
+        GameObject model = Builder.Obj("Model", parent.transform);
+        MeshRenderer body = Builder.Add<MeshRenderer>(model);
+        Animator animator = Builder.Add<Animator>(model);
+        PlayerAnimation animation = Builder.Add<PlayerAnimation>(model);
         animation.numIdleAnims = 3;
-        TrailRenderer trail = Build.Add<TrailRenderer>(Build.Obj("Trail", root.transform));
+        TrailRenderer trail = Builder.Add<TrailRenderer>(Builder.Obj("Trail", root.transform));
 
-        CharacterRig rig = Build.Add<CharacterRig>(root);
+        CharacterRig rig = Builder.Add<CharacterRig>(root);
         rig.parent = parent;
         rig.model = model;
         rig.meshRenderer = new List<Renderer> { body };
@@ -197,7 +197,7 @@ public static class Catalogue
         {
             foreach (AccessoryPart part in accessory.parts)
             {
-                AccessoryPositioner positioner = Build.Add<AccessoryPositioner>(Build.Obj(accessory.rewardName[0] + " Position", model.transform));
+                AccessoryPositioner positioner = Builder.Add<AccessoryPositioner>(Builder.Obj(accessory.rewardName[0] + " Position", model.transform));
                 positioner.accessory = new AccessoryPart { visual = part.visual };
                 rig.accessoryPositioners.Add(positioner);
             }
@@ -207,14 +207,14 @@ public static class Catalogue
 
     static SkinRewardObject Skin(string id, CharacterRewardObject character, RewardTier tier, Currency cost, RewardTheme theme, params string[] names)
     {
-        SkinRewardObject skin = Build.Asset<SkinRewardObject>(character.rewardName[0] + " " + names[0]);
+        SkinRewardObject skin = Builder.Asset<SkinRewardObject>(character.rewardName[0] + " " + names[0]);
         Reward(skin, id, tier, cost, theme, names);
         skin.character = character;
-        skin.skinMat = Build.Blank<Material>(skin.name);
-        skin.deathMat = Build.Blank<Material>(skin.name + " Death");
+        skin.skinMat = Builder.Blank<Material>(skin.name);
+        skin.deathMat = Builder.Blank<Material>(skin.name + " Death");
         skin.particles = new CharacterParticle[0];
-        skin.loseParticles = Build.Add<ParticleSystem>(Build.Prefab(skin.name + " Lose Particles", true));
-        skin.trailRenderer = new List<TrailRenderer> { Build.Add<TrailRenderer>(Build.Prefab(skin.name + " Trail", true)) };
+        skin.loseParticles = Builder.Add<ParticleSystem>(Builder.Prefab(skin.name + " Lose Particles", true));
+        skin.trailRenderer = new List<TrailRenderer> { Builder.Add<TrailRenderer>(Builder.Prefab(skin.name + " Trail", true)) };
         skin.bankAxis = new Vector3(0f, 0.1f, 0f);
         Skins.Add(skin);
         return skin;
@@ -222,25 +222,25 @@ public static class Catalogue
 
     static BundleObject Bundle(string id, bool premium, Currency cost, Currency coins, List<RewardObject> items, params string[] names)
     {
-        BundleObject bundle = Build.Asset<BundleObject>(names[0]);
+        BundleObject bundle = Builder.Asset<BundleObject>(names[0]);
         bundle.unlockId = id;
         bundle.isPremium = premium;
         bundle.cost = cost;
         bundle.currency = coins;
         bundle.bundle = items;
-        bundle.bundleName = Build.L(names);
-        bundle.banner = Build.Blank<Sprite>(names[0] + " Banner");
+        bundle.bundleName = Builder.PerLanguage(names);
+        bundle.banner = Builder.Blank<Sprite>(names[0] + " Banner");
         return bundle;
     }
 
     static CoinRewardObject Coin(string id, BatteryState color, int amount)
     {
-        CoinRewardObject coin = Build.Asset<CoinRewardObject>(id);
+        CoinRewardObject coin = Builder.Asset<CoinRewardObject>(id);
         coin.unlockId = id;
         coin.color = color;
         coin.amount = amount;
         coin.tier = RewardTier.Common;
-        coin.rewardName = Build.L(amount + " coins");
+        coin.rewardName = Builder.PerLanguage(amount + " coins");
         coin.icon = CoinSprites[color == BatteryState.None ? 3 : (int)color];
         return coin;
     }
@@ -251,23 +251,23 @@ public static class Catalogue
     /// </summary>
     static CaseHandler Case(string name, Currency cost, int small, int big, params string[] titles)
     {
-        GameObject root = Build.Prefab(name, true);
-        CaseHandler handler = Build.Add<CaseHandler>(root);
-        handler.title = Build.L(titles);
+        GameObject root = Builder.Prefab(name, true);
+        CaseHandler handler = Builder.Add<CaseHandler>(root);
+        handler.title = Builder.PerLanguage(titles);
         handler.cost = cost;
-        handler.obstacleParent = Build.Obj("Obstacles", root.transform).transform;
-        handler.fakeObstacleParent = Build.Obj("Fake Obstacles", root.transform).transform;
+        handler.obstacleParent = Builder.Obj("Obstacles", root.transform).transform;
+        handler.fakeObstacleParent = Builder.Obj("Fake Obstacles", root.transform).transform;
         handler.smallPrizeBumpers = new List<Transform>();
         handler.bigPrizeBumpers = new List<Transform>();
         for (int i = 0; i < small; i++)
         {
-            Transform marker = Build.Obj("Small Prize " + i, root.transform).transform;
+            Transform marker = Builder.Obj("Small Prize " + i, root.transform).transform;
             marker.localPosition = new Vector3(-1.5f + 3f * i / Mathf.Max(1, small - 1), 4f, 0f);
             handler.smallPrizeBumpers.Add(marker);
         }
         for (int i = 0; i < big; i++)
         {
-            Transform marker = Build.Obj("Big Prize " + i, root.transform).transform;
+            Transform marker = Builder.Obj("Big Prize " + i, root.transform).transform;
             marker.localPosition = new Vector3(big == 1 ? 0f : -1f + 2f * i, 6.5f, 0f);
             marker.localScale = Vector3.one * 1.5f;
             handler.bigPrizeBumpers.Add(marker);
@@ -278,37 +278,37 @@ public static class Catalogue
     /// <summary>LanguageController's texts: one entry per Language, in enum order.</summary>
     public static void Texts(LanguageController lc)
     {
-        lc.continueString = Build.L("Continue", "继续", "繼續", "Continuar", "استمر");
-        lc.equipString = Build.L("Equip", "装备", "裝備", "Equipar", "جهز");
-        lc.levelString = Build.L("Level", "等级", "等級", "Nivel", "المستوى");
-        lc.failedString = Build.L("Failed", "失败", "失敗", "Falló", "فشل");
+        lc.continueString = Builder.PerLanguage("Continue", "继续", "繼續", "Continuar", "استمر");
+        lc.equipString = Builder.PerLanguage("Equip", "装备", "裝備", "Equipar", "جهز");
+        lc.levelString = Builder.PerLanguage("Level", "等级", "等級", "Nivel", "المستوى");
+        lc.failedString = Builder.PerLanguage("Failed", "失败", "失敗", "Falló", "فشل");
         lc.rarity = new List<StringList>
         {
-            new StringList { strings = Build.L("Free", "免费", "免費", "Gratis", "مجاني") },
-            new StringList { strings = Build.L("Common", "普通", "普通", "Común", "عادي") },
-            new StringList { strings = Build.L("Rare", "稀有", "稀有", "Raro", "نادر") },
-            new StringList { strings = Build.L("Epic", "史诗", "史詩", "Épico", "ملحمي") },
-            new StringList { strings = Build.L("Legendary", "传奇", "傳奇", "Legendario", "أسطوري") },
-            new StringList { strings = Build.L("Premium", "高级", "高級", "Premium", "مميز") },
+            new StringList { strings = Builder.PerLanguage("Free", "免费", "免費", "Gratis", "مجاني") },
+            new StringList { strings = Builder.PerLanguage("Common", "普通", "普通", "Común", "عادي") },
+            new StringList { strings = Builder.PerLanguage("Rare", "稀有", "稀有", "Raro", "نادر") },
+            new StringList { strings = Builder.PerLanguage("Epic", "史诗", "史詩", "Épico", "ملحمي") },
+            new StringList { strings = Builder.PerLanguage("Legendary", "传奇", "傳奇", "Legendario", "أسطوري") },
+            new StringList { strings = Builder.PerLanguage("Premium", "高级", "高級", "Premium", "مميز") },
         };
-        lc.greenColorTitle = Build.L("Green Coins", "绿色硬币", "綠色硬幣", "Monedas verdes", "عملات خضراء");
-        lc.yellowColorTitle = Build.L("Yellow Coins", "黄色硬币", "黃色硬幣", "Monedas amarillas", "عملات صفراء");
-        lc.redColorTitle = Build.L("Red Coins", "红色硬币", "紅色硬幣", "Monedas rojas", "عملات حمراء");
-        lc.universalColorTitle = Build.L("Universal Coins", "通用硬币", "通用硬幣", "Monedas universales", "عملات عالمية");
-        lc.greenCurrencyString = Build.L("Collected while your battery is high.", "电量高时收集。", "電量高時收集。", "Se recogen con la batería alta.", "تجمع عندما تكون البطارية مرتفعة.");
-        lc.yellowCurrencyString = Build.L("Collected while your battery is half full.", "电量一半时收集。", "電量一半時收集。", "Se recogen con la batería a medias.", "تجمع عندما تكون البطارية نصف ممتلئة.");
-        lc.redCurrencyString = Build.L("Collected while your battery is low.", "电量低时收集。", "電量低時收集。", "Se recogen con la batería baja.", "تجمع عندما تكون البطارية منخفضة.");
-        lc.universalCurrencyString = Build.L("Spend them in place of any colour.", "可代替任何颜色使用。", "可代替任何顏色使用。", "Sirven en lugar de cualquier color.", "تستخدم بدلا من أي لون.");
-        lc.gentlemanString = Build.L("Double coins forever!", "永久双倍硬币！", "永久雙倍硬幣！", "¡Monedas dobles para siempre!", "عملات مضاعفة إلى الأبد!");
-        lc.rentalString = Build.L("Rental", "租借", "租借", "Alquiler", "إيجار");
-        lc.rentalFlavorString = Build.L("Yours until you close the game.", "关闭游戏前归你所有。", "關閉遊戲前歸你所有。", "Tuyo hasta que cierres el juego.", "لك حتى تغلق اللعبة.");
-        lc.highScoreString = Build.L("High Score", "最高分", "最高分", "Récord", "أعلى نتيجة");
-        lc.shareString = Build.L("Beat my score!", "来挑战我的分数！", "來挑戰我的分數！", "¡Supera mi récord!", "تغلب على نتيجتي!");
-        lc.dayString = Build.L("Days", "天", "天", "Días", "أيام");
+        lc.greenColorTitle = Builder.PerLanguage("Green Coins", "绿色硬币", "綠色硬幣", "Monedas verdes", "عملات خضراء");
+        lc.yellowColorTitle = Builder.PerLanguage("Yellow Coins", "黄色硬币", "黃色硬幣", "Monedas amarillas", "عملات صفراء");
+        lc.redColorTitle = Builder.PerLanguage("Red Coins", "红色硬币", "紅色硬幣", "Monedas rojas", "عملات حمراء");
+        lc.universalColorTitle = Builder.PerLanguage("Universal Coins", "通用硬币", "通用硬幣", "Monedas universales", "عملات عالمية");
+        lc.greenCurrencyString = Builder.PerLanguage("Collected while your battery is high.", "电量高时收集。", "電量高時收集。", "Se recogen con la batería alta.", "تجمع عندما تكون البطارية مرتفعة.");
+        lc.yellowCurrencyString = Builder.PerLanguage("Collected while your battery is half full.", "电量一半时收集。", "電量一半時收集。", "Se recogen con la batería a medias.", "تجمع عندما تكون البطارية نصف ممتلئة.");
+        lc.redCurrencyString = Builder.PerLanguage("Collected while your battery is low.", "电量低时收集。", "電量低時收集。", "Se recogen con la batería baja.", "تجمع عندما تكون البطارية منخفضة.");
+        lc.universalCurrencyString = Builder.PerLanguage("Spend them in place of any colour.", "可代替任何颜色使用。", "可代替任何顏色使用。", "Sirven en lugar de cualquier color.", "تستخدم بدلا من أي لون.");
+        lc.gentlemanString = Builder.PerLanguage("Double coins forever!", "永久双倍硬币！", "永久雙倍硬幣！", "¡Monedas dobles para siempre!", "عملات مضاعفة إلى الأبد!");
+        lc.rentalString = Builder.PerLanguage("Rental", "租借", "租借", "Alquiler", "إيجار");
+        lc.rentalFlavorString = Builder.PerLanguage("Yours until you close the game.", "关闭游戏前归你所有。", "關閉遊戲前歸你所有。", "Tuyo hasta que cierres el juego.", "لك حتى تغلق اللعبة.");
+        lc.highScoreString = Builder.PerLanguage("High Score", "最高分", "最高分", "Récord", "أعلى نتيجة");
+        lc.shareString = Builder.PerLanguage("Beat my score!", "来挑战我的分数！", "來挑戰我的分數！", "¡Supera mi récord!", "تغلب على نتيجتي!");
+        lc.dayString = Builder.PerLanguage("Days", "天", "天", "Días", "أيام");
         lc.languageFonts = new List<Font>
         {
-            Build.Blank<Font>("Latin Font"), Build.Blank<Font>("Chinese Simplified Font"), Build.Blank<Font>("Chinese Traditional Font"),
-            Build.Blank<Font>("Latin Font"), Build.Blank<Font>("Arabic Font"),
+            Builder.Blank<Font>("Latin Font"), Builder.Blank<Font>("Chinese Simplified Font"), Builder.Blank<Font>("Chinese Traditional Font"),
+            Builder.Blank<Font>("Latin Font"), Builder.Blank<Font>("Arabic Font"),
         };
     }
 }

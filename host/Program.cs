@@ -64,12 +64,12 @@ public static class Commands
         Directory.CreateDirectory(dataPath);
         Application.SetPersistentDataPath(dataPath);
 
-        SceneManager.RegisterScene(FirstScene.Name, Build.Scene(FirstScene.Build));
-        SceneManager.RegisterScene("Tutorial", Build.Scene(TutorialScene.Build));
-        SceneManager.RegisterScene("Main", Build.Scene(MainScene.Build));
-        SceneManager.RegisterScene("Pinball", Build.Scene(PinballScene.Build));
-        SceneManager.RegisterScene("CharacterSelect", Build.Scene(CharacterSelectScene.Build));
-        SceneManager.RegisterScene("Credits", Build.Scene(CreditsScene.Build));
+        SceneManager.RegisterScene(FirstScene.Name, Builder.Scene(FirstScene.Build));
+        SceneManager.RegisterScene("Tutorial", Builder.Scene(TutorialScene.Build));
+        SceneManager.RegisterScene("Main", Builder.Scene(MainScene.Build));
+        SceneManager.RegisterScene("Pinball", Builder.Scene(PinballScene.Build));
+        SceneManager.RegisterScene("CharacterSelect", Builder.Scene(CharacterSelectScene.Build));
+        SceneManager.RegisterScene("Credits", Builder.Scene(CreditsScene.Build));
 
         SceneManager.LoadScene(FirstScene.Name);
     }

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
-using B = Build;
 
 /// <summary>
 /// The "CharacterSelect" scene (jobs.md J14-J17): the character platforms (one rotating platform a
@@ -22,9 +21,9 @@ public static class CharacterSelectScene
 
         CharacterPlatformHolder holder = Platforms();
 
-        Canvas canvas = B.Canvas("Character Select Canvas", cameras.canvasCamera);
+        Canvas canvas = Builder.Canvas("Character Select Canvas", cameras.canvasCamera);
         Transform ui = canvas.transform;
-        CharacterSelect select = B.Add<CharacterSelect>(canvas.gameObject);
+        CharacterSelect select = Builder.Add<CharacterSelect>(canvas.gameObject);
         select.masterCanvas = (RectTransform)ui;
         select.platformHolder = holder;
         select.canvasCamera = cameras.canvasCamera;
@@ -47,23 +46,23 @@ public static class CharacterSelectScene
     /// </summary>
     static CharacterPlatformHolder Platforms()
     {
-        CharacterPlatformHolder holder = B.Add<CharacterPlatformHolder>("Character Platforms");
+        CharacterPlatformHolder holder = Builder.Add<CharacterPlatformHolder>("Character Platforms");
         holder.selectedPlatformPosition = Vector3.zero;
         holder.platformDistance = 4f;
 
-        GameObject platform = B.Prefab("Character Platform");
-        B.Add<MeshRenderer>(platform);
-        CharacterRotatingPlatform rotating = B.Add<CharacterRotatingPlatform>(platform);
+        GameObject platform = Builder.Prefab("Character Platform");
+        Builder.Add<MeshRenderer>(platform);
+        CharacterRotatingPlatform rotating = Builder.Add<CharacterRotatingPlatform>(platform);
         rotating.radius = 2f;
         rotating.startingLocalCenter = new Vector3(0f, 0.2f, 0f);
         rotating.offsetAngle = 270f;
-        GameObject marker = B.Prefab("New Character Marker");
-        B.Add<SpriteRenderer>(marker);
+        GameObject marker = Builder.Prefab("New Character Marker");
+        Builder.Add<SpriteRenderer>(marker);
         rotating.newIndicatorPrefab = marker;
         holder.basePlatformPrefab = rotating;
 
-        holder.platformCoilPrefab = B.Prefab("Platform Coil");
-        B.Add<MeshRenderer>(holder.platformCoilPrefab);
+        holder.platformCoilPrefab = Builder.Prefab("Platform Coil");
+        Builder.Add<MeshRenderer>(holder.platformCoilPrefab);
         return holder;
     }
 
@@ -75,8 +74,8 @@ public static class CharacterSelectScene
     /// </summary>
     static void Controls(CharacterSelect select, CharacterPlatformHolder holder, Transform ui)
     {
-        CanvasGroup controls = B.Group("Platform Controls", ui);
-        PlatformDrag drag = B.Add<PlatformDrag>(B.At(B.Image("Platform Drag", controls.transform), 0f, 0f, 1080f, 1200f).gameObject);
+        CanvasGroup controls = Builder.Group("Platform Controls", ui);
+        PlatformDrag drag = Builder.Add<PlatformDrag>(Builder.At(Builder.Image("Platform Drag", controls.transform), 0f, 0f, 1080f, 1200f).gameObject);
         drag.platformHolder = holder;
         drag.controlsGroup = controls;
         select.platformDrag = drag;
@@ -89,25 +88,25 @@ public static class CharacterSelectScene
         Arrow("Previous Arrow", controls.transform, -440f, 50f, Vector3.left, holder.PreviousCharacter);
         Arrow("Next Arrow", controls.transform, 440f, 50f, Vector3.right, holder.NextCharacter);
 
-        select.characterName = B.At(B.Text("Character Name", ui), 0f, 700f, 800f, 120f);
+        select.characterName = Builder.At(Builder.Text("Character Name", ui), 0f, 700f, 800f, 120f);
 
-        Button play = B.At(B.Button("Play Button", ui, select.OnPlayButton), 0f, -700f, 300f, 300f);
-        select.playButton = B.Movement(play.gameObject, new Vector2(0f, -600f));
-        select.playText = B.LangText("Play Text", play.transform, "Play", "开始", "開始", "Jugar", "العب").gameObject;
-        select.buyText = B.LangText("Buy Text", play.transform, "Buy", "购买", "購買", "Comprar", "اشتر").gameObject;
+        Button play = Builder.At(Builder.Button("Play Button", ui, select.OnPlayButton), 0f, -700f, 300f, 300f);
+        select.playButton = Builder.Movement(play.gameObject, new Vector2(0f, -600f));
+        select.playText = Builder.LangText("Play Text", play.transform, "Play", "开始", "開始", "Jugar", "العب").gameObject;
+        select.buyText = Builder.LangText("Buy Text", play.transform, "Buy", "购买", "購買", "Comprar", "اشتر").gameObject;
 
-        select.backButton = B.At(B.Button("Locked Back", ui, select.LockedCharacterBack, "Back"), -400f, -850f, 200f, 120f);
+        select.backButton = Builder.At(Builder.Button("Locked Back", ui, select.LockedCharacterBack, "Back"), -400f, -850f, 200f, 120f);
 
-        Button rental = B.At(B.Button("Rental Ad", ui, select.WatchRentalAd), 400f, 850f, 240f, 160f);
+        Button rental = Builder.At(Builder.Button("Rental Ad", ui, select.WatchRentalAd), 400f, 850f, 240f, 160f);
         select.rentalAdButton = rental.gameObject;
-        select.adButtonText = B.LangText("Rental Ad Text", rental.transform, "Rent an item!", "租借物品！", "租借物品！", "¡Alquila un objeto!", "استأجر غرضا!").text;
+        select.adButtonText = Builder.LangText("Rental Ad Text", rental.transform, "Rent an item!", "租借物品！", "租借物品！", "¡Alquila un objeto!", "استأجر غرضا!").text;
     }
 
     static GameObject Arrow(string name, Transform parent, float x, float y, Vector3 direction, UnityAction onClick)
     {
-        Button arrow = B.At(B.Button(name, parent), x, y, 120f, 120f);
+        Button arrow = Builder.At(Builder.Button(name, parent), x, y, 120f, 120f);
         arrow.onClick.AddListener(onClick);
-        PlatformArrowAnimator animator = B.Add<PlatformArrowAnimator>(arrow.gameObject);
+        PlatformArrowAnimator animator = Builder.Add<PlatformArrowAnimator>(arrow.gameObject);
         animator.direction = direction;
         animator.animationDistance = 20f;
         animator.timing = 0.6f;
@@ -126,7 +125,7 @@ public static class CharacterSelectScene
         select.accessoriesTab = Tab("Accessories Tab", ui, 2, 0f, "Accessories");
         select.accessoriesButtonRect = select.accessoriesTab.rectTransform;
 
-        NewItemsTracker tracker = B.Add<NewItemsTracker>(B.UI("New Items Tracker", ui));
+        NewItemsTracker tracker = Builder.Add<NewItemsTracker>(Builder.UI("New Items Tracker", ui));
         tracker.musicTab = NewMarker(select.musicTab.transform);
         tracker.skins = NewMarker(select.skinsTab.transform);
         tracker.accessories = NewMarker(select.accessoriesTab.transform);
@@ -137,14 +136,14 @@ public static class CharacterSelectScene
 
     static AnimatedUIMovement Tab(string name, Transform ui, int state, float y, string label)
     {
-        Button tab = B.At(B.Button(name, ui, () => CharacterSelect.instance.OnTabSelected(state), label), 440f, y, 160f, 160f);
-        return B.Movement(tab.gameObject, new Vector2(400f, 0f));
+        Button tab = Builder.At(Builder.Button(name, ui, () => CharacterSelect.instance.OnTabSelected(state), label), 440f, y, 160f, 160f);
+        return Builder.Movement(tab.gameObject, new Vector2(400f, 0f));
     }
 
     static Image NewMarker(Transform parent, string name = "New")
     {
-        Image marker = B.At(B.Image(name, parent, false), 60f, 60f, 60f, 60f);
-        B.Text(name + " Text", marker.transform, "!");
+        Image marker = Builder.At(Builder.Image(name, parent, false), 60f, 60f, 60f, 60f);
+        Builder.Text(name + " Text", marker.transform, "!");
         return marker;
     }
 
@@ -155,26 +154,26 @@ public static class CharacterSelectScene
     /// </summary>
     static void Popups(CharacterSelect select, Transform ui)
     {
-        select.customizeScrim = B.Image("Customize Scrim", ui, false).gameObject;
-        select.generalPopupCloseButton = B.At(B.Button("Close Popup", select.customizeScrim.transform, select.OnClosePopup, "Close"), 400f, 300f, 140f, 140f);
+        select.customizeScrim = Builder.Image("Customize Scrim", ui, false).gameObject;
+        select.generalPopupCloseButton = Builder.At(Builder.Button("Close Popup", select.customizeScrim.transform, select.OnClosePopup, "Close"), 400f, 300f, 140f, 140f);
         select.accessoriesCloseButton = (RectTransform)select.generalPopupCloseButton.transform;
 
-        GameObject customize = B.At(B.Image("Customize Popup", ui), 0f, -560f, 1080f, 800f).gameObject;
-        select.customizePopup = B.Movement(customize, new Vector2(0f, -1200f));
-        LanguageText customizeTitle = B.At(B.LangText("Customize Title", customize.transform, "Customize", "自定义", "自訂", "Personalizar", "تخصيص"), 0f, 340f, 900f, 80f);
-        select.themeSelectParent = B.At(B.Add<ToggleGroup>(B.UI("Themes", customize.transform)), 0f, 240f, 1000f, 120f).transform;
-        ScrollRect scroll = B.At(B.Add<ScrollRect>(B.UI("Item Scroll", customize.transform)), 0f, -60f, 1000f, 480f);
+        GameObject customize = Builder.At(Builder.Image("Customize Popup", ui), 0f, -560f, 1080f, 800f).gameObject;
+        select.customizePopup = Builder.Movement(customize, new Vector2(0f, -1200f));
+        LanguageText customizeTitle = Builder.At(Builder.LangText("Customize Title", customize.transform, "Customize", "自定义", "自訂", "Personalizar", "تخصيص"), 0f, 340f, 900f, 80f);
+        select.themeSelectParent = Builder.At(Builder.Add<ToggleGroup>(Builder.UI("Themes", customize.transform)), 0f, 240f, 1000f, 120f).transform;
+        ScrollRect scroll = Builder.At(Builder.Add<ScrollRect>(Builder.UI("Item Scroll", customize.transform)), 0f, -60f, 1000f, 480f);
         select.itemSelectScroll = scroll;
-        select.itemSelectScrollBar = B.Add<Scrollbar>("Item Scroll Bar", scroll.transform);
+        select.itemSelectScrollBar = Builder.Add<Scrollbar>("Item Scroll Bar", scroll.transform);
         scroll.verticalScrollbar = select.itemSelectScrollBar;
-        GameObject items = B.UI("Items", scroll.transform);
-        B.Add<GridLayoutGroup>(items);
-        select.itemSelectParent = B.Add<ToggleGroup>(items).transform;
+        GameObject items = Builder.UI("Items", scroll.transform);
+        Builder.Add<GridLayoutGroup>(items);
+        select.itemSelectParent = Builder.Add<ToggleGroup>(items).transform;
 
-        GameObject tracks = B.At(B.Image("Track Popup", ui), 0f, -560f, 1080f, 800f).gameObject;
-        select.trackPopup = B.Movement(tracks, new Vector2(0f, -1200f));
-        LanguageText trackTitle = B.At(B.LangText("Track Title", tracks.transform, "Music", "音乐", "音樂", "Música", "موسيقى"), 0f, 340f, 900f, 80f);
-        select.trackSelectParent = B.At(B.Add<ToggleGroup>(B.UI("Tracks", tracks.transform)), 0f, -40f, 1000f, 600f).transform;
+        GameObject tracks = Builder.At(Builder.Image("Track Popup", ui), 0f, -560f, 1080f, 800f).gameObject;
+        select.trackPopup = Builder.Movement(tracks, new Vector2(0f, -1200f));
+        LanguageText trackTitle = Builder.At(Builder.LangText("Track Title", tracks.transform, "Music", "音乐", "音樂", "Música", "موسيقى"), 0f, 340f, 900f, 80f);
+        select.trackSelectParent = Builder.At(Builder.Add<ToggleGroup>(Builder.UI("Tracks", tracks.transform)), 0f, -40f, 1000f, 600f).transform;
 
         // Indexed by CustomSelectState (Track, Skins, Accessory): skins and accessories share the customise popup.
         select.titleTexts = new List<LanguageText> { trackTitle, customizeTitle, customizeTitle };
@@ -193,19 +192,19 @@ public static class CharacterSelectScene
 
     static ThemeSelect Theme(RewardTheme theme, params string[] names)
     {
-        return new ThemeSelect { theme = theme, themeName = B.L(names), selected = B.Blank<Sprite>(names[0] + " On"), unselected = B.Blank<Sprite>(names[0] + " Off") };
+        return new ThemeSelect { theme = theme, themeName = Builder.PerLanguage(names), selected = Builder.Blank<Sprite>(names[0] + " On"), unselected = Builder.Blank<Sprite>(names[0] + " Off") };
     }
 
     /// <summary>The theme button prefab "Theme Button": a Toggle (→ OnValueChanged) with its icon and "New" marker.</summary>
     static ThemeButtonPrefab ThemeButton()
     {
-        GameObject go = B.Prefab("Theme Button", false, true);
-        ThemeButtonPrefab button = B.Add<ThemeButtonPrefab>(go);
+        GameObject go = Builder.Prefab("Theme Button", false, true);
+        ThemeButtonPrefab button = Builder.Add<ThemeButtonPrefab>(go);
         button.rectTransform = (RectTransform)go.transform;
-        button.layoutElement = B.Add<LayoutElement>(go);
+        button.layoutElement = Builder.Add<LayoutElement>(go);
         button.layoutElement.preferredHeight = 120f;
-        button.icon = B.Image("Theme Icon", go.transform);
-        button.toggle = B.Add<Toggle>(go);
+        button.icon = Builder.Image("Theme Icon", go.transform);
+        button.toggle = Builder.Add<Toggle>(go);
         button.toggle.targetGraphic = button.icon;
         button.toggle.onValueChanged.AddListener(Relay<ThemeButtonPrefab>(button, ThemeChanged));
         button.newIndicator = NewMarker(go.transform);
@@ -219,19 +218,19 @@ public static class CharacterSelectScene
     /// </summary>
     static ItemTogglePrefab ItemToggle()
     {
-        GameObject go = B.Prefab("Item Toggle", false, true);
-        ItemTogglePrefab item = B.Add<ItemTogglePrefab>(go);
+        GameObject go = Builder.Prefab("Item Toggle", false, true);
+        ItemTogglePrefab item = Builder.Add<ItemTogglePrefab>(go);
         item.rectTransform = (RectTransform)go.transform;
-        item.selected = B.Image("Selected", go.transform);
-        item.unselected = B.Image("Unselected", go.transform);
-        item.icon = B.Image("Item Icon", go.transform);
-        item.rarityIndicator = B.Image("Rarity", go.transform);
-        item.rarityIndicatorAnimator = B.Add<Animator>(item.rarityIndicator.gameObject);
+        item.selected = Builder.Image("Selected", go.transform);
+        item.unselected = Builder.Image("Unselected", go.transform);
+        item.icon = Builder.Image("Item Icon", go.transform);
+        item.rarityIndicator = Builder.Image("Rarity", go.transform);
+        item.rarityIndicatorAnimator = Builder.Add<Animator>(item.rarityIndicator.gameObject);
         item.newIndicator = NewMarker(go.transform);
-        item.toggle = B.Add<Toggle>(go);
+        item.toggle = Builder.Add<Toggle>(go);
         item.toggle.targetGraphic = item.selected;
         item.toggle.onValueChanged.AddListener(Relay<ItemTogglePrefab>(item, ItemChanged));
-        Button locked = B.Button("Locked", go.transform, null);
+        Button locked = Builder.Button("Locked", go.transform, null);
         locked.onClick.AddListener(item.OnPurchase);
         item.locked = locked.image;
         return item;
@@ -266,20 +265,20 @@ public static class CharacterSelectScene
     /// </summary>
     static void Purchase(Transform ui)
     {
-        GameObject root = B.UI("Purchase Popup", ui);
-        PurchasePopup popup = B.Add<PurchasePopup>(root);
+        GameObject root = Builder.UI("Purchase Popup", ui);
+        PurchasePopup popup = Builder.Add<PurchasePopup>(root);
         popup.masterCanvas = (RectTransform)ui;
-        popup.purchaseScrim = B.Image("Purchase Scrim", root.transform, false).gameObject;
-        popup.purchasePopupGroup = (RectTransform)B.UI("Purchase Popup Group", root.transform, false).transform;
+        popup.purchaseScrim = Builder.Image("Purchase Scrim", root.transform, false).gameObject;
+        popup.purchasePopupGroup = (RectTransform)Builder.UI("Purchase Popup Group", root.transform, false).transform;
         popup.purchasePopupGroup.localPosition = new Vector3(-1840f, 0f, 0f);
         Transform group = popup.purchasePopupGroup;
 
-        popup.itemName = B.At(B.Text("Item Name", group), 0f, 400f, 800f, 100f);
-        popup.icon = B.At(B.Image("Item Icon", group), 0f, 150f, 300f, 300f);
-        popup.itemRarity = B.At(B.Text("Item Rarity", group), 0f, -40f, 600f, 80f);
-        popup.closeButton = B.At(B.Button("Purchase Close", group, popup.Hide, "Close"), 400f, 450f, 120f, 120f);
+        popup.itemName = Builder.At(Builder.Text("Item Name", group), 0f, 400f, 800f, 100f);
+        popup.icon = Builder.At(Builder.Image("Item Icon", group), 0f, 150f, 300f, 300f);
+        popup.itemRarity = Builder.At(Builder.Text("Item Rarity", group), 0f, -40f, 600f, 80f);
+        popup.closeButton = Builder.At(Builder.Button("Purchase Close", group, popup.Hide, "Close"), 400f, 450f, 120f, 120f);
 
-        popup.virtualParent = B.UI("Virtual", group);
+        popup.virtualParent = Builder.UI("Virtual", group);
         string[] colours = { "Green", "Yellow", "Red" };
         popup.costBoxes = new GameObject[3];
         popup.ownedColorText = new Text[3];
@@ -288,30 +287,30 @@ public static class CharacterSelectScene
         popup.universalElements = new List<PurchasePopup.UniversalElementList>();
         for (int i = 0; i < 3; i++)
         {
-            GameObject box = B.At(B.Image(colours[i] + " Cost", popup.virtualParent.transform), (i - 1) * 320f, -150f, 300f, 120f).gameObject;
+            GameObject box = Builder.At(Builder.Image(colours[i] + " Cost", popup.virtualParent.transform), (i - 1) * 320f, -150f, 300f, 120f).gameObject;
             popup.costBoxes[i] = box;
-            popup.ownedColorText[i] = B.Text(colours[i] + " Owned", box.transform);
-            popup.costColorText[i] = B.Text(colours[i] + " Price", box.transform);
-            Image universalIcon = B.Image(colours[i] + " Universal Icon", box.transform);
-            popup.ownedUniversalText[i] = B.Text(colours[i] + " Universal", box.transform);
-            popup.universalElements.Add(new PurchasePopup.UniversalElementList { elementList = B.List(universalIcon.gameObject, popup.ownedUniversalText[i].gameObject) });
+            popup.ownedColorText[i] = Builder.Text(colours[i] + " Owned", box.transform);
+            popup.costColorText[i] = Builder.Text(colours[i] + " Price", box.transform);
+            Image universalIcon = Builder.Image(colours[i] + " Universal Icon", box.transform);
+            popup.ownedUniversalText[i] = Builder.Text(colours[i] + " Universal", box.transform);
+            popup.universalElements.Add(new PurchasePopup.UniversalElementList { elementList = Builder.List(universalIcon.gameObject, popup.ownedUniversalText[i].gameObject) });
         }
-        popup.purchaseButton = B.At(B.Button("Purchase Button", popup.virtualParent.transform, popup.Purchase), 0f, -350f, 500f, 160f);
+        popup.purchaseButton = Builder.At(Builder.Button("Purchase Button", popup.virtualParent.transform, popup.Purchase), 0f, -350f, 500f, 160f);
         popup.purchaseButtonText = new List<LanguageText>
         {
-            B.LangText("Get Coins Text", popup.purchaseButton.transform, "Get more coins", "获取更多金币", "獲取更多金幣", "Consigue monedas", "احصل على عملات"),
-            B.LangText("Buy Text", popup.purchaseButton.transform, "Buy", "购买", "購買", "Comprar", "اشتر"),
+            Builder.LangText("Get Coins Text", popup.purchaseButton.transform, "Get more coins", "获取更多金币", "獲取更多金幣", "Consigue monedas", "احصل على عملات"),
+            Builder.LangText("Buy Text", popup.purchaseButton.transform, "Buy", "购买", "購買", "Comprar", "اشتر"),
         };
-        popup.purchaseShopIcon = B.Image("Purchase Shop Icon", popup.purchaseButton.transform, false);
+        popup.purchaseShopIcon = Builder.Image("Purchase Shop Icon", popup.purchaseButton.transform, false);
 
-        popup.premiumParent = B.UI("Premium", group, false);
-        popup.itemDescriptionText = B.At(B.Text("Item Description", popup.premiumParent.transform), 0f, -150f, 800f, 100f);
-        Button gentleman = B.At(B.Button("Gentleman Purchase", popup.premiumParent.transform, null, "$2.99"), 0f, -350f, 500f, 160f);
-        PurchaseHandler purchases = B.Add<PurchaseHandler>(gentleman.gameObject);
+        popup.premiumParent = Builder.UI("Premium", group, false);
+        popup.itemDescriptionText = Builder.At(Builder.Text("Item Description", popup.premiumParent.transform), 0f, -150f, 800f, 100f);
+        Button gentleman = Builder.At(Builder.Button("Gentleman Purchase", popup.premiumParent.transform, null, "$2.99"), 0f, -350f, 500f, 160f);
+        PurchaseHandler purchases = Builder.Add<PurchaseHandler>(gentleman.gameObject);
         purchases.gentleman = Catalogue.Gentleman;
         purchases.welcomeBundle = Catalogue.WelcomeBundle;
         gentleman.onClick.AddListener(purchases.OnPurchaseInitiated);
-        popup.gentlemanButton = B.Add<IAPButton>(gentleman.gameObject);
+        popup.gentlemanButton = Builder.Add<IAPButton>(gentleman.gameObject);
         popup.gentlemanButton.productId = "gentleman";
         popup.gentlemanButton.onPurchaseComplete.AddListener(purchases.OnGentlemanPurchaseComplete);
         popup.gentlemanButton.onPurchaseFailed.AddListener(purchases.OnAnyPurchaseFailed);

@@ -4,11 +4,10 @@ using Kino;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using B = Build;
 
 /// <summary>
 /// Builders of the pieces several scenes hold (Main, Tutorial, Pinball, CharacterSelect, Credits).
-/// Call them inside a Build.Scene builder; each makes its own root objects, so the order of the calls
+/// Call them inside a Builder.Scene builder; each makes its own root objects, so the order of the calls
 /// is the scene's script execution order. World units follow the game: one lane is 3 units
 /// (ObstacleManager.LANE_HEIGHT), the player climbs at up to 3 × 2.25 units a second, steers within
 /// ±xBound = 3.5, and the game cameras look along +z at the z = 0 play plane from about 15 units
@@ -27,7 +26,7 @@ public static class Common
     /// The shared material assets that ColorManager tints and the obstacle prefabs render with
     /// (one set for the whole program, as project assets are; made again after Engine.Reset).
     /// </summary>
-    public static class Mats
+    public static class SharedMaterials
     {
         static Material obstacleMain, obstacleSecondary, obstacleTertiary, battery, darkBattery, background, circuit, coin, universalCoin, arrowOn, arrowOff, gateOn, gateOff, player;
 
@@ -50,7 +49,7 @@ public static class Common
         {
             if (material == null)
             {
-                material = B.Blank<Material>(name);
+                material = Builder.Blank<Material>(name);
                 material.color = color;
             }
             return material;
@@ -69,7 +68,7 @@ public static class Common
     public static CameraMovement Stage(bool tintMainCamera)
     {
         CameraMovement cameras = Cameras();
-        B.Add<RhythmManager>("Rhythm Manager");
+        Builder.Add<RhythmManager>("Rhythm Manager");
         Colors(tintMainCamera ? new[] { cameras.GetComponent<Camera>(), cameras.backgroundCamera } : new[] { cameras.backgroundCamera });
         return cameras;
     }
@@ -85,7 +84,7 @@ public static class Common
     {
         // Reference views: positions are offsets from the player's height (CameraMovement adds
         // the player's y), looking along +z at the play plane.
-        GameObject positions = B.Obj("Camera Positions");
+        GameObject positions = Builder.Obj("Camera Positions");
         Camera startCamera = Cam("Start Camera", positions.transform, new Vector3(0f, 1.5f, -8f), new Vector3(5f, 0f, 0f), 50f, false);
         Camera[] gameCameras =
         {
@@ -99,14 +98,14 @@ public static class Common
             Cam("Boost Camera 1", positions.transform, new Vector3(-3f, 2f, -17f), new Vector3(0f, 10f, 0f), 65f, false),
         };
 
-        GameObject mainObject = B.Obj("Main Camera");
+        GameObject mainObject = Builder.Obj("Main Camera");
         mainObject.tag = "MainCamera";
         mainObject.transform.position = gameCameras[0].transform.position;
-        Camera main = B.Add<Camera>(mainObject);
+        Camera main = Builder.Add<Camera>(mainObject);
         main.fieldOfView = gameCameras[0].fieldOfView;
-        AnalogGlitch analog = B.Add<AnalogGlitch>(mainObject);
-        DigitalGlitch digital = B.Add<DigitalGlitch>(mainObject);
-        CameraMovement movement = B.Add<CameraMovement>(mainObject);
+        AnalogGlitch analog = Builder.Add<AnalogGlitch>(mainObject);
+        DigitalGlitch digital = Builder.Add<DigitalGlitch>(mainObject);
+        CameraMovement movement = Builder.Add<CameraMovement>(mainObject);
 
         movement.startCamera = startCamera;
         movement.gameCameras = gameCameras;
@@ -115,30 +114,30 @@ public static class Common
         movement.digitalEffect = digital;
 
         // Effects ride on the main camera.
-        movement.persistentParticleParent = B.Obj("Persistent Particles", mainObject.transform);
+        movement.persistentParticleParent = Builder.Obj("Persistent Particles", mainObject.transform);
         movement.persistentParticleParent.transform.localPosition = new Vector3(0f, 0f, 10f);
         movement.portalEffect = Particles("Portal Effect", mainObject.transform, new Vector3(0f, 0f, 5f));
         movement.confettiEffect = Particles("Confetti", mainObject.transform, new Vector3(0f, 6f, 10f));
         movement.boostParticles = Particles("Boost Particles", mainObject.transform, new Vector3(0f, 0f, 8f));
         movement.coinParticles = Particles("Coin Particles", mainObject.transform, new Vector3(0f, -4f, 8f));
         movement.coinConversionParticles = Particles("Coin Conversion Particles", mainObject.transform, new Vector3(0f, 0f, 8f));
-        movement.greenCoins = new[] { B.Obj("Green Coin", movement.coinConversionParticles.transform) };
-        movement.yellowCoins = new[] { B.Obj("Yellow Coin", movement.coinConversionParticles.transform) };
-        movement.redCoins = new[] { B.Obj("Red Coin", movement.coinConversionParticles.transform) };
+        movement.greenCoins = new[] { Builder.Obj("Green Coin", movement.coinConversionParticles.transform) };
+        movement.yellowCoins = new[] { Builder.Obj("Yellow Coin", movement.coinConversionParticles.transform) };
+        movement.redCoins = new[] { Builder.Obj("Red Coin", movement.coinConversionParticles.transform) };
 
         // Background stage, aside from the play plane; CameraTo keeps this camera's local y at 0.
-        GameObject stage = B.Obj("Background Stage");
+        GameObject stage = Builder.Obj("Background Stage");
         stage.transform.position = new Vector3(1000f, 0f, 0f);
         movement.backgroundCamera = Cam("Background Camera", stage.transform, new Vector3(0f, 0f, -15f), Vector3.zero, 60f, true);
-        GameObject backdrop = B.Obj("Circuit Backdrop", stage.transform);
+        GameObject backdrop = Builder.Obj("Circuit Backdrop", stage.transform);
         backdrop.transform.localPosition = new Vector3(0f, 0f, 20f);
         backdrop.transform.localScale = new Vector3(40f, 80f, 1f);
-        B.Add<MeshRenderer>(backdrop).sharedMaterial = Mats.Circuit;
+        Builder.Add<MeshRenderer>(backdrop).sharedMaterial = SharedMaterials.Circuit;
 
         // The UI canvases render through this camera (Screen Space - Camera).
-        GameObject canvasCameraObject = B.Obj("Canvas Camera");
+        GameObject canvasCameraObject = Builder.Obj("Canvas Camera");
         canvasCameraObject.transform.position = new Vector3(-1000f, 0f, -10f);
-        movement.canvasCamera = B.Add<Camera>(canvasCameraObject);
+        movement.canvasCamera = Builder.Add<Camera>(canvasCameraObject);
         movement.canvasCamera.fieldOfView = 60f;
 
         return movement;
@@ -147,10 +146,10 @@ public static class Common
     /// <summary>A camera object; enabled=false makes it a view marker (a reference camera).</summary>
     public static Camera Cam(string name, Transform parent, Vector3 localPosition, Vector3 localEuler, float fieldOfView, bool enabled)
     {
-        GameObject go = B.Obj(name, parent);
+        GameObject go = Builder.Obj(name, parent);
         go.transform.localPosition = localPosition;
         go.transform.localEulerAngles = localEuler;
-        Camera camera = B.Add<Camera>(go);
+        Camera camera = Builder.Add<Camera>(go);
         camera.fieldOfView = fieldOfView;
         camera.enabled = enabled;
         return camera;
@@ -159,12 +158,12 @@ public static class Common
     /// <summary>A ParticleSystem (with its ParticleSystemRenderer) on a child object.</summary>
     public static ParticleSystem Particles(string name, Transform parent, Vector3 localPosition = default(Vector3), bool active = true)
     {
-        GameObject go = B.Obj(name, parent, active);
+        GameObject go = Builder.Obj(name, parent, active);
         go.transform.localPosition = localPosition;
-        ParticleSystem system = B.Add<ParticleSystem>(go);
+        ParticleSystem system = Builder.Add<ParticleSystem>(go);
         if (go.GetComponent<ParticleSystemRenderer>() == null)
         {
-            B.Add<ParticleSystemRenderer>(go);
+            Builder.Add<ParticleSystemRenderer>(go);
         }
         return system;
     }
@@ -174,23 +173,23 @@ public static class Common
     // ------------------------------------------------------------------------------------------
 
     /// <summary>
-    /// "Color Manager" with the battery colours, the shared materials (Mats), the given background
+    /// "Color Manager" with the battery colours, the shared materials (SharedMaterials), the given background
     /// cameras it tints (null: none), the fogs and one rarity colour per RewardTier (Free..Premium).
     /// </summary>
     public static ColorManager Colors(Camera[] cameraBG)
     {
-        ColorManager colors = B.Add<ColorManager>("Color Manager");
+        ColorManager colors = Builder.Add<ColorManager>("Color Manager");
         colors.postiveBattery = new Color(0.1921569f, 0.7843137f, 0f);
         colors.neutralBattery = new Color(0.9960784f, 0.7803922f, 0.01960784f);
         colors.negativeBattery = new Color(0.9294118f, 0f, 0.007843138f);
-        colors.batteryMaterials = new[] { Mats.Battery };
-        colors.darkBatteryMaterials = new[] { Mats.DarkBattery };
+        colors.batteryMaterials = new[] { SharedMaterials.Battery };
+        colors.darkBatteryMaterials = new[] { SharedMaterials.DarkBattery };
         colors.cameraBG = cameraBG ?? colors.cameraBG;
-        colors.obstacleMaterialsMain = new[] { Mats.ObstacleMain };
-        colors.obstacleMaterialsSecondary = new[] { Mats.ObstacleSecondary };
-        colors.obstacleMaterialsTertiary = new[] { Mats.ObstacleTertiary };
-        colors.backgroundMaterials = new[] { Mats.Background };
-        colors.circuitMaterial = Mats.Circuit;
+        colors.obstacleMaterialsMain = new[] { SharedMaterials.ObstacleMain };
+        colors.obstacleMaterialsSecondary = new[] { SharedMaterials.ObstacleSecondary };
+        colors.obstacleMaterialsTertiary = new[] { SharedMaterials.ObstacleTertiary };
+        colors.backgroundMaterials = new[] { SharedMaterials.Background };
+        colors.circuitMaterial = SharedMaterials.Circuit;
         colors.gameFog = new FogValues(13f, 18f);
         colors.characterSelectFog = new FogValues(6f, 10f);
         colors.characterSelectZoomedFog = new FogValues(3f, 7f);
@@ -216,7 +215,7 @@ public static class Common
     /// </summary>
     public static T Outline<T>(GameObject target) where T : OutlineAnimation
     {
-        T outline = B.Add<T>(target);
+        T outline = Builder.Add<T>(target);
         outline.outline = target.GetComponent<Graphic>();
         outline.animations = new List<OutlineAnimationValues>
         {
@@ -232,15 +231,15 @@ public static class Common
     /// </summary>
     public static TutorialPointer Pointer(Transform canvas)
     {
-        GameObject root = B.UI("Tutorial Pointer", canvas);
-        GameObject pointerParent = B.UI("Pointer Parent", root.transform);
-        Image pointer = B.Image("Pointer", pointerParent.transform);
-        B.At(pointer, 0f, 0f, 120f, 160f);
-        Image tapDot = B.Image("Tap Dot", pointerParent.transform);
-        B.At(tapDot, 0f, 0f, 60f, 60f);
-        TutorialPointer tutorialPointer = B.Add<TutorialPointer>(root);
-        B.Set(tutorialPointer, "pointer", pointer);
-        B.Set(tutorialPointer, "tapDot", tapDot);
+        GameObject root = Builder.UI("Tutorial Pointer", canvas);
+        GameObject pointerParent = Builder.UI("Pointer Parent", root.transform);
+        Image pointer = Builder.Image("Pointer", pointerParent.transform);
+        Builder.At(pointer, 0f, 0f, 120f, 160f);
+        Image tapDot = Builder.Image("Tap Dot", pointerParent.transform);
+        Builder.At(tapDot, 0f, 0f, 60f, 60f);
+        TutorialPointer tutorialPointer = Builder.Add<TutorialPointer>(root);
+        Builder.Set(tutorialPointer, "pointer", pointer);
+        Builder.Set(tutorialPointer, "tapDot", tapDot);
         return tutorialPointer;
     }
 
@@ -250,9 +249,9 @@ public static class Common
     /// </summary>
     public static CoinCollectionAnimation CoinAnimation(Transform canvas)
     {
-        GameObject root = B.UI("Coin Collection", canvas);
-        CoinCollectionAnimation animation = B.Add<CoinCollectionAnimation>(root);
-        Image coinPrefab = B.Image("Flying Coin", B.Prefab("Flying Coin Holder", false, true).transform);
+        GameObject root = Builder.UI("Coin Collection", canvas);
+        CoinCollectionAnimation animation = Builder.Add<CoinCollectionAnimation>(root);
+        Image coinPrefab = Builder.Image("Flying Coin", Builder.Prefab("Flying Coin Holder", false, true).transform);
         ((RectTransform)coinPrefab.transform).sizeDelta = new Vector2(80f, 80f);
         animation.coinPrefab = coinPrefab;
         if (PersistentUI.instance != null && PersistentUI.instance.universalCurrency != null)
@@ -261,7 +260,7 @@ public static class Common
         }
         else
         {
-            animation.target = B.Rect("Coin Target", root.transform, new Vector2(-440f, 880f), new Vector2(80f, 80f));
+            animation.target = Builder.Rect("Coin Target", root.transform, new Vector2(-440f, 880f), new Vector2(80f, 80f));
         }
         animation.flightTime = 0.5f;
         return animation;
@@ -274,41 +273,41 @@ public static class Common
     /// </summary>
     public static PrizeManager Prize(Transform canvas)
     {
-        GameObject root = B.Rect("Prize Popup", canvas, Vector2.zero, B.ScreenSize).gameObject;
-        CanvasGroup group = B.Add<CanvasGroup>(root);
+        GameObject root = Builder.Rect("Prize Popup", canvas, Vector2.zero, Builder.ScreenSize).gameObject;
+        CanvasGroup group = Builder.Add<CanvasGroup>(root);
         group.alpha = 0f;
         group.interactable = false;
         group.blocksRaycasts = false;
 
-        PrizeManager prize = B.Add<PrizeManager>(root);
+        PrizeManager prize = Builder.Add<PrizeManager>(root);
         prize.canvasGroup = group;
 
-        GameObject model = B.Obj("Character Model Parent", root.transform);
+        GameObject model = Builder.Obj("Character Model Parent", root.transform);
         model.transform.localPosition = new Vector3(0f, 100f, -200f);
         model.transform.localScale = Vector3.one * 150f;
         prize.characterModelParent = model.transform;
 
-        RectTransform spriteParent = B.Rect("Sprite Parent", root.transform, new Vector2(0f, 100f), new Vector2(800f, 800f));
+        RectTransform spriteParent = Builder.Rect("Sprite Parent", root.transform, new Vector2(0f, 100f), new Vector2(800f, 800f));
         prize.spriteParent = spriteParent;
-        prize.spriteIcon = B.At(B.Image("Sprite Icon", spriteParent), 0f, 0f, 400f, 400f);
+        prize.spriteIcon = Builder.At(Builder.Image("Sprite Icon", spriteParent), 0f, 0f, 400f, 400f);
 
-        prize.rewardName = B.At(B.Text("Reward Name", root.transform, ""), 0f, 600f, 900f, 120f);
-        prize.nameBar = B.Movement(B.At(B.Image("Name Bar", root.transform), 0f, 600f, 1080f, 160f).gameObject, new Vector2(-1200f, 0f));
-        prize.leftBorder = B.Movement(B.At(B.Image("Left Border", root.transform), -500f, 100f, 40f, 900f).gameObject, new Vector2(-300f, 0f));
-        prize.rightBorder = B.Movement(B.At(B.Image("Right Border", root.transform), 500f, 100f, 40f, 900f).gameObject, new Vector2(300f, 0f));
+        prize.rewardName = Builder.At(Builder.Text("Reward Name", root.transform, ""), 0f, 600f, 900f, 120f);
+        prize.nameBar = Builder.Movement(Builder.At(Builder.Image("Name Bar", root.transform), 0f, 600f, 1080f, 160f).gameObject, new Vector2(-1200f, 0f));
+        prize.leftBorder = Builder.Movement(Builder.At(Builder.Image("Left Border", root.transform), -500f, 100f, 40f, 900f).gameObject, new Vector2(-300f, 0f));
+        prize.rightBorder = Builder.Movement(Builder.At(Builder.Image("Right Border", root.transform), 500f, 100f, 40f, 900f).gameObject, new Vector2(300f, 0f));
 
-        GameObject extra = B.UI("Extra Text", root.transform);
+        GameObject extra = Builder.UI("Extra Text", root.transform);
         prize.extraTextParent = extra;
-        prize.subText = B.At(B.Text("Sub Text", extra.transform, ""), 0f, -420f, 900f, 100f);
-        prize.flavorText = B.At(B.Text("Flavor Text", extra.transform, ""), 0f, -520f, 900f, 100f);
+        prize.subText = Builder.At(Builder.Text("Sub Text", extra.transform, ""), 0f, -420f, 900f, 100f);
+        prize.flavorText = Builder.At(Builder.Text("Flavor Text", extra.transform, ""), 0f, -520f, 900f, 100f);
 
-        Image duplicate = B.At(B.Image("Duplicate", root.transform), 0f, -300f, 500f, 100f);
-        B.Text("Duplicate Text", duplicate.transform, "Duplicate!");
-        prize.duplicateText = B.Movement(duplicate.gameObject, new Vector2(0f, -1200f));
-        prize.coin = B.Movement(B.At(B.Image("Duplicate Coin", root.transform), -100f, -380f, 80f, 80f).gameObject, new Vector2(0f, -1200f));
-        Image plus = B.At(B.Image("Plus", root.transform), 60f, -380f, 200f, 80f);
-        B.Text("Plus Text", plus.transform, "+");
-        prize.plusText = B.Movement(plus.gameObject, new Vector2(0f, -1200f));
+        Image duplicate = Builder.At(Builder.Image("Duplicate", root.transform), 0f, -300f, 500f, 100f);
+        Builder.Text("Duplicate Text", duplicate.transform, "Duplicate!");
+        prize.duplicateText = Builder.Movement(duplicate.gameObject, new Vector2(0f, -1200f));
+        prize.coin = Builder.Movement(Builder.At(Builder.Image("Duplicate Coin", root.transform), -100f, -380f, 80f, 80f).gameObject, new Vector2(0f, -1200f));
+        Image plus = Builder.At(Builder.Image("Plus", root.transform), 60f, -380f, 200f, 80f);
+        Builder.Text("Plus Text", plus.transform, "+");
+        prize.plusText = Builder.Movement(plus.gameObject, new Vector2(0f, -1200f));
 
         prize.buttons = new List<Button>();
         prize.buttonAnimations = new List<OutlineAnimation>();
@@ -316,20 +315,20 @@ public static class Common
         for (int i = 0; i < 3; i++)
         {
             float x = (i - 1) * 340f;
-            Image outline = B.At(B.Image("Prize Button Outline " + i, root.transform), x, -720f, 320f, 140f);
+            Image outline = Builder.At(Builder.Image("Prize Button Outline " + i, root.transform), x, -720f, 320f, 140f);
             prize.buttonAnimations.Add(Outline<OutlineAnimation>(outline.gameObject));
-            Button button = B.At(B.Button("Prize Button " + i, root.transform), x, -720f, 300f, 120f);
+            Button button = Builder.At(Builder.Button("Prize Button " + i, root.transform), x, -720f, 300f, 120f);
             prize.buttons.Add(button);
-            prize.buttonTexts.Add(B.Text("Prize Button " + i + " Text", button.transform, ""));
+            prize.buttonTexts.Add(Builder.Text("Prize Button " + i + " Text", button.transform, ""));
         }
-        prize.trackSprite = B.Blank<Sprite>("Track Icon");
+        prize.trackSprite = Builder.Blank<Sprite>("Track Icon");
 
-        GameObject levelPanel = B.UI("Level Panel", root.transform, false);
+        GameObject levelPanel = Builder.UI("Level Panel", root.transform, false);
         prize.levelPanel = levelPanel;
-        prize.levelMeter = B.At(B.Image("Level Meter", levelPanel.transform), 0f, 800f, 700f, 40f);
-        prize.levelText = B.LangText("Level Text", levelPanel.transform, "Level ", "等级 ", "等級 ", "Nivel ", "المستوى ");
-        B.At(prize.levelText, -300f, 860f, 300f, 60f);
-        prize.expPercentage = B.At(B.Text("Level Exp", levelPanel.transform, ""), 300f, 860f, 300f, 60f);
+        prize.levelMeter = Builder.At(Builder.Image("Level Meter", levelPanel.transform), 0f, 800f, 700f, 40f);
+        prize.levelText = Builder.LangText("Level Text", levelPanel.transform, "Level ", "等级 ", "等級 ", "Nivel ", "المستوى ");
+        Builder.At(prize.levelText, -300f, 860f, 300f, 60f);
+        prize.expPercentage = Builder.At(Builder.Text("Level Exp", levelPanel.transform, ""), 300f, 860f, 300f, 60f);
 
         prize.currentRewards = new List<RewardObject>();
         return prize;
@@ -344,39 +343,39 @@ public static class Common
     /// </summary>
     public static GameOverScreen GameOver(Transform canvas, Player player, StartScreen start)
     {
-        GameObject root = B.UI("Game Over Screen", canvas);
-        GameOverScreen screen = B.Add<GameOverScreen>(root);
+        GameObject root = Builder.UI("Game Over Screen", canvas);
+        GameOverScreen screen = Builder.Add<GameOverScreen>(root);
 
-        CanvasGroup continueGroup = B.Group("Continue Ad Group", root.transform, 0f);
+        CanvasGroup continueGroup = Builder.Group("Continue Ad Group", root.transform, 0f);
         screen.continueAdGroup = continueGroup;
-        screen.continueText = B.At(B.Text("Continue Text", continueGroup.transform, "Continue?"), 0f, 300f, 800f, 120f);
-        B.At(B.Button("Watch Ad", continueGroup.transform, screen.WatchContinueAd, "Watch ad to revive"), 0f, 0f, 600f, 160f);
-        B.At(B.Button("No Thanks", continueGroup.transform, screen.DeclineContinueAd, "No thanks"), 0f, -250f, 400f, 120f);
+        screen.continueText = Builder.At(Builder.Text("Continue Text", continueGroup.transform, "Continue?"), 0f, 300f, 800f, 120f);
+        Builder.At(Builder.Button("Watch Ad", continueGroup.transform, screen.WatchContinueAd, "Watch ad to revive"), 0f, 0f, 600f, 160f);
+        Builder.At(Builder.Button("No Thanks", continueGroup.transform, screen.DeclineContinueAd, "No thanks"), 0f, -250f, 400f, 120f);
 
-        CanvasGroup gameOverCanvas = B.Group("Game Over Canvas", root.transform, 0f);
+        CanvasGroup gameOverCanvas = Builder.Group("Game Over Canvas", root.transform, 0f);
         screen.gameOverCanvas = gameOverCanvas;
 
-        CanvasGroup baseGroup = B.Group("Base Game Over Group", gameOverCanvas.transform, 0f);
+        CanvasGroup baseGroup = Builder.Group("Base Game Over Group", gameOverCanvas.transform, 0f);
         screen.baseGameOverGroup = baseGroup;
-        B.At(B.Text("Game Over Title", baseGroup.transform, "GAME OVER"), 0f, 500f, 800f, 160f);
-        screen.restartButton = B.At(B.Button("Restart", baseGroup.transform, player.RestartGame, "Play again"), 0f, -300f, 500f, 160f);
-        B.At(B.Button("Invite", baseGroup.transform, screen.FacebookButton, "Invite friends"), 0f, -520f, 400f, 120f);
+        Builder.At(Builder.Text("Game Over Title", baseGroup.transform, "GAME OVER"), 0f, 500f, 800f, 160f);
+        screen.restartButton = Builder.At(Builder.Button("Restart", baseGroup.transform, player.RestartGame, "Play again"), 0f, -300f, 500f, 160f);
+        Builder.At(Builder.Button("Invite", baseGroup.transform, screen.FacebookButton, "Invite friends"), 0f, -520f, 400f, 120f);
 
-        CanvasGroup pinballGroup = B.Group("Pinball Prompt Group", gameOverCanvas.transform, 0f);
+        CanvasGroup pinballGroup = Builder.Group("Pinball Prompt Group", gameOverCanvas.transform, 0f);
         screen.pinballPromptGroup = pinballGroup;
-        Image pinballMask = B.At(B.Image("Pinball Mask", pinballGroup.transform), 0f, 0f, 400f, 400f);
+        Image pinballMask = Builder.At(Builder.Image("Pinball Mask", pinballGroup.transform), 0f, 0f, 400f, 400f);
         screen.pinballMask = pinballMask;
-        Image pinballOutline = B.At(B.Image("Pinball Outline", pinballGroup.transform), 0f, 0f, 420f, 420f);
+        Image pinballOutline = Builder.At(Builder.Image("Pinball Outline", pinballGroup.transform), 0f, 0f, 420f, 420f);
         screen.pinballAnimation = Outline<OutlineAnimation>(pinballOutline.gameObject);
-        screen.pinballIcon = B.At(B.Image("Pinball Icon", pinballGroup.transform), 0f, 0f, 300f, 300f);
-        B.At(B.Button("Play Pinball", pinballGroup.transform, start.PinballScreen, "Open a case!"), 0f, -260f, 500f, 120f);
+        screen.pinballIcon = Builder.At(Builder.Image("Pinball Icon", pinballGroup.transform), 0f, 0f, 300f, 300f);
+        Builder.At(Builder.Button("Play Pinball", pinballGroup.transform, start.PinballScreen, "Open a case!"), 0f, -260f, 500f, 120f);
 
-        Text highScore = B.At(B.Text("New High Score Outline", gameOverCanvas.transform, "NEW HIGH SCORE!", false), 0f, 750f, 800f, 140f);
+        Text highScore = Builder.At(Builder.Text("New High Score Outline", gameOverCanvas.transform, "NEW HIGH SCORE!", false), 0f, 750f, 800f, 140f);
         screen.highScoreAnimation = Outline<OutlineTextAnimation>(highScore.gameObject);
-        screen.highScoreText = B.At(B.Text("New High Score Text", gameOverCanvas.transform, "New best!", false), 0f, 650f, 600f, 100f).gameObject;
+        screen.highScoreText = Builder.At(Builder.Text("New High Score Text", gameOverCanvas.transform, "New best!", false), 0f, 650f, 600f, 100f).gameObject;
 
-        screen.coinRewardMaterial = Mats.Coin;
-        screen.universalCoinMaterial = Mats.UniversalCoin;
+        screen.coinRewardMaterial = SharedMaterials.Coin;
+        screen.universalCoinMaterial = SharedMaterials.UniversalCoin;
         return screen;
     }
 
@@ -391,25 +390,25 @@ public static class Common
     /// </summary>
     public static StartScreen StartScreen(Transform canvas, Player player, LeaderboardUI leaderboard = null, SettingsUI settings = null)
     {
-        GameObject root = B.Rect("Start Screen", canvas, Vector2.zero, B.ScreenSize).gameObject;
-        B.Add<CanvasGroup>(root);
-        StartScreen screen = B.Add<StartScreen>(root);
+        GameObject root = Builder.Rect("Start Screen", canvas, Vector2.zero, Builder.ScreenSize).gameObject;
+        Builder.Add<CanvasGroup>(root);
+        StartScreen screen = Builder.Add<StartScreen>(root);
         screen.player = player;
         screen.leaderboardMenu = leaderboard;
 
-        Button touch = B.At(B.Button("Touch To Start", root.transform, screen.OnStartGame), 0f, 0f, 1080f, 1920f);
+        Button touch = Builder.At(Builder.Button("Touch To Start", root.transform, screen.OnStartGame), 0f, 0f, 1080f, 1920f);
         screen.touchToStart = touch;
-        screen.touchToStartText = B.At(B.LangText("Touch To Start Text", touch.transform, "Touch to start", "触摸开始", "觸摸開始", "Toca para empezar", "المس للبدء"), 0f, -500f, 800f, 120f).text;
+        screen.touchToStartText = Builder.At(Builder.LangText("Touch To Start Text", touch.transform, "Touch to start", "触摸开始", "觸摸開始", "Toca para empezar", "المس للبدء"), 0f, -500f, 800f, 120f).text;
 
-        Image customizeOutline = B.At(B.Image("Customize Outline", root.transform), -350f, -750f, 240f, 240f);
+        Image customizeOutline = Builder.At(Builder.Image("Customize Outline", root.transform), -350f, -750f, 240f, 240f);
         screen.customizeAnimation = Outline<OutlineAnimation>(customizeOutline.gameObject);
-        screen.customizeButton = B.At(B.Button("Customize", root.transform, screen.CharacterSelectScreen, "Customize"), -350f, -750f, 220f, 220f);
-        Image pinballOutline = B.At(B.Image("Pinball Outline", root.transform), 350f, -750f, 240f, 240f);
+        screen.customizeButton = Builder.At(Builder.Button("Customize", root.transform, screen.CharacterSelectScreen, "Customize"), -350f, -750f, 220f, 220f);
+        Image pinballOutline = Builder.At(Builder.Image("Pinball Outline", root.transform), 350f, -750f, 240f, 240f);
         screen.pinballAnimation = Outline<OutlineAnimation>(pinballOutline.gameObject);
-        screen.pinballButton = B.At(B.Button("Pinball", root.transform, screen.PinballScreen, "Pinball"), 350f, -750f, 220f, 220f);
+        screen.pinballButton = Builder.At(Builder.Button("Pinball", root.transform, screen.PinballScreen, "Pinball"), 350f, -750f, 220f, 220f);
 
-        Button toggle = B.At(B.Button("More Buttons", root.transform, screen.ToggleMoreButtons), 440f, 820f, 140f, 140f);
-        screen.moreButtonsToggle = B.Movement(toggle.gameObject, new Vector2(0f, 0f));
+        Button toggle = Builder.At(Builder.Button("More Buttons", root.transform, screen.ToggleMoreButtons), 440f, 820f, 140f, 140f);
+        screen.moreButtonsToggle = Builder.Movement(toggle.gameObject, new Vector2(0f, 0f));
         screen.moreButtonsToggle.hidden.localEulerAngles = Vector3.zero;
         screen.moreButtonsToggle.shown.localEulerAngles = new Vector3(0f, 0f, 90f);
         screen.moreButtons = new List<AnimatedUIMovement>();
@@ -423,29 +422,29 @@ public static class Common
         };
         for (int i = 0; i < names.Length; i++)
         {
-            Button button = B.At(B.Button(names[i], root.transform, actions[i], names[i]), 440f, 660f - i * 160f, 140f, 140f);
-            screen.moreButtons.Add(B.Movement(button.gameObject, new Vector2(0f, 820f - (660f - i * 160f))));
+            Button button = Builder.At(Builder.Button(names[i], root.transform, actions[i], names[i]), 440f, 660f - i * 160f, 140f, 140f);
+            screen.moreButtons.Add(Builder.Movement(button.gameObject, new Vector2(0f, 820f - (660f - i * 160f))));
         }
 
-        Button wheel = B.At(B.Button("Wheel Spin Ad", root.transform, screen.WatchCoinAd), -400f, 500f, 200f, 200f);
+        Button wheel = Builder.At(Builder.Button("Wheel Spin Ad", root.transform, screen.WatchCoinAd), -400f, 500f, 200f, 200f);
         screen.wheelSpinAd = wheel.gameObject;
         // Both strings sit on one Text: StartScreen enables the LanguageText whose string shows.
-        LanguageText spinText = B.LangText("Wheel Spin Text", wheel.transform, "Free spin!", "免费转盘!", "免費轉盤!", "¡Giro gratis!", "دورة مجانية!");
+        LanguageText spinText = Builder.LangText("Wheel Spin Text", wheel.transform, "Free spin!", "免费转盘!", "免費轉盤!", "¡Giro gratis!", "دورة مجانية!");
         screen.wheelSpinText = new List<LanguageText> { spinText, SecondString(spinText, "No ad available", "没有广告", "沒有廣告", "No hay anuncio", "لا يوجد إعلان") };
 
-        Button reminder = B.At(B.Button("Coin Reminder", root.transform, screen.ToggleCoinReminder), 100f, 300f, 500f, 120f);
+        Button reminder = Builder.At(Builder.Button("Coin Reminder", root.transform, screen.ToggleCoinReminder), 100f, 300f, 500f, 120f);
         screen.coinReminderPanel = (RectTransform)reminder.transform;
-        screen.coinReminderIcon = B.At(B.Image("Coin Reminder Icon", reminder.transform), -200f, 0f, 80f, 80f);
-        screen.coinReminderText = B.At(B.Text("Coin Reminder Text", reminder.transform, ""), 40f, 0f, 400f, 100f);
-        GameObject strings = B.UI("Coin Reminder Strings", root.transform, false);
+        screen.coinReminderIcon = Builder.At(Builder.Image("Coin Reminder Icon", reminder.transform), -200f, 0f, 80f, 80f);
+        screen.coinReminderText = Builder.At(Builder.Text("Coin Reminder Text", reminder.transform, ""), 40f, 0f, 400f, 100f);
+        GameObject strings = Builder.UI("Coin Reminder Strings", root.transform, false);
         screen.coinReminderString = new List<LanguageText>
         {
-            B.LangText("Green Reminder", strings.transform, "% battery: green coins today", "% 电量：今天是绿色金币", "% 電量：今天是綠色金幣", "% de batería: monedas verdes hoy", "% بطارية: عملات خضراء اليوم"),
-            B.LangText("Yellow Reminder", strings.transform, "% battery: yellow coins today", "% 电量：今天是黄色金币", "% 電量：今天是黃色金幣", "% de batería: monedas amarillas hoy", "% بطارية: عملات صفراء اليوم"),
-            B.LangText("Red Reminder", strings.transform, "% battery: red coins today", "% 电量：今天是红色金币", "% 電量：今天是紅色金幣", "% de batería: monedas rojas hoy", "% بطارية: عملات حمراء اليوم"),
+            Builder.LangText("Green Reminder", strings.transform, "% battery: green coins today", "% 电量：今天是绿色金币", "% 電量：今天是綠色金幣", "% de batería: monedas verdes hoy", "% بطارية: عملات خضراء اليوم"),
+            Builder.LangText("Yellow Reminder", strings.transform, "% battery: yellow coins today", "% 电量：今天是黄色金币", "% 電量：今天是黃色金幣", "% de batería: monedas amarillas hoy", "% بطارية: عملات صفراء اليوم"),
+            Builder.LangText("Red Reminder", strings.transform, "% battery: red coins today", "% 电量：今天是红色金币", "% 電量：今天是紅色金幣", "% de batería: monedas rojas hoy", "% بطارية: عملات حمراء اليوم"),
         };
         // Indexed by (int)BatteryState: GreenBattery, YellowBattery, RedBattery.
-        screen.coinReminderSprites = new List<Sprite> { B.Blank<Sprite>("Green Coin"), B.Blank<Sprite>("Yellow Coin"), B.Blank<Sprite>("Red Coin") };
+        screen.coinReminderSprites = new List<Sprite> { Builder.Blank<Sprite>("Green Coin"), Builder.Blank<Sprite>("Yellow Coin"), Builder.Blank<Sprite>("Red Coin") };
         return screen;
     }
 
@@ -455,8 +454,8 @@ public static class Common
     /// </summary>
     public static LanguageText SecondString(LanguageText first, params string[] texts)
     {
-        LanguageText second = B.Add<LanguageText>(first.gameObject);
-        second.languageText = B.L(texts);
+        LanguageText second = Builder.Add<LanguageText>(first.gameObject);
+        second.languageText = Builder.PerLanguage(texts);
         second.text = first.text;
         second.enabled = false;
         return second;
@@ -476,23 +475,23 @@ public static class Common
     /// </summary>
     public static T Player<T>(Transform sharingParent) where T : Player
     {
-        GameObject go = B.Obj("Player");
+        GameObject go = Builder.Obj("Player");
         go.tag = "Player";
         go.transform.position = Vector3.zero;
 
-        Rigidbody body = B.Add<Rigidbody>(go);
+        Rigidbody body = Builder.Add<Rigidbody>(go);
         body.useGravity = false;
         body.isKinematic = false;
 
-        BoxCollider solid = B.Add<BoxCollider>(go);
+        BoxCollider solid = Builder.Add<BoxCollider>(go);
         solid.size = Vector3.one * 0.8f;
-        BoxCollider trigger = B.Add<BoxCollider>(go);
+        BoxCollider trigger = Builder.Add<BoxCollider>(go);
         trigger.size = Vector3.one;
         trigger.isTrigger = true;
 
-        B.Add<MeshRenderer>(go).sharedMaterial = Mats.Player;
+        Builder.Add<MeshRenderer>(go).sharedMaterial = SharedMaterials.Player;
 
-        T player = B.Add<T>(go);
+        T player = Builder.Add<T>(go);
         player.physicsCollider = solid;
         player.triggerCollider = trigger;
         player.xBound = X_BOUND;
@@ -500,15 +499,15 @@ public static class Common
         player.shieldParticles = Particles("Shield Particles", go.transform, Vector3.zero, false);
         player.magnetParticles = Particles("Magnet Particles", go.transform, Vector3.zero, false);
         player.magnetParticles.gameObject.tag = "Magnet";
-        BoxCollider magnetField = B.Add<BoxCollider>(player.magnetParticles.gameObject);
+        BoxCollider magnetField = Builder.Add<BoxCollider>(player.magnetParticles.gameObject);
         magnetField.size = new Vector3(7f, 7f, 2f);
         magnetField.isTrigger = true;
         player.reviveParticles = Particles("Revive Particles", go.transform);
 
-        GameObject sharingObject = B.Obj("Sharing", go.transform);
-        Sharing sharing = B.Add<Sharing>(sharingObject);
+        GameObject sharingObject = Builder.Obj("Sharing", go.transform);
+        Sharing sharing = Builder.Add<Sharing>(sharingObject);
         sharing.sharingCam = Cam("Sharing Camera", sharingParent, Vector3.zero, Vector3.zero, 60f, false);
-        B.Set(player, "sharing", sharing);
+        Builder.Set(player, "sharing", sharing);
         return player;
     }
 
@@ -545,22 +544,22 @@ public static class Common
     /// </summary>
     public static ObstacleManager Obstacles(SheetLists sheets, GameObject friendPrefab = null)
     {
-        GameObject go = B.Obj("Obstacle Manager");
-        ObstacleManager manager = B.Add<ObstacleManager>(go);
+        GameObject go = Builder.Obj("Obstacle Manager");
+        ObstacleManager manager = Builder.Add<ObstacleManager>(go);
         manager.obstacleSheetPrefab = SheetPrefab();
-        GameObject worldCanvas = B.UI("World Space Canvas");
-        B.Add<Canvas>(worldCanvas);
+        GameObject worldCanvas = Builder.UI("World Space Canvas");
+        Builder.Add<Canvas>(worldCanvas);
         manager.worldSpaceCanvas = worldCanvas;
         manager.friendPrefab = friendPrefab;
-        B.Set(manager, "tutorialSheet", sheets.tutorial);
-        B.Set(manager, "creditsSheet", sheets.credits);
-        B.Set(manager, "beginnerSheets", sheets.beginner);
-        B.Set(manager, "easySheets", sheets.easy);
-        B.Set(manager, "mediumSheets", sheets.medium);
-        B.Set(manager, "hardSheets", sheets.hard);
-        B.Set(manager, "expertSheets", sheets.expert);
-        B.Set(manager, "powerupSheets", sheets.powerup);
-        B.Set(manager, "portalSheets", sheets.portal);
+        Builder.Set(manager, "tutorialSheet", sheets.tutorial);
+        Builder.Set(manager, "creditsSheet", sheets.credits);
+        Builder.Set(manager, "beginnerSheets", sheets.beginner);
+        Builder.Set(manager, "easySheets", sheets.easy);
+        Builder.Set(manager, "mediumSheets", sheets.medium);
+        Builder.Set(manager, "hardSheets", sheets.hard);
+        Builder.Set(manager, "expertSheets", sheets.expert);
+        Builder.Set(manager, "powerupSheets", sheets.powerup);
+        Builder.Set(manager, "portalSheets", sheets.portal);
         return manager;
     }
 
@@ -570,8 +569,8 @@ public static class Common
     /// </summary>
     public static GameObject SheetPrefab()
     {
-        GameObject go = B.Prefab("Obstacle Sheet");
-        ObstacleSheet sheet = B.Add<ObstacleSheet>(go);
+        GameObject go = Builder.Prefab("Obstacle Sheet");
+        ObstacleSheet sheet = Builder.Add<ObstacleSheet>(go);
         sheet.blockPrefabs = BlockPrefabs();
         sheet.templateList = EmptyTemplates();
         return go;
@@ -583,8 +582,8 @@ public static class Common
     /// </summary>
     public static ObstacleSheet Sheet(string name, float height)
     {
-        GameObject go = B.Prefab(name);
-        ObstacleSheet sheet = B.Add<ObstacleSheet>(go);
+        GameObject go = Builder.Prefab(name);
+        ObstacleSheet sheet = Builder.Add<ObstacleSheet>(go);
         sheet.height = height;
         sheet.templateList = EmptyTemplates();
         sheet.blockPrefabs = new List<ObstacleBlock>();
@@ -602,10 +601,10 @@ public static class Common
         {
             throw new ArgumentException(typeof(T).Name + " is not a sheet block type");
         }
-        GameObject go = B.Obj(typeof(T).Name + " " + sheet.templateList[index].obstacleBlocks.Count, sheet.transform);
+        GameObject go = Builder.Obj(typeof(T).Name + " " + sheet.templateList[index].obstacleBlocks.Count, sheet.transform);
         go.transform.localPosition = new Vector3(x, y, 0f);
         go.transform.localScale = scale ?? Vector3.one;
-        T block = B.Add<T>(go);
+        T block = Builder.Add<T>(go);
         sheet.templateList[index].obstacleBlocks.Add(block);
         return block;
     }
@@ -632,28 +631,28 @@ public static class Common
         // 0 Coin: a spinning coin, trigger.
         GameObject coin = BlockPrefab("Coin");
         Box(coin, new Vector3(0.7f, 0.7f, 0.7f), true);
-        Render(coin, Mats.UniversalCoin);
-        prefabs.Add(B.Add<Coin>(coin));
+        Render(coin, SharedMaterials.UniversalCoin);
+        prefabs.Add(Builder.Add<Coin>(coin));
 
         // 1 Wall: a solid bar (scaled by the template).
         GameObject wall = BlockPrefab("Wall", "Obstacle");
         Box(wall, Vector3.one, false);
-        Render(wall, Mats.ObstacleMain);
-        prefabs.Add(B.Add<Wall>(wall));
+        Render(wall, SharedMaterials.ObstacleMain);
+        prefabs.Add(Builder.Add<Wall>(wall));
 
         // 2 Portal: a lane-wide trigger tagged Portal with three arrows a side.
         GameObject portal = BlockPrefab("Portal", "Portal");
         Box(portal, new Vector3(9f, 0.6f, 2f), true);
-        Portal portalBlock = B.Add<Portal>(portal);
+        Portal portalBlock = Builder.Add<Portal>(portal);
         portalBlock.leftArrows = new MeshRenderer[3];
         portalBlock.rightArrows = new MeshRenderer[3];
         for (int i = 0; i < 3; i++)
         {
-            portalBlock.leftArrows[i] = Render(Child(portal, "Left Arrow " + i, new Vector3(-3.5f + i * 0.6f, 0f, 0f), Vector3.one * 0.4f), Mats.ArrowOff);
-            portalBlock.rightArrows[i] = Render(Child(portal, "Right Arrow " + i, new Vector3(3.5f - i * 0.6f, 0f, 0f), Vector3.one * 0.4f), Mats.ArrowOff);
+            portalBlock.leftArrows[i] = Render(Child(portal, "Left Arrow " + i, new Vector3(-3.5f + i * 0.6f, 0f, 0f), Vector3.one * 0.4f), SharedMaterials.ArrowOff);
+            portalBlock.rightArrows[i] = Render(Child(portal, "Right Arrow " + i, new Vector3(3.5f - i * 0.6f, 0f, 0f), Vector3.one * 0.4f), SharedMaterials.ArrowOff);
         }
-        portalBlock.offArrow = Mats.ArrowOff;
-        portalBlock.onArrow = Mats.ArrowOn;
+        portalBlock.offArrow = SharedMaterials.ArrowOff;
+        portalBlock.onArrow = SharedMaterials.ArrowOn;
         prefabs.Add(portalBlock);
 
         // 3 Lift: a solid 3-wide block and, below it, the trigger that makes it slide when the player
@@ -661,14 +660,14 @@ public static class Common
         GameObject lift = BlockPrefab("Lift", "Obstacle");
         Box(lift, new Vector3(3f, 0.6f, 1f), false);
         Box(lift, new Vector3(9f, 3f, 2f), true, new Vector3(0f, -2f, 0f));
-        Render(lift, Mats.ObstacleMain);
-        prefabs.Add(B.Add<SideLift>(lift));
+        Render(lift, SharedMaterials.ObstacleMain);
+        prefabs.Add(Builder.Add<SideLift>(lift));
 
         // 4 Thwomp: two solid 3-wide halves that close to ±1.5 and open to ±3.5.
         GameObject thwomp = BlockPrefab("Thwomp", "Obstacle");
-        Thwomp thwompBlock = B.Add<Thwomp>(thwomp);
-        thwompBlock.leftThwomp = Hazard(thwomp, "Left Thwomp", new Vector3(-1.5f, 0f, 0f), new Vector3(3f, 0.8f, 1f), Mats.ObstacleSecondary);
-        thwompBlock.rightThwomp = Hazard(thwomp, "Right Thwomp", new Vector3(1.5f, 0f, 0f), new Vector3(3f, 0.8f, 1f), Mats.ObstacleSecondary);
+        Thwomp thwompBlock = Builder.Add<Thwomp>(thwomp);
+        thwompBlock.leftThwomp = Hazard(thwomp, "Left Thwomp", new Vector3(-1.5f, 0f, 0f), new Vector3(3f, 0.8f, 1f), SharedMaterials.ObstacleSecondary);
+        thwompBlock.rightThwomp = Hazard(thwomp, "Right Thwomp", new Vector3(1.5f, 0f, 0f), new Vector3(3f, 0.8f, 1f), SharedMaterials.ObstacleSecondary);
         thwompBlock.closePositionX = 1.5f;
         thwompBlock.openPositionX = 3.5f;
         prefabs.Add(thwompBlock);
@@ -676,21 +675,21 @@ public static class Common
         // 5 Field: a solid 2×2 field that spins about y.
         GameObject field = BlockPrefab("Field", "Obstacle");
         Box(field, new Vector3(2f, 2f, 1f), false);
-        Render(field, Mats.ObstacleTertiary);
-        prefabs.Add(B.Add<Field>(field));
+        Render(field, SharedMaterials.ObstacleTertiary);
+        prefabs.Add(Builder.Add<Field>(field));
 
         // 6 Spinner: a solid 4-long bar that spins about z.
         GameObject spinner = BlockPrefab("Spinner", "Obstacle");
         Box(spinner, new Vector3(4f, 0.4f, 1f), false);
-        Render(spinner, Mats.ObstacleMain);
-        prefabs.Add(B.Add<Spinner>(spinner));
+        Render(spinner, SharedMaterials.ObstacleMain);
+        prefabs.Add(Builder.Add<Spinner>(spinner));
 
         // 7 Bumper: a solid 1.2 block with its hit particles as child 0.
         GameObject bumper = BlockPrefab("Bumper", "Obstacle");
         Particles("Bumper Particles", bumper.transform);
         Box(bumper, new Vector3(1.2f, 1.2f, 1f), false);
-        Render(bumper, Mats.ObstacleSecondary);
-        prefabs.Add(B.Add<BumperBlock>(bumper));
+        Render(bumper, SharedMaterials.ObstacleSecondary);
+        prefabs.Add(Builder.Add<BumperBlock>(bumper));
 
         // 8 Gate and 9 Spinning Gate: two solid posts and the current between them (solid,
         // switched on and off), four rings of two parts each.
@@ -699,18 +698,18 @@ public static class Common
 
         // 10 Mole: the mole pops between z 0.4 (in the play plane) and z -0.8 (out of it).
         GameObject mole = BlockPrefab("Mole");
-        Render(mole, Mats.ObstacleTertiary);
-        Mole moleBlock = B.Add<Mole>(mole);
-        moleBlock.mole = Hazard(mole, "Mole Body", new Vector3(0f, 0f, 0.4f), new Vector3(1.5f, 1.5f, 0.6f), Mats.ObstacleMain);
+        Render(mole, SharedMaterials.ObstacleTertiary);
+        Mole moleBlock = Builder.Add<Mole>(mole);
+        moleBlock.mole = Hazard(mole, "Mole Body", new Vector3(0f, 0f, 0.4f), new Vector3(1.5f, 1.5f, 0.6f), SharedMaterials.ObstacleMain);
         moleBlock.changeFrequency = 1f;
         prefabs.Add(moleBlock);
 
         // 11 Lines: three solid 3-long lines that slide between x ±1.5 (children, read in Awake).
         GameObject lines = BlockPrefab("Lines");
-        Lines linesBlock = B.Add<Lines>(lines);
+        Lines linesBlock = Builder.Add<Lines>(lines);
         for (int i = 0; i < 3; i++)
         {
-            Hazard(lines, "Line " + i, new Vector3(1.5f, i * 0.8f, 0f), new Vector3(3f, 0.3f, 1f), Mats.ObstacleMain);
+            Hazard(lines, "Line " + i, new Vector3(1.5f, i * 0.8f, 0f), new Vector3(3f, 0.3f, 1f), SharedMaterials.ObstacleMain);
         }
         linesBlock.maxChildPosX = 1.5f;
         linesBlock.moveDuration = 0.6f;
@@ -720,46 +719,46 @@ public static class Common
         // 12 Boost: trigger with three arrows.
         GameObject boost = BlockPrefab("Boost");
         Box(boost, new Vector3(1.5f, 1.5f, 1.5f), true);
-        Boost boostBlock = B.Add<Boost>(boost);
-        boostBlock.arrowSprites = new[] { B.Blank<Sprite>("Arrow Off"), B.Blank<Sprite>("Arrow On") };
+        Boost boostBlock = Builder.Add<Boost>(boost);
+        boostBlock.arrowSprites = new[] { Builder.Blank<Sprite>("Arrow Off"), Builder.Blank<Sprite>("Arrow On") };
         boostBlock.arrowRenderers = new SpriteRenderer[3];
         for (int i = 0; i < 3; i++)
         {
-            boostBlock.arrowRenderers[i] = B.Add<SpriteRenderer>(Child(boost, "Arrow " + i, new Vector3(0f, -0.4f + i * 0.4f, 0f), Vector3.one * 0.5f));
+            boostBlock.arrowRenderers[i] = Builder.Add<SpriteRenderer>(Child(boost, "Arrow " + i, new Vector3(0f, -0.4f + i * 0.4f, 0f), Vector3.one * 0.5f));
         }
         prefabs.Add(boostBlock);
 
         // 13 Shield: trigger with its shield sprite.
         GameObject shield = BlockPrefab("Shield");
         Box(shield, new Vector3(1.5f, 1.5f, 1.5f), true);
-        Shield shieldBlock = B.Add<Shield>(shield);
-        shieldBlock.shield = B.Add<SpriteRenderer>(Child(shield, "Shield Sprite", Vector3.zero, Vector3.one));
+        Shield shieldBlock = Builder.Add<Shield>(shield);
+        shieldBlock.shield = Builder.Add<SpriteRenderer>(Child(shield, "Shield Sprite", Vector3.zero, Vector3.one));
         prefabs.Add(shieldBlock);
 
         // 14 Magnet: trigger with the magnet and spark sprites.
         GameObject magnet = BlockPrefab("Magnet");
         Box(magnet, new Vector3(1.5f, 1.5f, 1.5f), true);
-        Magnet magnetBlock = B.Add<Magnet>(magnet);
-        magnetBlock.magnet = B.Add<SpriteRenderer>(Child(magnet, "Magnet Sprite", Vector3.zero, Vector3.one));
-        magnetBlock.electric = B.Add<SpriteRenderer>(Child(magnet, "Electric Sprite", Vector3.zero, Vector3.one));
-        magnetBlock.magnetSprites = new[] { B.Blank<Sprite>("Magnet Idle"), B.Blank<Sprite>("Magnet Charged") };
+        Magnet magnetBlock = Builder.Add<Magnet>(magnet);
+        magnetBlock.magnet = Builder.Add<SpriteRenderer>(Child(magnet, "Magnet Sprite", Vector3.zero, Vector3.one));
+        magnetBlock.electric = Builder.Add<SpriteRenderer>(Child(magnet, "Electric Sprite", Vector3.zero, Vector3.one));
+        magnetBlock.magnetSprites = new[] { Builder.Blank<Sprite>("Magnet Idle"), Builder.Blank<Sprite>("Magnet Charged") };
         prefabs.Add(magnetBlock);
 
         // 15 Tutorial blocker: a solid 3-wide block and the trigger where the player stops.
         GameObject blocker = BlockPrefab("Tutorial Blocker", "Obstacle");
         Box(blocker, new Vector3(3f, 0.6f, 1f), false);
         Box(blocker, new Vector3(3f, 2.4f, 2f), true, new Vector3(0f, -1.6f, 0f));
-        Render(blocker, Mats.ObstacleMain);
-        prefabs.Add(B.Add<TutorialBlocker>(blocker));
+        Render(blocker, SharedMaterials.ObstacleMain);
+        prefabs.Add(Builder.Add<TutorialBlocker>(blocker));
 
         // 16 Fan: blades (a solid blade prefab) turn under "Blades".
         GameObject fan = BlockPrefab("Fan");
-        Fan fanBlock = B.Add<Fan>(fan);
+        Fan fanBlock = Builder.Add<Fan>(fan);
         fanBlock.bladesParent = Child(fan, "Blades", Vector3.zero, Vector3.one).transform;
-        GameObject blade = B.Prefab("Fan Blade");
+        GameObject blade = Builder.Prefab("Fan Blade");
         blade.tag = "Obstacle";
         Box(blade, new Vector3(2.2f, 0.3f, 1f), false, new Vector3(1.1f, 0f, 0f));
-        Render(blade, Mats.ObstacleSecondary);
+        Render(blade, SharedMaterials.ObstacleSecondary);
         fanBlock.bladePrefab = blade;
         fanBlock.bladeList = new List<GameObject>();
         fanBlock.bladeCount = 1;
@@ -773,12 +772,12 @@ public static class Common
     static T Gate<T>(string name) where T : ElectricGate
     {
         GameObject gate = BlockPrefab(name, "Obstacle");
-        T block = B.Add<T>(gate);
-        Hazard(gate, "Left Post", new Vector3(-2f, 0f, 0f), new Vector3(0.5f, 0.5f, 1f), Mats.ObstacleSecondary);
-        Hazard(gate, "Right Post", new Vector3(2f, 0f, 0f), new Vector3(0.5f, 0.5f, 1f), Mats.ObstacleSecondary);
-        block.electricCurrent = Hazard(gate, "Electric Current", Vector3.zero, new Vector3(3.5f, 0.25f, 1f), Mats.GateOn);
-        block.onMaterial = Mats.GateOn;
-        block.offMaterial = Mats.GateOff;
+        T block = Builder.Add<T>(gate);
+        Hazard(gate, "Left Post", new Vector3(-2f, 0f, 0f), new Vector3(0.5f, 0.5f, 1f), SharedMaterials.ObstacleSecondary);
+        Hazard(gate, "Right Post", new Vector3(2f, 0f, 0f), new Vector3(0.5f, 0.5f, 1f), SharedMaterials.ObstacleSecondary);
+        block.electricCurrent = Hazard(gate, "Electric Current", Vector3.zero, new Vector3(3.5f, 0.25f, 1f), SharedMaterials.GateOn);
+        block.onMaterial = SharedMaterials.GateOn;
+        block.offMaterial = SharedMaterials.GateOff;
         block.ringParts = new RingSet[4];
         for (int i = 0; i < 4; i++)
         {
@@ -786,7 +785,7 @@ public static class Common
             for (int p = 0; p < 2; p++)
             {
                 float side = p == 0 ? -1f : 1f;
-                block.ringParts[i].parts[p] = Render(Child(gate, "Ring " + i + "." + p, new Vector3(side * (0.5f + i * 0.4f), 0f, 0f), Vector3.one * 0.2f), Mats.GateOff);
+                block.ringParts[i].parts[p] = Render(Child(gate, "Ring " + i + "." + p, new Vector3(side * (0.5f + i * 0.4f), 0f, 0f), Vector3.one * 0.2f), SharedMaterials.GateOff);
             }
         }
         block.onTime = 1.5f;
@@ -797,7 +796,7 @@ public static class Common
     /// <summary>A block prefab object (saved inactive), optionally tagged.</summary>
     static GameObject BlockPrefab(string name, string tag = null)
     {
-        GameObject go = B.Prefab(name);
+        GameObject go = Builder.Prefab(name);
         if (tag != null)
         {
             go.tag = tag;
@@ -809,7 +808,7 @@ public static class Common
     /// <summary>A child object at a local position and scale.</summary>
     public static GameObject Child(GameObject parent, string name, Vector3 localPosition, Vector3 localScale)
     {
-        GameObject go = B.Obj(name, parent.transform);
+        GameObject go = Builder.Obj(name, parent.transform);
         go.transform.localPosition = localPosition;
         go.transform.localScale = localScale;
         return go;
@@ -828,7 +827,7 @@ public static class Common
     /// <summary>Adds a BoxCollider of the given size (before scale) and centre.</summary>
     public static BoxCollider Box(GameObject go, Vector3 size, bool trigger, Vector3 center = default(Vector3))
     {
-        BoxCollider box = B.Add<BoxCollider>(go);
+        BoxCollider box = Builder.Add<BoxCollider>(go);
         box.size = size;
         box.center = center;
         box.isTrigger = trigger;
@@ -837,7 +836,7 @@ public static class Common
 
     static MeshRenderer Render(GameObject go, Material material)
     {
-        MeshRenderer renderer = B.Add<MeshRenderer>(go);
+        MeshRenderer renderer = Builder.Add<MeshRenderer>(go);
         renderer.sharedMaterial = material;
         return renderer;
     }

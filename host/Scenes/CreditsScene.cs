@@ -1,5 +1,4 @@
 using UnityEngine;
-using B = Build;
 
 /// <summary>
 /// The "Credits" scene: a climb (CreditsPlayer) through the credits sheet, text blocks
@@ -13,7 +12,7 @@ public static class CreditsScene
         CameraMovement cameras = Common.Stage(false);
         Common.Player<CreditsPlayer>(cameras.transform);
         Common.Obstacles(new Common.SheetLists { credits = Sheet() });
-        B.Add<CreditsController>("Credits Controller");
+        Builder.Add<CreditsController>("Credits Controller");
     }
 
     static readonly string[] Lines =
@@ -30,29 +29,29 @@ public static class CreditsScene
     /// <summary>The credits sheet prefab: one chunk per line, 9 units apart, and a portal after the third and the sixth.</summary>
     static GameObject Sheet()
     {
-        GameObject sheet = B.Prefab("Credits Sheet");
+        GameObject sheet = Builder.Prefab("Credits Sheet");
         for (int i = 0; i < Lines.Length; i++)
         {
-            GameObject chunk = B.Obj("Credits Chunk " + i, sheet.transform);
+            GameObject chunk = Builder.Obj("Credits Chunk " + i, sheet.transform);
             chunk.transform.localPosition = new Vector3(i % 2 == 0 ? -1f : 1f, 6f + 9f * i, 0f);
-            CreditsChunk credits = B.Add<CreditsChunk>(chunk);
-            credits.rigidBody = B.Add<Rigidbody>(chunk);
+            CreditsChunk credits = Builder.Add<CreditsChunk>(chunk);
+            credits.rigidBody = Builder.Add<Rigidbody>(chunk);
             credits.rigidBody.useGravity = false;
-            credits.capsuleCollider = B.Add<CapsuleCollider>(chunk);
+            credits.capsuleCollider = Builder.Add<CapsuleCollider>(chunk);
             credits.capsuleCollider.radius = 0.6f;
             credits.capsuleCollider.height = 4f;
             credits.capsuleCollider.direction = 0;
             credits.colorAnimation = new Gradient();
-            GameObject canvas = B.UI("Credits Text Canvas", chunk.transform);
-            B.Add<Canvas>(canvas);
+            GameObject canvas = Builder.UI("Credits Text Canvas", chunk.transform);
+            Builder.Add<Canvas>(canvas);
             canvas.transform.localScale = Vector3.one * 0.01f;
-            credits.text = B.Text("Credits Text", canvas.transform, Lines[i]);
+            credits.text = Builder.Text("Credits Text", canvas.transform, Lines[i]);
             if (i == 2 || i == 5)
             {
-                GameObject portal = B.Obj("Credits Portal " + i, sheet.transform);
+                GameObject portal = Builder.Obj("Credits Portal " + i, sheet.transform);
                 portal.tag = "Portal";
                 portal.transform.localPosition = new Vector3(0f, 10.5f + 9f * i, 0f);
-                BoxCollider box = B.Add<BoxCollider>(portal);
+                BoxCollider box = Builder.Add<BoxCollider>(portal);
                 box.size = new Vector3(9f, 0.6f, 2f);
                 box.isTrigger = true;
             }

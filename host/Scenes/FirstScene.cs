@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Kino;
-using B = Build;
 
 /// <summary>
 /// The first scene (build index 0, loaded at app start): the splash (BelvovelSplash) and every persistent
@@ -21,26 +20,26 @@ public static class FirstScene
     {
         Catalogue.Create();
 
-        B.Add<SaveManager>("SaveManager");
-        B.Add<AudioManager>("AudioManager");
-        B.Add<AnalyticsManager>("AnalyticsManager");
-        B.Add<AdsManager>("AdsManager");
+        Builder.Add<SaveManager>("SaveManager");
+        Builder.Add<AudioManager>("AudioManager");
+        Builder.Add<AnalyticsManager>("AnalyticsManager");
+        Builder.Add<AdsManager>("AdsManager");
 
-        FacebookManager facebook = B.Add<FacebookManager>("FacebookManager");
-        facebook.defaultUserSprite = B.Blank<Sprite>("Default User");
-        facebook.facebookCanvas = B.Obj("Facebook Test", facebook.transform, false);
-        facebook.pictureTest = B.Image("Picture Test", facebook.facebookCanvas.transform);
-        facebook.scoreTest = B.Text("Score Test", facebook.facebookCanvas.transform);
+        FacebookManager facebook = Builder.Add<FacebookManager>("FacebookManager");
+        facebook.defaultUserSprite = Builder.Blank<Sprite>("Default User");
+        facebook.facebookCanvas = Builder.Obj("Facebook Test", facebook.transform, false);
+        facebook.pictureTest = Builder.Image("Picture Test", facebook.facebookCanvas.transform);
+        facebook.scoreTest = Builder.Text("Score Test", facebook.facebookCanvas.transform);
 
-        SocialManager social = B.Add<SocialManager>("SocialManager");
-        social.defaultUserSprite = B.Blank<Sprite>("Default User");
+        SocialManager social = Builder.Add<SocialManager>("SocialManager");
+        social.defaultUserSprite = Builder.Blank<Sprite>("Default User");
         social.rateUsAndroidLink = "market://details?id=YOUR_ANDROID_PACKAGE_NAME";
         social.rateUsIOSLink = "itms-apps://itunes.apple.com/app/id0000000000";
 
-        LanguageController language = B.Add<LanguageController>("LanguageController");
+        LanguageController language = Builder.Add<LanguageController>("LanguageController");
         Catalogue.Texts(language);
 
-        UnlocksManager unlocks = B.Add<UnlocksManager>("UnlocksManager");
+        UnlocksManager unlocks = Builder.Add<UnlocksManager>("UnlocksManager");
         unlocks.characters = new List<CharacterRewardObject>(Catalogue.Characters);
         unlocks.tracks = new List<TrackRewardObject>(Catalogue.Tracks);
         unlocks.skins = new List<SkinRewardObject>(Catalogue.Skins);
@@ -48,27 +47,27 @@ public static class FirstScene
         unlocks.bundles = new List<BundleObject>(Catalogue.Bundles);
         unlocks.coins = new List<CoinRewardObject>(Catalogue.Coins);
 
-        CharacterManager characters = B.Add<CharacterManager>("CharacterManager");
+        CharacterManager characters = Builder.Add<CharacterManager>("CharacterManager");
         characters.characters = Catalogue.Groups;
 
-        CurrencyManager currency = B.Add<CurrencyManager>("CurrencyManager");
+        CurrencyManager currency = Builder.Add<CurrencyManager>("CurrencyManager");
         currency.coinSprites = Catalogue.CoinSprites;
-        currency.currencyPrefab = B.Prefab("Currency", true, true);
+        currency.currencyPrefab = Builder.Prefab("Currency", true, true);
 
-        B.Add<LevelManager>("LevelManager");
-        B.Add<RewardsManager>("RewardsManager");
+        Builder.Add<LevelManager>("LevelManager");
+        Builder.Add<RewardsManager>("RewardsManager");
 
-        PinballCaseManager cases = B.Add<PinballCaseManager>("PinballCaseManager");
+        PinballCaseManager cases = Builder.Add<PinballCaseManager>("PinballCaseManager");
         cases.easyCases = Catalogue.EasyCases;
         cases.hardCases = Catalogue.HardCases;
-        cases.notificationTitle = B.L("Daily prize", "每日奖励", "每日獎勵", "Premio diario", "الجائزة اليومية");
-        cases.dailyRewardNotifcation = B.L("Your daily prize wheel is charged!", "每日转盘已充满电！", "每日轉盤已充滿電！", "¡Tu ruleta diaria está cargada!", "عجلة الجوائز اليومية مشحونة!");
+        cases.notificationTitle = Builder.PerLanguage("Daily prize", "每日奖励", "每日獎勵", "Premio diario", "الجائزة اليومية");
+        cases.dailyRewardNotifcation = Builder.PerLanguage("Your daily prize wheel is charged!", "每日转盘已充满电！", "每日轉盤已充滿電！", "¡Tu ruleta diaria está cargada!", "عجلة الجوائز اليومية مشحونة!");
 
         Common.Colors(null);
         Loading();
         Wheel();
         Popups(facebook, social);
-        B.Add<BackButtonHandler>("BackButtonHandler");
+        Builder.Add<BackButtonHandler>("BackButtonHandler");
         Persistent();
         Shop();
         Splash();
@@ -76,25 +75,25 @@ public static class FirstScene
 
     static void Loading()
     {
-        Canvas canvas = B.Canvas("Loading Canvas");
-        LoadingManager loading = B.Add<LoadingManager>(canvas.gameObject);
+        Canvas canvas = Builder.Canvas("Loading Canvas");
+        LoadingManager loading = Builder.Add<LoadingManager>(canvas.gameObject);
         Transform t = canvas.transform;
 
-        loading.loadingGroup = B.Group("Loading Group", t, 0f);
-        loading.loadingBG = B.Image("Loading Background", loading.loadingGroup.transform);
-        loading.fillImage = B.Image("Battery Fill", loading.loadingGroup.transform);
-        loading.loadingText = B.LangText("Loading Text", loading.loadingGroup.transform, "Loading", "加载中", "載入中", "Cargando", "جار التحميل");
+        loading.loadingGroup = Builder.Group("Loading Group", t, 0f);
+        loading.loadingBG = Builder.Image("Loading Background", loading.loadingGroup.transform);
+        loading.fillImage = Builder.Image("Battery Fill", loading.loadingGroup.transform);
+        loading.loadingText = Builder.LangText("Loading Text", loading.loadingGroup.transform, "Loading", "加载中", "載入中", "Cargando", "جار التحميل");
 
-        loading.titleGroup = B.Group("Title Group", t, 0f);
-        B.LangText("Title", loading.titleGroup.transform, "Battery Runner", "电池跑酷", "電池跑酷", "Battery Runner", "عداء البطارية");
+        loading.titleGroup = Builder.Group("Title Group", t, 0f);
+        Builder.LangText("Title", loading.titleGroup.transform, "Battery Runner", "电池跑酷", "電池跑酷", "Battery Runner", "عداء البطارية");
 
-        loading.miniLoadGroup = B.Group("Mini Load", t, 0f);
-        loading.miniLoadAnimator = B.Add<Animator>(B.Image("Spinner", loading.miniLoadGroup.transform).gameObject);
+        loading.miniLoadGroup = Builder.Group("Mini Load", t, 0f);
+        loading.miniLoadAnimator = Builder.Add<Animator>(Builder.Image("Spinner", loading.miniLoadGroup.transform).gameObject);
 
-        loading.glitchCamera = B.Add<Camera>(B.Obj("Glitch Camera", t, false));
+        loading.glitchCamera = Builder.Add<Camera>(Builder.Obj("Glitch Camera", t, false));
         loading.glitchCamera.depth = 4;
-        loading.analogEffect = B.Add<AnalogGlitch>(loading.glitchCamera.gameObject);
-        loading.digitalEffect = B.Add<DigitalGlitch>(loading.glitchCamera.gameObject);
+        loading.analogEffect = Builder.Add<AnalogGlitch>(loading.glitchCamera.gameObject);
+        loading.digitalEffect = Builder.Add<DigitalGlitch>(loading.glitchCamera.gameObject);
         loading.startAnalog = new AnalogGlitchValues(0.6f, 0.3f, 0.2f, 0.5f);
         loading.idleAnalog = new AnalogGlitchValues(0.05f, 0f, 0.02f, 0.05f);
         loading.startDigital = 0.4f;
@@ -107,20 +106,20 @@ public static class FirstScene
     /// <summary>BonusManager with the prize wheel: six slots of 60°, the spin button.</summary>
     static void Wheel()
     {
-        Canvas canvas = B.Canvas("Wheel Canvas");
+        Canvas canvas = Builder.Canvas("Wheel Canvas");
         // Screen Space - Camera, as WheelMovement reads the wheel's screen point through
         // CameraMovement.canvasCamera: 10 units in front of that camera (Common.Cameras puts it at
         // (-1000, 0, -10) with a 60° view), scaled so that one canvas unit is one screen pixel.
         canvas.transform.position = new Vector3(-1000f, 0f, 0f);
         canvas.transform.localScale = Vector3.one * (2f * 10f * Mathf.Tan(30f * Mathf.Deg2Rad) / 1920f);
-        BonusManager bonus = B.Add<BonusManager>(canvas.gameObject);
-        bonus.prizeWheelPanel = B.Group("Prize Wheel Panel", canvas.transform, 0f);
+        BonusManager bonus = Builder.Add<BonusManager>(canvas.gameObject);
+        bonus.prizeWheelPanel = Builder.Group("Prize Wheel Panel", canvas.transform, 0f);
         Transform panel = bonus.prizeWheelPanel.transform;
 
-        Image wheel = B.Image("Prize Wheel", panel);
-        WheelMovement movement = B.Add<WheelMovement>(wheel.gameObject);
+        Image wheel = Builder.Image("Prize Wheel", panel);
+        WheelMovement movement = Builder.Add<WheelMovement>(wheel.gameObject);
         movement.prizeWheel = wheel;
-        movement.triangleBit = B.Image("Triangle", panel);
+        movement.triangleBit = Builder.Image("Triangle", panel);
         movement.spinThreshold = 4f;
         movement.friction = 0.015f;
         bonus.wheelMovement = movement;
@@ -128,29 +127,29 @@ public static class FirstScene
         bonus.wheelPrizes = new List<WheelItem>();
         for (int i = 0; i < 6; i++)
         {
-            GameObject slot = B.UI("Wheel Item " + i, wheel.transform);
+            GameObject slot = Builder.UI("Wheel Item " + i, wheel.transform);
             slot.transform.localEulerAngles = new Vector3(0f, 0f, -60f * i);
-            B.Add<CanvasGroup>(slot);
-            WheelItem item = B.Add<WheelItem>(slot);
-            item.highlightGroup = B.Group("Highlight", slot.transform, 0f);
-            item.icon = B.Image("Icon", slot.transform);
-            item.countText = B.Text("Wheel Count " + i, slot.transform, "x30");
-            item.timerIcon = B.Image("Timer", slot.transform, false);
+            Builder.Add<CanvasGroup>(slot);
+            WheelItem item = Builder.Add<WheelItem>(slot);
+            item.highlightGroup = Builder.Group("Highlight", slot.transform, 0f);
+            item.icon = Builder.Image("Icon", slot.transform);
+            item.countText = Builder.Text("Wheel Count " + i, slot.transform, "x30");
+            item.timerIcon = Builder.Image("Timer", slot.transform, false);
             bonus.wheelPrizes.Add(item);
         }
 
-        Button spin = B.Button("Spin Button", panel, movement.SpinButton);
-        B.LangText("Spin Text", spin.transform, "Spin!", "旋转！", "旋轉！", "¡Girar!", "أدر!");
+        Button spin = Builder.Button("Spin Button", panel, movement.SpinButton);
+        Builder.LangText("Spin Text", spin.transform, "Spin!", "旋转！", "旋轉！", "¡Girar!", "أدر!");
         bonus.spinButton = spin.gameObject;
     }
 
     /// <summary>PopupManager with its two popups (Facebook login, rate us) under the popup window.</summary>
     static void Popups(FacebookManager facebook, SocialManager social)
     {
-        Canvas canvas = B.Canvas("Popup Canvas");
-        PopupManager popups = B.Add<PopupManager>(canvas.gameObject);
+        Canvas canvas = Builder.Canvas("Popup Canvas");
+        PopupManager popups = Builder.Add<PopupManager>(canvas.gameObject);
         popups.showFacebookLogin = true;
-        popups.popupWindow = B.Group("Popup Window", canvas.transform, 0f);
+        popups.popupWindow = Builder.Group("Popup Window", canvas.transform, 0f);
         // PopupManager only fades and moves the window (parked below the screen when hidden), so its
         // group stays interactable.
         popups.popupWindow.transform.localPosition = new Vector3(0f, -2000f, 0f);
@@ -158,74 +157,74 @@ public static class FirstScene
         popups.popupWindow.blocksRaycasts = true;
         Transform window = popups.popupWindow.transform;
 
-        GameObject fb = B.UI("Facebook Popup", window);
-        B.Add<PopupEventObject>(fb).eventType = PopupEventObject.PopupEventTypes.FacebookLogin;
-        B.LangText("Facebook Popup Text", fb.transform, "Log in to race your friends!", "登录与好友比赛！", "登入與好友比賽！", "¡Inicia sesión y compite con tus amigos!", "سجل الدخول وتسابق مع أصدقائك!");
-        Button login = B.Button("Facebook Login Button", fb.transform, (UnityAction)facebook.Login + popups.TriggerPopupOff);
-        B.LangText("Login Text", login.transform, "Log in", "登录", "登入", "Iniciar sesión", "تسجيل الدخول");
-        Button later = B.Button("Facebook Close Button", fb.transform, popups.TriggerPopupOff);
-        B.LangText("Close Text", later.transform, "Not now", "以后再说", "以後再說", "Ahora no", "ليس الآن");
+        GameObject fb = Builder.UI("Facebook Popup", window);
+        Builder.Add<PopupEventObject>(fb).eventType = PopupEventObject.PopupEventTypes.FacebookLogin;
+        Builder.LangText("Facebook Popup Text", fb.transform, "Log in to race your friends!", "登录与好友比赛！", "登入與好友比賽！", "¡Inicia sesión y compite con tus amigos!", "سجل الدخول وتسابق مع أصدقائك!");
+        Button login = Builder.Button("Facebook Login Button", fb.transform, (UnityAction)facebook.Login + popups.TriggerPopupOff);
+        Builder.LangText("Login Text", login.transform, "Log in", "登录", "登入", "Iniciar sesión", "تسجيل الدخول");
+        Button later = Builder.Button("Facebook Close Button", fb.transform, popups.TriggerPopupOff);
+        Builder.LangText("Close Text", later.transform, "Not now", "以后再说", "以後再說", "Ahora no", "ليس الآن");
 
-        GameObject rate = B.UI("Rate Us Popup", window);
-        B.Add<PopupEventObject>(rate).eventType = PopupEventObject.PopupEventTypes.RateUs;
-        B.LangText("Rate Us Text", rate.transform, "Enjoying the game? Rate us!", "喜欢这个游戏吗？给我们评分！", "喜歡這個遊戲嗎？給我們評分！", "¿Te gusta el juego? ¡Califícanos!", "هل تستمتع باللعبة؟ قيمنا!");
-        Button rateButton = B.Button("Rate Button", rate.transform, (UnityAction)social.RateUs + popups.TriggerPopupOff);
-        B.LangText("Rate Text", rateButton.transform, "Rate", "评分", "評分", "Calificar", "قيم");
-        Button rateLater = B.Button("Rate Close Button", rate.transform, popups.TriggerPopupOff);
-        B.LangText("Later Text", rateLater.transform, "Later", "稍后", "稍後", "Más tarde", "لاحقا");
+        GameObject rate = Builder.UI("Rate Us Popup", window);
+        Builder.Add<PopupEventObject>(rate).eventType = PopupEventObject.PopupEventTypes.RateUs;
+        Builder.LangText("Rate Us Text", rate.transform, "Enjoying the game? Rate us!", "喜欢这个游戏吗？给我们评分！", "喜歡這個遊戲嗎？給我們評分！", "¿Te gusta el juego? ¡Califícanos!", "هل تستمتع باللعبة؟ قيمنا!");
+        Button rateButton = Builder.Button("Rate Button", rate.transform, (UnityAction)social.RateUs + popups.TriggerPopupOff);
+        Builder.LangText("Rate Text", rateButton.transform, "Rate", "评分", "評分", "Calificar", "قيم");
+        Button rateLater = Builder.Button("Rate Close Button", rate.transform, popups.TriggerPopupOff);
+        Builder.LangText("Later Text", rateLater.transform, "Later", "稍后", "稍後", "Más tarde", "لاحقا");
     }
 
     /// <summary>PersistentUI: score, coins, shop button, battery, level meter, and the bundle banner.</summary>
     static void Persistent()
     {
-        Canvas canvas = B.Canvas("Persistent Canvas");
-        PersistentUI ui = B.Add<PersistentUI>(canvas.gameObject);
+        Canvas canvas = Builder.Canvas("Persistent Canvas");
+        PersistentUI ui = Builder.Add<PersistentUI>(canvas.gameObject);
         Transform t = canvas.transform;
 
-        GameObject score = B.UI("Score", t);
-        ui.scoreText = B.Text("Score Text", score.transform, "0");
-        ui.bestText = B.LangText("Best Text", score.transform, "Best", "最佳", "最佳", "Récord", "الأفضل").text;
+        GameObject score = Builder.UI("Score", t);
+        ui.scoreText = Builder.Text("Score Text", score.transform, "0");
+        ui.bestText = Builder.LangText("Best Text", score.transform, "Best", "最佳", "最佳", "Récord", "الأفضل").text;
 
-        GameObject coins = B.UI("Coins", t);
-        ui.greenCurrency = B.Text("Green Coins Text", B.UI("Green Coins", coins.transform).transform, "0");
-        ui.yellowCurrency = B.Text("Yellow Coins Text", B.UI("Yellow Coins", coins.transform).transform, "0");
-        ui.redCurrency = B.Text("Red Coins Text", B.UI("Red Coins", coins.transform).transform, "0");
-        ui.universalCurrency = B.Text("Universal Coins Text", B.UI("Universal Coins", coins.transform).transform, "0");
-        ui.shopButton = B.Button("Shop Button", t, ui.ShopButton).gameObject;
+        GameObject coins = Builder.UI("Coins", t);
+        ui.greenCurrency = Builder.Text("Green Coins Text", Builder.UI("Green Coins", coins.transform).transform, "0");
+        ui.yellowCurrency = Builder.Text("Yellow Coins Text", Builder.UI("Yellow Coins", coins.transform).transform, "0");
+        ui.redCurrency = Builder.Text("Red Coins Text", Builder.UI("Red Coins", coins.transform).transform, "0");
+        ui.universalCurrency = Builder.Text("Universal Coins Text", Builder.UI("Universal Coins", coins.transform).transform, "0");
+        ui.shopButton = Builder.Button("Shop Button", t, ui.ShopButton).gameObject;
 
-        ui.batteryParent = B.UI("Battery", t);
-        ui.batteryFill = B.Image("Battery Fill", ui.batteryParent.transform);
-        ui.batterySlider = B.Add<Slider>(B.UI("Battery Cheat Slider", ui.batteryParent.transform, false));
+        ui.batteryParent = Builder.UI("Battery", t);
+        ui.batteryFill = Builder.Image("Battery Fill", ui.batteryParent.transform);
+        ui.batterySlider = Builder.Add<Slider>(Builder.UI("Battery Cheat Slider", ui.batteryParent.transform, false));
 
-        ui.levelMeterPanel = B.Movement(B.Rect("Level Meter Panel", t, new Vector2(0f, 700f), new Vector2(100f, 100f)).gameObject, new Vector2(0f, 500f));
+        ui.levelMeterPanel = Builder.Movement(Builder.Rect("Level Meter Panel", t, new Vector2(0f, 700f), new Vector2(100f, 100f)).gameObject, new Vector2(0f, 500f));
         Transform meter = ui.levelMeterPanel.transform;
-        ui.levelMeter = B.Image("Level Meter", meter);
-        ui.levelledUpBar = B.Image("Levelled Up Bar", meter, false);
-        ui.levelText = B.LangText("Level Text", meter, "Level ", "等级 ", "等級 ", "Nivel ", " المستوى");
-        ui.expPercentage = B.Text("Exp Percentage", meter, "0/50", false);
-        ui.expParticle = B.Add<ParticleSystem>(B.Obj("Exp Particle", meter));
+        ui.levelMeter = Builder.Image("Level Meter", meter);
+        ui.levelledUpBar = Builder.Image("Levelled Up Bar", meter, false);
+        ui.levelText = Builder.LangText("Level Text", meter, "Level ", "等级 ", "等級 ", "Nivel ", " المستوى");
+        ui.expPercentage = Builder.Text("Exp Percentage", meter, "0/50", false);
+        ui.expParticle = Builder.Add<ParticleSystem>(Builder.Obj("Exp Particle", meter));
         ui.expParticlePath = new RectTransform[4];
         for (int i = 0; i < 4; i++)
         {
-            ui.expParticlePath[i] = (RectTransform)B.UI("Exp Path " + i, meter).transform;
+            ui.expParticlePath[i] = (RectTransform)Builder.UI("Exp Path " + i, meter).transform;
             ui.expParticlePath[i].localPosition = new Vector3(-300f + 200f * i, i < 2 ? 0f : -20f, 0f);
         }
         ui.levelMeterPanel.text = ui.levelText.text;
         ui.levelMeterPanel.icon = ui.levelMeter;
 
-        ui.expScorePanel = B.Movement(B.Rect("Exp Score Panel", t, new Vector2(0f, 500f), new Vector2(100f, 100f)).gameObject, new Vector2(-1200f, 0f));
-        ui.expScore = B.Text("Exp Score", ui.expScorePanel.transform, "0");
+        ui.expScorePanel = Builder.Movement(Builder.Rect("Exp Score Panel", t, new Vector2(0f, 500f), new Vector2(100f, 100f)).gameObject, new Vector2(-1200f, 0f));
+        ui.expScore = Builder.Text("Exp Score", ui.expScorePanel.transform, "0");
         ui.expScorePanel.text = ui.expScore;
-        ui.expScorePanel.icon = B.Add<Image>(ui.expScorePanel.gameObject);
+        ui.expScorePanel.icon = Builder.Add<Image>(ui.expScorePanel.gameObject);
 
         // The bundle banner is a child of the persistent canvas, so it persists with it.
-        GameObject banner = B.UI("Bundle Banner", t);
-        BundleBannerUI bannerUI = B.Add<BundleBannerUI>(banner);
-        Button bannerButton = B.Button("Bundle Group", banner.transform, bannerUI.OnBundleSelected, null, false);
+        GameObject banner = Builder.UI("Bundle Banner", t);
+        BundleBannerUI bannerUI = Builder.Add<BundleBannerUI>(banner);
+        Button bannerButton = Builder.Button("Bundle Group", banner.transform, bannerUI.OnBundleSelected, null, false);
         bannerUI.bundleGroup = bannerButton.gameObject;
-        bannerUI.icon = B.Image("Bundle Icon", bannerButton.transform);
-        bannerUI.title = B.Text("Bundle Title", bannerButton.transform);
-        bannerUI.time = B.Text("Bundle Time", bannerButton.transform);
+        bannerUI.icon = Builder.Image("Bundle Icon", bannerButton.transform);
+        bannerUI.title = Builder.Text("Bundle Title", bannerButton.transform);
+        bannerUI.time = Builder.Text("Bundle Time", bannerButton.transform);
         ui.bannerUI = bannerUI;
     }
 
@@ -235,36 +234,36 @@ public static class FirstScene
     /// </summary>
     static void Shop()
     {
-        Canvas canvas = B.Canvas("Shop Canvas");
+        Canvas canvas = Builder.Canvas("Shop Canvas");
         Transform t = canvas.transform;
-        PurchaseHandler purchases = B.Add<PurchaseHandler>(B.Obj("Purchase Handler", t));
+        PurchaseHandler purchases = Builder.Add<PurchaseHandler>(Builder.Obj("Purchase Handler", t));
         purchases.gentleman = Catalogue.Gentleman;
         purchases.welcomeBundle = Catalogue.WelcomeBundle;
 
-        GameObject shopObject = B.UI("Shop", t);
-        ShopUI shop = B.Add<ShopUI>(shopObject);
+        GameObject shopObject = Builder.UI("Shop", t);
+        ShopUI shop = Builder.Add<ShopUI>(shopObject);
         shop.masterRectTransform = (RectTransform)t;
         shop.gentleman = Catalogue.Gentleman;
-        shop.blackScrim = B.Group("Shop Scrim", shopObject.transform, 0f);
-        shop.shopCanvas = B.Group("Shop Group", shopObject.transform, 0f);
-        shop.shopMenu = (RectTransform)B.UI("Shop Menu", shop.shopCanvas.transform).transform;
+        shop.blackScrim = Builder.Group("Shop Scrim", shopObject.transform, 0f);
+        shop.shopCanvas = Builder.Group("Shop Group", shopObject.transform, 0f);
+        shop.shopMenu = (RectTransform)Builder.UI("Shop Menu", shop.shopCanvas.transform).transform;
         Transform menu = shop.shopMenu;
-        shop.menuAnimation = B.Add<GradientColor>(B.Image("Shop Gradient", menu).gameObject);
-        B.LangText("Shop Title", menu, "Shop", "商店", "商店", "Tienda", "المتجر");
-        shop.noConnectionPanel = B.UI("No Connection", menu, false);
-        B.LangText("No Connection Text", shop.noConnectionPanel.transform, "No connection", "无网络连接", "無網路連線", "Sin conexión", "لا يوجد اتصال");
-        shop.backButton = B.Button("Shop Back Button", menu, shop.HideShop);
+        shop.menuAnimation = Builder.Add<GradientColor>(Builder.Image("Shop Gradient", menu).gameObject);
+        Builder.LangText("Shop Title", menu, "Shop", "商店", "商店", "Tienda", "المتجر");
+        shop.noConnectionPanel = Builder.UI("No Connection", menu, false);
+        Builder.LangText("No Connection Text", shop.noConnectionPanel.transform, "No connection", "无网络连接", "無網路連線", "Sin conexión", "لا يوجد اتصال");
+        shop.backButton = Builder.Button("Shop Back Button", menu, shop.HideShop);
 
         Pack(menu, purchases, "Coins Small", "coins_small", 0.99m, "200", purchases.OnCoinSmallPurchaseComplete);
         Pack(menu, purchases, "Coins Medium", "coins_medium", 4.99m, "1200", purchases.OnCoinMediumPurchaseComplete);
         Pack(menu, purchases, "Coins Large", "coins_large", 9.99m, "2500", purchases.OnCoinLargePurchaseComplete);
         Pack(menu, purchases, "Coins Jumbo", "coins_jumbo", 19.99m, "6500", purchases.OnCoinJumboPurchaseComplete);
         IAPButton exchange = Pack(menu, purchases, "Coin Exchange", "coin_exchange", 0.99m, null, purchases.OnCoinExchangePurchaseComplete);
-        B.LangText("Coin Exchange Text", exchange.transform, "Exchange all coins for universal", "全部兑换为通用硬币", "全部兌換為通用硬幣", "Cambia todo por monedas universales", "استبدل كل العملات بعملات عالمية");
+        Builder.LangText("Coin Exchange Text", exchange.transform, "Exchange all coins for universal", "全部兑换为通用硬币", "全部兌換為通用硬幣", "Cambia todo por monedas universales", "استبدل كل العملات بعملات عالمية");
         IAPButton gentleman = Pack(menu, purchases, "Gentleman", "gentleman", 2.99m, null, purchases.OnGentlemanPurchaseComplete);
-        shop.gentlemanButtonGroup = B.Add<CanvasGroup>(gentleman.gameObject);
-        shop.gentlemanText = B.LangText("Gentleman Text", gentleman.transform, "Gentleman: double coins", "绅士：双倍硬币", "紳士：雙倍硬幣", "Caballero: monedas dobles", "رجل نبيل: عملات مضاعفة").text;
-        shop.gentlemanOwnedText = B.LangText("Gentleman Owned Text", gentleman.transform, "Owned", "已拥有", "已擁有", "Comprado", "مملوك").text;
+        shop.gentlemanButtonGroup = Builder.Add<CanvasGroup>(gentleman.gameObject);
+        shop.gentlemanText = Builder.LangText("Gentleman Text", gentleman.transform, "Gentleman: double coins", "绅士：双倍硬币", "紳士：雙倍硬幣", "Caballero: monedas dobles", "رجل نبيل: عملات مضاعفة").text;
+        shop.gentlemanOwnedText = Builder.LangText("Gentleman Owned Text", gentleman.transform, "Owned", "已拥有", "已擁有", "Comprado", "مملوك").text;
         shop.gentlemanOwnedText.gameObject.SetActive(false);
 
         BundlePopup(t, purchases);
@@ -277,8 +276,8 @@ public static class FirstScene
     static IAPButton Pack(Transform parent, PurchaseHandler purchases, string name, string productId, decimal price, string label, Action<Product> onComplete)
     {
         Store.AddProduct(productId, price, "USD");
-        Button button = B.Button(name + " Button", parent, purchases.OnPurchaseInitiated, label);
-        IAPButton iap = B.Add<IAPButton>(button.gameObject);
+        Button button = Builder.Button(name + " Button", parent, purchases.OnPurchaseInitiated, label);
+        IAPButton iap = Builder.Add<IAPButton>(button.gameObject);
         iap.productId = productId;
         iap.onPurchaseComplete.AddListener(p => onComplete(p));
         iap.onPurchaseFailed.AddListener((p, reason) => purchases.OnAnyPurchaseFailed(p, reason));
@@ -288,41 +287,41 @@ public static class FirstScene
     /// <summary>BundleUI: the popup that previews a bundle, parked right of the screen under its scrim.</summary>
     static void BundlePopup(Transform canvas, PurchaseHandler purchases)
     {
-        GameObject root = B.UI("Bundle UI", canvas);
-        BundleUI bundle = B.Add<BundleUI>(root);
+        GameObject root = Builder.UI("Bundle UI", canvas);
+        BundleUI bundle = Builder.Add<BundleUI>(root);
         bundle.masterCanvas = (RectTransform)canvas;
-        bundle.scrim = B.Group("Bundle Scrim", root.transform, 0f);
-        bundle.bundlePopup = (RectTransform)B.UI("Bundle Popup", bundle.scrim.transform).transform;
+        bundle.scrim = Builder.Group("Bundle Scrim", root.transform, 0f);
+        bundle.bundlePopup = (RectTransform)Builder.UI("Bundle Popup", bundle.scrim.transform).transform;
         bundle.bundlePopup.localPosition = new Vector3(1300f + 540f, 0f, 0f);
         Transform popup = bundle.bundlePopup;
 
-        bundle.banner = B.Image("Bundle Banner", popup);
-        bundle.title = B.Text("Bundle Title", popup);
-        bundle.timeLeft = B.Text("Bundle Time Left", popup);
-        bundle.menuAnimation = B.Add<GradientColor>(B.Image("Bundle Gradient", popup).gameObject);
-        bundle.closeButton = B.Button("Bundle Close Button", popup, bundle.Hide);
+        bundle.banner = Builder.Image("Bundle Banner", popup);
+        bundle.title = Builder.Text("Bundle Title", popup);
+        bundle.timeLeft = Builder.Text("Bundle Time Left", popup);
+        bundle.menuAnimation = Builder.Add<GradientColor>(Builder.Image("Bundle Gradient", popup).gameObject);
+        bundle.closeButton = Builder.Button("Bundle Close Button", popup, bundle.Hide);
 
-        GameObject spotlight = B.UI("Spotlight", popup);
-        bundle.spotlightAnimation = B.Add<Animator>(spotlight);
-        bundle.spotlightModelParent = B.Obj("Spotlight Model", spotlight.transform);
-        bundle.spotlightSprite = B.Image("Spotlight Sprite", spotlight.transform, false);
-        bundle.spotlightText = B.Text("Spotlight Text", spotlight.transform);
+        GameObject spotlight = Builder.UI("Spotlight", popup);
+        bundle.spotlightAnimation = Builder.Add<Animator>(spotlight);
+        bundle.spotlightModelParent = Builder.Obj("Spotlight Model", spotlight.transform);
+        bundle.spotlightSprite = Builder.Image("Spotlight Sprite", spotlight.transform, false);
+        bundle.spotlightText = Builder.Text("Spotlight Text", spotlight.transform);
 
         bundle.rewardPieces = new List<BundleRewardPiece>();
         for (int i = 0; i < 4; i++)
         {
-            GameObject slot = B.UI("Reward Piece " + i, popup);
-            BundleRewardPiece piece = B.Add<BundleRewardPiece>(slot);
-            piece.image = B.Image("Reward Image", slot.transform);
-            piece.text = B.Text("Reward Text", slot.transform);
+            GameObject slot = Builder.UI("Reward Piece " + i, popup);
+            BundleRewardPiece piece = Builder.Add<BundleRewardPiece>(slot);
+            piece.image = Builder.Image("Reward Image", slot.transform);
+            piece.text = Builder.Text("Reward Text", slot.transform);
             bundle.rewardPieces.Add(piece);
         }
 
-        bundle.virtualPurchaseGroup = B.UI("Virtual Purchase", popup);
-        bundle.virtualPurchaseButton = B.Button("Bundle Purchase Button", bundle.virtualPurchaseGroup.transform, bundle.Purchase);
-        bundle.currentAmount = B.Text("Current Amount", bundle.virtualPurchaseButton.transform);
-        bundle.purchaseAmount = B.Text("Purchase Amount", bundle.virtualPurchaseButton.transform);
-        bundle.purchaseShop = B.Image("Purchase Shop", bundle.virtualPurchaseButton.transform, false);
+        bundle.virtualPurchaseGroup = Builder.UI("Virtual Purchase", popup);
+        bundle.virtualPurchaseButton = Builder.Button("Bundle Purchase Button", bundle.virtualPurchaseGroup.transform, bundle.Purchase);
+        bundle.currentAmount = Builder.Text("Current Amount", bundle.virtualPurchaseButton.transform);
+        bundle.purchaseAmount = Builder.Text("Purchase Amount", bundle.virtualPurchaseButton.transform);
+        bundle.purchaseShop = Builder.Image("Purchase Shop", bundle.virtualPurchaseButton.transform, false);
 
         bundle.welcomeBundlePurchaseButton = Pack(popup, purchases, "Welcome Bundle", "welcome_bundle", 2.99m, "$2.99", purchases.OnWeclomeBundlePurchaseComplete).GetComponent<Button>();
         bundle.welcomeBundlePurchaseButton.gameObject.SetActive(false);
@@ -331,26 +330,26 @@ public static class FirstScene
     /// <summary>The studio splash: publisher logo, eight backgrounds, four droplets, the full droplet, title and tag line.</summary>
     static void Splash()
     {
-        Canvas canvas = B.Canvas("Splash Canvas");
-        BelvovelSplash splash = B.Add<BelvovelSplash>(canvas.gameObject);
+        Canvas canvas = Builder.Canvas("Splash Canvas");
+        BelvovelSplash splash = Builder.Add<BelvovelSplash>(canvas.gameObject);
         Transform t = canvas.transform;
 
-        splash.publisherSplash = B.Group("Publisher Splash", t, 0f);
-        B.Image("Publisher Logo", splash.publisherSplash.transform);
+        splash.publisherSplash = Builder.Group("Publisher Splash", t, 0f);
+        Builder.Image("Publisher Logo", splash.publisherSplash.transform);
 
         splash.backgrounds = new GameObject[8];
         for (int i = 0; i < splash.backgrounds.Length; i++)
         {
-            splash.backgrounds[i] = B.Image("Background " + i, t, false).gameObject;
+            splash.backgrounds[i] = Builder.Image("Background " + i, t, false).gameObject;
         }
         splash.droplets = new GameObject[4];
         for (int i = 0; i < splash.droplets.Length; i++)
         {
-            splash.droplets[i] = B.Image("Droplet " + i, t, false).gameObject;
+            splash.droplets[i] = Builder.Image("Droplet " + i, t, false).gameObject;
         }
-        splash.fullDroplet = B.Image("Full Droplet", t, false).gameObject;
-        splash.title = B.Text("Studio Title", t, "STUDIO", false).gameObject;
-        splash.tagLine = B.Text("Studio Tag Line", t, "games with a spark", false).gameObject;
-        splash.fadeImage = B.Image("Fade", t);
+        splash.fullDroplet = Builder.Image("Full Droplet", t, false).gameObject;
+        splash.title = Builder.Text("Studio Title", t, "STUDIO", false).gameObject;
+        splash.tagLine = Builder.Text("Studio Tag Line", t, "games with a spark", false).gameObject;
+        splash.fadeImage = Builder.Image("Fade", t);
     }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using B = Build;
 
 /// <summary>
 /// The "Main" scene: the start screen and the run (jobs.md J4-J9, J26, J27). Objects are made in the
@@ -22,7 +21,7 @@ public static class MainScene
 
         Common.Obstacles(Sheets(), FriendPrefab());
 
-        Canvas canvas = B.Canvas("Main Canvas", cameras.canvasCamera);
+        Canvas canvas = Builder.Canvas("Main Canvas", cameras.canvasCamera);
         Transform ui = canvas.transform;
         LeaderboardUI leaderboard = Leaderboard(ui);
         SettingsUI settings = Settings(ui);
@@ -205,16 +204,16 @@ public static class MainScene
     /// </summary>
     public static GameObject FriendPrefab()
     {
-        GameObject marker = B.Prefab("Friend Marker", false, true);
+        GameObject marker = Builder.Prefab("Friend Marker", false, true);
         marker.transform.localPosition = new Vector3(0f, 0.5f, 0f);
-        FriendReward friend = B.Add<FriendReward>(marker);
+        FriendReward friend = Builder.Add<FriendReward>(marker);
         friend.localCollider = Common.Box(marker, new Vector3(10f, 0.6f, 2f), true);
-        friend.alphaFadeGroup = B.Add<CanvasGroup>(marker);
-        friend.leftBar = B.At(B.Image("Left Bar", marker.transform), -3f, 0f, 3f, 0.15f);
-        friend.rightBar = B.At(B.Image("Right Bar", marker.transform), 3f, 0f, 3f, 0.15f);
-        friend.icon = B.At(B.Image("Friend Icon", marker.transform), 0f, 0.6f, 0.8f, 0.8f);
-        friend.friendName = B.At(B.Text("Friend Name", marker.transform), 0f, -0.4f, 3f, 0.4f);
-        friend.scoreText = B.At(B.Text("Friend Score", marker.transform), 0f, -0.8f, 3f, 0.4f);
+        friend.alphaFadeGroup = Builder.Add<CanvasGroup>(marker);
+        friend.leftBar = Builder.At(Builder.Image("Left Bar", marker.transform), -3f, 0f, 3f, 0.15f);
+        friend.rightBar = Builder.At(Builder.Image("Right Bar", marker.transform), 3f, 0f, 3f, 0.15f);
+        friend.icon = Builder.At(Builder.Image("Friend Icon", marker.transform), 0f, 0.6f, 0.8f, 0.8f);
+        friend.friendName = Builder.At(Builder.Text("Friend Name", marker.transform), 0f, -0.4f, 3f, 0.4f);
+        friend.scoreText = Builder.At(Builder.Text("Friend Score", marker.transform), 0f, -0.8f, 3f, 0.4f);
         friend.friendRewardColor = new Color(1f, 0.85f, 0.2f);
         friend.localUserColor = new Color(0.3f, 0.9f, 1f);
         return marker;
@@ -231,28 +230,28 @@ public static class MainScene
     /// </summary>
     public static LeaderboardUI Leaderboard(Transform canvas)
     {
-        GameObject root = B.Rect("Leaderboard", canvas, Vector2.zero, B.ScreenSize).gameObject;
-        LeaderboardUI board = B.Add<LeaderboardUI>(root);
+        GameObject root = Builder.Rect("Leaderboard", canvas, Vector2.zero, Builder.ScreenSize).gameObject;
+        LeaderboardUI board = Builder.Add<LeaderboardUI>(root);
         board.masterRectTransform = (RectTransform)canvas;
-        board.blackScrim = B.Group("Leaderboard Scrim", root.transform, 0f);
-        board.leaderboardCanvas = B.Group("Leaderboard Group", root.transform, 0f);
-        board.leaderboardMenu = B.Rect("Leaderboard Menu", board.leaderboardCanvas.transform, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
-        B.LangText("Leaderboard Title", board.leaderboardMenu, "Friends", "好友", "好友", "Amigos", "الأصدقاء");
-        board.leaderboardScrollbar = B.At(B.Add<Scrollbar>("Leaderboard Scrollbar", board.leaderboardMenu), 470f, 0f, 40f, 1500f);
+        board.blackScrim = Builder.Group("Leaderboard Scrim", root.transform, 0f);
+        board.leaderboardCanvas = Builder.Group("Leaderboard Group", root.transform, 0f);
+        board.leaderboardMenu = Builder.Rect("Leaderboard Menu", board.leaderboardCanvas.transform, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
+        Builder.LangText("Leaderboard Title", board.leaderboardMenu, "Friends", "好友", "好友", "Amigos", "الأصدقاء");
+        board.leaderboardScrollbar = Builder.At(Builder.Add<Scrollbar>("Leaderboard Scrollbar", board.leaderboardMenu), 470f, 0f, 40f, 1500f);
         board.leaderboardScrollbar.value = 1f;
         // Scrolling near the bottom spawns the next page of entries.
         board.leaderboardScrollbar.onValueChanged.AddListener(value => board.SpawnMore());
-        board.leaderboardEntryParent = B.Rect("Leaderboard Entries", board.leaderboardMenu, Vector2.zero, new Vector2(1000f, 1500f));
-        board.loadingScores = B.LangText("Loading Scores", board.leaderboardMenu, "Loading scores...", "正在加载分数...", "正在載入分數...", "Cargando puntuaciones...", "جار تحميل النتائج...").text;
-        board.backButton = B.LangButton("Leaderboard Back", board.leaderboardCanvas.transform, board.Hide, Back);
+        board.leaderboardEntryParent = Builder.Rect("Leaderboard Entries", board.leaderboardMenu, Vector2.zero, new Vector2(1000f, 1500f));
+        board.loadingScores = Builder.LangText("Loading Scores", board.leaderboardMenu, "Loading scores...", "正在加载分数...", "正在載入分數...", "Cargando puntuaciones...", "جار تحميل النتائج...").text;
+        board.backButton = Builder.LangButton("Leaderboard Back", board.leaderboardCanvas.transform, board.Hide, Back);
 
-        GameObject entry = B.Prefab("Leaderboard Entry", false, true);
-        LeaderboardEntryPrefab entryPrefab = B.Add<LeaderboardEntryPrefab>(entry);
-        entryPrefab.rank = B.Text("Rank", entry.transform);
-        entryPrefab.profilePic = B.Image("Profile Picture", entry.transform);
-        entryPrefab.youOutline = B.Image("You Outline", entry.transform, false);
-        entryPrefab.displayName = B.Text("Display Name", entry.transform);
-        entryPrefab.score = B.Text("Entry Score", entry.transform);
+        GameObject entry = Builder.Prefab("Leaderboard Entry", false, true);
+        LeaderboardEntryPrefab entryPrefab = Builder.Add<LeaderboardEntryPrefab>(entry);
+        entryPrefab.rank = Builder.Text("Rank", entry.transform);
+        entryPrefab.profilePic = Builder.Image("Profile Picture", entry.transform);
+        entryPrefab.youOutline = Builder.Image("You Outline", entry.transform, false);
+        entryPrefab.displayName = Builder.Text("Display Name", entry.transform);
+        entryPrefab.score = Builder.Text("Entry Score", entry.transform);
         board.entryPrefab = entryPrefab;
         return board;
     }
@@ -265,47 +264,47 @@ public static class MainScene
     /// </summary>
     public static SettingsUI Settings(Transform canvas)
     {
-        GameObject root = B.Rect("Settings", canvas, Vector2.zero, B.ScreenSize).gameObject;
-        SettingsUI settings = B.Add<SettingsUI>(root);
+        GameObject root = Builder.Rect("Settings", canvas, Vector2.zero, Builder.ScreenSize).gameObject;
+        SettingsUI settings = Builder.Add<SettingsUI>(root);
         settings.masterRectTransform = (RectTransform)canvas;
-        settings.blackScrim = B.Group("Settings Scrim", root.transform, 0f);
-        settings.settingsCanvas = B.Group("Settings Group", root.transform, 0f);
-        settings.settingsMenu = B.Rect("Settings Menu", settings.settingsCanvas.transform, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
+        settings.blackScrim = Builder.Group("Settings Scrim", root.transform, 0f);
+        settings.settingsCanvas = Builder.Group("Settings Group", root.transform, 0f);
+        settings.settingsMenu = Builder.Rect("Settings Menu", settings.settingsCanvas.transform, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
         Transform menu = settings.settingsMenu;
-        B.LangText("Settings Title", menu, "Settings", "设置", "設定", "Ajustes", "الإعدادات");
+        Builder.LangText("Settings Title", menu, "Settings", "设置", "設定", "Ajustes", "الإعدادات");
 
-        B.At(B.LangText("SFX Label", menu, "Sound", "音效", "音效", "Sonido", "الصوت"), 0f, 660f, 700f, 60f);
-        settings.sfxSlider = B.At(B.Add<Slider>("SFX Slider", menu), 0f, 600f, 700f, 60f);
+        Builder.At(Builder.LangText("SFX Label", menu, "Sound", "音效", "音效", "Sonido", "الصوت"), 0f, 660f, 700f, 60f);
+        settings.sfxSlider = Builder.At(Builder.Add<Slider>("SFX Slider", menu), 0f, 600f, 700f, 60f);
         settings.sfxSlider.onValueChanged.AddListener(value => settings.AdjustSFX());
-        B.At(B.LangText("BGM Label", menu, "Music", "音乐", "音樂", "Música", "الموسيقى"), 0f, 540f, 700f, 60f);
-        settings.bgmSlider = B.At(B.Add<Slider>("BGM Slider", menu), 0f, 480f, 700f, 60f);
+        Builder.At(Builder.LangText("BGM Label", menu, "Music", "音乐", "音樂", "Música", "الموسيقى"), 0f, 540f, 700f, 60f);
+        settings.bgmSlider = Builder.At(Builder.Add<Slider>("BGM Slider", menu), 0f, 480f, 700f, 60f);
         settings.bgmSlider.onValueChanged.AddListener(value => settings.AdjustBGM());
 
-        settings.mainPanel = B.Movement(B.UI("Settings Main Panel", menu), new Vector2(-1200f, 0f));
+        settings.mainPanel = Builder.Movement(Builder.UI("Settings Main Panel", menu), new Vector2(-1200f, 0f));
         Transform main = settings.mainPanel.transform;
-        settings.facebookButton = B.At(B.Button("Facebook Toggle", main, settings.FacebookToggle), 0f, 250f, 600f, 120f);
+        settings.facebookButton = Builder.At(Builder.Button("Facebook Toggle", main, settings.FacebookToggle), 0f, 250f, 600f, 120f);
         // Login and logout strings share one Text; SettingsUI enables the one that shows.
-        LanguageText login = B.LangText("Facebook Toggle Text", settings.facebookButton.transform, "Log in to Facebook", "登录 Facebook", "登入 Facebook", "Iniciar sesión en Facebook", "تسجيل الدخول إلى فيسبوك");
+        LanguageText login = Builder.LangText("Facebook Toggle Text", settings.facebookButton.transform, "Log in to Facebook", "登录 Facebook", "登入 Facebook", "Iniciar sesión en Facebook", "تسجيل الدخول إلى فيسبوك");
         settings.facebookText = new List<LanguageText> { login, Common.SecondString(login, "Log out of Facebook", "退出 Facebook", "登出 Facebook", "Cerrar sesión en Facebook", "تسجيل الخروج من فيسبوك") };
-        settings.restorePurchasesButton = B.At(B.Button("Restore Purchases", main, null), 0f, 100f, 600f, 120f);
-        settings.restorePurchasesButtonText = B.Text("Restore Purchases Text", settings.restorePurchasesButton.transform, "Restore purchases");
-        Button reset = B.At(B.Button("Reset Save", main, settings.ResetSavePress), 0f, -50f, 600f, 120f);
-        settings.resetSaveText = B.Text("Reset Save Text", reset.transform, "Reset Save");
-        B.At(B.LangButton("Language", main, settings.Language, "Language", "语言", "語言", "Idioma", "اللغة"), 0f, -200f, 600f, 120f);
-        B.At(B.LangButton("Credits", main, settings.Credits, "Credits", "制作人员", "製作人員", "Créditos", "الاعتمادات"), 0f, -350f, 600f, 120f);
-        B.At(B.LangButton("Replay Tutorial", main, settings.Tutorial, "Tutorial", "教程", "教學", "Tutorial", "الدرس التعليمي"), 0f, -500f, 600f, 120f);
+        settings.restorePurchasesButton = Builder.At(Builder.Button("Restore Purchases", main, null), 0f, 100f, 600f, 120f);
+        settings.restorePurchasesButtonText = Builder.Text("Restore Purchases Text", settings.restorePurchasesButton.transform, "Restore purchases");
+        Button reset = Builder.At(Builder.Button("Reset Save", main, settings.ResetSavePress), 0f, -50f, 600f, 120f);
+        settings.resetSaveText = Builder.Text("Reset Save Text", reset.transform, "Reset Save");
+        Builder.At(Builder.LangButton("Language", main, settings.Language, "Language", "语言", "語言", "Idioma", "اللغة"), 0f, -200f, 600f, 120f);
+        Builder.At(Builder.LangButton("Credits", main, settings.Credits, "Credits", "制作人员", "製作人員", "Créditos", "الاعتمادات"), 0f, -350f, 600f, 120f);
+        Builder.At(Builder.LangButton("Replay Tutorial", main, settings.Tutorial, "Tutorial", "教程", "教學", "Tutorial", "الدرس التعليمي"), 0f, -500f, 600f, 120f);
 
-        settings.languagePanel = B.Movement(B.UI("Settings Language Panel", menu), new Vector2(1200f, 0f));
+        settings.languagePanel = Builder.Movement(Builder.UI("Settings Language Panel", menu), new Vector2(1200f, 0f));
         string[] languages = { "English", "简体中文", "繁體中文", "Español", "العربية" };
         for (int i = 0; i < languages.Length; i++)
         {
             int language = i;
-            B.At(B.Button("Language " + i, settings.languagePanel.transform, () => settings.ChangeLanguage(language), languages[i]), 0f, 300f - i * 150f, 600f, 120f);
+            Builder.At(Builder.Button("Language " + i, settings.languagePanel.transform, () => settings.ChangeLanguage(language), languages[i]), 0f, 300f - i * 150f, 600f, 120f);
         }
 
-        settings.backButton = B.LangButton("Settings Back", settings.settingsCanvas.transform, settings.HideSettings, Back);
-        settings.buttonOnSprite = B.Blank<Sprite>("Button On");
-        settings.buttonOffSprite = B.Blank<Sprite>("Button Off");
+        settings.backButton = Builder.LangButton("Settings Back", settings.settingsCanvas.transform, settings.HideSettings, Back);
+        settings.buttonOnSprite = Builder.Blank<Sprite>("Button On");
+        settings.buttonOffSprite = Builder.Blank<Sprite>("Button Off");
         return settings;
     }
 

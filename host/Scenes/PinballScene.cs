@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using B = Build;
 
 /// <summary>
 /// The "Pinball" scene (jobs.md J13): the table with its plunger, closing wall, flippers, pump and
@@ -27,17 +26,17 @@ public static class PinballScene
     {
         CameraMovement cameras = Common.Stage(true);
 
-        GameObject table = B.Obj("Pinball Table");
-        PinballCamera pinballCamera = B.Add<PinballCamera>(B.Obj("Pinball Cameras", table.transform));
+        GameObject table = Builder.Obj("Pinball Table");
+        PinballCamera pinballCamera = Builder.Add<PinballCamera>(Builder.Obj("Pinball Cameras", table.transform));
         pinballCamera.fullPinballCamera = Common.Cam("Full Pinball Camera", pinballCamera.transform, new Vector3(0f, 8f, -26f), Vector3.zero, 60f, false);
         pinballCamera.startingPinballCamera = Common.Cam("Starting Pinball Camera", pinballCamera.transform, new Vector3(2f, 5f, -16f), Vector3.zero, 60f, false);
         pinballCamera.followingPinballCamera = Common.Cam("Following Pinball Camera", pinballCamera.transform, new Vector3(0f, 14f, -18f), Vector3.zero, 55f, false);
         cameras.transform.position = pinballCamera.startingPinballCamera.transform.position;
 
-        GameObject controllerObject = B.Obj("Pinball Controller");
-        PinballController controller = B.Add<PinballController>(controllerObject);
+        GameObject controllerObject = Builder.Obj("Pinball Controller");
+        PinballController controller = Builder.Add<PinballController>(controllerObject);
         controller.pinballCamera = pinballCamera;
-        controller.caseParent = B.Obj("Case Parent", table.transform).transform;
+        controller.caseParent = Builder.Obj("Case Parent", table.transform).transform;
         controller.caseParent.localPosition = new Vector3(0f, 8f, 0f);
         controller.caseMaterials = Materials("Case");
         controller.floorMaterials = Materials("Floor");
@@ -52,57 +51,57 @@ public static class PinballScene
         };
 
         // The ball: a solid box 0.8 across with a body, tagged Player as the table's scripts check; child 0 is its shell.
-        GameObject ball = B.Obj("Ball", table.transform);
+        GameObject ball = Builder.Obj("Ball", table.transform);
         ball.tag = "Player";
         ball.transform.localPosition = new Vector3(4.5f, 5.5f, 0.13f);
         ball.transform.localScale = Vector3.one * 0.8f;
         Mesh(ball, "Ball Shell", Vector3.zero, Vector3.one);
-        Rigidbody body = B.Add<Rigidbody>(ball);
+        Rigidbody body = Builder.Add<Rigidbody>(ball);
         body.useGravity = false;
         Common.Box(ball, Vector3.one, false);
-        B.Add<Ball>(ball);
+        Builder.Add<Ball>(ball);
         controller.ball = ball;
         pinballCamera.pinballFollowTarget = ball.transform;
 
         // The launch lane at x 4.5: plunger at its foot, the closing wall (open, aside) across it at y 9.
-        GameObject plungerObject = B.Obj("Plunger", table.transform);
+        GameObject plungerObject = Builder.Obj("Plunger", table.transform);
         plungerObject.transform.localPosition = new Vector3(4.5f, 5.5f, 0f);
         Mesh(plungerObject, "Plunger Head", Vector3.zero, new Vector3(0.9f, 0.4f, 0.9f));
         Common.Box(plungerObject, Vector3.one, false);
-        Plunger plunger = B.Add<Plunger>(plungerObject);
+        Plunger plunger = Builder.Add<Plunger>(plungerObject);
         plunger.pinballCamera = pinballCamera;
         plunger.ball = body;
         plunger.entirePinballParent = table.transform;
-        plunger.plungerAnimation = B.Add<Animator>(plungerObject);
+        plunger.plungerAnimation = Builder.Add<Animator>(plungerObject);
         plunger.plungerAnimation.AddState("Plunger_Anim_Tension");
         plunger.plungerAnimation.AddState("Plunger_Anim_Release");
         plunger.pullPower = 1200f;
         plunger.maxPull = 1f;
         controller.plunger = plunger;
 
-        GameObject wall = B.Obj("Closing Wall", table.transform);
+        GameObject wall = Builder.Obj("Closing Wall", table.transform);
         wall.transform.localPosition = new Vector3(5.5f, 9f, 0f);
         Mesh(wall, "Closing Wall Mesh", Vector3.zero, new Vector3(1.5f, 0.5f, 1f));
         Common.Box(wall, new Vector3(1.5f, 0.5f, 2f), true, new Vector3(-1f, 0f, 1f));
-        ClosingWall closingWall = B.Add<ClosingWall>(wall);
+        ClosingWall closingWall = Builder.Add<ClosingWall>(wall);
         closingWall.targetPosition = new Vector3(4.5f, 9f, 0f);
         plunger.closingWall = closingWall;
 
         Paddle left = Flipper(table, "Left Flipper", -2f, 0);
         Paddle right = Flipper(table, "Right Flipper", 2f, 1);
 
-        Canvas canvas = B.Canvas("Pinball Canvas", cameras.canvasCamera);
-        PinballUI ui = B.Add<PinballUI>(canvas.gameObject);
+        Canvas canvas = Builder.Canvas("Pinball Canvas", cameras.canvasCamera);
+        PinballUI ui = Builder.Add<PinballUI>(canvas.gameObject);
         controller.pinballUI = ui;
         ui.masterRectTransform = (RectTransform)canvas.transform;
         ui.caseParent = controller.caseParent;
 
         // The pump beside the flippers: tapping it (pointer down, then up) squeezes it; extra balls follow.
-        ui.pump = B.Obj("Pump", table.transform);
+        ui.pump = Builder.Obj("Pump", table.transform);
         ui.pump.transform.localPosition = new Vector3(-4f, 1.5f, 0f);
         ui.pumpStartSca = Vector3.one;
         ui.pumpEndSca = new Vector3(1.2f, 0.8f, 1.2f);
-        ui.pumpJoint = B.Obj("Pump Joint", ui.pump.transform);
+        ui.pumpJoint = Builder.Obj("Pump Joint", ui.pump.transform);
         ui.pumpStartPos = new Vector3(0f, 1f, 0f);
         ui.pumpEndPos = new Vector3(0f, 0.6f, 0f);
         ui.pumpJoint.transform.localPosition = ui.pumpStartPos;
@@ -112,17 +111,17 @@ public static class PinballScene
         };
 
         // Hidden until a case is played; PinballUI fades it in and turns its raycasts on, so it is saved interactable.
-        ui.controlGroup = B.Group("Controls", canvas.transform, 0f);
+        ui.controlGroup = Builder.Group("Controls", canvas.transform, 0f);
         ui.controlGroup.interactable = true;
         Transform controls = ui.controlGroup.transform;
-        B.At(B.Button("Left Flipper Button", controls, (UnityAction)left.PaddlePress + left.PaddleRelease), -270f, -800f, 540f, 320f);
-        B.At(B.Button("Right Flipper Button", controls, (UnityAction)right.PaddlePress + right.PaddleRelease), 270f, -800f, 540f, 320f);
-        B.At(B.Button("Pump Button", controls, (UnityAction)ui.Pump + ui.ReleasePump), -400f, -450f, 200f, 200f);
-        plunger.pullButton = B.At(B.Image("Pull Button", controls), 400f, -450f, 200f, 300f);
-        controller.handPullAnimation = B.At(B.Image("Hand Pull Hint", controls), 400f, -300f, 120f, 160f).gameObject;
-        B.LangText("Pull Hint Text", controller.handPullAnimation.transform, "Pull down to launch", "向下拉发射", "向下拉發射", "Tira hacia abajo para lanzar", "اسحب للأسفل للإطلاق");
-        controller.tapPumpAnimation = B.At(B.Image("Tap Pump Hint", controls, false), -400f, -300f, 120f, 160f).gameObject;
-        B.LangText("Pump Hint Text", controller.tapPumpAnimation.transform, "Tap to pump", "点击打气", "點擊打氣", "Toca para bombear", "انقر للضخ");
+        Builder.At(Builder.Button("Left Flipper Button", controls, (UnityAction)left.PaddlePress + left.PaddleRelease), -270f, -800f, 540f, 320f);
+        Builder.At(Builder.Button("Right Flipper Button", controls, (UnityAction)right.PaddlePress + right.PaddleRelease), 270f, -800f, 540f, 320f);
+        Builder.At(Builder.Button("Pump Button", controls, (UnityAction)ui.Pump + ui.ReleasePump), -400f, -450f, 200f, 200f);
+        plunger.pullButton = Builder.At(Builder.Image("Pull Button", controls), 400f, -450f, 200f, 300f);
+        controller.handPullAnimation = Builder.At(Builder.Image("Hand Pull Hint", controls), 400f, -300f, 120f, 160f).gameObject;
+        Builder.LangText("Pull Hint Text", controller.handPullAnimation.transform, "Pull down to launch", "向下拉发射", "向下拉發射", "Tira hacia abajo para lanzar", "اسحب للأسفل للإطلاق");
+        controller.tapPumpAnimation = Builder.At(Builder.Image("Tap Pump Hint", controls, false), -400f, -300f, 120f, 160f).gameObject;
+        Builder.LangText("Pump Hint Text", controller.tapPumpAnimation.transform, "Tap to pump", "点击打气", "點擊打氣", "Toca para bombear", "انقر للضخ");
 
         Prompt(ui, canvas.transform);
         Common.Prize(canvas.transform);
@@ -136,14 +135,14 @@ public static class PinballScene
     /// </summary>
     static void Prompt(PinballUI ui, Transform canvas)
     {
-        ui.pinballPrompt = B.Group("Pinball Prompt", canvas, 0f);
+        ui.pinballPrompt = Builder.Group("Pinball Prompt", canvas, 0f);
         Transform prompt = ui.pinballPrompt.transform;
-        ui.promptScrim = B.Image("Prompt Scrim", prompt).gameObject;
-        ui.promptMenu = B.Rect("Prompt Menu", prompt, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
-        B.At(B.LangText("Prompt Title", ui.promptMenu, "Daily Cases", "每日宝箱", "每日寶箱", "Cajas diarias", "الصناديق اليومية"), 0f, 760f, 800f, 120f);
-        ui.caseUIParent = B.Rect("Case Cards", ui.promptMenu, Vector2.zero, new Vector2(1000f, 1300f));
-        ui.caseTimerText = B.At(B.LangText("Case Timer", ui.promptMenu, "New cases in", "新宝箱倒计时", "新寶箱倒數", "Nuevas cajas en", "صناديق جديدة خلال"), 0f, -700f, 800f, 120f);
-        ui.backButton = B.At(B.Button("Pinball Back", prompt, ui.BackToGame, "Back"), -400f, 860f, 200f, 120f);
+        ui.promptScrim = Builder.Image("Prompt Scrim", prompt).gameObject;
+        ui.promptMenu = Builder.Rect("Prompt Menu", prompt, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
+        Builder.At(Builder.LangText("Prompt Title", ui.promptMenu, "Daily Cases", "每日宝箱", "每日寶箱", "Cajas diarias", "الصناديق اليومية"), 0f, 760f, 800f, 120f);
+        ui.caseUIParent = Builder.Rect("Case Cards", ui.promptMenu, Vector2.zero, new Vector2(1000f, 1300f));
+        ui.caseTimerText = Builder.At(Builder.LangText("Case Timer", ui.promptMenu, "New cases in", "新宝箱倒计时", "新寶箱倒數", "Nuevas cajas en", "صناديق جديدة خلال"), 0f, -700f, 800f, 120f);
+        ui.backButton = Builder.At(Builder.Button("Pinball Back", prompt, ui.BackToGame, "Back"), -400f, 860f, 200f, 120f);
         ui.caseSmallPrefab = Card("Case Card", 3);
         ui.caseLargePrefab = Card("Multi Case Card", 6);
     }
@@ -154,66 +153,66 @@ public static class PinballScene
     /// </summary>
     static CaseHandlerUI Card(string name, int prizes)
     {
-        GameObject root = B.Prefab(name, false, true);
+        GameObject root = Builder.Prefab(name, false, true);
         ((RectTransform)root.transform).sizeDelta = new Vector2(900f, prizes > 3 ? 420f : 280f);
-        CaseHandlerUI card = B.Add<CaseHandlerUI>(root);
-        card.title = B.At(B.Text("Case Title", root.transform), 0f, 100f, 600f, 80f);
+        CaseHandlerUI card = Builder.Add<CaseHandlerUI>(root);
+        card.title = Builder.At(Builder.Text("Case Title", root.transform), 0f, 100f, 600f, 80f);
         card.coinSprites = new[] { Catalogue.CoinSprites[0], Catalogue.CoinSprites[1], Catalogue.CoinSprites[2] };
         card.currencyIcon = new Image[3];
         card.currencyText = new Text[3];
         for (int i = 0; i < 3; i++)
         {
-            card.currencyIcon[i] = B.At(B.Image("Cost Icon " + i, root.transform), -380f, 40f - 60f * i, 50f, 50f);
-            card.currencyText[i] = B.At(B.Text("Cost Text " + i, card.currencyIcon[i].transform), 80f, 0f, 120f, 50f);
+            card.currencyIcon[i] = Builder.At(Builder.Image("Cost Icon " + i, root.transform), -380f, 40f - 60f * i, 50f, 50f);
+            card.currencyText[i] = Builder.At(Builder.Text("Cost Text " + i, card.currencyIcon[i].transform), 80f, 0f, 120f, 50f);
         }
         card.prizeIcons = new Image[prizes];
         card.prizeOutlines = new Image[prizes];
         for (int i = 0; i < prizes; i++)
         {
             float x = -200f + 130f * (i % 3), y = 20f - 130f * (i / 3);
-            card.prizeOutlines[i] = B.At(B.Image("Prize Outline " + i, root.transform), x, y, 120f, 120f);
-            card.prizeIcons[i] = B.At(B.Image("Prize Icon " + i, root.transform), x, y, 100f, 100f);
+            card.prizeOutlines[i] = Builder.At(Builder.Image("Prize Outline " + i, root.transform), x, y, 120f, 120f);
+            card.prizeIcons[i] = Builder.At(Builder.Image("Prize Icon " + i, root.transform), x, y, 100f, 100f);
         }
-        Image outline = B.At(B.Image("Play Outline", root.transform), 330f, 0f, 220f, 140f);
+        Image outline = Builder.At(Builder.Image("Play Outline", root.transform), 330f, 0f, 220f, 140f);
         card.playButtonAnimation = Common.Outline<OutlineAnimation>(outline.gameObject);
-        card.playButton = B.At(B.Button("Play Button", root.transform), 330f, 0f, 200f, 120f);
+        card.playButton = Builder.At(Builder.Button("Play Button", root.transform), 330f, 0f, 200f, 120f);
         card.playButtonText = new List<LanguageText>
         {
-            B.LangText("Need Text", card.playButton.transform, "Need", "还需", "還需", "Faltan", "تحتاج"),
-            B.LangText("Play Text", card.playButton.transform, "Play", "开始", "開始", "Jugar", "العب"),
+            Builder.LangText("Need Text", card.playButton.transform, "Need", "还需", "還需", "Faltan", "تحتاج"),
+            Builder.LangText("Play Text", card.playButton.transform, "Play", "开始", "開始", "Jugar", "العب"),
         };
-        card.shopButtonOverlay = B.At(B.Button("Case Shop Button", root.transform, card.OpenShop, "Shop", false), 330f, -90f, 200f, 80f).gameObject;
+        card.shopButtonOverlay = Builder.At(Builder.Button("Case Shop Button", root.transform, card.OpenShop, "Shop", false), 330f, -90f, 200f, 80f).gameObject;
         return card;
     }
 
     /// <summary>A bumper prefab: solid box 1, its mesh (a disc facing the player), hit and finish particles, prize icon and fill.</summary>
     static GameObject Bumper(string name, uint hits)
     {
-        GameObject go = B.Prefab(name);
+        GameObject go = Builder.Prefab(name);
         Common.Box(go, Vector3.one, false);
-        Bumper bumper = B.Add<Bumper>(go);
+        Bumper bumper = Builder.Add<Bumper>(go);
         bumper.mesh = Mesh(go, "Bumper Mesh", Vector3.zero, new Vector3(1f, 0.4f, 1f)).gameObject;
         bumper.mesh.transform.localEulerAngles = new Vector3(90f, 0f, 0f);
         bumper.particles = Common.Particles("Hit Particles", go.transform);
         bumper.finishParticles = Common.Particles("Finish Particles", go.transform);
         bumper.maxTimesHit = hits;
-        GameObject icon = B.UI("Prize Canvas", go.transform);
+        GameObject icon = Builder.UI("Prize Canvas", go.transform);
         icon.transform.localPosition = new Vector3(0f, 0f, -0.3f);
         icon.transform.localScale = Vector3.one * 0.01f;
-        bumper.progressFill = B.At(B.Image("Progress Fill", icon.transform), 0f, 0f, 90f, 90f);
-        bumper.prizeIcon = B.At(B.Image("Prize Icon", icon.transform), 0f, 0f, 60f, 60f);
+        bumper.progressFill = Builder.At(Builder.Image("Progress Fill", icon.transform), 0f, 0f, 90f, 90f);
+        bumper.prizeIcon = Builder.At(Builder.Image("Prize Icon", icon.transform), 0f, 0f, 60f, 60f);
         return go;
     }
 
     /// <summary>A flipper with its hinge (spring to rest −30°, pressed 30°) and a solid box.</summary>
     static Paddle Flipper(GameObject table, string name, float x, int key)
     {
-        GameObject go = B.Obj(name, table.transform);
+        GameObject go = Builder.Obj(name, table.transform);
         go.transform.localPosition = new Vector3(x, 1f, 0f);
         Mesh(go, name + " Mesh", Vector3.zero, new Vector3(2.5f, 0.4f, 1f));
         Common.Box(go, new Vector3(2.5f, 0.4f, 1f), false);
-        B.Add<HingeJoint>(go);
-        Paddle paddle = B.Add<Paddle>(go);
+        Builder.Add<HingeJoint>(go);
+        Paddle paddle = Builder.Add<Paddle>(go);
         paddle.restPosition = x < 0f ? -30f : 30f;
         paddle.pressedPosition = -paddle.restPosition;
         paddle.flipperStrength = 10000f;
@@ -224,7 +223,7 @@ public static class PinballScene
 
     static MeshRenderer Mesh(GameObject parent, string name, Vector3 localPosition, Vector3 localScale)
     {
-        return B.Add<MeshRenderer>(Common.Child(parent, name, localPosition, localScale));
+        return Builder.Add<MeshRenderer>(Common.Child(parent, name, localPosition, localScale));
     }
 
     /// <summary>One material per CaseType (Green, Yellow, Red, Multi).</summary>
@@ -234,7 +233,7 @@ public static class PinballScene
         string[] names = Enum.GetNames(typeof(CaseHandler.CaseType));
         for (int i = 0; i < names.Length; i++)
         {
-            Material material = B.Blank<Material>(kind + " " + names[i]);
+            Material material = Builder.Blank<Material>(kind + " " + names[i]);
             material.color = kind == "Floor" ? CaseColors[i] * 0.4f : CaseColors[i];
             list.Add(material);
         }

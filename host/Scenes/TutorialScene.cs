@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using B = Build;
 
 /// <summary>
 /// The "Tutorial" scene: the battery intro pages (page one fills the battery to the phone's level,
@@ -16,20 +15,20 @@ public static class TutorialScene
     {
         CameraMovement cameras = Common.Stage(false);
 
-        Canvas startCanvas = B.Canvas("Start Screen Canvas", cameras.canvasCamera);
-        GameObject startObject = B.UI("Start Screen", startCanvas.transform);
-        B.Add<CanvasGroup>(startObject);
-        StartScreen startScreen = B.Add<StartScreen>(startObject);
-        startScreen.touchToStartText = B.Text("Touch To Start", startObject.transform, "Touch to start");
-        B.Fill(startScreen);
+        Canvas startCanvas = Builder.Canvas("Start Screen Canvas", cameras.canvasCamera);
+        GameObject startObject = Builder.UI("Start Screen", startCanvas.transform);
+        Builder.Add<CanvasGroup>(startObject);
+        StartScreen startScreen = Builder.Add<StartScreen>(startObject);
+        startScreen.touchToStartText = Builder.Text("Touch To Start", startObject.transform, "Touch to start");
+        Builder.Fill(startScreen);
 
         TutorialPlayer player = Common.Player<TutorialPlayer>(cameras.transform);
         startScreen.player = player;
         // Respawn heights, in score steps: the start, before the walls, before the gate, past it, the portal.
         player.tutorialSafeSpots = new List<float> { 0f, 5f, 9f, 15f, 18f };
-        player.tutorialAnimation = B.Add<Animator>(B.Obj("Tutorial Animation", player.transform));
-        player.dragAnimation = B.Add<Animator>(B.Obj("Drag Animation", player.transform));
-        player.dragHand = B.Add<Rigidbody>(B.Obj("Drag Hand", player.transform));
+        player.tutorialAnimation = Builder.Add<Animator>(Builder.Obj("Tutorial Animation", player.transform));
+        player.dragAnimation = Builder.Add<Animator>(Builder.Obj("Drag Animation", player.transform));
+        player.dragHand = Builder.Add<Rigidbody>(Builder.Obj("Drag Hand", player.transform));
         player.dragHand.isKinematic = true;
         player.dragHand.useGravity = false;
         player.dragHand.transform.localPosition = new Vector3(0f, -1.5f, 0f);
@@ -67,8 +66,8 @@ public static class TutorialScene
     /// <summary>The Tutorial component on its canvas: the intro panel's two pages and the four instruction panels.</summary>
     static Tutorial Intro(TutorialPlayer player, StartScreen startScreen, Camera canvasCamera)
     {
-        Canvas canvas = B.Canvas("Tutorial Canvas", canvasCamera);
-        Tutorial tutorial = B.Add<Tutorial>(canvas.gameObject);
+        Canvas canvas = Builder.Canvas("Tutorial Canvas", canvasCamera);
+        Tutorial tutorial = Builder.Add<Tutorial>(canvas.gameObject);
         tutorial.startScreen = startScreen;
         tutorial.tutorialPlayer = player;
         Transform t = canvas.transform;
@@ -80,30 +79,30 @@ public static class TutorialScene
             Instruction(t, 2, "Let go to stop under the gate", "松开手指停在闸门下", "放開手指停在閘門下", "Suelta para parar bajo la puerta", "ارفع إصبعك لتتوقف تحت البوابة"),
             Instruction(t, 3, "Fly through the portal!", "飞过传送门！", "飛過傳送門！", "¡Vuela por el portal!", "طر عبر البوابة!"),
         };
-        tutorial.obstacleTryAgainText = B.L("Ouch! Slide to dodge the walls", "哎哟！滑动手指躲开墙壁", "哎喲！滑動手指躲開牆壁", "¡Ay! Desliza para esquivar los muros", "آخ! حرك إصبعك لتفادي الجدران");
-        tutorial.stayInScreenTryAgainText = B.L("Stay on the screen!", "不要离开屏幕！", "不要離開螢幕！", "¡No salgas de la pantalla!", "ابق على الشاشة!");
+        tutorial.obstacleTryAgainText = Builder.PerLanguage("Ouch! Slide to dodge the walls", "哎哟！滑动手指躲开墙壁", "哎喲！滑動手指躲開牆壁", "¡Ay! Desliza para esquivar los muros", "آخ! حرك إصبعك لتفادي الجدران");
+        tutorial.stayInScreenTryAgainText = Builder.PerLanguage("Stay on the screen!", "不要离开屏幕！", "不要離開螢幕！", "¡No salgas de la pantalla!", "ابق على الشاشة!");
 
-        tutorial.introPanel = B.Group("Intro Panel", t);
+        tutorial.introPanel = Builder.Group("Intro Panel", t);
         Transform intro = tutorial.introPanel.transform;
 
-        tutorial.firstPage = B.Group("First Page", intro);
-        B.At(B.LangText("First Page Text", tutorial.firstPage.transform,
+        tutorial.firstPage = Builder.Group("First Page", intro);
+        Builder.At(Builder.LangText("First Page Text", tutorial.firstPage.transform,
             "Your battery runs on your phone's battery!", "你的电池靠手机的电量运行！", "你的電池靠手機的電量運行！",
             "¡Tu batería funciona con la batería de tu teléfono!", "بطاريتك تعمل ببطارية هاتفك!"), 0f, 500f, 900f, 200f);
-        tutorial.batteryLevelText = B.At(B.LangText("Battery Level Text", tutorial.firstPage.transform,
+        tutorial.batteryLevelText = Builder.At(Builder.LangText("Battery Level Text", tutorial.firstPage.transform,
             "Battery", "电量", "電量", "batería", "البطارية"), 0f, -350f, 700f, 120f);
-        tutorial.pageOneContinueGroup = B.At(B.Group("Page One Continue", tutorial.firstPage.transform, 0f), 0f, -650f, 400f, 140f);
-        B.LangButton("First Page Continue", tutorial.pageOneContinueGroup.transform, tutorial.FirstPageContinue, Continue);
+        tutorial.pageOneContinueGroup = Builder.At(Builder.Group("Page One Continue", tutorial.firstPage.transform, 0f), 0f, -650f, 400f, 140f);
+        Builder.LangButton("First Page Continue", tutorial.pageOneContinueGroup.transform, tutorial.FirstPageContinue, Continue);
 
-        tutorial.secondPage = B.Group("Second Page", intro);
-        B.At(B.LangText("Second Page Text", tutorial.secondPage.transform,
+        tutorial.secondPage = Builder.Group("Second Page", intro);
+        Builder.At(Builder.LangText("Second Page Text", tutorial.secondPage.transform,
             "The lower your battery, the harder the climb and the rarer the coins!", "电量越低，攀爬越难，硬币越稀有！", "電量越低，攀爬越難，硬幣越稀有！",
             "¡Cuanta menos batería, más difícil la subida y más raras las monedas!", "كلما قلت البطارية، صعب الصعود وندرت العملات!"), 0f, 500f, 900f, 200f);
-        tutorial.difficultySlider = B.At(B.Add<Slider>(B.UI("Difficulty Slider", tutorial.secondPage.transform)), 0f, 0f, 700f, 60f);
-        B.At(B.LangText("Hard Label", tutorial.secondPage.transform, "Hard", "困难", "困難", "Difícil", "صعب"), -350f, -80f, 200f, 60f);
-        B.At(B.LangText("Easy Label", tutorial.secondPage.transform, "Easy", "简单", "簡單", "Fácil", "سهل"), 350f, -80f, 200f, 60f);
-        tutorial.pageTwoContinueGroup = B.At(B.Group("Page Two Continue", tutorial.secondPage.transform, 0f), 0f, -650f, 400f, 140f);
-        B.LangButton("Second Page Continue", tutorial.pageTwoContinueGroup.transform, tutorial.SecondPageContinue, Continue);
+        tutorial.difficultySlider = Builder.At(Builder.Add<Slider>(Builder.UI("Difficulty Slider", tutorial.secondPage.transform)), 0f, 0f, 700f, 60f);
+        Builder.At(Builder.LangText("Hard Label", tutorial.secondPage.transform, "Hard", "困难", "困難", "Difícil", "صعب"), -350f, -80f, 200f, 60f);
+        Builder.At(Builder.LangText("Easy Label", tutorial.secondPage.transform, "Easy", "简单", "簡單", "Fácil", "سهل"), 350f, -80f, 200f, 60f);
+        tutorial.pageTwoContinueGroup = Builder.At(Builder.Group("Page Two Continue", tutorial.secondPage.transform, 0f), 0f, -650f, 400f, 140f);
+        Builder.LangButton("Second Page Continue", tutorial.pageTwoContinueGroup.transform, tutorial.SecondPageContinue, Continue);
 
         // PersistentUI's battery: large in the middle of page one, then small in the top right corner.
         tutorial.batteryLargeSca = new Vector3(2.5f, 2.5f, 1f);
@@ -119,11 +118,11 @@ public static class TutorialScene
 
     static WipeAnimation Instruction(Transform canvas, int index, params string[] texts)
     {
-        GameObject panel = B.UI("Instruction " + index, canvas);
-        B.At(B.Image("Instruction Background", panel.transform), 0f, 0f, 900f, 140f);
+        GameObject panel = Builder.UI("Instruction " + index, canvas);
+        Builder.At(Builder.Image("Instruction Background", panel.transform), 0f, 0f, 900f, 140f);
         panel.transform.localPosition = new Vector3(0f, 600f, 0f);
-        WipeAnimation wipe = B.Add<WipeAnimation>(panel);
-        wipe.text = B.LangText("Instruction Text " + index, panel.transform, texts).text;
+        WipeAnimation wipe = Builder.Add<WipeAnimation>(panel);
+        wipe.text = Builder.LangText("Instruction Text " + index, panel.transform, texts).text;
         return wipe;
     }
 

@@ -7,13 +7,13 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Small helpers the scene builders use to lay out objects the way a scene file holds them.
-/// A scene builder runs inside Build.Scene: every root made by Obj/UI starts inactive, so fields are
+/// A scene builder runs inside Builder.Scene: every root made by Obj/UI starts inactive, so fields are
 /// filled before any Awake runs; when the builder returns, the roots are switched on in the order
 /// they were made (that order is the script execution order of the scene).
 /// Fields a scene file leaves unset still come out as Unity deserializes them: empty strings,
-/// lists and arrays, and fresh [Serializable] class values (Build.Add does this).
+/// lists and arrays, and fresh [Serializable] class values (Builder.Add does this).
 /// </summary>
-public static class Build
+public static class Builder
 {
     static readonly List<GameObject> pending = new List<GameObject>();
     static readonly HashSet<GameObject> keepOff = new HashSet<GameObject>();
@@ -387,7 +387,7 @@ public static class Build
     {
         Text t = Text(name, parent, texts.Length > 0 ? texts[0] : string.Empty);
         LanguageText lt = Add<LanguageText>(t.gameObject);
-        lt.languageText = L(texts);
+        lt.languageText = PerLanguage(texts);
         lt.text = t;
         return lt;
     }
@@ -441,7 +441,7 @@ public static class Build
     }
 
     /// <summary>A per-language list in Language order (English, Chinese Simplified, Chinese Traditional, Spanish, Arabic); missing entries repeat the first.</summary>
-    public static List<string> L(params string[] texts)
+    public static List<string> PerLanguage(params string[] texts)
     {
         List<string> list = new List<string>();
         for (int i = 0; i < 5; i++)
