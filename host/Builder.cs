@@ -58,33 +58,33 @@ public static class Builder
         return Place(new GameObject(name, typeof(RectTransform)), parent, active);
     }
 
-    static GameObject Place(GameObject go, Transform parent, bool active)
+    static GameObject Place(GameObject gameObject, Transform parent, bool active)
     {
         if (parent == null)
         {
-            go.SetActive(false);
-            pending.Add(go);
+            gameObject.SetActive(false);
+            pending.Add(gameObject);
             if (!active)
             {
-                keepOff.Add(go);
+                keepOff.Add(gameObject);
             }
         }
         else
         {
-            go.transform.SetParent(parent, false);
+            gameObject.transform.SetParent(parent, false);
             if (!active)
             {
-                go.SetActive(false);
+                gameObject.SetActive(false);
             }
         }
-        return go;
+        return gameObject;
     }
 
     /// <summary>
     /// A prefab: an object that lives outside the scene (under an inactive holder), so it never runs
     /// but Instantiate gives live, active copies. keep=true for prefabs that persistent objects hold.
     /// </summary>
-    public static GameObject Prefab(string name, bool keep = false, bool ui = false)
+    public static GameObject Prefab(string name, bool keep = false, bool userInterface = false)
     {
         GameObject holder = keep ? keptHolder : sceneHolder;
         if (holder == null)
@@ -101,15 +101,15 @@ public static class Builder
                 sceneHolder = holder;
             }
         }
-        GameObject go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-        go.transform.SetParent(holder.transform, false);
-        return go;
+        GameObject prefab = userInterface ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+        prefab.transform.SetParent(holder.transform, false);
+        return prefab;
     }
 
     /// <summary>AddComponent, then the serialized defaults (see the class comment).</summary>
-    public static T Add<T>(GameObject go) where T : Component
+    public static T Add<T>(GameObject gameObject) where T : Component
     {
-        T component = go.AddComponent<T>();
+        T component = gameObject.AddComponent<T>();
         Defaults(component);
         return component;
     }
@@ -159,8 +159,8 @@ public static class Builder
             object[] args = new object[parameters.Length];
             for (int i = 0; i < args.Length; i++)
             {
-                Type p = parameters[i].ParameterType;
-                args[i] = p == typeof(Shader) ? Shader.Find("Standard") : (p.IsValueType ? Activator.CreateInstance(p) : null);
+                Type parameterType = parameters[i].ParameterType;
+                args[i] = parameterType == typeof(Shader) ? Shader.Find("Standard") : (parameterType.IsValueType ? Activator.CreateInstance(parameterType) : null);
             }
             blank = (UnityEngine.Object)ctor.Invoke(args);
         }
@@ -181,9 +181,9 @@ public static class Builder
 
     static FieldInfo Field(Type type, string field)
     {
-        for (Type t = type; t != null; t = t.BaseType)
+        for (Type currentType = type; currentType != null; currentType = currentType.BaseType)
         {
-            FieldInfo info = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            FieldInfo info = currentType.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
             if (info != null)
             {
                 return info;
@@ -202,13 +202,13 @@ public static class Builder
         {
             return;
         }
-        for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
+        for (Type type = target.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(ScriptableObject) && type != typeof(object); type = type.BaseType)
         {
-            if (t.Namespace == "UnityEngine" || t.Namespace == "UnityEngine.UI" || t.Namespace == "UnityEngine.EventSystems")
+            if (type.Namespace == "UnityEngine" || type.Namespace == "UnityEngine.UI" || type.Namespace == "UnityEngine.EventSystems")
             {
                 break;
             }
-            foreach (FieldInfo info in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (FieldInfo info in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (!Serialized(info) || info.GetValue(target) != null)
                 {
@@ -263,16 +263,16 @@ public static class Builder
     /// </summary>
     public static void Fill(Component target)
     {
-        for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+        for (Type type = target.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
         {
-            foreach (FieldInfo info in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (FieldInfo info in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (!Serialized(info))
                 {
                     continue;
                 }
                 object current = info.GetValue(target);
-                if (current is UnityEngine.Object o && o != null)
+                if (current is UnityEngine.Object assignedObject && assignedObject != null)
                 {
                     continue;
                 }
@@ -310,12 +310,12 @@ public static class Builder
         }
         if (typeof(Component).IsAssignableFrom(type))
         {
-            GameObject go = IsUI(type) ? UI(name, parent) : Obj(name, parent);
+            GameObject child = IsUI(type) ? UI(name, parent) : Obj(name, parent);
             if (typeof(Selectable).IsAssignableFrom(type))
             {
-                go.AddComponent<Image>();
+                child.AddComponent<Image>();
             }
-            return go.AddComponent(type);
+            return child.AddComponent(type);
         }
         if (typeof(ScriptableObject).IsAssignableFrom(type))
         {
@@ -377,19 +377,19 @@ public static class Builder
     /// <summary>A UI Text showing the given string.</summary>
     public static Text Text(string name, Transform parent, string text = "", bool active = true)
     {
-        Text t = Add<Text>(UI(name, parent, active));
-        t.text = text;
-        return t;
+        Text textComponent = Add<Text>(UI(name, parent, active));
+        textComponent.text = text;
+        return textComponent;
     }
 
     /// <summary>A Text with a LanguageText holding one string per Language (see L).</summary>
     public static LanguageText LangText(string name, Transform parent, params string[] texts)
     {
-        Text t = Text(name, parent, texts.Length > 0 ? texts[0] : string.Empty);
-        LanguageText lt = Add<LanguageText>(t.gameObject);
-        lt.languageText = PerLanguage(texts);
-        lt.text = t;
-        return lt;
+        Text text = Text(name, parent, texts.Length > 0 ? texts[0] : string.Empty);
+        LanguageText languageText = Add<LanguageText>(text.gameObject);
+        languageText.languageText = PerLanguage(texts);
+        languageText.text = text;
+        return languageText;
     }
 
     /// <summary>An Image.</summary>
@@ -414,9 +414,9 @@ public static class Builder
     /// </summary>
     public static Button Button(string name, Transform parent, UnityAction onClick = null, string label = null, bool active = true)
     {
-        GameObject go = UI(name, parent, active);
-        Image image = Add<Image>(go);
-        Button button = Add<Button>(go);
+        GameObject buttonObject = UI(name, parent, active);
+        Image image = Add<Image>(buttonObject);
+        Button button = Add<Button>(buttonObject);
         button.targetGraphic = image;
         if (onClick != null)
         {
@@ -427,7 +427,7 @@ public static class Builder
         }
         if (label != null)
         {
-            Text(name + " Text", go.transform, label);
+            Text(name + " Text", buttonObject.transform, label);
         }
         return button;
     }

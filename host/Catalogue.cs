@@ -68,10 +68,10 @@ public static class Catalogue
             "Battery Man", "电池侠", "電池俠", "Hombre Batería", "رجل البطارية");
         CharacterRewardObject bot = Character("C_000003", RewardTier.Legendary, new Currency(0, 0, 0, 1200), new Color(1f, 0.8f, 0.1f), new Color(0.9f, 0.3f, 0.1f), new Color(0.2f, 0.9f, 1f), new Color(0.2f, 0.1f, 0f),
             "Battery Bot", "电池机器人", "電池機器人", "Robot Batería", "روبوت البطارية");
-        foreach (CharacterRewardObject c in Characters)
+        foreach (CharacterRewardObject character in Characters)
         {
-            c.defaultTrack = mainTheme;
-            c.defaultAccessory = none;
+            character.defaultTrack = mainTheme;
+            character.defaultAccessory = none;
         }
         girl.defaultTrack = electro;
 
@@ -88,7 +88,7 @@ public static class Catalogue
         };
 
         // Bundles: bundles[0] is the premium welcome bundle of the first week
-        WelcomeBundle = Bundle("B_1", true, new Currency(), new Currency(0, 0, 0, 500), Builder.List<RewardObject>(girl, Skins.Find(s => s.unlockId == "S_000011"), shades),
+        WelcomeBundle = Bundle("B_1", true, new Currency(), new Currency(0, 0, 0, 500), Builder.List<RewardObject>(girl, Skins.Find(skin => skin.unlockId == "S_000011"), shades),
             "Welcome Bundle", "新手礼包", "新手禮包", "Paquete de bienvenida", "حزمة الترحيب");
         BundleObject royal = Bundle("B_2", false, new Currency(0, 0, 0, 1200), new Currency(0, 0, 0, 100), Builder.List<RewardObject>(crown, topHat, electro),
             "Royal Bundle", "皇家礼包", "皇家禮包", "Paquete real", "الحزمة الملكية");
@@ -276,13 +276,13 @@ public static class Catalogue
     }
 
     /// <summary>LanguageController's texts: one entry per Language, in enum order.</summary>
-    public static void Texts(LanguageController lc)
+    public static void Texts(LanguageController languageController)
     {
-        lc.continueString = Builder.PerLanguage("Continue", "继续", "繼續", "Continuar", "استمر");
-        lc.equipString = Builder.PerLanguage("Equip", "装备", "裝備", "Equipar", "جهز");
-        lc.levelString = Builder.PerLanguage("Level", "等级", "等級", "Nivel", "المستوى");
-        lc.failedString = Builder.PerLanguage("Failed", "失败", "失敗", "Falló", "فشل");
-        lc.rarity = new List<StringList>
+        languageController.continueString = Builder.PerLanguage("Continue", "继续", "繼續", "Continuar", "استمر");
+        languageController.equipString = Builder.PerLanguage("Equip", "装备", "裝備", "Equipar", "جهز");
+        languageController.levelString = Builder.PerLanguage("Level", "等级", "等級", "Nivel", "المستوى");
+        languageController.failedString = Builder.PerLanguage("Failed", "失败", "失敗", "Falló", "فشل");
+        languageController.rarity = new List<StringList>
         {
             new StringList { strings = Builder.PerLanguage("Free", "免费", "免費", "Gratis", "مجاني") },
             new StringList { strings = Builder.PerLanguage("Common", "普通", "普通", "Común", "عادي") },
@@ -291,21 +291,21 @@ public static class Catalogue
             new StringList { strings = Builder.PerLanguage("Legendary", "传奇", "傳奇", "Legendario", "أسطوري") },
             new StringList { strings = Builder.PerLanguage("Premium", "高级", "高級", "Premium", "مميز") },
         };
-        lc.greenColorTitle = Builder.PerLanguage("Green Coins", "绿色硬币", "綠色硬幣", "Monedas verdes", "عملات خضراء");
-        lc.yellowColorTitle = Builder.PerLanguage("Yellow Coins", "黄色硬币", "黃色硬幣", "Monedas amarillas", "عملات صفراء");
-        lc.redColorTitle = Builder.PerLanguage("Red Coins", "红色硬币", "紅色硬幣", "Monedas rojas", "عملات حمراء");
-        lc.universalColorTitle = Builder.PerLanguage("Universal Coins", "通用硬币", "通用硬幣", "Monedas universales", "عملات عالمية");
-        lc.greenCurrencyString = Builder.PerLanguage("Collected while your battery is high.", "电量高时收集。", "電量高時收集。", "Se recogen con la batería alta.", "تجمع عندما تكون البطارية مرتفعة.");
-        lc.yellowCurrencyString = Builder.PerLanguage("Collected while your battery is half full.", "电量一半时收集。", "電量一半時收集。", "Se recogen con la batería a medias.", "تجمع عندما تكون البطارية نصف ممتلئة.");
-        lc.redCurrencyString = Builder.PerLanguage("Collected while your battery is low.", "电量低时收集。", "電量低時收集。", "Se recogen con la batería baja.", "تجمع عندما تكون البطارية منخفضة.");
-        lc.universalCurrencyString = Builder.PerLanguage("Spend them in place of any colour.", "可代替任何颜色使用。", "可代替任何顏色使用。", "Sirven en lugar de cualquier color.", "تستخدم بدلا من أي لون.");
-        lc.gentlemanString = Builder.PerLanguage("Double coins forever!", "永久双倍硬币！", "永久雙倍硬幣！", "¡Monedas dobles para siempre!", "عملات مضاعفة إلى الأبد!");
-        lc.rentalString = Builder.PerLanguage("Rental", "租借", "租借", "Alquiler", "إيجار");
-        lc.rentalFlavorString = Builder.PerLanguage("Yours until you close the game.", "关闭游戏前归你所有。", "關閉遊戲前歸你所有。", "Tuyo hasta que cierres el juego.", "لك حتى تغلق اللعبة.");
-        lc.highScoreString = Builder.PerLanguage("High Score", "最高分", "最高分", "Récord", "أعلى نتيجة");
-        lc.shareString = Builder.PerLanguage("Beat my score!", "来挑战我的分数！", "來挑戰我的分數！", "¡Supera mi récord!", "تغلب على نتيجتي!");
-        lc.dayString = Builder.PerLanguage("Days", "天", "天", "Días", "أيام");
-        lc.languageFonts = new List<Font>
+        languageController.greenColorTitle = Builder.PerLanguage("Green Coins", "绿色硬币", "綠色硬幣", "Monedas verdes", "عملات خضراء");
+        languageController.yellowColorTitle = Builder.PerLanguage("Yellow Coins", "黄色硬币", "黃色硬幣", "Monedas amarillas", "عملات صفراء");
+        languageController.redColorTitle = Builder.PerLanguage("Red Coins", "红色硬币", "紅色硬幣", "Monedas rojas", "عملات حمراء");
+        languageController.universalColorTitle = Builder.PerLanguage("Universal Coins", "通用硬币", "通用硬幣", "Monedas universales", "عملات عالمية");
+        languageController.greenCurrencyString = Builder.PerLanguage("Collected while your battery is high.", "电量高时收集。", "電量高時收集。", "Se recogen con la batería alta.", "تجمع عندما تكون البطارية مرتفعة.");
+        languageController.yellowCurrencyString = Builder.PerLanguage("Collected while your battery is half full.", "电量一半时收集。", "電量一半時收集。", "Se recogen con la batería a medias.", "تجمع عندما تكون البطارية نصف ممتلئة.");
+        languageController.redCurrencyString = Builder.PerLanguage("Collected while your battery is low.", "电量低时收集。", "電量低時收集。", "Se recogen con la batería baja.", "تجمع عندما تكون البطارية منخفضة.");
+        languageController.universalCurrencyString = Builder.PerLanguage("Spend them in place of any colour.", "可代替任何颜色使用。", "可代替任何顏色使用。", "Sirven en lugar de cualquier color.", "تستخدم بدلا من أي لون.");
+        languageController.gentlemanString = Builder.PerLanguage("Double coins forever!", "永久双倍硬币！", "永久雙倍硬幣！", "¡Monedas dobles para siempre!", "عملات مضاعفة إلى الأبد!");
+        languageController.rentalString = Builder.PerLanguage("Rental", "租借", "租借", "Alquiler", "إيجار");
+        languageController.rentalFlavorString = Builder.PerLanguage("Yours until you close the game.", "关闭游戏前归你所有。", "關閉遊戲前歸你所有。", "Tuyo hasta que cierres el juego.", "لك حتى تغلق اللعبة.");
+        languageController.highScoreString = Builder.PerLanguage("High Score", "最高分", "最高分", "Récord", "أعلى نتيجة");
+        languageController.shareString = Builder.PerLanguage("Beat my score!", "来挑战我的分数！", "來挑戰我的分數！", "¡Supera mi récord!", "تغلب على نتيجتي!");
+        languageController.dayString = Builder.PerLanguage("Days", "天", "天", "Días", "أيام");
+        languageController.languageFonts = new List<Font>
         {
             Builder.Blank<Font>("Latin Font"), Builder.Blank<Font>("Chinese Simplified Font"), Builder.Blank<Font>("Chinese Traditional Font"),
             Builder.Blank<Font>("Latin Font"), Builder.Blank<Font>("Arabic Font"),

@@ -166,14 +166,14 @@ public static class Commands
         List<string> words = new List<string>();
         StringBuilder word = null;
         bool quoted = false;
-        foreach (char c in line ?? string.Empty)
+        foreach (char character in line ?? string.Empty)
         {
-            if (c == '"')
+            if (character == '"')
             {
                 quoted = !quoted;
                 word = word ?? new StringBuilder();
             }
-            else if (char.IsWhiteSpace(c) && !quoted)
+            else if (char.IsWhiteSpace(character) && !quoted)
             {
                 if (word != null)
                 {
@@ -183,7 +183,7 @@ public static class Commands
             }
             else
             {
-                (word = word ?? new StringBuilder()).Append(c);
+                (word = word ?? new StringBuilder()).Append(character);
             }
         }
         if (word != null)
@@ -406,15 +406,15 @@ public static class Commands
     }
 
     /// <summary>
-    /// A finger pressed on NAME at the start point, then dragged by (dx, dy) pixels over ten
+    /// A finger pressed on NAME at the start point, then dragged by (deltaX, deltaY) pixels over ten
     /// frames, then lifted: the pointer-down, begin-drag, drag, end-drag and pointer-up handlers of
     /// NAME's components, as the EventSystem would call them.
     /// </summary>
-    static void Drag(string name, float dx, float dy, Vector2 start)
+    static void Drag(string name, float deltaX, float deltaY, Vector2 start)
     {
         GameObject gameObject = Find(name);
         const int steps = 10;
-        Vector2 step = new Vector2(dx / steps, dy / steps);
+        Vector2 step = new Vector2(deltaX / steps, deltaY / steps);
         PointerEventData data = Pointer(start, Vector2.zero, start);
         Each<IPointerDownHandler>(gameObject, handler => handler.OnPointerDown(data));
         Engine.Frame();
@@ -443,7 +443,7 @@ public static class Commands
 
     static PointerEventData Pointer(Vector2 position, Vector2 delta, Vector2 press)
     {
-        ConstructorInfo ctor = typeof(PointerEventData).GetConstructors().OrderBy(c => c.GetParameters().Length).First();
+        ConstructorInfo ctor = typeof(PointerEventData).GetConstructors().OrderBy(constructor => constructor.GetParameters().Length).First();
         PointerEventData data = (PointerEventData)ctor.Invoke(new object[ctor.GetParameters().Length]);
         data.position = position;
         data.delta = delta;

@@ -22,21 +22,21 @@ public static class CharacterSelectScene
         CharacterPlatformHolder holder = Platforms();
 
         Canvas canvas = Builder.Canvas("Character Select Canvas", cameras.canvasCamera);
-        Transform ui = canvas.transform;
+        Transform canvasTransform = canvas.transform;
         CharacterSelect select = Builder.Add<CharacterSelect>(canvas.gameObject);
-        select.masterCanvas = (RectTransform)ui;
+        select.masterCanvas = (RectTransform)canvasTransform;
         select.platformHolder = holder;
         select.canvasCamera = cameras.canvasCamera;
         select.zoomedOutCam = Common.Cam("Zoomed Out Camera", null, new Vector3(0f, 0.5f, -7f), new Vector3(8f, 0f, 0f), 50f, false);
         select.zoomedInCam = Common.Cam("Zoomed In Camera", null, new Vector3(0f, 0f, -4.5f), new Vector3(5f, 0f, 0f), 45f, false);
 
-        Controls(select, holder, ui);
-        Tabs(select, ui);
-        Popups(select, ui);
-        Purchase(ui);
-        Common.Prize(ui);
-        Common.CoinAnimation(ui);
-        Common.Pointer(ui);
+        Controls(select, holder, canvasTransform);
+        Tabs(select, canvasTransform);
+        Popups(select, canvasTransform);
+        Purchase(canvasTransform);
+        Common.Prize(canvasTransform);
+        Common.CoinAnimation(canvasTransform);
+        Common.Pointer(canvasTransform);
     }
 
     /// <summary>
@@ -72,9 +72,9 @@ public static class CharacterSelectScene
     /// each drifting with PlatformArrowAnimator; the character name, the "Play Button" (play or buy
     /// text, CharacterSelect.OnPlayButton), "Locked Back" and the "Rental Ad" button.
     /// </summary>
-    static void Controls(CharacterSelect select, CharacterPlatformHolder holder, Transform ui)
+    static void Controls(CharacterSelect select, CharacterPlatformHolder holder, Transform canvasTransform)
     {
-        CanvasGroup controls = Builder.Group("Platform Controls", ui);
+        CanvasGroup controls = Builder.Group("Platform Controls", canvasTransform);
         PlatformDrag drag = Builder.Add<PlatformDrag>(Builder.At(Builder.Image("Platform Drag", controls.transform), 0f, 0f, 1080f, 1200f).gameObject);
         drag.platformHolder = holder;
         drag.controlsGroup = controls;
@@ -88,16 +88,16 @@ public static class CharacterSelectScene
         Arrow("Previous Arrow", controls.transform, -440f, 50f, Vector3.left, holder.PreviousCharacter);
         Arrow("Next Arrow", controls.transform, 440f, 50f, Vector3.right, holder.NextCharacter);
 
-        select.characterName = Builder.At(Builder.Text("Character Name", ui), 0f, 700f, 800f, 120f);
+        select.characterName = Builder.At(Builder.Text("Character Name", canvasTransform), 0f, 700f, 800f, 120f);
 
-        Button play = Builder.At(Builder.Button("Play Button", ui, select.OnPlayButton), 0f, -700f, 300f, 300f);
+        Button play = Builder.At(Builder.Button("Play Button", canvasTransform, select.OnPlayButton), 0f, -700f, 300f, 300f);
         select.playButton = Builder.Movement(play.gameObject, new Vector2(0f, -600f));
         select.playText = Builder.LangText("Play Text", play.transform, "Play", "开始", "開始", "Jugar", "العب").gameObject;
         select.buyText = Builder.LangText("Buy Text", play.transform, "Buy", "购买", "購買", "Comprar", "اشتر").gameObject;
 
-        select.backButton = Builder.At(Builder.Button("Locked Back", ui, select.LockedCharacterBack, "Back"), -400f, -850f, 200f, 120f);
+        select.backButton = Builder.At(Builder.Button("Locked Back", canvasTransform, select.LockedCharacterBack, "Back"), -400f, -850f, 200f, 120f);
 
-        Button rental = Builder.At(Builder.Button("Rental Ad", ui, select.WatchRentalAd), 400f, 850f, 240f, 160f);
+        Button rental = Builder.At(Builder.Button("Rental Ad", canvasTransform, select.WatchRentalAd), 400f, 850f, 240f, 160f);
         select.rentalAdButton = rental.gameObject;
         select.adButtonText = Builder.LangText("Rental Ad Text", rental.transform, "Rent an item!", "租借物品！", "租借物品！", "¡Alquila un objeto!", "استأجر غرضا!").text;
     }
@@ -118,14 +118,14 @@ public static class CharacterSelectScene
     /// The three tabs (OnTabSelected 0 music, 1 skins, 2 accessories) sliding in from the sides,
     /// and the NewItemsTracker with a "New" marker on each tab and on the play button.
     /// </summary>
-    static void Tabs(CharacterSelect select, Transform ui)
+    static void Tabs(CharacterSelect select, Transform canvasTransform)
     {
-        select.musicTab = Tab("Music Tab", ui, 0, -420f, "Music");
-        select.skinsTab = Tab("Skins Tab", ui, 1, -210f, "Skins");
-        select.accessoriesTab = Tab("Accessories Tab", ui, 2, 0f, "Accessories");
+        select.musicTab = Tab("Music Tab", canvasTransform, 0, -420f, "Music");
+        select.skinsTab = Tab("Skins Tab", canvasTransform, 1, -210f, "Skins");
+        select.accessoriesTab = Tab("Accessories Tab", canvasTransform, 2, 0f, "Accessories");
         select.accessoriesButtonRect = select.accessoriesTab.rectTransform;
 
-        NewItemsTracker tracker = Builder.Add<NewItemsTracker>(Builder.UI("New Items Tracker", ui));
+        NewItemsTracker tracker = Builder.Add<NewItemsTracker>(Builder.UI("New Items Tracker", canvasTransform));
         tracker.musicTab = NewMarker(select.musicTab.transform);
         tracker.skins = NewMarker(select.skinsTab.transform);
         tracker.accessories = NewMarker(select.accessoriesTab.transform);
@@ -134,9 +134,9 @@ public static class CharacterSelectScene
         select.newItemsTracker = tracker;
     }
 
-    static AnimatedUIMovement Tab(string name, Transform ui, int state, float y, string label)
+    static AnimatedUIMovement Tab(string name, Transform canvasTransform, int state, float y, string label)
     {
-        Button tab = Builder.At(Builder.Button(name, ui, () => CharacterSelect.instance.OnTabSelected(state), label), 440f, y, 160f, 160f);
+        Button tab = Builder.At(Builder.Button(name, canvasTransform, () => CharacterSelect.instance.OnTabSelected(state), label), 440f, y, 160f, 160f);
         return Builder.Movement(tab.gameObject, new Vector2(400f, 0f));
     }
 
@@ -152,13 +152,13 @@ public static class CharacterSelectScene
     /// popup ("Tracks" ToggleGroup), both sliding up from below; the scrim with "Close Popup"
     /// (OnClosePopup); the theme list and the theme button and item toggle prefabs.
     /// </summary>
-    static void Popups(CharacterSelect select, Transform ui)
+    static void Popups(CharacterSelect select, Transform canvasTransform)
     {
-        select.customizeScrim = Builder.Image("Customize Scrim", ui, false).gameObject;
+        select.customizeScrim = Builder.Image("Customize Scrim", canvasTransform, false).gameObject;
         select.generalPopupCloseButton = Builder.At(Builder.Button("Close Popup", select.customizeScrim.transform, select.OnClosePopup, "Close"), 400f, 300f, 140f, 140f);
         select.accessoriesCloseButton = (RectTransform)select.generalPopupCloseButton.transform;
 
-        GameObject customize = Builder.At(Builder.Image("Customize Popup", ui), 0f, -560f, 1080f, 800f).gameObject;
+        GameObject customize = Builder.At(Builder.Image("Customize Popup", canvasTransform), 0f, -560f, 1080f, 800f).gameObject;
         select.customizePopup = Builder.Movement(customize, new Vector2(0f, -1200f));
         LanguageText customizeTitle = Builder.At(Builder.LangText("Customize Title", customize.transform, "Customize", "自定义", "自訂", "Personalizar", "تخصيص"), 0f, 340f, 900f, 80f);
         select.themeSelectParent = Builder.At(Builder.Add<ToggleGroup>(Builder.UI("Themes", customize.transform)), 0f, 240f, 1000f, 120f).transform;
@@ -170,7 +170,7 @@ public static class CharacterSelectScene
         Builder.Add<GridLayoutGroup>(items);
         select.itemSelectParent = Builder.Add<ToggleGroup>(items).transform;
 
-        GameObject tracks = Builder.At(Builder.Image("Track Popup", ui), 0f, -560f, 1080f, 800f).gameObject;
+        GameObject tracks = Builder.At(Builder.Image("Track Popup", canvasTransform), 0f, -560f, 1080f, 800f).gameObject;
         select.trackPopup = Builder.Movement(tracks, new Vector2(0f, -1200f));
         LanguageText trackTitle = Builder.At(Builder.LangText("Track Title", tracks.transform, "Music", "音乐", "音樂", "Música", "موسيقى"), 0f, 340f, 900f, 80f);
         select.trackSelectParent = Builder.At(Builder.Add<ToggleGroup>(Builder.UI("Tracks", tracks.transform)), 0f, -40f, 1000f, 600f).transform;
@@ -198,16 +198,16 @@ public static class CharacterSelectScene
     /// <summary>The theme button prefab "Theme Button": a Toggle (→ OnValueChanged) with its icon and "New" marker.</summary>
     static ThemeButtonPrefab ThemeButton()
     {
-        GameObject go = Builder.Prefab("Theme Button", false, true);
-        ThemeButtonPrefab button = Builder.Add<ThemeButtonPrefab>(go);
-        button.rectTransform = (RectTransform)go.transform;
-        button.layoutElement = Builder.Add<LayoutElement>(go);
+        GameObject buttonObject = Builder.Prefab("Theme Button", false, true);
+        ThemeButtonPrefab button = Builder.Add<ThemeButtonPrefab>(buttonObject);
+        button.rectTransform = (RectTransform)buttonObject.transform;
+        button.layoutElement = Builder.Add<LayoutElement>(buttonObject);
         button.layoutElement.preferredHeight = 120f;
-        button.icon = Builder.Image("Theme Icon", go.transform);
-        button.toggle = Builder.Add<Toggle>(go);
+        button.icon = Builder.Image("Theme Icon", buttonObject.transform);
+        button.toggle = Builder.Add<Toggle>(buttonObject);
         button.toggle.targetGraphic = button.icon;
         button.toggle.onValueChanged.AddListener(Relay<ThemeButtonPrefab>(button, ThemeChanged));
-        button.newIndicator = NewMarker(go.transform);
+        button.newIndicator = NewMarker(buttonObject.transform);
         return button;
     }
 
@@ -218,19 +218,19 @@ public static class CharacterSelectScene
     /// </summary>
     static ItemTogglePrefab ItemToggle()
     {
-        GameObject go = Builder.Prefab("Item Toggle", false, true);
-        ItemTogglePrefab item = Builder.Add<ItemTogglePrefab>(go);
-        item.rectTransform = (RectTransform)go.transform;
-        item.selected = Builder.Image("Selected", go.transform);
-        item.unselected = Builder.Image("Unselected", go.transform);
-        item.icon = Builder.Image("Item Icon", go.transform);
-        item.rarityIndicator = Builder.Image("Rarity", go.transform);
+        GameObject toggleObject = Builder.Prefab("Item Toggle", false, true);
+        ItemTogglePrefab item = Builder.Add<ItemTogglePrefab>(toggleObject);
+        item.rectTransform = (RectTransform)toggleObject.transform;
+        item.selected = Builder.Image("Selected", toggleObject.transform);
+        item.unselected = Builder.Image("Unselected", toggleObject.transform);
+        item.icon = Builder.Image("Item Icon", toggleObject.transform);
+        item.rarityIndicator = Builder.Image("Rarity", toggleObject.transform);
         item.rarityIndicatorAnimator = Builder.Add<Animator>(item.rarityIndicator.gameObject);
-        item.newIndicator = NewMarker(go.transform);
-        item.toggle = Builder.Add<Toggle>(go);
+        item.newIndicator = NewMarker(toggleObject.transform);
+        item.toggle = Builder.Add<Toggle>(toggleObject);
         item.toggle.targetGraphic = item.selected;
         item.toggle.onValueChanged.AddListener(Relay<ItemTogglePrefab>(item, ItemChanged));
-        Button locked = Builder.Button("Locked", go.transform, null);
+        Button locked = Builder.Button("Locked", toggleObject.transform, null);
         locked.onClick.AddListener(item.OnPurchase);
         item.locked = locked.image;
         return item;
@@ -263,11 +263,11 @@ public static class CharacterSelectScene
     /// and "Purchase Button" (Purchase; "Get coins" or "Buy", shop icon); the premium part with its
     /// description and "Gentleman Purchase", an IAP button on this scene's PurchaseHandler.
     /// </summary>
-    static void Purchase(Transform ui)
+    static void Purchase(Transform canvasTransform)
     {
-        GameObject root = Builder.UI("Purchase Popup", ui);
+        GameObject root = Builder.UI("Purchase Popup", canvasTransform);
         PurchasePopup popup = Builder.Add<PurchasePopup>(root);
-        popup.masterCanvas = (RectTransform)ui;
+        popup.masterCanvas = (RectTransform)canvasTransform;
         popup.purchaseScrim = Builder.Image("Purchase Scrim", root.transform, false).gameObject;
         popup.purchasePopupGroup = (RectTransform)Builder.UI("Purchase Popup Group", root.transform, false).transform;
         popup.purchasePopupGroup.localPosition = new Vector3(-1840f, 0f, 0f);

@@ -146,10 +146,10 @@ public static class Common
     /// <summary>A camera object; enabled=false makes it a view marker (a reference camera).</summary>
     public static Camera Cam(string name, Transform parent, Vector3 localPosition, Vector3 localEuler, float fieldOfView, bool enabled)
     {
-        GameObject go = Builder.Obj(name, parent);
-        go.transform.localPosition = localPosition;
-        go.transform.localEulerAngles = localEuler;
-        Camera camera = Builder.Add<Camera>(go);
+        GameObject cameraObject = Builder.Obj(name, parent);
+        cameraObject.transform.localPosition = localPosition;
+        cameraObject.transform.localEulerAngles = localEuler;
+        Camera camera = Builder.Add<Camera>(cameraObject);
         camera.fieldOfView = fieldOfView;
         camera.enabled = enabled;
         return camera;
@@ -158,12 +158,12 @@ public static class Common
     /// <summary>A ParticleSystem (with its ParticleSystemRenderer) on a child object.</summary>
     public static ParticleSystem Particles(string name, Transform parent, Vector3 localPosition = default(Vector3), bool active = true)
     {
-        GameObject go = Builder.Obj(name, parent, active);
-        go.transform.localPosition = localPosition;
-        ParticleSystem system = Builder.Add<ParticleSystem>(go);
-        if (go.GetComponent<ParticleSystemRenderer>() == null)
+        GameObject particleObject = Builder.Obj(name, parent, active);
+        particleObject.transform.localPosition = localPosition;
+        ParticleSystem system = Builder.Add<ParticleSystem>(particleObject);
+        if (particleObject.GetComponent<ParticleSystemRenderer>() == null)
         {
-            Builder.Add<ParticleSystemRenderer>(go);
+            Builder.Add<ParticleSystemRenderer>(particleObject);
         }
         return system;
     }
@@ -475,36 +475,36 @@ public static class Common
     /// </summary>
     public static T Player<T>(Transform sharingParent) where T : Player
     {
-        GameObject go = Builder.Obj("Player");
-        go.tag = "Player";
-        go.transform.position = Vector3.zero;
+        GameObject playerObject = Builder.Obj("Player");
+        playerObject.tag = "Player";
+        playerObject.transform.position = Vector3.zero;
 
-        Rigidbody body = Builder.Add<Rigidbody>(go);
+        Rigidbody body = Builder.Add<Rigidbody>(playerObject);
         body.useGravity = false;
         body.isKinematic = false;
 
-        BoxCollider solid = Builder.Add<BoxCollider>(go);
+        BoxCollider solid = Builder.Add<BoxCollider>(playerObject);
         solid.size = Vector3.one * 0.8f;
-        BoxCollider trigger = Builder.Add<BoxCollider>(go);
+        BoxCollider trigger = Builder.Add<BoxCollider>(playerObject);
         trigger.size = Vector3.one;
         trigger.isTrigger = true;
 
-        Builder.Add<MeshRenderer>(go).sharedMaterial = SharedMaterials.Player;
+        Builder.Add<MeshRenderer>(playerObject).sharedMaterial = SharedMaterials.Player;
 
-        T player = Builder.Add<T>(go);
+        T player = Builder.Add<T>(playerObject);
         player.physicsCollider = solid;
         player.triggerCollider = trigger;
         player.xBound = X_BOUND;
 
-        player.shieldParticles = Particles("Shield Particles", go.transform, Vector3.zero, false);
-        player.magnetParticles = Particles("Magnet Particles", go.transform, Vector3.zero, false);
+        player.shieldParticles = Particles("Shield Particles", playerObject.transform, Vector3.zero, false);
+        player.magnetParticles = Particles("Magnet Particles", playerObject.transform, Vector3.zero, false);
         player.magnetParticles.gameObject.tag = "Magnet";
         BoxCollider magnetField = Builder.Add<BoxCollider>(player.magnetParticles.gameObject);
         magnetField.size = new Vector3(7f, 7f, 2f);
         magnetField.isTrigger = true;
-        player.reviveParticles = Particles("Revive Particles", go.transform);
+        player.reviveParticles = Particles("Revive Particles", playerObject.transform);
 
-        GameObject sharingObject = Builder.Obj("Sharing", go.transform);
+        GameObject sharingObject = Builder.Obj("Sharing", playerObject.transform);
         Sharing sharing = Builder.Add<Sharing>(sharingObject);
         sharing.sharingCam = Cam("Sharing Camera", sharingParent, Vector3.zero, Vector3.zero, 60f, false);
         Builder.Set(player, "sharing", sharing);
@@ -544,8 +544,8 @@ public static class Common
     /// </summary>
     public static ObstacleManager Obstacles(SheetLists sheets, GameObject friendPrefab = null)
     {
-        GameObject go = Builder.Obj("Obstacle Manager");
-        ObstacleManager manager = Builder.Add<ObstacleManager>(go);
+        GameObject managerObject = Builder.Obj("Obstacle Manager");
+        ObstacleManager manager = Builder.Add<ObstacleManager>(managerObject);
         manager.obstacleSheetPrefab = SheetPrefab();
         GameObject worldCanvas = Builder.UI("World Space Canvas");
         Builder.Add<Canvas>(worldCanvas);
@@ -569,11 +569,11 @@ public static class Common
     /// </summary>
     public static GameObject SheetPrefab()
     {
-        GameObject go = Builder.Prefab("Obstacle Sheet");
-        ObstacleSheet sheet = Builder.Add<ObstacleSheet>(go);
+        GameObject prefab = Builder.Prefab("Obstacle Sheet");
+        ObstacleSheet sheet = Builder.Add<ObstacleSheet>(prefab);
         sheet.blockPrefabs = BlockPrefabs();
         sheet.templateList = EmptyTemplates();
-        return go;
+        return prefab;
     }
 
     /// <summary>
@@ -582,8 +582,8 @@ public static class Common
     /// </summary>
     public static ObstacleSheet Sheet(string name, float height)
     {
-        GameObject go = Builder.Prefab(name);
-        ObstacleSheet sheet = Builder.Add<ObstacleSheet>(go);
+        GameObject sheetObject = Builder.Prefab(name);
+        ObstacleSheet sheet = Builder.Add<ObstacleSheet>(sheetObject);
         sheet.height = height;
         sheet.templateList = EmptyTemplates();
         sheet.blockPrefabs = new List<ObstacleBlock>();
@@ -601,10 +601,10 @@ public static class Common
         {
             throw new ArgumentException(typeof(T).Name + " is not a sheet block type");
         }
-        GameObject go = Builder.Obj(typeof(T).Name + " " + sheet.templateList[index].obstacleBlocks.Count, sheet.transform);
-        go.transform.localPosition = new Vector3(x, y, 0f);
-        go.transform.localScale = scale ?? Vector3.one;
-        T block = Builder.Add<T>(go);
+        GameObject blockObject = Builder.Obj(typeof(T).Name + " " + sheet.templateList[index].obstacleBlocks.Count, sheet.transform);
+        blockObject.transform.localPosition = new Vector3(x, y, 0f);
+        blockObject.transform.localScale = scale ?? Vector3.one;
+        T block = Builder.Add<T>(blockObject);
         sheet.templateList[index].obstacleBlocks.Add(block);
         return block;
     }
@@ -796,47 +796,47 @@ public static class Common
     /// <summary>A block prefab object (saved inactive), optionally tagged.</summary>
     static GameObject BlockPrefab(string name, string tag = null)
     {
-        GameObject go = Builder.Prefab(name);
+        GameObject prefab = Builder.Prefab(name);
         if (tag != null)
         {
-            go.tag = tag;
+            prefab.tag = tag;
         }
-        go.SetActive(false);
-        return go;
+        prefab.SetActive(false);
+        return prefab;
     }
 
     /// <summary>A child object at a local position and scale.</summary>
     public static GameObject Child(GameObject parent, string name, Vector3 localPosition, Vector3 localScale)
     {
-        GameObject go = Builder.Obj(name, parent.transform);
-        go.transform.localPosition = localPosition;
-        go.transform.localScale = localScale;
-        return go;
+        GameObject child = Builder.Obj(name, parent.transform);
+        child.transform.localPosition = localPosition;
+        child.transform.localScale = localScale;
+        return child;
     }
 
     /// <summary>A child part that hurts: solid unit box collider scaled to size, tagged "Obstacle".</summary>
     static GameObject Hazard(GameObject parent, string name, Vector3 localPosition, Vector3 size, Material material)
     {
-        GameObject go = Child(parent, name, localPosition, size);
-        go.tag = "Obstacle";
-        Box(go, Vector3.one, false);
-        Render(go, material);
-        return go;
+        GameObject hazard = Child(parent, name, localPosition, size);
+        hazard.tag = "Obstacle";
+        Box(hazard, Vector3.one, false);
+        Render(hazard, material);
+        return hazard;
     }
 
     /// <summary>Adds a BoxCollider of the given size (before scale) and centre.</summary>
-    public static BoxCollider Box(GameObject go, Vector3 size, bool trigger, Vector3 center = default(Vector3))
+    public static BoxCollider Box(GameObject gameObject, Vector3 size, bool trigger, Vector3 center = default(Vector3))
     {
-        BoxCollider box = Builder.Add<BoxCollider>(go);
+        BoxCollider box = Builder.Add<BoxCollider>(gameObject);
         box.size = size;
         box.center = center;
         box.isTrigger = trigger;
         return box;
     }
 
-    static MeshRenderer Render(GameObject go, Material material)
+    static MeshRenderer Render(GameObject gameObject, Material material)
     {
-        MeshRenderer renderer = Builder.Add<MeshRenderer>(go);
+        MeshRenderer renderer = Builder.Add<MeshRenderer>(gameObject);
         renderer.sharedMaterial = material;
         return renderer;
     }

@@ -77,20 +77,20 @@ public static class FirstScene
     {
         Canvas canvas = Builder.Canvas("Loading Canvas");
         LoadingManager loading = Builder.Add<LoadingManager>(canvas.gameObject);
-        Transform t = canvas.transform;
+        Transform canvasTransform = canvas.transform;
 
-        loading.loadingGroup = Builder.Group("Loading Group", t, 0f);
+        loading.loadingGroup = Builder.Group("Loading Group", canvasTransform, 0f);
         loading.loadingBG = Builder.Image("Loading Background", loading.loadingGroup.transform);
         loading.fillImage = Builder.Image("Battery Fill", loading.loadingGroup.transform);
         loading.loadingText = Builder.LangText("Loading Text", loading.loadingGroup.transform, "Loading", "加载中", "載入中", "Cargando", "جار التحميل");
 
-        loading.titleGroup = Builder.Group("Title Group", t, 0f);
+        loading.titleGroup = Builder.Group("Title Group", canvasTransform, 0f);
         Builder.LangText("Title", loading.titleGroup.transform, "Battery Runner", "电池跑酷", "電池跑酷", "Battery Runner", "عداء البطارية");
 
-        loading.miniLoadGroup = Builder.Group("Mini Load", t, 0f);
+        loading.miniLoadGroup = Builder.Group("Mini Load", canvasTransform, 0f);
         loading.miniLoadAnimator = Builder.Add<Animator>(Builder.Image("Spinner", loading.miniLoadGroup.transform).gameObject);
 
-        loading.glitchCamera = Builder.Add<Camera>(Builder.Obj("Glitch Camera", t, false));
+        loading.glitchCamera = Builder.Add<Camera>(Builder.Obj("Glitch Camera", canvasTransform, false));
         loading.glitchCamera.depth = 4;
         loading.analogEffect = Builder.Add<AnalogGlitch>(loading.glitchCamera.gameObject);
         loading.digitalEffect = Builder.Add<DigitalGlitch>(loading.glitchCamera.gameObject);
@@ -157,12 +157,12 @@ public static class FirstScene
         popups.popupWindow.blocksRaycasts = true;
         Transform window = popups.popupWindow.transform;
 
-        GameObject fb = Builder.UI("Facebook Popup", window);
-        Builder.Add<PopupEventObject>(fb).eventType = PopupEventObject.PopupEventTypes.FacebookLogin;
-        Builder.LangText("Facebook Popup Text", fb.transform, "Log in to race your friends!", "登录与好友比赛！", "登入與好友比賽！", "¡Inicia sesión y compite con tus amigos!", "سجل الدخول وتسابق مع أصدقائك!");
-        Button login = Builder.Button("Facebook Login Button", fb.transform, (UnityAction)facebook.Login + popups.TriggerPopupOff);
+        GameObject facebookPopup = Builder.UI("Facebook Popup", window);
+        Builder.Add<PopupEventObject>(facebookPopup).eventType = PopupEventObject.PopupEventTypes.FacebookLogin;
+        Builder.LangText("Facebook Popup Text", facebookPopup.transform, "Log in to race your friends!", "登录与好友比赛！", "登入與好友比賽！", "¡Inicia sesión y compite con tus amigos!", "سجل الدخول وتسابق مع أصدقائك!");
+        Button login = Builder.Button("Facebook Login Button", facebookPopup.transform, (UnityAction)facebook.Login + popups.TriggerPopupOff);
         Builder.LangText("Login Text", login.transform, "Log in", "登录", "登入", "Iniciar sesión", "تسجيل الدخول");
-        Button later = Builder.Button("Facebook Close Button", fb.transform, popups.TriggerPopupOff);
+        Button later = Builder.Button("Facebook Close Button", facebookPopup.transform, popups.TriggerPopupOff);
         Builder.LangText("Close Text", later.transform, "Not now", "以后再说", "以後再說", "Ahora no", "ليس الآن");
 
         GameObject rate = Builder.UI("Rate Us Popup", window);
@@ -178,54 +178,54 @@ public static class FirstScene
     static void Persistent()
     {
         Canvas canvas = Builder.Canvas("Persistent Canvas");
-        PersistentUI ui = Builder.Add<PersistentUI>(canvas.gameObject);
-        Transform t = canvas.transform;
+        PersistentUI persistentUI = Builder.Add<PersistentUI>(canvas.gameObject);
+        Transform canvasTransform = canvas.transform;
 
-        GameObject score = Builder.UI("Score", t);
-        ui.scoreText = Builder.Text("Score Text", score.transform, "0");
-        ui.bestText = Builder.LangText("Best Text", score.transform, "Best", "最佳", "最佳", "Récord", "الأفضل").text;
+        GameObject score = Builder.UI("Score", canvasTransform);
+        persistentUI.scoreText = Builder.Text("Score Text", score.transform, "0");
+        persistentUI.bestText = Builder.LangText("Best Text", score.transform, "Best", "最佳", "最佳", "Récord", "الأفضل").text;
 
-        GameObject coins = Builder.UI("Coins", t);
-        ui.greenCurrency = Builder.Text("Green Coins Text", Builder.UI("Green Coins", coins.transform).transform, "0");
-        ui.yellowCurrency = Builder.Text("Yellow Coins Text", Builder.UI("Yellow Coins", coins.transform).transform, "0");
-        ui.redCurrency = Builder.Text("Red Coins Text", Builder.UI("Red Coins", coins.transform).transform, "0");
-        ui.universalCurrency = Builder.Text("Universal Coins Text", Builder.UI("Universal Coins", coins.transform).transform, "0");
-        ui.shopButton = Builder.Button("Shop Button", t, ui.ShopButton).gameObject;
+        GameObject coins = Builder.UI("Coins", canvasTransform);
+        persistentUI.greenCurrency = Builder.Text("Green Coins Text", Builder.UI("Green Coins", coins.transform).transform, "0");
+        persistentUI.yellowCurrency = Builder.Text("Yellow Coins Text", Builder.UI("Yellow Coins", coins.transform).transform, "0");
+        persistentUI.redCurrency = Builder.Text("Red Coins Text", Builder.UI("Red Coins", coins.transform).transform, "0");
+        persistentUI.universalCurrency = Builder.Text("Universal Coins Text", Builder.UI("Universal Coins", coins.transform).transform, "0");
+        persistentUI.shopButton = Builder.Button("Shop Button", canvasTransform, persistentUI.ShopButton).gameObject;
 
-        ui.batteryParent = Builder.UI("Battery", t);
-        ui.batteryFill = Builder.Image("Battery Fill", ui.batteryParent.transform);
-        ui.batterySlider = Builder.Add<Slider>(Builder.UI("Battery Cheat Slider", ui.batteryParent.transform, false));
+        persistentUI.batteryParent = Builder.UI("Battery", canvasTransform);
+        persistentUI.batteryFill = Builder.Image("Battery Fill", persistentUI.batteryParent.transform);
+        persistentUI.batterySlider = Builder.Add<Slider>(Builder.UI("Battery Cheat Slider", persistentUI.batteryParent.transform, false));
 
-        ui.levelMeterPanel = Builder.Movement(Builder.Rect("Level Meter Panel", t, new Vector2(0f, 700f), new Vector2(100f, 100f)).gameObject, new Vector2(0f, 500f));
-        Transform meter = ui.levelMeterPanel.transform;
-        ui.levelMeter = Builder.Image("Level Meter", meter);
-        ui.levelledUpBar = Builder.Image("Levelled Up Bar", meter, false);
-        ui.levelText = Builder.LangText("Level Text", meter, "Level ", "等级 ", "等級 ", "Nivel ", " المستوى");
-        ui.expPercentage = Builder.Text("Exp Percentage", meter, "0/50", false);
-        ui.expParticle = Builder.Add<ParticleSystem>(Builder.Obj("Exp Particle", meter));
-        ui.expParticlePath = new RectTransform[4];
+        persistentUI.levelMeterPanel = Builder.Movement(Builder.Rect("Level Meter Panel", canvasTransform, new Vector2(0f, 700f), new Vector2(100f, 100f)).gameObject, new Vector2(0f, 500f));
+        Transform meter = persistentUI.levelMeterPanel.transform;
+        persistentUI.levelMeter = Builder.Image("Level Meter", meter);
+        persistentUI.levelledUpBar = Builder.Image("Levelled Up Bar", meter, false);
+        persistentUI.levelText = Builder.LangText("Level Text", meter, "Level ", "等级 ", "等級 ", "Nivel ", " المستوى");
+        persistentUI.expPercentage = Builder.Text("Exp Percentage", meter, "0/50", false);
+        persistentUI.expParticle = Builder.Add<ParticleSystem>(Builder.Obj("Exp Particle", meter));
+        persistentUI.expParticlePath = new RectTransform[4];
         for (int i = 0; i < 4; i++)
         {
-            ui.expParticlePath[i] = (RectTransform)Builder.UI("Exp Path " + i, meter).transform;
-            ui.expParticlePath[i].localPosition = new Vector3(-300f + 200f * i, i < 2 ? 0f : -20f, 0f);
+            persistentUI.expParticlePath[i] = (RectTransform)Builder.UI("Exp Path " + i, meter).transform;
+            persistentUI.expParticlePath[i].localPosition = new Vector3(-300f + 200f * i, i < 2 ? 0f : -20f, 0f);
         }
-        ui.levelMeterPanel.text = ui.levelText.text;
-        ui.levelMeterPanel.icon = ui.levelMeter;
+        persistentUI.levelMeterPanel.text = persistentUI.levelText.text;
+        persistentUI.levelMeterPanel.icon = persistentUI.levelMeter;
 
-        ui.expScorePanel = Builder.Movement(Builder.Rect("Exp Score Panel", t, new Vector2(0f, 500f), new Vector2(100f, 100f)).gameObject, new Vector2(-1200f, 0f));
-        ui.expScore = Builder.Text("Exp Score", ui.expScorePanel.transform, "0");
-        ui.expScorePanel.text = ui.expScore;
-        ui.expScorePanel.icon = Builder.Add<Image>(ui.expScorePanel.gameObject);
+        persistentUI.expScorePanel = Builder.Movement(Builder.Rect("Exp Score Panel", canvasTransform, new Vector2(0f, 500f), new Vector2(100f, 100f)).gameObject, new Vector2(-1200f, 0f));
+        persistentUI.expScore = Builder.Text("Exp Score", persistentUI.expScorePanel.transform, "0");
+        persistentUI.expScorePanel.text = persistentUI.expScore;
+        persistentUI.expScorePanel.icon = Builder.Add<Image>(persistentUI.expScorePanel.gameObject);
 
         // The bundle banner is a child of the persistent canvas, so it persists with it.
-        GameObject banner = Builder.UI("Bundle Banner", t);
+        GameObject banner = Builder.UI("Bundle Banner", canvasTransform);
         BundleBannerUI bannerUI = Builder.Add<BundleBannerUI>(banner);
         Button bannerButton = Builder.Button("Bundle Group", banner.transform, bannerUI.OnBundleSelected, null, false);
         bannerUI.bundleGroup = bannerButton.gameObject;
         bannerUI.icon = Builder.Image("Bundle Icon", bannerButton.transform);
         bannerUI.title = Builder.Text("Bundle Title", bannerButton.transform);
         bannerUI.time = Builder.Text("Bundle Time", bannerButton.transform);
-        ui.bannerUI = bannerUI;
+        persistentUI.bannerUI = bannerUI;
     }
 
     /// <summary>
@@ -235,14 +235,14 @@ public static class FirstScene
     static void Shop()
     {
         Canvas canvas = Builder.Canvas("Shop Canvas");
-        Transform t = canvas.transform;
-        PurchaseHandler purchases = Builder.Add<PurchaseHandler>(Builder.Obj("Purchase Handler", t));
+        Transform canvasTransform = canvas.transform;
+        PurchaseHandler purchases = Builder.Add<PurchaseHandler>(Builder.Obj("Purchase Handler", canvasTransform));
         purchases.gentleman = Catalogue.Gentleman;
         purchases.welcomeBundle = Catalogue.WelcomeBundle;
 
-        GameObject shopObject = Builder.UI("Shop", t);
+        GameObject shopObject = Builder.UI("Shop", canvasTransform);
         ShopUI shop = Builder.Add<ShopUI>(shopObject);
-        shop.masterRectTransform = (RectTransform)t;
+        shop.masterRectTransform = (RectTransform)canvasTransform;
         shop.gentleman = Catalogue.Gentleman;
         shop.blackScrim = Builder.Group("Shop Scrim", shopObject.transform, 0f);
         shop.shopCanvas = Builder.Group("Shop Group", shopObject.transform, 0f);
@@ -266,7 +266,7 @@ public static class FirstScene
         shop.gentlemanOwnedText = Builder.LangText("Gentleman Owned Text", gentleman.transform, "Owned", "已拥有", "已擁有", "Comprado", "مملوك").text;
         shop.gentlemanOwnedText.gameObject.SetActive(false);
 
-        BundlePopup(t, purchases);
+        BundlePopup(canvasTransform, purchases);
     }
 
     /// <summary>
@@ -279,8 +279,8 @@ public static class FirstScene
         Button button = Builder.Button(name + " Button", parent, purchases.OnPurchaseInitiated, label);
         IAPButton iap = Builder.Add<IAPButton>(button.gameObject);
         iap.productId = productId;
-        iap.onPurchaseComplete.AddListener(p => onComplete(p));
-        iap.onPurchaseFailed.AddListener((p, reason) => purchases.OnAnyPurchaseFailed(p, reason));
+        iap.onPurchaseComplete.AddListener(product => onComplete(product));
+        iap.onPurchaseFailed.AddListener((product, reason) => purchases.OnAnyPurchaseFailed(product, reason));
         return iap;
     }
 
@@ -332,24 +332,24 @@ public static class FirstScene
     {
         Canvas canvas = Builder.Canvas("Splash Canvas");
         BelvovelSplash splash = Builder.Add<BelvovelSplash>(canvas.gameObject);
-        Transform t = canvas.transform;
+        Transform canvasTransform = canvas.transform;
 
-        splash.publisherSplash = Builder.Group("Publisher Splash", t, 0f);
+        splash.publisherSplash = Builder.Group("Publisher Splash", canvasTransform, 0f);
         Builder.Image("Publisher Logo", splash.publisherSplash.transform);
 
         splash.backgrounds = new GameObject[8];
         for (int i = 0; i < splash.backgrounds.Length; i++)
         {
-            splash.backgrounds[i] = Builder.Image("Background " + i, t, false).gameObject;
+            splash.backgrounds[i] = Builder.Image("Background " + i, canvasTransform, false).gameObject;
         }
         splash.droplets = new GameObject[4];
         for (int i = 0; i < splash.droplets.Length; i++)
         {
-            splash.droplets[i] = Builder.Image("Droplet " + i, t, false).gameObject;
+            splash.droplets[i] = Builder.Image("Droplet " + i, canvasTransform, false).gameObject;
         }
-        splash.fullDroplet = Builder.Image("Full Droplet", t, false).gameObject;
-        splash.title = Builder.Text("Studio Title", t, "STUDIO", false).gameObject;
-        splash.tagLine = Builder.Text("Studio Tag Line", t, "games with a spark", false).gameObject;
-        splash.fadeImage = Builder.Image("Fade", t);
+        splash.fullDroplet = Builder.Image("Full Droplet", canvasTransform, false).gameObject;
+        splash.title = Builder.Text("Studio Title", canvasTransform, "STUDIO", false).gameObject;
+        splash.tagLine = Builder.Text("Studio Tag Line", canvasTransform, "games with a spark", false).gameObject;
+        splash.fadeImage = Builder.Image("Fade", canvasTransform);
     }
 }

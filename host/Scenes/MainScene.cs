@@ -22,14 +22,14 @@ public static class MainScene
         Common.Obstacles(Sheets(), FriendPrefab());
 
         Canvas canvas = Builder.Canvas("Main Canvas", cameras.canvasCamera);
-        Transform ui = canvas.transform;
-        LeaderboardUI leaderboard = Leaderboard(ui);
-        SettingsUI settings = Settings(ui);
-        StartScreen start = Common.StartScreen(ui, player, leaderboard, settings);
-        Common.GameOver(ui, player, start);
-        Common.Prize(ui);
-        Common.CoinAnimation(ui);
-        Common.Pointer(ui);
+        Transform canvasTransform = canvas.transform;
+        LeaderboardUI leaderboard = Leaderboard(canvasTransform);
+        SettingsUI settings = Settings(canvasTransform);
+        StartScreen start = Common.StartScreen(canvasTransform, player, leaderboard, settings);
+        Common.GameOver(canvasTransform, player, start);
+        Common.Prize(canvasTransform);
+        Common.CoinAnimation(canvasTransform);
+        Common.Pointer(canvasTransform);
     }
 
     // ------------------------------------------------------------------------------------------
@@ -186,9 +186,9 @@ public static class MainScene
         return wall;
     }
 
-    static void Coins(ObstacleSheet sheet, float x, params float[] ys)
+    static void Coins(ObstacleSheet sheet, float x, params float[] heights)
     {
-        foreach (float y in ys)
+        foreach (float y in heights)
         {
             Common.Block<Coin>(sheet, x, y);
         }

@@ -47,7 +47,7 @@ public static class PinballScene
         controller.bigBumper = Bumper("Big Bumper", 5);
         controller.forcedItemsTutorial = new List<RewardObject>
         {
-            Catalogue.Accessories.Find(a => a.unlockId == "A_000001"), Catalogue.Skins.Find(s => s.unlockId == "S_000010"), Catalogue.Tracks.Find(t => t.unlockId == "T_000001"),
+            Catalogue.Accessories.Find(accessory => accessory.unlockId == "A_000001"), Catalogue.Skins.Find(skin => skin.unlockId == "S_000010"), Catalogue.Tracks.Find(track => track.unlockId == "T_000001"),
         };
 
         // The ball: a solid box 0.8 across with a body, tagged Player as the table's scripts check; child 0 is its shell.
@@ -91,39 +91,39 @@ public static class PinballScene
         Paddle right = Flipper(table, "Right Flipper", 2f, 1);
 
         Canvas canvas = Builder.Canvas("Pinball Canvas", cameras.canvasCamera);
-        PinballUI ui = Builder.Add<PinballUI>(canvas.gameObject);
-        controller.pinballUI = ui;
-        ui.masterRectTransform = (RectTransform)canvas.transform;
-        ui.caseParent = controller.caseParent;
+        PinballUI pinballUI = Builder.Add<PinballUI>(canvas.gameObject);
+        controller.pinballUI = pinballUI;
+        pinballUI.masterRectTransform = (RectTransform)canvas.transform;
+        pinballUI.caseParent = controller.caseParent;
 
         // The pump beside the flippers: tapping it (pointer down, then up) squeezes it; extra balls follow.
-        ui.pump = Builder.Obj("Pump", table.transform);
-        ui.pump.transform.localPosition = new Vector3(-4f, 1.5f, 0f);
-        ui.pumpStartSca = Vector3.one;
-        ui.pumpEndSca = new Vector3(1.2f, 0.8f, 1.2f);
-        ui.pumpJoint = Builder.Obj("Pump Joint", ui.pump.transform);
-        ui.pumpStartPos = new Vector3(0f, 1f, 0f);
-        ui.pumpEndPos = new Vector3(0f, 0.6f, 0f);
-        ui.pumpJoint.transform.localPosition = ui.pumpStartPos;
+        pinballUI.pump = Builder.Obj("Pump", table.transform);
+        pinballUI.pump.transform.localPosition = new Vector3(-4f, 1.5f, 0f);
+        pinballUI.pumpStartSca = Vector3.one;
+        pinballUI.pumpEndSca = new Vector3(1.2f, 0.8f, 1.2f);
+        pinballUI.pumpJoint = Builder.Obj("Pump Joint", pinballUI.pump.transform);
+        pinballUI.pumpStartPos = new Vector3(0f, 1f, 0f);
+        pinballUI.pumpEndPos = new Vector3(0f, 0.6f, 0f);
+        pinballUI.pumpJoint.transform.localPosition = pinballUI.pumpStartPos;
         controller.pumpMesh = new List<MeshRenderer>
         {
-            Mesh(ui.pump, "Pump Body", Vector3.zero, Vector3.one), Mesh(ui.pumpJoint, "Pump Handle", Vector3.zero, new Vector3(0.4f, 0.6f, 0.4f)),
+            Mesh(pinballUI.pump, "Pump Body", Vector3.zero, Vector3.one), Mesh(pinballUI.pumpJoint, "Pump Handle", Vector3.zero, new Vector3(0.4f, 0.6f, 0.4f)),
         };
 
         // Hidden until a case is played; PinballUI fades it in and turns its raycasts on, so it is saved interactable.
-        ui.controlGroup = Builder.Group("Controls", canvas.transform, 0f);
-        ui.controlGroup.interactable = true;
-        Transform controls = ui.controlGroup.transform;
+        pinballUI.controlGroup = Builder.Group("Controls", canvas.transform, 0f);
+        pinballUI.controlGroup.interactable = true;
+        Transform controls = pinballUI.controlGroup.transform;
         Builder.At(Builder.Button("Left Flipper Button", controls, (UnityAction)left.PaddlePress + left.PaddleRelease), -270f, -800f, 540f, 320f);
         Builder.At(Builder.Button("Right Flipper Button", controls, (UnityAction)right.PaddlePress + right.PaddleRelease), 270f, -800f, 540f, 320f);
-        Builder.At(Builder.Button("Pump Button", controls, (UnityAction)ui.Pump + ui.ReleasePump), -400f, -450f, 200f, 200f);
+        Builder.At(Builder.Button("Pump Button", controls, (UnityAction)pinballUI.Pump + pinballUI.ReleasePump), -400f, -450f, 200f, 200f);
         plunger.pullButton = Builder.At(Builder.Image("Pull Button", controls), 400f, -450f, 200f, 300f);
         controller.handPullAnimation = Builder.At(Builder.Image("Hand Pull Hint", controls), 400f, -300f, 120f, 160f).gameObject;
         Builder.LangText("Pull Hint Text", controller.handPullAnimation.transform, "Pull down to launch", "向下拉发射", "向下拉發射", "Tira hacia abajo para lanzar", "اسحب للأسفل للإطلاق");
         controller.tapPumpAnimation = Builder.At(Builder.Image("Tap Pump Hint", controls, false), -400f, -300f, 120f, 160f).gameObject;
         Builder.LangText("Pump Hint Text", controller.tapPumpAnimation.transform, "Tap to pump", "点击打气", "點擊打氣", "Toca para bombear", "انقر للضخ");
 
-        Prompt(ui, canvas.transform);
+        Prompt(pinballUI, canvas.transform);
         Common.Prize(canvas.transform);
         Common.CoinAnimation(canvas.transform);
         Common.Pointer(canvas.transform);
@@ -133,18 +133,18 @@ public static class PinballScene
     /// The case prompt: scrim, the menu sliding up from below with the case cards (multi case first),
     /// the time to the next cases and the back button (→ BackToGame, also the phone's back button).
     /// </summary>
-    static void Prompt(PinballUI ui, Transform canvas)
+    static void Prompt(PinballUI pinballUI, Transform canvas)
     {
-        ui.pinballPrompt = Builder.Group("Pinball Prompt", canvas, 0f);
-        Transform prompt = ui.pinballPrompt.transform;
-        ui.promptScrim = Builder.Image("Prompt Scrim", prompt).gameObject;
-        ui.promptMenu = Builder.Rect("Prompt Menu", prompt, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
-        Builder.At(Builder.LangText("Prompt Title", ui.promptMenu, "Daily Cases", "每日宝箱", "每日寶箱", "Cajas diarias", "الصناديق اليومية"), 0f, 760f, 800f, 120f);
-        ui.caseUIParent = Builder.Rect("Case Cards", ui.promptMenu, Vector2.zero, new Vector2(1000f, 1300f));
-        ui.caseTimerText = Builder.At(Builder.LangText("Case Timer", ui.promptMenu, "New cases in", "新宝箱倒计时", "新寶箱倒數", "Nuevas cajas en", "صناديق جديدة خلال"), 0f, -700f, 800f, 120f);
-        ui.backButton = Builder.At(Builder.Button("Pinball Back", prompt, ui.BackToGame, "Back"), -400f, 860f, 200f, 120f);
-        ui.caseSmallPrefab = Card("Case Card", 3);
-        ui.caseLargePrefab = Card("Multi Case Card", 6);
+        pinballUI.pinballPrompt = Builder.Group("Pinball Prompt", canvas, 0f);
+        Transform prompt = pinballUI.pinballPrompt.transform;
+        pinballUI.promptScrim = Builder.Image("Prompt Scrim", prompt).gameObject;
+        pinballUI.promptMenu = Builder.Rect("Prompt Menu", prompt, new Vector2(0f, -1920f), new Vector2(1000f, 1700f));
+        Builder.At(Builder.LangText("Prompt Title", pinballUI.promptMenu, "Daily Cases", "每日宝箱", "每日寶箱", "Cajas diarias", "الصناديق اليومية"), 0f, 760f, 800f, 120f);
+        pinballUI.caseUIParent = Builder.Rect("Case Cards", pinballUI.promptMenu, Vector2.zero, new Vector2(1000f, 1300f));
+        pinballUI.caseTimerText = Builder.At(Builder.LangText("Case Timer", pinballUI.promptMenu, "New cases in", "新宝箱倒计时", "新寶箱倒數", "Nuevas cajas en", "صناديق جديدة خلال"), 0f, -700f, 800f, 120f);
+        pinballUI.backButton = Builder.At(Builder.Button("Pinball Back", prompt, pinballUI.BackToGame, "Back"), -400f, 860f, 200f, 120f);
+        pinballUI.caseSmallPrefab = Card("Case Card", 3);
+        pinballUI.caseLargePrefab = Card("Multi Case Card", 6);
     }
 
     /// <summary>
@@ -188,31 +188,31 @@ public static class PinballScene
     /// <summary>A bumper prefab: solid box 1, its mesh (a disc facing the player), hit and finish particles, prize icon and fill.</summary>
     static GameObject Bumper(string name, uint hits)
     {
-        GameObject go = Builder.Prefab(name);
-        Common.Box(go, Vector3.one, false);
-        Bumper bumper = Builder.Add<Bumper>(go);
-        bumper.mesh = Mesh(go, "Bumper Mesh", Vector3.zero, new Vector3(1f, 0.4f, 1f)).gameObject;
+        GameObject bumperObject = Builder.Prefab(name);
+        Common.Box(bumperObject, Vector3.one, false);
+        Bumper bumper = Builder.Add<Bumper>(bumperObject);
+        bumper.mesh = Mesh(bumperObject, "Bumper Mesh", Vector3.zero, new Vector3(1f, 0.4f, 1f)).gameObject;
         bumper.mesh.transform.localEulerAngles = new Vector3(90f, 0f, 0f);
-        bumper.particles = Common.Particles("Hit Particles", go.transform);
-        bumper.finishParticles = Common.Particles("Finish Particles", go.transform);
+        bumper.particles = Common.Particles("Hit Particles", bumperObject.transform);
+        bumper.finishParticles = Common.Particles("Finish Particles", bumperObject.transform);
         bumper.maxTimesHit = hits;
-        GameObject icon = Builder.UI("Prize Canvas", go.transform);
+        GameObject icon = Builder.UI("Prize Canvas", bumperObject.transform);
         icon.transform.localPosition = new Vector3(0f, 0f, -0.3f);
         icon.transform.localScale = Vector3.one * 0.01f;
         bumper.progressFill = Builder.At(Builder.Image("Progress Fill", icon.transform), 0f, 0f, 90f, 90f);
         bumper.prizeIcon = Builder.At(Builder.Image("Prize Icon", icon.transform), 0f, 0f, 60f, 60f);
-        return go;
+        return bumperObject;
     }
 
     /// <summary>A flipper with its hinge (spring to rest −30°, pressed 30°) and a solid box.</summary>
     static Paddle Flipper(GameObject table, string name, float x, int key)
     {
-        GameObject go = Builder.Obj(name, table.transform);
-        go.transform.localPosition = new Vector3(x, 1f, 0f);
-        Mesh(go, name + " Mesh", Vector3.zero, new Vector3(2.5f, 0.4f, 1f));
-        Common.Box(go, new Vector3(2.5f, 0.4f, 1f), false);
-        Builder.Add<HingeJoint>(go);
-        Paddle paddle = Builder.Add<Paddle>(go);
+        GameObject flipper = Builder.Obj(name, table.transform);
+        flipper.transform.localPosition = new Vector3(x, 1f, 0f);
+        Mesh(flipper, name + " Mesh", Vector3.zero, new Vector3(2.5f, 0.4f, 1f));
+        Common.Box(flipper, new Vector3(2.5f, 0.4f, 1f), false);
+        Builder.Add<HingeJoint>(flipper);
+        Paddle paddle = Builder.Add<Paddle>(flipper);
         paddle.restPosition = x < 0f ? -30f : 30f;
         paddle.pressedPosition = -paddle.restPosition;
         paddle.flipperStrength = 10000f;

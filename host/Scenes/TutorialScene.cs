@@ -70,19 +70,19 @@ public static class TutorialScene
         Tutorial tutorial = Builder.Add<Tutorial>(canvas.gameObject);
         tutorial.startScreen = startScreen;
         tutorial.tutorialPlayer = player;
-        Transform t = canvas.transform;
+        Transform canvasTransform = canvas.transform;
 
         tutorial.instructionText = new[]
         {
-            Instruction(t, 0, "Hold anywhere to climb", "按住屏幕任意位置向上爬", "按住螢幕任意位置向上爬", "Mantén pulsado para subir", "اضغط باستمرار للصعود"),
-            Instruction(t, 1, "Slide your finger to dodge", "滑动手指躲避障碍", "滑動手指躲避障礙", "Desliza el dedo para esquivar", "حرك إصبعك للمراوغة"),
-            Instruction(t, 2, "Let go to stop under the gate", "松开手指停在闸门下", "放開手指停在閘門下", "Suelta para parar bajo la puerta", "ارفع إصبعك لتتوقف تحت البوابة"),
-            Instruction(t, 3, "Fly through the portal!", "飞过传送门！", "飛過傳送門！", "¡Vuela por el portal!", "طر عبر البوابة!"),
+            Instruction(canvasTransform, 0, "Hold anywhere to climb", "按住屏幕任意位置向上爬", "按住螢幕任意位置向上爬", "Mantén pulsado para subir", "اضغط باستمرار للصعود"),
+            Instruction(canvasTransform, 1, "Slide your finger to dodge", "滑动手指躲避障碍", "滑動手指躲避障礙", "Desliza el dedo para esquivar", "حرك إصبعك للمراوغة"),
+            Instruction(canvasTransform, 2, "Let go to stop under the gate", "松开手指停在闸门下", "放開手指停在閘門下", "Suelta para parar bajo la puerta", "ارفع إصبعك لتتوقف تحت البوابة"),
+            Instruction(canvasTransform, 3, "Fly through the portal!", "飞过传送门！", "飛過傳送門！", "¡Vuela por el portal!", "طر عبر البوابة!"),
         };
         tutorial.obstacleTryAgainText = Builder.PerLanguage("Ouch! Slide to dodge the walls", "哎哟！滑动手指躲开墙壁", "哎喲！滑動手指躲開牆壁", "¡Ay! Desliza para esquivar los muros", "آخ! حرك إصبعك لتفادي الجدران");
         tutorial.stayInScreenTryAgainText = Builder.PerLanguage("Stay on the screen!", "不要离开屏幕！", "不要離開螢幕！", "¡No salgas de la pantalla!", "ابق على الشاشة!");
 
-        tutorial.introPanel = Builder.Group("Intro Panel", t);
+        tutorial.introPanel = Builder.Group("Intro Panel", canvasTransform);
         Transform intro = tutorial.introPanel.transform;
 
         tutorial.firstPage = Builder.Group("First Page", intro);
@@ -111,8 +111,8 @@ public static class TutorialScene
         tutorial.batteryTargetSmallPos = new Vector3(440f, 900f, 0f);
         tutorial.batteryPivotSmallPos = new Vector3(1f, 1f, 0f);
 
-        Common.CoinAnimation(t);
-        Common.Pointer(t);
+        Common.CoinAnimation(canvasTransform);
+        Common.Pointer(canvasTransform);
         return tutorial;
     }
 
