@@ -358,13 +358,16 @@ public static class Commands
     /// <summary>The listeners of a control's event (a button's onClick, a toggle's or slider's onValueChanged), one per method.</summary>
     static IEnumerable<Delegate> Listeners(Selectable control)
     {
-        object controlEvent = control is Button button ? button.onClick : control.GetType().GetProperty("onValueChanged")?.GetValue(control) ?? control.GetType().GetField("onValueChanged")?.GetValue(control);
+        UnityEngine.Events.UnityEventBase controlEvent = control is Button button ? button.onClick
+            : control is Toggle toggle ? toggle.onValueChanged
+            : control is Slider slider ? slider.onValueChanged
+            : control is Scrollbar scrollbar ? scrollbar.onValueChanged : null;
         if (controlEvent == null)
         {
             return Enumerable.Empty<Delegate>();
         }
         MethodInfo calls = typeof(UnityEngine.Events.UnityEventBase).GetMethod("Calls", BindingFlags.NonPublic | BindingFlags.Instance);
-        return ((Delegate[])calls.Invoke(controlEvent, null)).SelectMany(listener => listener.GetInvocationList());
+        return (Delegate[])calls.Invoke(controlEvent, null);
     }
 
     static object[] Arguments(ParameterInfo[] parameters, List<string> args)
