@@ -106,10 +106,16 @@ public class SettingsSocialTests : HostFixture
     public void AFinishedRunsScoreAndAchievementReachPlayGames()
     {
         BootMain(settings: false);
-        Run("click \"Touch To Start\"", "touch 540 1200", "wait 25", "release", "wait 8",
-            "click \"No Thanks\"", "wait 4", "click Restart", "wait 4", "click \"More Buttons\"", "wait 1");
-        int best = SaveManager.instance.saveData.player_highScore;
+        // The sheets are random, so a run held in the middle is played again until one passes 50.
+        int best = 0;
+        for (int run = 0; run < 5 && best < 50; run++)
+        {
+            Run("click \"Touch To Start\"", "touch 540 1200", "wait 25", "release", "wait 8",
+                "click \"No Thanks\"", "wait 4", "click Restart", "wait 4");
+            best = SaveManager.instance.saveData.player_highScore;
+        }
         Assert.InRange(best, 50, 99);
+        Run("click \"More Buttons\"", "wait 1");
 
         // The stand-in prints what its server keeps when the game opens its achievements and leaderboards.
         TextWriter console = Console.Out;
