@@ -61,7 +61,7 @@ public class AdsManager : MonoBehaviour
     public bool CheckAvailability(string placementID)
     {
         //Checking ad enabled
-        return Advertisement.isInitialized && Advertisement.IsReady();
+        return Advertisement.isInitialized && Advertisement.IsReady(placementID);
     }
 
 
@@ -84,7 +84,7 @@ public class AdsManager : MonoBehaviour
             LoadingManager.instance.StartMiniLoad();
 
             //Start ad
-            Advertisement.Show(options);
+            Advertisement.Show(placementID, options);
         }
 
         //Emergency callback

@@ -196,9 +196,9 @@ public class GameOverScreen : MonoBehaviour
 				break;
 			case ShowResult.Failed:
 			default:
-				// On failure the prompt stays hidden and the run is not resumed; only the text
-				// changes.
+				// On failure the prompt comes back saying so, to try again or decline.
 				continueText.text = "Can't Load";
+				continueAdGroup.Show();
 				break;
 		}
 		// Audio is unmuted whatever the result, so a failed ad never leaves the game silent.

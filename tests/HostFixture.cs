@@ -5,6 +5,7 @@ using Facebook.Unity;
 using GooglePlayGames;
 using Notifications;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -13,9 +14,9 @@ using Xunit;
 
 /// <summary>
 /// Base of the tests that play the game through the host: each test starts from a reset engine,
-/// empty stand-in servers (Facebook, Play Games), no scheduled phone notifications, a store that
-/// answers unpaid and a fresh, empty persistentDataPath, boots the first scene through Commands
-/// (as the program does), and feeds it the host's commands.
+/// empty stand-in servers (Facebook, Play Games), an ad for every placement, no scheduled phone
+/// notifications, a store that answers unpaid and a fresh, empty persistentDataPath, boots the first
+/// scene through Commands (as the program does), and feeds it the host's commands.
 /// </summary>
 public abstract class HostFixture : IDisposable
 {
@@ -27,6 +28,7 @@ public abstract class HostFixture : IDisposable
         FacebookStandIn.Reset();
         PlayGamesStandIn.Reset();
         PhoneNotifications.CancelAll();
+        AdsStandIn.Reset();
         Store.answerPaid = false;
         DataPath = Path.Combine(Path.GetTempPath(), "battery-runner-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataPath);

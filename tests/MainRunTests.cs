@@ -50,6 +50,23 @@ public class MainRunTests : HostFixture
         return top.transform.position.y;
     }
 
+    /// <summary>Runs host commands and returns what they print.</summary>
+    string Printed(params string[] lines)
+    {
+        TextWriter console = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            Run(lines);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
+    }
+
     static int Score
     {
         get { return PersistentUI.instance.score; }
@@ -214,8 +231,8 @@ public class MainRunTests : HostFixture
         Run("wait 2");
         Assert.Contains("Continue Text", Screen);
 
-        // The rewarded ad finishes, and the run resumes at the height of the score.
-        Run("click \"Watch Ad\"", "wait 3");
+        // The revive placement's rewarded ad finishes, and the run resumes at the height of the score.
+        Assert.Contains("[Unity Ads] showing an ad: revive", Printed("click \"Watch Ad\"", "wait 3"));
         Assert.False(Player.instance.gameOver, "the run continues after the ad");
         Assert.Equal(score, Score);
         Assert.DoesNotContain("Continue Text", Screen);
@@ -229,5 +246,36 @@ public class MainRunTests : HostFixture
         string screen = Screen;
         Assert.DoesNotContain("Continue Text", screen);
         Assert.Contains("Game Over Title: GAME OVER", screen);
+    }
+
+    [Fact]
+    public void NoReviveIsOfferedWhenTheReviveAdIsNotReady()
+    {
+        BootMain();
+        Run("call UnityEngine.Advertisements.AdsStandIn.NoFill revive");
+        StartRun();
+        Run("wait 1.5");
+        FallOut();
+        Run("wait 4");
+        string screen = Screen;
+        Assert.DoesNotContain("Continue Text", screen);
+        Assert.Contains("Game Over Title: GAME OVER", screen);
+    }
+
+    [Fact]
+    public void AReviveAdThatCannotLoadSaysSoAndLeavesTheChoiceOpen()
+    {
+        BootMain();
+        StartRun();
+        Run("wait 1.5");
+        FallOut();
+        Run("wait 2");
+        Assert.Contains("Continue Text", Screen);
+
+        // The ad network has no revive ad by the time the player taps Watch Ad.
+        Run("call UnityEngine.Advertisements.AdsStandIn.NoFill revive", "click \"Watch Ad\"", "wait 1");
+        Assert.Contains("Continue Text: Can't Load", Screen);
+        Run("click \"No Thanks\"", "wait 3");
+        Assert.Contains("Game Over Title: GAME OVER", Screen);
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for Unity Ads (ad service): the service starts itself with the app and always has an ad ready; an ad
-// that is shown plays to its end and reports Finished through the options' resultCallback on a later frame.
+// Stand-in for Unity Ads (ad service): the service starts itself with the app; a placement is ready when the network
+// has an ad for it (AdsStandIn); an ad that is shown plays to its end and reports Finished through the options'
+// resultCallback on a later frame.
 using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
@@ -16,13 +17,13 @@ namespace UnityEngine.Advertisements
             get { return true; }
         }
 
-        // Ready unless an ad is on screen already.
-        public static bool IsReady()
+        // Ready when the network has an ad for the placement and no ad is on screen already.
+        public static bool IsReady(string placementId)
         {
-            return playing.Count == 0 || runner == null;
+            return !AdsStandIn.unfilled.Contains(placementId) && (playing.Count == 0 || runner == null);
         }
 
-        public static void Show(ShowOptions showOptions)
+        public static void Show(string placementId, ShowOptions showOptions)
         {
             // A reset engine has dropped the runner and the ad that was playing.
             if (runner == null)
@@ -32,7 +33,7 @@ namespace UnityEngine.Advertisements
                 Object.DontDestroyOnLoad(holder);
                 runner = holder.AddComponent<AdvertisementRunner>();
             }
-            Debug.Log("[Unity Ads] showing an ad");
+            Debug.Log("[Unity Ads] showing an ad: " + placementId);
             shownAt = Time.time;
             playing.Add(showOptions);
         }
