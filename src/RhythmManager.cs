@@ -58,7 +58,7 @@ public class RhythmManager : MonoBehaviour {
 	void Update () {
         if (timer >= timePerBeat)
         {
-            timer = 0;
+            timer -= timePerBeat;
 
             currentBeat = beatOrder[beatCounter % beatOrder.Length];
 

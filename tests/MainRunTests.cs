@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 4: a run in Main (jobs.md J5-J9, and J27's shield track). Each test boots a save whose tutorial is complete into
+/// Issue 4: a run in Main (jobs.md J5-J9, and J27's shield track and beat). Each test boots a save whose tutorial is complete into
 /// Main's start screen, starts a run as the touch-to-start button does, and plays it with the host's
 /// touch, release and wait commands.
 /// </summary>
@@ -218,6 +218,16 @@ public class MainRunTests : HostFixture
         Assert.False(Player.instance.gameOver);
         Assert.Equal(track.bgmType, RhythmManager.instance.currentBGMType);
         Assert.Equal("BB Theme", AudioManager.instance.BGMAudioSource.clip.name);
+    }
+
+    /// <summary>J27: over many beats the beat keeps the track's tempo (128 bpm, not a whole number of frames a beat).</summary>
+    [Fact]
+    public void TheBeatKeepsTheTracksTempo()
+    {
+        BootMain();
+        int beats = RhythmManager.instance.BeatCounter;
+        Run("wait 15");
+        Assert.InRange(RhythmManager.instance.BeatCounter - beats, 15 / RhythmManager.instance.timePerBeat - 1, 15 / RhythmManager.instance.timePerBeat + 1);
     }
 
     [Fact]
