@@ -210,9 +210,11 @@ public class ColorManager : MonoBehaviour
             backgroundMaterials[i].color = backgroundTargetColor * (0.2f + 0.8f * PersistentUI.instance.GetBatteryLevel());
         }
 
+        Color backgroundImageColor = backgroundTargetColor * (0.2f + 0.8f * PersistentUI.instance.GetBatteryLevel());
         for (int i = 0; i < backgroundImages.Length; i++)
         {
-            backgroundImages[i].color = new Color(backgroundTargetColor.r, backgroundTargetColor.g, backgroundTargetColor.b, backgroundImages[i].color.a) * (0.2f + 0.8f * PersistentUI.instance.GetBatteryLevel());
+            // The image keeps its own alpha, and only its RGB is replaced.
+            backgroundImages[i].color = new Color(backgroundImageColor.r, backgroundImageColor.g, backgroundImageColor.b, backgroundImages[i].color.a);
         }
     }
 
