@@ -221,13 +221,14 @@ public class Player : MonoBehaviour
                 CameraMovement.instance.MoveWithCharacter();
                 
                 // A jump of more than half a unit sideways in one frame can pass through an
-                // obstacle, so a ray from the old x stops the player at the first obstacle hit.
+                // obstacle, so a ray from the old x to the new one stops the player at the first
+                // obstacle hit.
                 if(transform.position.x - oldPos.x > 0.5f || transform.position.x - oldPos.x < -0.5f)
                 {
                     //Raycast at the direction the player is facing to see if hit 
                     RaycastHit hit;
                     Ray ray = new Ray(new Vector3(oldPos.x, transform.position.y,transform.position.z), (transform.position - oldPos).normalized);
-                    if (Physics.Raycast(ray,out hit))
+                    if (Physics.Raycast(ray,out hit,(transform.position - oldPos).magnitude))
                     {
                         if(hit.transform.CompareTag("Obstacle"))
                         {

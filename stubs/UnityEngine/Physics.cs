@@ -488,8 +488,9 @@ namespace UnityEngine
             }
         }
 
-        // Nearest enabled collider box on an active object along the ray; boxes holding the origin are not hit (as Unity).
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        // Nearest enabled collider box on an active object along the ray, within maxDistance; boxes holding the origin
+        // are not hit (as Unity).
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
             Vector3 origin = ray.origin;
@@ -499,7 +500,7 @@ namespace UnityEngine
                 return false;
             }
             bool found = false;
-            float best = float.PositiveInfinity;
+            float best = maxDistance;
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
                 if (!c.enabled)
