@@ -49,10 +49,10 @@ public class SaveManager : MonoBehaviour {
             try
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream file = File.Open(GLOBALS.PATH_SAVE_DATA, FileMode.Open);
-
-                saveData = (SaveData)bf.Deserialize(file);
-                file.Close();
+                using (FileStream file = File.Open(GLOBALS.PATH_SAVE_DATA, FileMode.Open))
+                {
+                    saveData = (SaveData)bf.Deserialize(file);
+                }
             }
             catch
             {
