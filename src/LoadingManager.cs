@@ -52,6 +52,8 @@ public class LoadingManager : MonoBehaviour
 
     private Coroutine titleRoutine = null;
     private Coroutine miniLoadTimeout = null;
+    private Coroutine batteryRoutine = null;
+    private Coroutine loadingRoutine = null;
 
     #region INITIALIZATION
     private void Awake()
@@ -117,7 +119,7 @@ public class LoadingManager : MonoBehaviour
 
         while (!ao.isDone)
         {
-            if (ao.progress >= 0.9f && !isFadingIn)
+            if (ao.progress >= 0.9f && !isFadingIn && !ao.allowSceneActivation)
             {
                 ao.allowSceneActivation = true;
                 FadeLoadingGroup(false);
@@ -272,6 +274,7 @@ public class LoadingManager : MonoBehaviour
     void StopBatteryFreakOut()
     {
         isBatteryAnimating = false;
+        if (batteryRoutine != null) StopCoroutine(batteryRoutine);
         // Fill and color go back to the real battery state only when those singletons exist.
         if (PersistentUI.instance)
         {
@@ -301,6 +304,7 @@ public class LoadingManager : MonoBehaviour
     void StopLoadingAnimation()
     {
         isLoadingAnimating = false;
+        if (loadingRoutine != null) StopCoroutine(loadingRoutine);
         loadingText.text.text = loadingText.languageText[(int)LanguageController.language] + "...";
     }
 
@@ -316,8 +320,8 @@ public class LoadingManager : MonoBehaviour
     {
         isFadingIn = false;
         // The looping animations start only once the overlay is fully shown.
-        StartCoroutine(BatteryFreakOut());
-        StartCoroutine(LoadingAnimation());
+        batteryRoutine = StartCoroutine(BatteryFreakOut());
+        loadingRoutine = StartCoroutine(LoadingAnimation());
     }
 
     void FadeOutStart()
