@@ -171,6 +171,7 @@ public class CameraMovement : MonoBehaviour {
     {
         // Cancelling existing tweens first stops an earlier camera move from fighting this one.
         LeanTween.cancel(Camera.main.gameObject);
+        LeanTween.cancel(backgroundCamera.gameObject);
         Vector3 targetPosition;
         if (_baseOnPlayer)
         {
@@ -198,7 +199,7 @@ public class CameraMovement : MonoBehaviour {
 
 
             //Set FOV
-            LeanTween.value(startTime, _targetCam.fieldOfView, _time).setOnUpdate((float newVal) =>
+            LeanTween.value(Camera.main.gameObject, startTime, _targetCam.fieldOfView, _time).setOnUpdate((float newVal) =>
             {
                 Camera.main.fieldOfView = newVal;
                 backgroundCamera.fieldOfView = newVal;
@@ -227,7 +228,7 @@ public class CameraMovement : MonoBehaviour {
         LeanTween.rotate(camToMove.gameObject, targetCam.transform.eulerAngles, time).setEase(CAMERA_EASE);
 
         //Set FOV
-        LeanTween.value(startTime, targetCam.fieldOfView, time).setOnUpdate((float newVal) =>
+        LeanTween.value(camToMove.gameObject, startTime, targetCam.fieldOfView, time).setOnUpdate((float newVal) =>
         {
             //Update FOV without the update invoke
             camToMove.fieldOfView = newVal;
