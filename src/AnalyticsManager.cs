@@ -250,9 +250,7 @@ public class AnalyticsManager : MonoBehaviour
 	public void BeginAd(string _adType)
 	{
 		GameAnalytics.NewDesignEvent("Ad:Begin:" + _adType);
-		// The stopwatch is never reset, so elapsed time adds up across ads unless it is reset
-		// elsewhere.
-		adStopWatch.Start();
+		adStopWatch.Restart();
 	}
 
 	public void EndAd(ShowResult result)
