@@ -231,8 +231,7 @@ public class AnalyticsManager : MonoBehaviour
 	{
 		string cartData;
 		string currencyCode = product.metadata.isoCurrencyCode;
-		// The price is cut to whole units before scaling, so 4.99 becomes 4 and then 400, not 499.
-		int amountInSmallestUnits = decimal.ToInt32(product.metadata.localizedPrice) * 100;
+		int amountInSmallestUnits = decimal.ToInt32(product.metadata.localizedPrice * 100);
 		// The receipt is decoded twice: its Payload field holds a second JSON string with the json
 		// and signature fields sent to the Google Play business event.
 		Hashtable payload = (Hashtable)GameAnalyticsSDK.Utilities.GA_MiniJSON.JsonDecode(product.receipt);

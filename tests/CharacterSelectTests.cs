@@ -98,7 +98,7 @@ public class CharacterSelectTests : HostFixture
         Assert.DoesNotContain("Prize Button 0 Text", Screen);
 
         Store.answerPaid = true;
-        Run("click \"Coins Small Button\"", "wait 2");
+        Assert.Contains("[GameAnalytics] business 99 USD Coin Pack/Coins Small", Printed("click \"Coins Small Button\"", "wait 2"));
         Assert.Contains("Prize Button 0 Text: Continue", Screen);
         Run("click \"Prize Button 0\"", "wait 2");
         Assert.Equal(200, CurrencyManager.instance.Currency.universal);

@@ -80,6 +80,23 @@ public abstract class HostFixture : IDisposable
         }
     }
 
+    /// <summary>Runs host commands and returns what they print.</summary>
+    protected string Printed(params string[] lines)
+    {
+        TextWriter console = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            Run(lines);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
+    }
+
     protected string Scene
     {
         get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }

@@ -50,23 +50,6 @@ public class MainRunTests : HostFixture
         return top.transform.position.y;
     }
 
-    /// <summary>Runs host commands and returns what they print.</summary>
-    string Printed(params string[] lines)
-    {
-        TextWriter console = Console.Out;
-        StringWriter printed = new StringWriter();
-        Console.SetOut(printed);
-        try
-        {
-            Run(lines);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return printed.ToString();
-    }
-
     static int Score
     {
         get { return PersistentUI.instance.score; }
