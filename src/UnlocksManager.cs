@@ -99,19 +99,26 @@ public class UnlocksManager : MonoBehaviour
                 }
                 if (character.Value.character_accessory != data.defaultAccessory.unlockId)
                 {
-                    // CharacterSelect.instance is not null-checked in this branch, unlike the
-                    // branches above.
-                    CharacterSelect.instance.OnChangeItem(data.defaultAccessory.unlockId, data.unlockId);
+                    if (CharacterSelect.instance)
+                    {
+                        CharacterSelect.instance.OnChangeItem(data.defaultAccessory.unlockId, data.unlockId);
+                    }
                     character.Value.character_accessory = data.defaultAccessory.unlockId;
                 }
                 if (character.Value.character_skin != data.defaultSkin.unlockId)
                 {
-                    CharacterSelect.instance.OnChangeItem(data.defaultSkin.unlockId, data.unlockId);
+                    if (CharacterSelect.instance)
+                    {
+                        CharacterSelect.instance.OnChangeItem(data.defaultSkin.unlockId, data.unlockId);
+                    }
                     character.Value.character_skin = data.defaultSkin.unlockId;
                 }
                 if (character.Value.character_track != data.defaultTrack.unlockId)
                 {
-                    CharacterSelect.instance.OnChangeItem(data.defaultTrack.unlockId, data.unlockId);
+                    if (CharacterSelect.instance)
+                    {
+                        CharacterSelect.instance.OnChangeItem(data.defaultTrack.unlockId, data.unlockId);
+                    }
                     character.Value.character_track = data.defaultTrack.unlockId;
                 }
             }

@@ -148,6 +148,33 @@ public class RulesTests : HostFixture
     }
 
     [Fact]
+    public void ARentedCharacterGoesBackToItsDefaultGearWhenTheAppRestarts()
+    {
+        // Everything but Battery Bot is owned, so the rental wheel offers only Bot.
+        BootMain(save =>
+        {
+            foreach (string id in new[] { "C_000001", "C_000002", "S_000010", "S_000011", "S_000012", "S_000013",
+                "T_000001", "A_000001", "A_000002", "A_000003", "A_000004", "A_000005" })
+            {
+                save.player_unlocks[id] = true;
+            }
+        });
+        Run("click Customize", "wait 4", "click \"Rental Ad\"", "wait 2",
+            "drag \"Prize Wheel\" 0 900 900 500", "wait 9");
+        Assert.Equal("C_000003", PrizeManager.instance.currentRewards[0].unlockId);
+
+        // Equip picks Bot and plays; back in character select Bot puts on the owned Shades and plays.
+        Run("click \"Prize Button 1\"", "wait 4", "click Customize", "wait 4", "click \"Accessories Tab\"", "wait 1");
+        UnityEngine.Object.FindObjectsOfType<ItemTogglePrefab>().First(item => item.unlockId == "A_000001").toggle.isOn = true;
+        Run("wait 1", "click \"Close Popup\"", "wait 1", "click \"Play Button\"", "wait 4");
+        Assert.Equal("A_000001", SavedOnDisk().player_characters["C_000003"].character_accessory);
+
+        // The next start takes the rented Bot's Shades off.
+        Restart();
+        Assert.Equal("A_000000", SaveManager.instance.saveData.player_characters["C_000003"].character_accessory);
+    }
+
+    [Fact]
     public void QuittingDuringACaseRefundsWhatItTook()
     {
         // 70 green and 40 universal pay the green case (100 green) with 30 universal coins; no other case is affordable.
