@@ -60,6 +60,7 @@ public class CharacterSelect : MonoBehaviour
     public CharacterSaveData selectedCharData;
 
     List<List<RewardObject>> themedRewardsList;
+    [HideInInspector] public List<ThemeSelect> themedRewardsThemes;
     [HideInInspector] public int currentThemeIndex;
 
     [Header("New Indicators")]
@@ -316,6 +317,7 @@ public class CharacterSelect : MonoBehaviour
         {
             themedRewardsList.Add(new List<RewardObject>());
         }
+        themedRewardsThemes = new List<ThemeSelect>(themes);
 
         switch (currentState)
         {
@@ -354,12 +356,15 @@ public class CharacterSelect : MonoBehaviour
         }
 
         // The loop walks backwards so RemoveAt does not shift entries that are still unchecked.
-        // After this, theme button indexes refer to non-empty groups only and may no longer line
-        // up with themes.
+        // After this, theme button indexes refer to non-empty groups only; themedRewardsThemes
+        // drops the same entries, so it holds the theme of each group left.
         for (int j = themedRewardsList.Count - 1; j >= 0; j--)
         {
             if (themedRewardsList[j].Count == 0)
+            {
                 themedRewardsList.RemoveAt(j);
+                themedRewardsThemes.RemoveAt(j);
+            }
         }
 
         for (int i = 0; i < themedRewardsList.Count; i++)
@@ -409,9 +414,9 @@ public class CharacterSelect : MonoBehaviour
         // Language 4 gets ArabicFixer shaping, and its theme name and title are placed in the
         // opposite order.
         if (j == 4)
-            titleTexts[(int)currentState].text.text = " <size=32>: " + ArabicSupport.ArabicFixer.Fix(themes[currentThemeIndex].themeName[j], true, true) + "</size>" + ArabicSupport.ArabicFixer.Fix(titleTexts[(int)currentState].languageText[j], true, true);
+            titleTexts[(int)currentState].text.text = " <size=32>: " + ArabicSupport.ArabicFixer.Fix(themedRewardsThemes[currentThemeIndex].themeName[j], true, true) + "</size>" + ArabicSupport.ArabicFixer.Fix(titleTexts[(int)currentState].languageText[j], true, true);
         else
-            titleTexts[(int)currentState].text.text = titleTexts[(int)currentState].languageText[j] + " <size=32>: " + themes[currentThemeIndex].themeName[j] + "</size>";
+            titleTexts[(int)currentState].text.text = titleTexts[(int)currentState].languageText[j] + " <size=32>: " + themedRewardsThemes[currentThemeIndex].themeName[j] + "</size>";
 
         // A 200 px cell at the 1920 reference height scales with the canvas. For example, a 960
         // high canvas gives 100 x 100 cells.

@@ -10,10 +10,12 @@ public class ThemeButtonPrefab : MonoBehaviour
 	public Image newIndicator;
 
 	public int themeIndex;
+	ThemeSelect theme;
 	
 	public void Setup(int _themeIndex)
 	{
 		themeIndex = _themeIndex;
+		theme = CharacterSelect.instance.themedRewardsThemes[themeIndex];
 		
 		rectTransform.localScale = Vector3.one;
 		// Multiplies the current preferred height, so a second Setup on one instance scales twice.
@@ -26,7 +28,7 @@ public class ThemeButtonPrefab : MonoBehaviour
 		// Theme 0 starts selected.
 		toggle.isOn = themeIndex == 0;
 		
-		icon.sprite = toggle.isOn ? CharacterSelect.instance.themes[themeIndex].selected : CharacterSelect.instance.themes[themeIndex].unselected;
+		icon.sprite = toggle.isOn ? theme.selected : theme.unselected;
 	}
 	
 	public void OnValueChanged()
@@ -35,13 +37,13 @@ public class ThemeButtonPrefab : MonoBehaviour
 		if(toggle.isOn)
 		{
 			
-			icon.sprite = CharacterSelect.instance.themes[themeIndex].selected;
+			icon.sprite = theme.selected;
 			
 			CharacterSelect.instance.OnChangeTheme(themeIndex);
 		}
 		else
 		{
-			icon.sprite = CharacterSelect.instance.themes[themeIndex].unselected;
+			icon.sprite = theme.unselected;
 		}
 	}
 }

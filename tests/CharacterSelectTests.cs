@@ -89,6 +89,15 @@ public class CharacterSelectTests : HostFixture
     }
 
     [Fact]
+    public void ASkinGroupIsTitledWithItsOwnTheme()
+    {
+        // Volt's skins fill the All and Halloween groups; the empty groups between are left out.
+        BootWith(null);
+        Run("click \"Skins Tab\"", "wait 1", "click \"Theme Button(Clone)\" 1", "wait 1");
+        Assert.Contains("Customize Title: Customize <size=32>: Halloween</size>", Screen);
+    }
+
+    [Fact]
     public void ShopGrantsNothingUnpaidAndThePackWhenTheStorePays()
     {
         BootWith(save => save.player_currency = new Currency());
