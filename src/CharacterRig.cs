@@ -42,12 +42,11 @@ public class CharacterRig : MonoBehaviour
 
 		//kill all initial particles
 		particlesParent.transform.KillTheChildren();
+		particles = new CharacterParticle[0];
 
 		//setup character particles
 		if (EquippedSkin.particles != null && EquippedSkin.particles.Length > 0)
 		{
-			// A skin with no particles keeps the previous array, although its systems were already
-			// destroyed above.
 			particles = new CharacterParticle[EquippedSkin.particles.Length];
 
 			for (int i = 0; i < EquippedSkin.particles.Length; i++)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -95,6 +96,26 @@ public class CharacterSelectTests : HostFixture
         BootWith(null);
         Run("click \"Skins Tab\"", "wait 1", "click \"Theme Button(Clone)\" 1", "wait 1");
         Assert.Contains("Customize Title: Customize <size=32>: Halloween</size>", Screen);
+    }
+
+    [Fact]
+    public void ASkinWithoutParticlesTakesOffTheParticlesOfTheLastOne()
+    {
+        BootWith(save =>
+        {
+            save.player_unlocks["S_000010"] = true;
+            save.player_unlocks["S_000012"] = true;
+        });
+        // Pumpkin gives off particles; Gold has none.
+        SkinRewardObject pumpkin = UnlocksManager.instance.skins.Find(skin => skin.unlockId == "S_000012");
+        pumpkin.particles = new[] { new CharacterParticle { system = pumpkin.loseParticles, animation = new List<ParticleAnimation>() } };
+        Run("click \"Skins Tab\"", "wait 1");
+        Item("S_000012").toggle.isOn = true;
+        Run("wait 1");
+        Assert.Single(CharacterSelect.instance.platformHolder.GetCurrentCharacterRig().particles);
+        Item("S_000010").toggle.isOn = true;
+        Run("wait 1");
+        Assert.Empty(CharacterSelect.instance.platformHolder.GetCurrentCharacterRig().particles);
     }
 
     [Fact]
