@@ -71,6 +71,8 @@ public class BundleUI : MonoBehaviour
     public void Setup(BundleObject _bundle)
     {
         bundle = _bundle;
+        // Stops the countdown of an earlier Setup, so at most one countdown writes the label.
+        StopAllCoroutines();
 
         banner.sprite = bundle.banner;
         title.text = bundle.bundleName[(int)LanguageController.language];
@@ -266,6 +268,9 @@ public class BundleUI : MonoBehaviour
             {
                 case "B_1":
                     welcomeBundlePurchaseButton.gameObject.SetActive(true);
+                    break;
+                default:
+                    welcomeBundlePurchaseButton.gameObject.SetActive(false);
                     break;
             }
         }
