@@ -255,7 +255,7 @@ public class CharacterPlatformHolder : MonoBehaviour
 		{
 			num2 = 360f;
 		}
-		else if (currentCharacterPlatform.rotationPercentage < 180f && num2 == (float)(360 / currentCharacterPlatform.characters.Count * (currentCharacterPlatform.characters.Count - 1)))
+		else if (currentCharacterPlatform.rotationPercentage < 180f && num2 == (float)(currentCharacterPlatform.characters.Count - 1) * 360f / (float)currentCharacterPlatform.characters.Count)
 		{
 			num2 -= 360f;
 		}

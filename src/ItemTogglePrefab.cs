@@ -60,7 +60,7 @@ public class ItemTogglePrefab : MonoBehaviour
         // even when they are the selected one.
         isLocked = !UnlocksManager.instance.CheckUnlocked(unlockId);
         locked.gameObject.SetActive(isLocked);
-        rarityIndicatorAnimator.enabled = !isLocked;
+        rarityIndicatorAnimator.enabled = rarityIndicatorAnimator.enabled && !isLocked;
 
         RewardObject _reward = UnlocksManager.instance.GetUnlockWithID(_unlockId);
         int tier = (int)_reward.tier;

@@ -218,6 +218,8 @@ public class PurchasePopup : MonoBehaviour
 				else
 				{
 					SetupUniversalCost(color, false);
+					
+					ownedColorText[(int)color].color = notEnoughColor;
 				}
 			}
 			else

@@ -118,6 +118,7 @@ public class ShopUI : MonoBehaviour
         blackScrim.interactable = false;
         blackScrim.blocksRaycasts = false;
         shopCanvas.alpha = 0;
+        shopCanvas.interactable = false;
 
         if (BundleUI.instance.gameObject.activeInHierarchy)
             BundleUI.instance.spotlightModelParent.SetActive(true);
