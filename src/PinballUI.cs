@@ -468,11 +468,10 @@ public class PinballUI : MonoBehaviour
         {
             ballSpawnTimer -= Time.deltaTime;
         }
-        else if(!timerComplete)
+        else if(ballSpawnTimer <= 0f && !timerComplete)
         {
-            // The flag makes the spawn routine start once; the else branch is also reached
-            // whenever the ball is not fired, so the five-second wait only counts down while a
-            // ball is in play.
+            // The flag makes the spawn routine start once, when the five-second wait (counted
+            // only while a ball is in play) has run out.
             timerComplete = true;
             ballSpawnRoutine = BallSpawningRoutine();
             StartCoroutine(ballSpawnRoutine);

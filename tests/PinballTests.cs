@@ -118,6 +118,19 @@ public class PinballTests : HostFixture
     }
 
     [Fact]
+    public void APumpBeforeTheLaunchStartsExtraBallsOnlyAfterFiveSecondsOfPlay()
+    {
+        BootMain(false, new Currency(100, 0, 20, 0));
+        Run("click Pinball", "wait 4", "click \"Play Button\"", "wait 1", "click \"Pump Button\"", "wait 3");
+        PinballUI pinballUI = PinballController.instance.pinballUI;
+        Assert.Empty(pinballUI.spawnedBalls);
+        Run("touch 900 700", "touch 900 300", "release", "wait 4");
+        Assert.Empty(pinballUI.spawnedBalls);
+        Run("wait 2");
+        Assert.Single(pinballUI.spawnedBalls);
+    }
+
+    [Fact]
     public void TheDailyWheelShowsAtTheDaysFirstStartAndASpinPaysTheSlotItStopsOn()
     {
         BootMain(true);
