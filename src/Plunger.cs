@@ -134,9 +134,9 @@ public class Plunger : MonoBehaviour
 
     IEnumerator PullReleaseRoutine()
     {
-        // The release animation starts at 1 minus the pulled fraction so a half pull plays from
-        // the middle of the release clip.
-        float percent = distDrag / maxPull;
+        // The release animation starts at 1 minus the pulled fraction (0 for an upward drag, 1 at
+        // or past maxPull) so a half pull plays from the middle of the release clip.
+        float percent = Mathf.Clamp01(distDrag / maxPull);
         plungerAnimation.Play("Plunger_Anim_Release", 0, 1f - percent); plungerAnimation.speed = 1f;
 
         // The ball stays parented to the plunger until the release animation carries it above y =

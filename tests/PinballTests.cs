@@ -118,6 +118,17 @@ public class PinballTests : HostFixture
     }
 
     [Fact]
+    public void AnUpwardDragOnThePlungerLaunchesNothingAndAPullAfterItDoes()
+    {
+        BootMain(false, new Currency(100, 0, 20, 0));
+        Run("click Pinball", "wait 4", "click \"Play Button\"", "wait 1");
+        Run("touch 900 300", "touch 900 700", "release", "wait 1");
+        Assert.False(PinballController.instance.ballFired, "an upward drag is no pull");
+        Run("touch 900 700", "touch 900 300", "release", "wait 1");
+        Assert.True(PinballController.instance.ballFired, "the ball passed the closing wall");
+    }
+
+    [Fact]
     public void APumpBeforeTheLaunchStartsExtraBallsOnlyAfterFiveSecondsOfPlay()
     {
         BootMain(false, new Currency(100, 0, 20, 0));
