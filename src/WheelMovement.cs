@@ -30,7 +30,8 @@ public class WheelMovement : MonoBehaviour, IDragHandler, IEndDragHandler, IPoin
         // The offset between the wheel's angle and the finger's angle is stored, so the wheel does
         // not jump to the touch point.
         startAngle = prizeWheel.transform.localEulerAngles.z - AngleBetweenVector2(CameraMovement.instance.canvasCamera.WorldToScreenPoint(prizeWheel.transform.position), eventData.position);
-        storedAngle = angleDelta = 0;
+        storedAngle = prizeWheel.transform.localEulerAngles.z;
+        angleDelta = 0;
     }
 
     public void OnDrag(PointerEventData eventData)
@@ -38,9 +39,9 @@ public class WheelMovement : MonoBehaviour, IDragHandler, IEndDragHandler, IPoin
         if (isSpinning || finishedSpinning) return;
 
         prizeWheel.transform.localEulerAngles = Vector3.forward * (AngleBetweenVector2(CameraMovement.instance.canvasCamera.WorldToScreenPoint(prizeWheel.transform.position), eventData.position) + startAngle);
-        // angleDelta is the last frame's rotation and becomes the spin speed on release. A wrap
-        // past 0/360 produces a large jump.
-        angleDelta = prizeWheel.transform.localEulerAngles.z - storedAngle;
+        // angleDelta is the last frame's rotation, the shortest way across 0/360, and becomes the
+        // spin speed on release.
+        angleDelta = Mathf.DeltaAngle(storedAngle, prizeWheel.transform.localEulerAngles.z);
         storedAngle = prizeWheel.transform.localEulerAngles.z;
 
         // Flicks the pointer when the angle lies within 5° past a 60° boundary offset by 30 (30,
@@ -131,6 +132,10 @@ public class WheelMovement : MonoBehaviour, IDragHandler, IEndDragHandler, IPoin
 
     public void SpinButton()
     {
+        if (isSpinning || finishedSpinning) return;
+
+        if (spinRoutine != null) StopCoroutine(spinRoutine);
+
         // Random.Range with ints excludes the top value, so the delta is 12–23. The sign is
         // negative for 6–9 out of 0–9, which is a 40% chance.
         angleDelta = Random.Range(12, 24);

@@ -165,4 +165,17 @@ public class PinballTests : HostFixture
         expected.SetToState(coins.color, coins.amount);
         Assert.Equal(new[] { expected.green, expected.yellow, expected.red, expected.universal }, new[] { gain.green, gain.yellow, gain.red, gain.universal });
     }
+
+    [Fact]
+    public void SpinTappedWhileASlowTurnCoastsIsTheSpinThatPaysWhenTheWheelStops()
+    {
+        BootMain(true);
+        WheelMovement wheel = BonusManager.instance.wheelMovement;
+        // A slow turn, under the spin threshold, coasts for a few seconds; Spin is tapped during it.
+        Run("drag \"Prize Wheel\" 0 200 900 500", "wait 0.5", "click \"Spin Button\"", "wait 4");
+        Assert.True(wheel.isSpinning, "the tapped spin still turns the wheel");
+        Run("wait 6");
+        Assert.True(wheel.finishedSpinning);
+        Assert.Contains("Sub Text: x", Screen);
+    }
 }

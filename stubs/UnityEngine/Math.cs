@@ -350,6 +350,13 @@ namespace UnityEngine
             return Clamp(value, 0f, 1f);
         }
 
+        // The shortest difference from current to target, in degrees between -180 and 180.
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = (target - current) - (float)Math.Floor((target - current) / 360f) * 360f;
+            return delta > 180f ? delta - 360f : delta;
+        }
+
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * Clamp01(t);
