@@ -65,8 +65,7 @@ public class Fan : ObstacleBlock
     {
         for (int i = 0; i < bladeList.Count; i++)
         {
-            // Integer arithmetic: with 7 blades each step is 51 degrees, leaving a small gap.
-            float degree = i * 360 / bladeCount;
+            float degree = i * 360f / bladeCount;
             bladeList[i].transform.eulerAngles = this.transform.eulerAngles + Vector3.forward * degree;
             bladeList[i].transform.localScale = Vector3.one;
         }
@@ -112,6 +111,7 @@ public class Fan : ObstacleBlock
     void BladeListReset()
     {
         bladeCount = 4;
+        bladeList.ForEach(blade => DestroyImmediate(blade));
         bladeList.Clear();
         bladeList = new List<GameObject>();
 
