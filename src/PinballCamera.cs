@@ -70,7 +70,7 @@ public class PinballCamera : MonoBehaviour
 
     public void CameraTo(Camera _targetCam, float _time)
     {
-        LeanTween.cancel(this.gameObject);
+        LeanTween.cancel(Camera.main.gameObject);
 
         Vector3 pos = _targetCam.transform.position;
 
@@ -81,7 +81,7 @@ public class PinballCamera : MonoBehaviour
             LeanTween.rotate(Camera.main.gameObject, _targetCam.transform.eulerAngles, _time).setEase(cameraEase);
 
             float startFOV = Camera.main.fieldOfView;
-            LeanTween.value(startFOV, _targetCam.fieldOfView, _time).setOnUpdate((float newVal) =>
+            LeanTween.value(Camera.main.gameObject, startFOV, _targetCam.fieldOfView, _time).setOnUpdate((float newVal) =>
             {
                 Camera.main.fieldOfView = newVal;
             }

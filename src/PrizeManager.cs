@@ -366,7 +366,7 @@ public class PrizeManager : MonoBehaviour
                 buttonAnimations[i].gameObject.SetActive(true);
                 buttons[i].gameObject.SetActive(true);
 
-                if (currentButtonAnimations.Count > i && buttonAnimations[i].animations.Count > i && currentButtonAnimations[i] != -1)
+                if (currentButtonAnimations.Count > i && buttonAnimations[i].animations.Count > currentButtonAnimations[i] && currentButtonAnimations[i] != -1)
                 {
                     buttonAnimations[i].Show(currentButtonAnimations[i]);
                 }
@@ -418,6 +418,7 @@ public class PrizeManager : MonoBehaviour
                 amountToGive = new Currency(0, 0, 0, 0);
 
                 RenderSettings.fog = isFogEnabled;
+                isFogEnabled = false;
 
                 levelPanel.gameObject.SetActive(false);
 
@@ -475,6 +476,7 @@ public class PrizeManager : MonoBehaviour
                         StartScreen.instance.SetStartScreen();
                     }
                 }
+                isFogEnabled = false;
             }
         }
     }
