@@ -118,6 +118,30 @@ public class PinballTests : HostFixture
     }
 
     [Fact]
+    public void AnUpwardDragOnThePlungerLaunchesNothingAndAPullAfterItDoes()
+    {
+        BootMain(false, new Currency(100, 0, 20, 0));
+        Run("click Pinball", "wait 4", "click \"Play Button\"", "wait 1");
+        Run("touch 900 300", "touch 900 700", "release", "wait 1");
+        Assert.False(PinballController.instance.ballFired, "an upward drag is no pull");
+        Run("touch 900 700", "touch 900 300", "release", "wait 1");
+        Assert.True(PinballController.instance.ballFired, "the ball passed the closing wall");
+    }
+
+    [Fact]
+    public void APumpBeforeTheLaunchStartsExtraBallsOnlyAfterFiveSecondsOfPlay()
+    {
+        BootMain(false, new Currency(100, 0, 20, 0));
+        Run("click Pinball", "wait 4", "click \"Play Button\"", "wait 1", "click \"Pump Button\"", "wait 3");
+        PinballUI pinballUI = PinballController.instance.pinballUI;
+        Assert.Empty(pinballUI.spawnedBalls);
+        Run("touch 900 700", "touch 900 300", "release", "wait 4");
+        Assert.Empty(pinballUI.spawnedBalls);
+        Run("wait 2");
+        Assert.Single(pinballUI.spawnedBalls);
+    }
+
+    [Fact]
     public void TheDailyWheelShowsAtTheDaysFirstStartAndASpinPaysTheSlotItStopsOn()
     {
         BootMain(true);
@@ -140,5 +164,18 @@ public class PinballTests : HostFixture
         Currency expected = new Currency();
         expected.SetToState(coins.color, coins.amount);
         Assert.Equal(new[] { expected.green, expected.yellow, expected.red, expected.universal }, new[] { gain.green, gain.yellow, gain.red, gain.universal });
+    }
+
+    [Fact]
+    public void SpinTappedWhileASlowTurnCoastsIsTheSpinThatPaysWhenTheWheelStops()
+    {
+        BootMain(true);
+        WheelMovement wheel = BonusManager.instance.wheelMovement;
+        // A slow turn, under the spin threshold, coasts for a few seconds; Spin is tapped during it.
+        Run("drag \"Prize Wheel\" 0 200 900 500", "wait 0.5", "click \"Spin Button\"", "wait 4");
+        Assert.True(wheel.isSpinning, "the tapped spin still turns the wheel");
+        Run("wait 6");
+        Assert.True(wheel.finishedSpinning);
+        Assert.Contains("Sub Text: x", Screen);
     }
 }
