@@ -10,9 +10,6 @@ public class FriendScore {
 	public Sprite picture;
 	public bool usingDefaultSprite;
 
-	/// <summary>
-	/// SocialManager.instance must exist before this runs.
-	/// </summary>
 	public FriendScore (string _name, string _id, int _score, Sprite _picture, bool _usingDefaultSprite) {
 		name = _name;
 		id = _id;
@@ -21,7 +18,7 @@ public class FriendScore {
 			isLocalUser = true;
 		}
 		score = _score;
-		picture = SocialManager.instance.defaultUserSprite;
+		picture = _picture;
 		usingDefaultSprite = _usingDefaultSprite;
 	}
 }
