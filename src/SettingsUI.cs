@@ -118,8 +118,7 @@ public class SettingsUI : MonoBehaviour
         StartScreen.instance.SetStartScreen();
         LoadingManager.instance.ShowTitleAnimation();
 
-        // This uses sizeDelta.y, while ShowSettings uses sizeDelta.x for the same button.
-        LeanTween.moveLocalX(backButton.gameObject, -masterRectTransform.sizeDelta.y / 2, animationTime);
+        LeanTween.moveLocalX(backButton.gameObject, -600-(masterRectTransform.sizeDelta.x / 2), animationTime);
         LeanTween.moveLocalY(settingsMenu.gameObject, -masterRectTransform.sizeDelta.y, animationTime).setOnComplete(OnHidden);
         LeanTween.alphaCanvas(blackScrim, 0, animationTime);
         // Raycasts stop at once so input is blocked from the start. Alpha and the scrim are
@@ -222,13 +221,13 @@ public class SettingsUI : MonoBehaviour
                 LevelManager.instance.currentExp = 0;
                 // Order matters here. Each manager below reads the fresh SaveData, and
                 // UnlocksManager.Reset must rebind its dictionaries to the new save before the
-                // character is reselected.
+                // reward pools, cases and character are rebuilt from them.
                 SaveManager.instance.saveData = new SaveData();
                 SaveManager.instance.Save();
                 CurrencyManager.instance.Start();
+                UnlocksManager.instance.Reset();
                 RewardsManager.instance.ForcePopulateRewardTier();
                 PinballCaseManager.instance.GenerateNewCases();
-                UnlocksManager.instance.Reset();
                 CharacterManager.instance.SetCurrentCharacter(SaveManager.instance.saveData.player_characterSelected, true);
                 LoadingManager.instance.LoadScene("Tutorial", true, false);
                 break;
