@@ -95,7 +95,7 @@ public class LeaderboardUI : MonoBehaviour
         for (int i = 0; i < entries.Count; i++)
         {
             //Breaking out if there is a mismatch error
-            if (entries[i].displayName.text == FacebookManager.instance.FriendScores[i].name)
+            if (i < FacebookManager.instance.FriendScores.Count && entries[i].displayName.text == FacebookManager.instance.FriendScores[i].name)
             {
                 //Overwriting the leaderboard entry prefab with the appropriate picture
                 entries[i].profilePic.sprite = FacebookManager.instance.FriendScores[i].picture;
@@ -258,7 +258,7 @@ public class LeaderboardUI : MonoBehaviour
         LoadingManager.instance.ShowTitleAnimation();
 
         //Back Button
-        LeanTween.moveLocalX(backButton.gameObject, -masterRectTransform.sizeDelta.y / 2, animationTime);
+        LeanTween.moveLocalX(backButton.gameObject, -600 - masterRectTransform.sizeDelta.x / 2f, animationTime);
 
         //Hiding pause panel
         LeanTween.moveLocalY(leaderboardMenu.gameObject, -masterRectTransform.sizeDelta.y, animationTime).setOnComplete(OnHidden);
