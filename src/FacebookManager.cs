@@ -489,7 +489,7 @@ public class FacebookManager : MonoBehaviour
                             PostHighScore(SaveManager.instance.saveData.player_highScore);
                             // Both cached copies take the posted value, so the list and
                             // PersonalScore agree.
-                            PersonalScore.score = friendData.data[i].score = SaveManager.instance.saveData.player_highScore;
+                            PersonalScore.score = FriendScores[FriendScores.Count - 1].score = SaveManager.instance.saveData.player_highScore;
                         }
                         else
                         {
@@ -532,7 +532,7 @@ public class FacebookManager : MonoBehaviour
                             if (SaveManager.instance.saveData.player_highScore > friendData.data[i].score)
                             {
                                 PostHighScore(SaveManager.instance.saveData.player_highScore);
-                                PersonalScore.score = friendData.data[i].score = SaveManager.instance.saveData.player_highScore;
+                                PersonalScore.score = FriendScores[newScoreIndex].score = SaveManager.instance.saveData.player_highScore;
                             }
                             else
                             {
@@ -550,10 +550,10 @@ public class FacebookManager : MonoBehaviour
                         FriendScores.Add(new FBUserScore(friendData.data[i]));
                     }
                 }
-                // Sorted by score descending, then by name descending. For example, 50 Ann, 50 Bob
-                // and 70 Cy become Cy, Bob, Ann.
-                FriendScores = FriendScores.OrderByDescending(data => data.score).ThenByDescending(data => data.name).ToList();
             }
+            // Sorted by score descending, then by name descending. For example, 50 Ann, 50 Bob
+            // and 70 Cy become Cy, Bob, Ann.
+            FriendScores = FriendScores.OrderByDescending(data => data.score).ThenByDescending(data => data.name).ToList();
 
             // Iterating backwards keeps RemoveAt from skipping entries. Scores of zero or less,
             // the player's included, leave the leaderboard.
@@ -591,6 +591,10 @@ public class FacebookManager : MonoBehaviour
     {
         if (result.Error == null)
         {
+        }
+        else
+        {
+            Debug.LogError("Error posting score: " + result.Error);
         }
     }
     #endregion
