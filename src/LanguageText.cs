@@ -43,6 +43,15 @@ public class LanguageText : MonoBehaviour
 
 
     /// <summary>
+    /// The event is static, so a text destroyed with its scene must not stay listening.
+    /// </summary>
+    private void OnDestroy()
+    {
+        LanguageController.LanguageChange.RemoveListener(ChangeLanguage);
+    }
+
+
+    /// <summary>
     /// Functions which are called every time this object is enabled.
     /// </summary>
     private void OnEnable()

@@ -20,6 +20,11 @@ namespace UnityEngine.Events
             m_Calls.Add(call);
         }
 
+        protected void RemoveCall(Delegate call)
+        {
+            m_Calls.RemoveAll(c => c.Equals(call));
+        }
+
         public void RemoveAllListeners()
         {
             m_Calls.Clear();
@@ -37,6 +42,11 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             AddCall(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            RemoveCall(call);
         }
 
         public void Invoke()
