@@ -446,7 +446,10 @@ public class CharacterSelect : MonoBehaviour
         // Scrolling is only enabled once the tutorial is Complete and the group holds more than 8
         // items. The count is taken before the skin filter.
         if (SaveManager.instance.saveData.tutorialStep == TutorialStep.Complete && themedRewardsList[currentThemeIndex].Count > 8)
+        {
             itemSelectScroll.enabled = true;
+            itemSelectScrollBar.gameObject.SetActive(true);
+        }
         else
         {
             itemSelectScroll.enabled = false;
