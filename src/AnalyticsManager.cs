@@ -31,13 +31,13 @@ public class AnalyticsManager : MonoBehaviour
 		if (instance == null)
 		{
 			instance = this;
-			UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+			DontDestroyOnLoad(gameObject);
 			adStopWatch = new Stopwatch();
 			GameAnalytics.NewDesignEvent("App Open:" + BatteryLevel.GetBatteryState());
 		}
 		else
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 
@@ -52,7 +52,7 @@ public class AnalyticsManager : MonoBehaviour
 	/// </summary>
 	public void TutorialStep(TutorialStep step)
 	{
-		bool flag = false;
+		bool sentWithValue = false;
 		string message = "Tutorial:" + step;
 		switch (step)
 		{
@@ -60,11 +60,11 @@ public class AnalyticsManager : MonoBehaviour
 			tutorialStartTime = Time.time;
 			break;
 		case global::TutorialStep.Complete:
-			flag = true;
+			sentWithValue = true;
 			GameAnalytics.NewDesignEvent(message, Time.time - tutorialStartTime);
 			break;
 		}
-		if (!flag)
+		if (!sentWithValue)
 		{
 			GameAnalytics.NewDesignEvent(message);
 		}
@@ -91,7 +91,7 @@ public class AnalyticsManager : MonoBehaviour
 	{
 		string message = (isContinue ? "Continue" : "Fresh");
 		message = message + ":" + characterName;
-		GameAnalytics.NewDesignEvent("Gameplay:End:Camera" + cameraIndex + ":" + message, (float)score);
+		GameAnalytics.NewDesignEvent("Gameplay:End:Camera" + cameraIndex + ":" + message, score);
 		EarnCurrency("Gameplay", CurrencyManager.instance.gameplayCurrency);
 		CurrencyManager.instance.SetGameplayTrackingState(false);
 	}
@@ -229,15 +229,14 @@ public class AnalyticsManager : MonoBehaviour
 
 	public void InAppPurchase(Product product, string itemType, string itemId, string cartType)
 	{
-		string cartData;
 		string currencyCode = product.metadata.isoCurrencyCode;
 		int amountInSmallestUnits = decimal.ToInt32(product.metadata.localizedPrice * 100);
 		// The receipt is decoded twice: its Payload field holds a second JSON string with the json
 		// and signature fields sent to the Google Play business event.
-		Hashtable payload = (Hashtable)GameAnalyticsSDK.Utilities.GA_MiniJSON.JsonDecode(product.receipt);
-		Hashtable hashtable = (Hashtable)GameAnalyticsSDK.Utilities.GA_MiniJSON.JsonDecode((string)payload["Payload"]);
-		cartData = (string)hashtable["json"];
-		string signature = (string)hashtable["signature"];
+		Hashtable receipt = (Hashtable)GameAnalyticsSDK.Utilities.GA_MiniJSON.JsonDecode(product.receipt);
+		Hashtable payload = (Hashtable)GameAnalyticsSDK.Utilities.GA_MiniJSON.JsonDecode((string)receipt["Payload"]);
+		string cartData = (string)payload["json"];
+		string signature = (string)payload["signature"];
 		GameAnalytics.NewBusinessEventGooglePlay(currencyCode, amountInSmallestUnits, itemType, itemId, cartType, cartData, signature);
 	}
 
