@@ -18,10 +18,10 @@ public class CreditsChunk : ObstacleBlock
         if (collision.gameObject.CompareTag("Player"))
         {
             // Points from the player to this chunk, so the chunk is knocked away from the player.
-            Vector3 awayFromBlocker = (this.transform.position - collision.transform.position).normalized;
+            Vector3 awayFromPlayer = (this.transform.position - collision.transform.position).normalized;
 
             // Force ranges from 50 to 200 in magnitude per hit.
-            rigidBody.AddForce(awayFromBlocker * 10f*Random.Range(5f, 20f));
+            rigidBody.AddForce(awayFromPlayer * 10f*Random.Range(5f, 20f));
             AudioManager.instance.PlayAudioClip(SFXType.pb_paddle);
         }
     }

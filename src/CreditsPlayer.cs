@@ -34,14 +34,14 @@ public class CreditsPlayer : Player
 		if(!gameOver && gameObject.activeInHierarchy)
 		{
 			bool tap = false;
-			Vector3 worldPos = Vector3.zero;
+			Vector3 touchPosition = Vector3.zero;
 			
 			Vector3 position = transform.position;
 			
 			if(Input.touchCount > 0)
 			{
 				tap = true;
-				worldPos = Input.GetTouch(0).position;
+				touchPosition = Input.GetTouch(0).position;
 				
 			}
 
@@ -69,7 +69,7 @@ public class CreditsPlayer : Player
 
 					// Screen center maps to 0. On a 9:16 screen the aspect factor is 1, so the
 					// edges map to plus or minus xBound.
-					float x = ((worldPos.x / Screen.width) - .5F) * xBound * 2F * Screen.width / Screen.height * 16f / 9f;
+					float x = ((touchPosition.x / Screen.width) - .5F) * xBound * 2F * Screen.width / Screen.height * 16f / 9f;
 					
 					position = new Vector3(x, transform.position.y, transform.position.z);
 				}
