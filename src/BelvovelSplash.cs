@@ -42,7 +42,7 @@ public class BelvovelSplash : MonoBehaviour
         LeanTween.scale(_obj, Vector3.one * _amount, _speed).setEase(LeanTweenType.easeShake);
     }
 
-    public void AnimateObject2(GameObject _obj, float _amount, float _speed)
+    public void ShowObject(GameObject _obj, float _amount, float _speed)
     {
         _obj.SetActive(true);
     }

@@ -193,8 +193,8 @@ public class PersistentUI : MonoBehaviour {
         }
 
         // Example: 30 of 120 experience gives a fill of 0.25.
-        levelMeter.fillAmount = (float)LevelManager.instance.GetCurrentExpInLevel() / (float)LevelManager.instance.GetExpNeededForCurrentLevel();
-        expPercentage.text = LevelManager.instance.GetCurrentExpInLevel() + "/" + (float)LevelManager.instance.GetExpNeededForCurrentLevel();
+        levelMeter.fillAmount = (float)LevelManager.instance.GetCurrentExpInLevel() / LevelManager.instance.GetExpNeededForCurrentLevel();
+        expPercentage.text = LevelManager.instance.GetCurrentExpInLevel() + "/" + LevelManager.instance.GetExpNeededForCurrentLevel();
 
         float xPos = 0;
         float yPos = expParticlePath[0].localPosition.y;

@@ -45,7 +45,7 @@ public class PopupManager : MonoBehaviour {
         // Starts hidden; TriggerPopupOff also moves the window off screen and deactivates the
         // children.
         popupWindow.alpha = 0;
-        popupChildren = popupWindow.transform.gameObject.GetComponentsInChildren<PopupEventObject>();
+        popupChildren = popupWindow.GetComponentsInChildren<PopupEventObject>();
         TriggerPopupOff();
     }
 

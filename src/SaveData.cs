@@ -174,8 +174,6 @@ public class SaveData
 
     public override string ToString()
     {
-        string returnString = string.Empty;
-
-        return returnString;
+        return string.Empty;
     }
 }
