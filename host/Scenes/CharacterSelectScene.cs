@@ -6,7 +6,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 /// <summary>
-/// The "CharacterSelect" scene (jobs.md J14-J17): the character platforms (one rotating platform a
+/// The "CharacterSelect" scene: the character platforms (one rotating platform a
 /// character group, 4 units apart, the selected one at y = -1 before the zoomed-out camera), the
 /// drag area and arrows that browse them, the play/buy button, the skin, accessory and music tabs
 /// with their popups (theme buttons and item toggles are prefabs CharacterSelect clones), the

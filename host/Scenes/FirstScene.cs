@@ -9,7 +9,7 @@ using Kino;
 /// <summary>
 /// The first scene (build index 0, loaded at app start): the splash (BelvovelSplash) and every persistent
 /// manager. The roots are switched on in the order below, which is the script execution order the
-/// game needs (jobs.md §1.3): SaveManager first; UnlocksManager before CharacterManager;
+/// game needs: SaveManager first; UnlocksManager before CharacterManager;
 /// CharacterManager and ColorManager before PersistentUI, whose OnEnable tints the battery at once.
 /// </summary>
 public static class FirstScene

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
-/// The "Main" scene: the start screen and the run (jobs.md J4-J9, J26, J27). Objects are made in the
+/// The "Main" scene: the start screen and the run. Objects are made in the
 /// script execution order the game needs: cameras (CameraMovement.Awake places Camera.main), the
 /// beat and colour managers, the player (its Start builds the character rig, which Coin.Setup reads),
 /// the obstacle manager (its Start clones the sheets), then the UI canvas (StartScreen.Start runs

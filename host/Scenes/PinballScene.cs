@@ -5,7 +5,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
-/// The "Pinball" scene (jobs.md J13): the table with its plunger, closing wall, flippers, pump and
+/// The "Pinball" scene: the table with its plunger, closing wall, flippers, pump and
 /// ball, the case parent the four daily cases are cloned into, the case prompt and the controls.
 /// The table stands in the x-y plane (the ball launches along +y) and the ball is seated on the
 /// plunger at y 5.5, above the y 5 where PullReleaseRoutine hands it back to the table (no clip
