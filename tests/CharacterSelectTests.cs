@@ -9,8 +9,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 6: character select, buying with coins, customising, the shop and bundles (jobs.md
-/// J14-J16, J18, J19), played through the host's scenes and commands.
+/// Character select, buying with coins, customising, the shop and bundles, played through the
+/// host's scenes and commands.
 /// </summary>
 public class CharacterSelectTests : HostFixture
 {

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 4: a run in Main (jobs.md J5-J9, and J27's shield track and beat). Each test boots a save whose tutorial is complete into
+/// A run in Main, with the shield track and the beat. Each test boots a save whose tutorial is complete into
 /// Main's start screen, starts a run as the touch-to-start button does, and plays it with the host's
 /// touch, release and wait commands.
 /// </summary>
@@ -172,7 +172,7 @@ public class MainRunTests : HostFixture
         Assert.DoesNotContain("Continue Text", Screen);
     }
 
-    /// <summary>J27: a shield switches the character's track to its shield version until an obstacle breaks it.</summary>
+    /// <summary>A shield switches the character's track to its shield version until an obstacle breaks it.</summary>
     [Fact]
     public void AShieldPlaysTheShieldTrackUntilAHitBreaksIt()
     {
@@ -203,7 +203,7 @@ public class MainRunTests : HostFixture
         Assert.Equal("BB Theme", AudioManager.instance.BGMAudioSource.clip.name);
     }
 
-    /// <summary>J27: over many beats the beat keeps the track's tempo (128 bpm, not a whole number of frames a beat).</summary>
+    /// <summary>Over many beats the beat keeps the track's tempo (128 bpm, not a whole number of frames a beat).</summary>
     [Fact]
     public void TheBeatKeepsTheTracksTempo()
     {

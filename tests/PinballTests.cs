@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 5: the daily cases, the pinball bonus game and the prize wheel (jobs.md J10-J13), played
+/// The daily cases, the pinball bonus game and the prize wheel, played
 /// through the host's scenes and commands from a completed-tutorial save.
 /// </summary>
 public class PinballTests : HostFixture

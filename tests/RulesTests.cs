@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on (jobs.md §4): the battery band, the save's error path, rentals,
+/// The rules the game rests on: the battery band, the save's error path, rentals,
 /// duplicates, the pinball refund, Gentleman coins, the level-up reward cycle and the purchase
 /// gates of character select, played through the host's scenes and the live managers.
 /// </summary>

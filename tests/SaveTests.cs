@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 2: SaveManager keeps the save through its BinaryFormatter file.</summary>
+/// <summary>SaveManager keeps the save through its BinaryFormatter file.</summary>
 public class SaveTests : HostFixture
 {
     [Fact]

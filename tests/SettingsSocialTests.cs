@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 7, jobs J20-J23, J25 and J30: settings, languages, Play Games, Facebook, the credits and the
+/// Settings, languages, Play Games, Facebook, the credits and the
 /// back button, played through Main's settings and start screen from a completed-tutorial save.
 /// </summary>
 public class SettingsSocialTests : HostFixture
@@ -101,7 +101,7 @@ public class SettingsSocialTests : HostFixture
         Assert.True(Commands.Find("Friends Parent").transform.childCount > 0, "the friends' markers are placed");
     }
 
-    /// <summary>J21: a run past 50 earns Battery Baby, and the more buttons report the high score to Play Games.</summary>
+    /// <summary>A run past 50 earns Battery Baby, and the more buttons report the high score to Play Games.</summary>
     [Fact]
     public void AFinishedRunsScoreAndAchievementReachPlayGames()
     {
@@ -133,7 +133,7 @@ public class SettingsSocialTests : HostFixture
         Assert.Contains("leaderboards: GOOGLE_LEADERBOARD_ID_SCORE " + best + ",", printed.ToString());
     }
 
-    /// <summary>J25: Credits from settings plays the credits climb, and falling off screen goes back to Main.</summary>
+    /// <summary>Credits from settings plays the credits climb, and falling off screen goes back to Main.</summary>
     [Fact]
     public void CreditsPlayTheCreditsSceneAndReturnToMain()
     {

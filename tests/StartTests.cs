@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// <summary>Issue 3: the start command plays the splash and opens the Tutorial or Main scene.</summary>
+/// <summary>The start command plays the splash and opens the Tutorial or Main scene.</summary>
 public class StartTests : HostFixture
 {
     [Fact]

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Issue 7, job J24: the tutorial from a fresh save, played through the host's scenes and commands.</summary>
+/// <summary>The tutorial from a fresh save, played through the host's scenes and commands.</summary>
 public class TutorialTests : HostFixture
 {
     static TutorialStep Step
