@@ -472,7 +472,7 @@ public class FacebookManager : MonoBehaviour
             // The first response builds the list, and later responses merge into it.
             if (FriendScores.Count == 0)
             {
-                bool postedSelf = false;
+                bool foundSelf = false;
                 
                 for (int i = 0; i < friendData.data.Count; i++)                            
                 {                                                                          
@@ -496,12 +496,12 @@ public class FacebookManager : MonoBehaviour
                             SaveManager.instance.saveData.player_highScore = friendData.data[i].score;
                         }
 
-                        postedSelf = true;
+                        foundSelf = true;
                     }
                 }
 
                 // The player had no row, so the saved score is posted to create one.
-                if (!postedSelf)
+                if (!foundSelf)
                 {
                     PostDefaultScore(SaveManager.instance.saveData.player_highScore);
                 }
@@ -510,29 +510,29 @@ public class FacebookManager : MonoBehaviour
             {
                 for (int i = 0; i < friendData.data.Count; i++)
                 {
-                    bool newScore = false;
-                    int newScoreIndex = -1;
+                    bool alreadyListed = false;
+                    int listedIndex = -1;
                     for (int j = 0; j < FriendScores.Count; j++)
                     {
                         if (friendData.data[i].user.id == FriendScores[j].id)
                         {
-                            newScore = true;
-                            newScoreIndex = j;
+                            alreadyListed = true;
+                            listedIndex = j;
                             break;
                         }
                     }
 
-                    if (newScore && newScoreIndex != -1)
+                    if (alreadyListed && listedIndex != -1)
                     {
                         // Existing entries are updated in place; the list is re-sorted after the
                         // merge.
-                        FriendScores[newScoreIndex].score = friendData.data[i].score;
-                        if(PersonalScore != null && FriendScores[newScoreIndex].id == PersonalScore.id)
+                        FriendScores[listedIndex].score = friendData.data[i].score;
+                        if(PersonalScore != null && FriendScores[listedIndex].id == PersonalScore.id)
                         {
                             if (SaveManager.instance.saveData.player_highScore > friendData.data[i].score)
                             {
                                 PostHighScore(SaveManager.instance.saveData.player_highScore);
-                                PersonalScore.score = FriendScores[newScoreIndex].score = SaveManager.instance.saveData.player_highScore;
+                                PersonalScore.score = FriendScores[listedIndex].score = SaveManager.instance.saveData.player_highScore;
                             }
                             else
                             {
