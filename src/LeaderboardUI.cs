@@ -127,7 +127,7 @@ public class LeaderboardUI : MonoBehaviour
         blackScrim.interactable = false;
         blackScrim.blocksRaycasts = false;
 
-        //Hiding the pause menu
+        //Hiding the leaderboard menu
         leaderboardMenu.localPosition = new Vector3(0, -masterRectTransform.sizeDelta.y, 0);
 
         //Back button
@@ -244,7 +244,7 @@ public class LeaderboardUI : MonoBehaviour
         //Back Button
         LeanTween.moveLocalX(backButton.gameObject, -masterRectTransform.sizeDelta.x / 2f, animationTime);
 
-        //Displaying pause panel
+        //Displaying the leaderboard menu
         LeanTween.moveLocalY(leaderboardMenu.gameObject, -40, animationTime);
     }
 
@@ -260,7 +260,7 @@ public class LeaderboardUI : MonoBehaviour
         //Back Button
         LeanTween.moveLocalX(backButton.gameObject, -600 - masterRectTransform.sizeDelta.x / 2f, animationTime);
 
-        //Hiding pause panel
+        //Hiding the leaderboard menu
         LeanTween.moveLocalY(leaderboardMenu.gameObject, -masterRectTransform.sizeDelta.y, animationTime).setOnComplete(OnHidden);
 
         //Hiding the black scrim
