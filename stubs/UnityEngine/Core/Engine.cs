@@ -123,13 +123,13 @@ namespace UnityEngine
                 }
                 catch (TargetInvocationException e)
                 {
-                    ExceptionDispatchInfoThrow(e.InnerException);
+                    Rethrow(e.InnerException);
                 }
             }
             return RuntimeHelpers.GetUninitializedObject(type);
         }
 
-        static void ExceptionDispatchInfoThrow(Exception e)
+        static void Rethrow(Exception e)
         {
             System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
         }
