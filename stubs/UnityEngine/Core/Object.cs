@@ -240,7 +240,6 @@ namespace UnityEngine
                 if (s_Fields.TryGetValue(type, out FieldInfo[] cached)) return cached;
             }
             List<FieldInfo> list = new List<FieldInfo>();
-            bool engineType = type.Assembly == typeof(Object).Assembly;
             for (Type t = type; t != null && !Runtime.IsCoreType(t) && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
             {
                 bool engine = t.Assembly == typeof(Object).Assembly;
@@ -330,9 +329,8 @@ namespace UnityEngine
             if (type.IsValueType)
             {
                 if (type.Assembly == typeof(Object).Assembly && !HasReferenceFields(type)) return true;
-                object boxed = value; // a boxed copy
                 object copy = RuntimeHelpers.GetUninitializedObject(type);
-                CopyFields(boxed, copy, map);
+                CopyFields(value, copy, map);
                 result = copy;
                 return true;
             }
