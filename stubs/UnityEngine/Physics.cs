@@ -384,11 +384,11 @@ namespace UnityEngine
         }
 
         // Engine hook (not Unity API): one physics step of dt seconds.
-        public static void Simulate(float step)
+        public static void Simulate(float dt)
         {
             foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
-                rb.Step(step);
+                rb.Step(dt);
             }
 
             List<Collider> colliders = new List<Collider>();

@@ -163,7 +163,7 @@ namespace UnityEngine
                 }
             }
             if (w is AsyncOperation op) return op.isDone;
-            if (w is Coroutine other) return false; // resumed by the other one when it finishes
+            if (w is Coroutine) return false; // resumed by the other one when it finishes
             return true;
         }
 
