@@ -83,24 +83,24 @@ public class CharacterPlatformHolder : MonoBehaviour
 		// Starts one platform spacing up so the first snap has a visible move.
 		base.transform.localPosition = Vector3.up * platformDistance;
 		currentCharacter = CharacterManager.instance.currentCharacterObject;
-		int num = 0;
-		int num2 = 0;
+		int platformIndex = 0;
+		int characterIndex = 0;
 		for (int i = 0; i < characterPlatformChildren.Count; i++)
 		{
 			for (int j = 0; j < characterPlatformChildren[i].characters.Count; j++)
 			{
 				if (currentCharacter.unlockId == characterPlatformChildren[i].characters[j].unlockId)
 				{
-					num = i;
-					num2 = j;
+					platformIndex = i;
+					characterIndex = j;
 					break;
 				}
 			}
 		}
-		HighlightCharacter(num, num2);
-		SelectPlatform(num);
-		float num3 = (float)num * platformDistance;
-		LeanTween.value(base.gameObject, base.transform.localPosition.y, num3, 0.6f).setDelay(0.3f).setOnStart(delegate
+		HighlightCharacter(platformIndex, characterIndex);
+		SelectPlatform(platformIndex);
+		float targetHeight = (float)platformIndex * platformDistance;
+		LeanTween.value(base.gameObject, base.transform.localPosition.y, targetHeight, 0.6f).setDelay(0.3f).setOnStart(delegate
 		{
 			isSnapping = true;
 		})
@@ -117,8 +117,8 @@ public class CharacterPlatformHolder : MonoBehaviour
 			.setEaseSpring();
 		// Each character owns an equal slice of the circle: with 4 characters, index 2 sits at 180
 		// degrees.
-		float num4 = (float)num2 * 360f / (float)currentCharacterPlatform.characters.Count;
-		LeanTween.value(base.gameObject, currentCharacterPlatform.rotationPercentage, num4, 0.25f).setOnStart(delegate
+		float targetAngle = (float)characterIndex * 360f / (float)currentCharacterPlatform.characters.Count;
+		LeanTween.value(base.gameObject, currentCharacterPlatform.rotationPercentage, targetAngle, 0.25f).setOnStart(delegate
 		{
 			isSnapping = true;
 		})
@@ -144,18 +144,18 @@ public class CharacterPlatformHolder : MonoBehaviour
 	public void RotatePlatform(Vector3 deltaPosition)
 	{
 		// Integer division: 7 characters give 51 degrees per slice, not 51.43.
-		float num = 360 / currentCharacterPlatform.characters.Count;
-		float num2 = deltaPosition.x / (float)Screen.width;
-		currentCharacterPlatform.rotationPercentage -= num2 * num;
+		float sliceAngle = 360 / currentCharacterPlatform.characters.Count;
+		float screenFraction = deltaPosition.x / (float)Screen.width;
+		currentCharacterPlatform.rotationPercentage -= screenFraction * sliceAngle;
 		currentCharacterPlatform.transform.eulerAngles = Vector3.up * currentCharacterPlatform.rotationPercentage;
 	}
 
 	public void DragCamera(Vector3 deltaPosition)
 	{
-		float num = deltaPosition.y / (float)Screen.height;
+		float screenFraction = deltaPosition.y / (float)Screen.height;
 		// A full screen height of drag moves 2.5 units; the result is clamped between the top and
 		// bottom platforms.
-		dragPercentage += num * 2.5f;
+		dragPercentage += screenFraction * 2.5f;
 		dragPercentage = Mathf.Clamp(dragPercentage, 0f, platformDistance * (float)(characterPlatformChildren.Count - 1));
 		base.transform.position = Vector3.up * dragPercentage;
 		if (Mathf.RoundToInt(base.transform.position.y / platformDistance) < characterPlatformChildren.Count && currentCharacterPlatform != characterPlatformChildren[Mathf.RoundToInt(base.transform.position.y / platformDistance)])
@@ -173,31 +173,31 @@ public class CharacterPlatformHolder : MonoBehaviour
 	{
 		// Rounds the drag to the nearer platform: with spacing 4 and drag 6.5, 4 and 8 are checked
 		// and 8 wins.
-		float num = (float)(int)(dragPercentage / platformDistance) * platformDistance;
-		if (Mathf.Abs(num - dragPercentage) > Mathf.Abs(num + platformDistance - dragPercentage))
+		float snapHeight = (float)(int)(dragPercentage / platformDistance) * platformDistance;
+		if (Mathf.Abs(snapHeight - dragPercentage) > Mathf.Abs(snapHeight + platformDistance - dragPercentage))
 		{
-			num += platformDistance;
+			snapHeight += platformDistance;
 		}
-		int num2 = Mathf.RoundToInt(num / platformDistance);
-		CharacterRotatingPlatform characterRotatingPlatform = characterPlatformChildren[num2];
+		int platformIndex = Mathf.RoundToInt(snapHeight / platformDistance);
+		CharacterRotatingPlatform characterRotatingPlatform = characterPlatformChildren[platformIndex];
 		// A rotation of zero or less is moved up by 360 before rounding to a slice.
 		if (characterRotatingPlatform.rotationPercentage <= 0f)
 		{
 			characterRotatingPlatform.rotationPercentage += 360f;
 		}
-		float num3 = (float)((int)characterRotatingPlatform.rotationPercentage / (360 / characterRotatingPlatform.characters.Count)) * 360f / (float)characterRotatingPlatform.characters.Count;
-		if (Mathf.Abs(num3 - characterRotatingPlatform.rotationPercentage) > Mathf.Abs(num3 + (float)(360 / characterRotatingPlatform.characters.Count) - characterRotatingPlatform.rotationPercentage))
+		float snapAngle = (float)((int)characterRotatingPlatform.rotationPercentage / (360 / characterRotatingPlatform.characters.Count)) * 360f / (float)characterRotatingPlatform.characters.Count;
+		if (Mathf.Abs(snapAngle - characterRotatingPlatform.rotationPercentage) > Mathf.Abs(snapAngle + (float)(360 / characterRotatingPlatform.characters.Count) - characterRotatingPlatform.rotationPercentage))
 		{
-			num3 += (float)(360 / characterRotatingPlatform.characters.Count);
+			snapAngle += (float)(360 / characterRotatingPlatform.characters.Count);
 		}
-		if (num3 < 0f)
+		if (snapAngle < 0f)
 		{
-			num3 = num3 % 360f + 360f;
+			snapAngle = snapAngle % 360f + 360f;
 		}
-		int character = Mathf.RoundToInt(num3 / (360f / (float)characterRotatingPlatform.characters.Count));
+		int character = Mathf.RoundToInt(snapAngle / (360f / (float)characterRotatingPlatform.characters.Count));
 		// The modulo wraps a snap to 360 degrees back to index 0.
 		character %= characterRotatingPlatform.characters.Count;
-		SnapTo(num2, character);
+		SnapTo(platformIndex, character);
 	}
 
 	public void SnapTo(CharacterRewardObject _character)
@@ -224,9 +224,9 @@ public class CharacterPlatformHolder : MonoBehaviour
 		}
 		HighlightCharacter(_platform, _character);
 		LeanTween.cancel(base.gameObject);
-		float num = (float)_platform * platformDistance;
+		float targetHeight = (float)_platform * platformDistance;
 		SelectPlatform(_platform);
-		LeanTween.value(base.gameObject, dragPercentage, num, 0.25f).setOnStart(delegate
+		LeanTween.value(base.gameObject, dragPercentage, targetHeight, 0.25f).setOnStart(delegate
 		{
 			isSnapping = true;
 		}).setOnUpdate(delegate(float newVal)
@@ -239,7 +239,7 @@ public class CharacterPlatformHolder : MonoBehaviour
 				isSnapping = false;
 			})
 			.setEaseSpring();
-		float num2 = (float)_character * 360f / (float)currentCharacterPlatform.characters.Count;
+		float targetAngle = (float)_character * 360f / (float)currentCharacterPlatform.characters.Count;
 		if (currentCharacterPlatform.transform.localEulerAngles.y >= 0f)
 		{
 			currentCharacterPlatform.transform.localEulerAngles = new Vector3(currentCharacterPlatform.transform.localEulerAngles.x, (int)currentCharacterPlatform.transform.localEulerAngles.y % 360, currentCharacterPlatform.transform.localEulerAngles.z);
@@ -251,15 +251,15 @@ public class CharacterPlatformHolder : MonoBehaviour
 		}
 		// Picks the target angle on the nearer side of the wrap, so moving between the last and
 		// first character turns one slice instead of nearly a full turn.
-		if (currentCharacterPlatform.rotationPercentage > 180f && num2 == 0f)
+		if (currentCharacterPlatform.rotationPercentage > 180f && targetAngle == 0f)
 		{
-			num2 = 360f;
+			targetAngle = 360f;
 		}
-		else if (currentCharacterPlatform.rotationPercentage < 180f && num2 == (float)(currentCharacterPlatform.characters.Count - 1) * 360f / (float)currentCharacterPlatform.characters.Count)
+		else if (currentCharacterPlatform.rotationPercentage < 180f && targetAngle == (float)(currentCharacterPlatform.characters.Count - 1) * 360f / (float)currentCharacterPlatform.characters.Count)
 		{
-			num2 -= 360f;
+			targetAngle -= 360f;
 		}
-		LeanTween.value(base.gameObject, currentCharacterPlatform.rotationPercentage, num2, 0.25f).setOnStart(delegate
+		LeanTween.value(base.gameObject, currentCharacterPlatform.rotationPercentage, targetAngle, 0.25f).setOnStart(delegate
 		{
 			isSnapping = true;
 		}).setOnUpdate(delegate(float newVal)
@@ -341,29 +341,29 @@ public class CharacterPlatformHolder : MonoBehaviour
 
 	public void PreviousCharacter()
 	{
-		int num = currentCharacterIndex - 1;
-		if (num < 0)
+		int previousIndex = currentCharacterIndex - 1;
+		if (previousIndex < 0)
 		{
-			num += characterPlatformChildren[currentPlatformIndex].characters.Count;
+			previousIndex += characterPlatformChildren[currentPlatformIndex].characters.Count;
 		}
-		SnapTo(currentPlatformIndex, num);
+		SnapTo(currentPlatformIndex, previousIndex);
 	}
 
 	public void UpPlatform()
 	{
-		int num = currentPlatformIndex - 1;
-		if (num >= 0)
+		int platformAbove = currentPlatformIndex - 1;
+		if (platformAbove >= 0)
 		{
-			SnapTo(num, pastCharacterIndices[num]);
+			SnapTo(platformAbove, pastCharacterIndices[platformAbove]);
 		}
 	}
 
 	public void DownPlatform()
 	{
-		int num = currentPlatformIndex + 1;
-		if (num < characterPlatformChildren.Count)
+		int platformBelow = currentPlatformIndex + 1;
+		if (platformBelow < characterPlatformChildren.Count)
 		{
-			SnapTo(num, pastCharacterIndices[num]);
+			SnapTo(platformBelow, pastCharacterIndices[platformBelow]);
 		}
 	}
 }
