@@ -301,12 +301,12 @@ public class BundleUI : MonoBehaviour
     {
         // Price scales with the share still locked. For example, 1 of 4 unlocked with a cost of
         // 1000 gives 0.75, so the price is 750. Each coin color is rounded separately.
-        float percentLeft = 1f - ((float)UnlocksManager.instance.CheckUnlocked(bundle) / (float)bundle.bundle.Count);
+        float percentLeft = 1f - ((float)UnlocksManager.instance.CheckUnlocked(bundle) / bundle.bundle.Count);
         return new Currency(
-            Mathf.RoundToInt((float)bundle.cost.green * percentLeft),
-            Mathf.RoundToInt((float)bundle.cost.yellow * percentLeft),
-            Mathf.RoundToInt((float)bundle.cost.red * percentLeft),
-            Mathf.RoundToInt((float)bundle.cost.universal * percentLeft)
+            Mathf.RoundToInt(bundle.cost.green * percentLeft),
+            Mathf.RoundToInt(bundle.cost.yellow * percentLeft),
+            Mathf.RoundToInt(bundle.cost.red * percentLeft),
+            Mathf.RoundToInt(bundle.cost.universal * percentLeft)
         );
     }
 

@@ -36,7 +36,7 @@ public class CharacterManager : MonoBehaviour
 
 	public void Awake()
 	{
-		if ((bool)instance)
+		if (instance)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 			return;

@@ -63,14 +63,14 @@ public class CharacterPlatformHolder : MonoBehaviour
 			if (i % 2 != 0)
 			{
 				GameObject gameObject = UnityEngine.Object.Instantiate(platformCoilPrefab, base.transform);
-				gameObject.transform.localPosition = selectedPlatformPosition + Vector3.down * (platformDistance * (float)i);
+				gameObject.transform.localPosition = selectedPlatformPosition + Vector3.down * (platformDistance * i);
 				platformCoilChildren.Add(gameObject);
 			}
 			for (int j = 0; j < CharacterManager.instance.characters[i].Count; j++)
 			{
 				characterRotatingPlatform.characters.Add(CharacterManager.instance.characters[i][j]);
 			}
-			characterRotatingPlatform.transform.localPosition = selectedPlatformPosition + Vector3.down * (1f + platformDistance * (float)i);
+			characterRotatingPlatform.transform.localPosition = selectedPlatformPosition + Vector3.down * (1f + platformDistance * i);
 			characterRotatingPlatform.SetupPlatform();
 			characterPlatformChildren.Add(characterRotatingPlatform);
 			pastCharacterIndices.Add(0);
@@ -99,7 +99,7 @@ public class CharacterPlatformHolder : MonoBehaviour
 		}
 		HighlightCharacter(platformIndex, characterIndex);
 		SelectPlatform(platformIndex);
-		float targetHeight = (float)platformIndex * platformDistance;
+		float targetHeight = platformIndex * platformDistance;
 		LeanTween.value(base.gameObject, base.transform.localPosition.y, targetHeight, 0.6f).setDelay(0.3f).setOnStart(delegate
 		{
 			isSnapping = true;
@@ -117,7 +117,7 @@ public class CharacterPlatformHolder : MonoBehaviour
 			.setEaseSpring();
 		// Each character owns an equal slice of the circle: with 4 characters, index 2 sits at 180
 		// degrees.
-		float targetAngle = (float)characterIndex * 360f / (float)currentCharacterPlatform.characters.Count;
+		float targetAngle = characterIndex * 360f / currentCharacterPlatform.characters.Count;
 		LeanTween.value(base.gameObject, currentCharacterPlatform.rotationPercentage, targetAngle, 0.25f).setOnStart(delegate
 		{
 			isSnapping = true;
@@ -145,18 +145,18 @@ public class CharacterPlatformHolder : MonoBehaviour
 	{
 		// Integer division: 7 characters give 51 degrees per slice, not 51.43.
 		float sliceAngle = 360 / currentCharacterPlatform.characters.Count;
-		float screenFraction = deltaPosition.x / (float)Screen.width;
+		float screenFraction = deltaPosition.x / Screen.width;
 		currentCharacterPlatform.rotationPercentage -= screenFraction * sliceAngle;
 		currentCharacterPlatform.transform.eulerAngles = Vector3.up * currentCharacterPlatform.rotationPercentage;
 	}
 
 	public void DragCamera(Vector3 deltaPosition)
 	{
-		float screenFraction = deltaPosition.y / (float)Screen.height;
+		float screenFraction = deltaPosition.y / Screen.height;
 		// A full screen height of drag moves 2.5 units; the result is clamped between the top and
 		// bottom platforms.
 		dragPercentage += screenFraction * 2.5f;
-		dragPercentage = Mathf.Clamp(dragPercentage, 0f, platformDistance * (float)(characterPlatformChildren.Count - 1));
+		dragPercentage = Mathf.Clamp(dragPercentage, 0f, platformDistance * (characterPlatformChildren.Count - 1));
 		base.transform.position = Vector3.up * dragPercentage;
 		if (Mathf.RoundToInt(base.transform.position.y / platformDistance) < characterPlatformChildren.Count && currentCharacterPlatform != characterPlatformChildren[Mathf.RoundToInt(base.transform.position.y / platformDistance)])
 		{
@@ -173,7 +173,7 @@ public class CharacterPlatformHolder : MonoBehaviour
 	{
 		// Rounds the drag to the nearer platform: with spacing 4 and drag 6.5, 4 and 8 are checked
 		// and 8 wins.
-		float snapHeight = (float)(int)(dragPercentage / platformDistance) * platformDistance;
+		float snapHeight = (int)(dragPercentage / platformDistance) * platformDistance;
 		if (Mathf.Abs(snapHeight - dragPercentage) > Mathf.Abs(snapHeight + platformDistance - dragPercentage))
 		{
 			snapHeight += platformDistance;
@@ -185,16 +185,16 @@ public class CharacterPlatformHolder : MonoBehaviour
 		{
 			characterRotatingPlatform.rotationPercentage += 360f;
 		}
-		float snapAngle = (float)((int)characterRotatingPlatform.rotationPercentage / (360 / characterRotatingPlatform.characters.Count)) * 360f / (float)characterRotatingPlatform.characters.Count;
-		if (Mathf.Abs(snapAngle - characterRotatingPlatform.rotationPercentage) > Mathf.Abs(snapAngle + (float)(360 / characterRotatingPlatform.characters.Count) - characterRotatingPlatform.rotationPercentage))
+		float snapAngle = ((int)characterRotatingPlatform.rotationPercentage / (360 / characterRotatingPlatform.characters.Count)) * 360f / characterRotatingPlatform.characters.Count;
+		if (Mathf.Abs(snapAngle - characterRotatingPlatform.rotationPercentage) > Mathf.Abs(snapAngle + (360 / characterRotatingPlatform.characters.Count) - characterRotatingPlatform.rotationPercentage))
 		{
-			snapAngle += (float)(360 / characterRotatingPlatform.characters.Count);
+			snapAngle += 360 / characterRotatingPlatform.characters.Count;
 		}
 		if (snapAngle < 0f)
 		{
 			snapAngle = snapAngle % 360f + 360f;
 		}
-		int character = Mathf.RoundToInt(snapAngle / (360f / (float)characterRotatingPlatform.characters.Count));
+		int character = Mathf.RoundToInt(snapAngle / (360f / characterRotatingPlatform.characters.Count));
 		// The modulo wraps a snap to 360 degrees back to index 0.
 		character %= characterRotatingPlatform.characters.Count;
 		SnapTo(platformIndex, character);
@@ -224,7 +224,7 @@ public class CharacterPlatformHolder : MonoBehaviour
 		}
 		HighlightCharacter(_platform, _character);
 		LeanTween.cancel(base.gameObject);
-		float targetHeight = (float)_platform * platformDistance;
+		float targetHeight = _platform * platformDistance;
 		SelectPlatform(_platform);
 		LeanTween.value(base.gameObject, dragPercentage, targetHeight, 0.25f).setOnStart(delegate
 		{
@@ -239,7 +239,7 @@ public class CharacterPlatformHolder : MonoBehaviour
 				isSnapping = false;
 			})
 			.setEaseSpring();
-		float targetAngle = (float)_character * 360f / (float)currentCharacterPlatform.characters.Count;
+		float targetAngle = _character * 360f / currentCharacterPlatform.characters.Count;
 		if (currentCharacterPlatform.transform.localEulerAngles.y >= 0f)
 		{
 			currentCharacterPlatform.transform.localEulerAngles = new Vector3(currentCharacterPlatform.transform.localEulerAngles.x, (int)currentCharacterPlatform.transform.localEulerAngles.y % 360, currentCharacterPlatform.transform.localEulerAngles.z);
@@ -255,7 +255,7 @@ public class CharacterPlatformHolder : MonoBehaviour
 		{
 			targetAngle = 360f;
 		}
-		else if (currentCharacterPlatform.rotationPercentage < 180f && targetAngle == (float)(currentCharacterPlatform.characters.Count - 1) * 360f / (float)currentCharacterPlatform.characters.Count)
+		else if (currentCharacterPlatform.rotationPercentage < 180f && targetAngle == (currentCharacterPlatform.characters.Count - 1) * 360f / currentCharacterPlatform.characters.Count)
 		{
 			targetAngle -= 360f;
 		}

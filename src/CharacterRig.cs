@@ -54,7 +54,7 @@ public class CharacterRig : MonoBehaviour
 				CharacterParticle temp = new CharacterParticle();
 				// Instantiated under particlesParent so the next SetSkin call can clear every
 				// particle at once with KillTheChildren.
-				ParticleSystem spawnedPS = Instantiate(EquippedSkin.particles[i].system, particlesParent.transform) as ParticleSystem;
+				ParticleSystem spawnedPS = Instantiate(EquippedSkin.particles[i].system, particlesParent.transform);
 				temp.system = spawnedPS;
 				temp.emitStrength = EquippedSkin.particles[i].emitStrength;
 				temp.animation = EquippedSkin.particles[i].animation;
@@ -131,7 +131,7 @@ public class CharacterRig : MonoBehaviour
 				Transform targetTransform = GetAccessoryTargetTransform(accReward.parts[i]);
 				// Spawned with world position kept false, then moved under the target, so the
 				// offset comes from the target transform alone.
-				GameObject accessoryGO = Instantiate(accReward.parts[i].visual, transform, false) as GameObject;
+				GameObject accessoryGO = Instantiate(accReward.parts[i].visual, transform, false);
 				accessoryGO.transform.SetParent(targetTransform, false);
 				accessoryGO.transform.localPosition = Vector3.zero;
 				accessoryGO.transform.localEulerAngles = Vector3.zero;

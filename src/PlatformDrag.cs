@@ -25,7 +25,7 @@ public class PlatformDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
 	void Start()
 	{
-		swipeSpeed = (float)Screen.width * 0.005f;
+		swipeSpeed = Screen.width * 0.005f;
 
 		// Swiping controls stay hidden and inert until the tutorial is complete.
 		if (SaveManager.instance.saveData.tutorialStep != TutorialStep.Complete)
@@ -94,8 +94,8 @@ public class PlatformDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 				// whole drag so a drag that reversed at the end does not swipe.
 				if(Mathf.Abs(eventData.delta.x) > swipeSpeed)
 				{
-					resultSwipeSign = (int)System.Math.Sign(eventData.delta.x);
-					confirmSign = (int)System.Math.Sign(eventData.position.x - startPos.x);
+					resultSwipeSign = System.Math.Sign(eventData.delta.x);
+					confirmSign = System.Math.Sign(eventData.position.x - startPos.x);
 					
 					if(resultSwipeSign == confirmSign)
 					{
@@ -118,7 +118,7 @@ public class PlatformDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 				if(Mathf.Abs(eventData.delta.y) > swipeSpeed)
 				{
 					resultSwipeSign = (int)Mathf.Sign(eventData.delta.y);
-					confirmSign = (int)System.Math.Sign(eventData.position.y - startPos.y);
+					confirmSign = System.Math.Sign(eventData.position.y - startPos.y);
 					
 					if(resultSwipeSign == confirmSign)
 					{

@@ -307,7 +307,7 @@ public class UnlocksManager : MonoBehaviour
             }
             else if(unlockedCount>0)
             {
-                SocialManager.instance.ReportAchievement(SocialManager.Achievements.Collector, ((float)unlockedCount/10f*100));
+                SocialManager.instance.ReportAchievement(SocialManager.Achievements.Collector, (unlockedCount/10f*100));
             }
         }
     }
