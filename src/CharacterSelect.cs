@@ -402,21 +402,21 @@ public class CharacterSelect : MonoBehaviour
 
         // The language enum value is used as an index into titleTexts and into each themeName and
         // languageText array, so all of these must follow the enum order.
-        int j = (int)LanguageController.language;
+        int languageIndex = (int)LanguageController.language;
         for (int i = 0; i < titleTexts.Count; i++)
         {
-            if (i != j)
+            if (i != languageIndex)
                 titleTexts[i].enabled = false;
             else
                 titleTexts[i].enabled = true;
         }
 
-        // Language 4 gets ArabicFixer shaping, and its theme name and title are placed in the
+        // Arabic gets ArabicFixer shaping, and its theme name and title are placed in the
         // opposite order.
-        if (j == 4)
-            titleTexts[(int)currentState].text.text = " <size=32>: " + ArabicSupport.ArabicFixer.Fix(themedRewardsThemes[currentThemeIndex].themeName[j], true, true) + "</size>" + ArabicSupport.ArabicFixer.Fix(titleTexts[(int)currentState].languageText[j], true, true);
+        if (languageIndex == (int)Language.Arabic)
+            titleTexts[(int)currentState].text.text = " <size=32>: " + ArabicSupport.ArabicFixer.Fix(themedRewardsThemes[currentThemeIndex].themeName[languageIndex], true, true) + "</size>" + ArabicSupport.ArabicFixer.Fix(titleTexts[(int)currentState].languageText[languageIndex], true, true);
         else
-            titleTexts[(int)currentState].text.text = titleTexts[(int)currentState].languageText[j] + " <size=32>: " + themedRewardsThemes[currentThemeIndex].themeName[j] + "</size>";
+            titleTexts[(int)currentState].text.text = titleTexts[(int)currentState].languageText[languageIndex] + " <size=32>: " + themedRewardsThemes[currentThemeIndex].themeName[languageIndex] + "</size>";
 
         // A 200 px cell at the 1920 reference height scales with the canvas. For example, a 960
         // high canvas gives 100 x 100 cells.
