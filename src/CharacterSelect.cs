@@ -514,7 +514,6 @@ public class CharacterSelect : MonoBehaviour
     {
         RewardObject reward = UnlocksManager.instance.GetUnlockWithID(_unlockId);
         CharacterRig _rig = platformHolder.GetCharacterRig(UnlocksManager.instance.GetUnlockWithID(_characterId) as CharacterRewardObject);
-        CharacterSaveData tempSave = new CharacterSaveData(SaveManager.instance.saveData.player_characters[character.charId]);
         switch (currentState)
         {
             case CustomSelectState.Skins:
