@@ -114,8 +114,8 @@ public class PurchaseHandler : MonoBehaviour
 
         CoinRewardObject reward = new CoinRewardObject();
         reward.amount = amount;
-        // -1 is BatteryState.None, the universal coin reward.
-        reward.color = (BatteryState)(-1);
+        // BatteryState.None is the universal coin reward.
+        reward.color = BatteryState.None;
         prizesList.Add(reward);
 
         PrizeManager.instance.Show(actionsList,buttonsList,new List<int>(),prizesList,new List<string>() ,false, false);
