@@ -120,24 +120,24 @@ public class CharacterManager : MonoBehaviour
 	/// </summary>
 	public GameObject GenerateCharacterGameObject(CharacterRewardObject charReward, out CharacterRig charRig)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(characters[GetCharacterGroup(charReward)][GetCharacterIndex(charReward)].characterPrefab);
-		charRig = gameObject.GetComponent<CharacterRig>();
+		GameObject spawnedCharacter = UnityEngine.Object.Instantiate(characters[GetCharacterGroup(charReward)][GetCharacterIndex(charReward)].characterPrefab);
+		charRig = spawnedCharacter.GetComponent<CharacterRig>();
 		CharacterSaveData charData = SaveManager.instance.saveData.player_characters[charReward.unlockId];
 		charRig.SetSkin(UnlocksManager.instance.skins.Find((SkinRewardObject reward) => reward.unlockId == charData.character_skin));
 		charRig.SetAccessory(UnlocksManager.instance.accessories.Find((AccessoryRewardObject reward) => reward.unlockId == charData.character_accessory));
 		charRig.ShowUnlockedVisuals(UnlocksManager.instance.CheckUnlocked(charReward));
-		return gameObject;
+		return spawnedCharacter;
 	}
 
 	public GameObject GenerateCharacterGameObject(CharacterRewardObject charReward, out CharacterRig charRig, Transform parent)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(characters[GetCharacterGroup(charReward)][GetCharacterIndex(charReward)].characterPrefab, parent);
-		charRig = gameObject.GetComponent<CharacterRig>();
+		GameObject spawnedCharacter = UnityEngine.Object.Instantiate(characters[GetCharacterGroup(charReward)][GetCharacterIndex(charReward)].characterPrefab, parent);
+		charRig = spawnedCharacter.GetComponent<CharacterRig>();
 		CharacterSaveData charData = SaveManager.instance.saveData.player_characters[charReward.unlockId];
 		charRig.SetSkin(UnlocksManager.instance.skins.Find((SkinRewardObject reward) => reward.unlockId == charData.character_skin));
 		charRig.SetAccessory(UnlocksManager.instance.accessories.Find((AccessoryRewardObject reward) => reward.unlockId == charData.character_accessory));
 		charRig.ShowUnlockedVisuals(UnlocksManager.instance.CheckUnlocked(charReward));
-		return gameObject;
+		return spawnedCharacter;
 	}
 
 	/// <summary>

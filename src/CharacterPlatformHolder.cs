@@ -62,9 +62,9 @@ public class CharacterPlatformHolder : MonoBehaviour
 			// unit of drop the platforms get.
 			if (i % 2 != 0)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(platformCoilPrefab, base.transform);
-				gameObject.transform.localPosition = selectedPlatformPosition + Vector3.down * (platformDistance * i);
-				platformCoilChildren.Add(gameObject);
+				GameObject coil = UnityEngine.Object.Instantiate(platformCoilPrefab, base.transform);
+				coil.transform.localPosition = selectedPlatformPosition + Vector3.down * (platformDistance * i);
+				platformCoilChildren.Add(coil);
 			}
 			for (int j = 0; j < CharacterManager.instance.characters[i].Count; j++)
 			{
