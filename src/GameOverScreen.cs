@@ -154,7 +154,7 @@ public class GameOverScreen : MonoBehaviour
 		// The result is handled in ContinueAdCallback, which resumes the run or reports a load
 		// failure.
 		ShowOptions options = new ShowOptions(){resultCallback=ContinueAdCallback};
-		AdsManager.instance.ShowAd(options,"revive");
+		AdsManager.instance.ShowAd(options,AdsManager.AD_ID_REVIVE);
 	}
 	public void DeclineContinueAd()
 	{

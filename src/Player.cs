@@ -401,7 +401,7 @@ public class Player : MonoBehaviour
         // The revive is offered at most once per run, only after the tutorial and only when a
         // revive ad is ready. Experience for the score so far is given now and the score is
         // remembered.
-        if(!continuedRun && SaveManager.instance.saveData.tutorialStep == TutorialStep.Complete && AdsManager.instance.CheckAvailability("revive"))
+        if(!continuedRun && SaveManager.instance.saveData.tutorialStep == TutorialStep.Complete && AdsManager.instance.CheckAvailability(AdsManager.AD_ID_REVIVE))
         {
             yield return StartCoroutine(LevelManager.instance.GiveExpRoutine(tempScore));
             GameOverScreen.instance.ShowContinueAdPrompt();

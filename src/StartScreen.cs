@@ -77,7 +77,7 @@ public class StartScreen : MonoBehaviour
 
         // The ad wheel is offered only once the tutorial is complete and a rewarded video can be
         // shown; index 0 is the offer text and index 1 the failure text.
-        if (AdsManager.instance.CheckAvailability("rewardedVideo") && SaveManager.instance.saveData.tutorialStep == TutorialStep.Complete)
+        if (AdsManager.instance.CheckAvailability(AdsManager.AD_ID_WHEEL) && SaveManager.instance.saveData.tutorialStep == TutorialStep.Complete)
         {
             wheelSpinText[0].enabled = true;
             wheelSpinText[1].enabled = false;
@@ -460,7 +460,7 @@ public class StartScreen : MonoBehaviour
     public void WatchCoinAd()
     {
         var options = new ShowOptions { resultCallback = WheelAdCallback };
-        AdsManager.instance.ShowAd(options, "rewardedVideo");
+        AdsManager.instance.ShowAd(options, AdsManager.AD_ID_WHEEL);
     }
 
     void WheelAdCallback(ShowResult result)
