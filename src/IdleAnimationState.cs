@@ -7,6 +7,6 @@ public class IdleAnimationState : StateMachineBehaviour
     {
         // Clears the flag set on the beat so the next half or full beat can pick another idle
         // animation.
-        animator.SetBool("IsWaiting", false);
+        animator.SetBool(PlayerAnimation.PLAYER_ANIM_WAIT, false);
     }
 }
