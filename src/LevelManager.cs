@@ -32,7 +32,7 @@ public class LevelManager : MonoBehaviour
         currentExp = SaveManager.instance.saveData.currentExp;
     }
 
-#region SOLDIER PATHWAY
+#region Level Curve
     
     // return current exp in level
     public int GetCurrentExpInLevel()
@@ -164,7 +164,7 @@ public class LevelManager : MonoBehaviour
             int targetExp = startingExp + _amount;
             // One second per 75 exp, kept between 1 and 2.5 seconds. 30 exp plays for 1 s, 150 for
             // 2 s and 300 for 2.5 s.
-            float animationTime = (float)(targetExp - startingExp) / 75f;
+            float animationTime = (targetExp - startingExp) / 75f;
             animationTime = Mathf.Clamp(animationTime, 1.0f, 2.5f);
 
             PersistentUI.instance.expParticle.Play();
@@ -200,30 +200,30 @@ public class LevelManager : MonoBehaviour
 
                 for (int i = 0; i < count; i++)
                 {
-                    CoinRewardObject rer = new CoinRewardObject();
+                    CoinRewardObject reward = new CoinRewardObject();
                     // Rewards cycle every four levels. Going from level 3 to 5, index 3 gives 50
                     // coins for level 4 and index 0 gives 100 for level 5.
                     switch ((startingLevel + i) % 4)
                     {
                         case 0:
-                            rer.color = BatteryState.None;
-                            rer.amount = 100;
+                            reward.color = BatteryState.None;
+                            reward.amount = 100;
                             break;
                         case 1:
-                            rer.color = BatteryState.GreenBattery;
-                            rer.amount = 100;
+                            reward.color = BatteryState.GreenBattery;
+                            reward.amount = 100;
                             break;
                         case 2:
-                            rer.color = BatteryState.YellowBattery;
-                            rer.amount = 100;
+                            reward.color = BatteryState.YellowBattery;
+                            reward.amount = 100;
                             break;
                         case 3:
-                            rer.color = BatteryState.RedBattery;
-                            rer.amount = 50;
+                            reward.color = BatteryState.RedBattery;
+                            reward.amount = 50;
                             break;
                     }
                     names.Add(LanguageController.instance.levelString[(int)LanguageController.language] + " " + (startingLevel + 1 + i) + "!");
-                    rewards.Add(rer);
+                    rewards.Add(reward);
                 }
 
                 List<System.Action> functions = new List<System.Action>();
