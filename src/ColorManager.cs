@@ -155,28 +155,28 @@ public class ColorManager : MonoBehaviour
             obstacleImagesMain[i].color = new Color(targetColor.r, targetColor.g, targetColor.b, obstacleImagesMain[i].color.a);
         }
         
-        Color transparentTargetColor1 = CharacterManager.instance.currentCharacterObject.secondaryColor * (0.4f + 0.6f * PersistentUI.instance.GetBatteryLevel());
+        Color secondaryTargetColor = CharacterManager.instance.currentCharacterObject.secondaryColor * (0.4f + 0.6f * PersistentUI.instance.GetBatteryLevel());
         
         for (int i = 0; i < obstacleMaterialsSecondary.Length; i++)
         {
-            obstacleMaterialsSecondary[i].SetColor("_Color", transparentTargetColor1);
+            obstacleMaterialsSecondary[i].SetColor("_Color", secondaryTargetColor);
         }
         
         for (int i = 0; i < obstacleImagesSecondary.Length; i++)
         {
-            obstacleImagesSecondary[i].color = new Color(transparentTargetColor1.r, transparentTargetColor1.g, transparentTargetColor1.b, obstacleImagesSecondary[i].color.a);
+            obstacleImagesSecondary[i].color = new Color(secondaryTargetColor.r, secondaryTargetColor.g, secondaryTargetColor.b, obstacleImagesSecondary[i].color.a);
         }
         
-        Color transparentTargetColor2 = CharacterManager.instance.currentCharacterObject.tertiaryColor * (0.4f + 0.6f * PersistentUI.instance.GetBatteryLevel());
+        Color tertiaryTargetColor = CharacterManager.instance.currentCharacterObject.tertiaryColor * (0.4f + 0.6f * PersistentUI.instance.GetBatteryLevel());
         
         for (int i = 0; i < obstacleMaterialsTertiary.Length; i++)
         {
-            obstacleMaterialsTertiary[i].SetColor("_Color", transparentTargetColor2);
+            obstacleMaterialsTertiary[i].SetColor("_Color", tertiaryTargetColor);
         }
         
         for (int i = 0; i < obstacleImagesTertiary.Length; i++)
         {
-            obstacleImagesTertiary[i].color = new Color(transparentTargetColor2.r, transparentTargetColor2.g, transparentTargetColor2.b, obstacleImagesTertiary[i].color.a);
+            obstacleImagesTertiary[i].color = new Color(tertiaryTargetColor.r, tertiaryTargetColor.g, tertiaryTargetColor.b, obstacleImagesTertiary[i].color.a);
         }
         
         ChangeBackgroundColors();
