@@ -188,7 +188,7 @@ public class CameraMovement : MonoBehaviour {
         {
             // Field of view is tweened separately because LeanTween move and rotate do not touch
             // it; both cameras receive the same value.
-            float startTime = Camera.main.fieldOfView;
+            float startFieldOfView = Camera.main.fieldOfView;
 
             LeanTween.move(Camera.main.gameObject, targetPosition, _time).setEase(CAMERA_EASE);
             LeanTween.rotate(Camera.main.gameObject, _targetCam.transform.eulerAngles, _time).setEase(CAMERA_EASE);
@@ -199,7 +199,7 @@ public class CameraMovement : MonoBehaviour {
 
 
             //Set FOV
-            LeanTween.value(Camera.main.gameObject, startTime, _targetCam.fieldOfView, _time).setOnUpdate((float newVal) =>
+            LeanTween.value(Camera.main.gameObject, startFieldOfView, _targetCam.fieldOfView, _time).setOnUpdate((float newVal) =>
             {
                 Camera.main.fieldOfView = newVal;
                 backgroundCamera.fieldOfView = newVal;
@@ -222,13 +222,13 @@ public class CameraMovement : MonoBehaviour {
         LeanTween.cancel(camToMove.gameObject);
 
         Vector3 targetPosition = targetCam.transform.position;
-        float startTime = camToMove.fieldOfView;
+        float startFieldOfView = camToMove.fieldOfView;
 
         LeanTween.move(camToMove.gameObject, targetPosition, time).setEase(CAMERA_EASE);
         LeanTween.rotate(camToMove.gameObject, targetCam.transform.eulerAngles, time).setEase(CAMERA_EASE);
 
         //Set FOV
-        LeanTween.value(camToMove.gameObject, startTime, targetCam.fieldOfView, time).setOnUpdate((float newVal) =>
+        LeanTween.value(camToMove.gameObject, startFieldOfView, targetCam.fieldOfView, time).setOnUpdate((float newVal) =>
         {
             //Update FOV without the update invoke
             camToMove.fieldOfView = newVal;
