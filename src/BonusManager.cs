@@ -130,26 +130,26 @@ public class BonusManager : MonoBehaviour
         int amt = _rewards.Count;
 
         //Cache for integers for storing random indexes
-        int cacheIamt;
-        // Fisher-Yates: position cacheRamt swaps with a random index from itself to the end. Empty
+        int randomIndex;
+        // Fisher-Yates: position currentIndex swaps with a random index from itself to the end. Empty
         // or one-item lists are left as is because the loop never runs.
-        int cacheRamt = 0;
+        int currentIndex = 0;
 
         //Swapping Variable
         T cache;
 
         //Shuffling Selection List
-        for (int i = amt - 1; cacheRamt < i; cacheRamt++)
+        for (int i = amt - 1; currentIndex < i; currentIndex++)
         {
             //Random INdex
-            cacheIamt = UnityEngine.Random.Range(cacheRamt, amt);
+            randomIndex = UnityEngine.Random.Range(currentIndex, amt);
 
             //Cacheing Key
-            cache = _rewards[cacheRamt];
+            cache = _rewards[currentIndex];
 
             //Randomizing
-            _rewards[cacheRamt] = _rewards[cacheIamt];
-            _rewards[cacheIamt] = cache;
+            _rewards[currentIndex] = _rewards[randomIndex];
+            _rewards[randomIndex] = cache;
         }
     }
 
