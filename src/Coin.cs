@@ -66,8 +66,7 @@ public class Coin : ObstacleBlock
         {
             // The pull is 15 units per second while inside a Magnet-tagged trigger, independent of
             // frame rate.
-            float fValue = 15f * Time.deltaTime;
-            transform.position = Vector3.MoveTowards(transform.position, other.gameObject.transform.position, fValue);
+            transform.position = Vector3.MoveTowards(transform.position, other.gameObject.transform.position, 15f * Time.deltaTime);
         }
     }
 }
