@@ -109,14 +109,14 @@ public class Boost : ObstacleBlock
         // Tracks the previously lit arrow so only one arrow shows the lit sprite at a time.
         SpriteRenderer previousRenderer = arrowRenderers[0];
 
-        WaitForSeconds onDurataion = new WaitForSeconds(0.15f);
+        WaitForSeconds onDuration = new WaitForSeconds(0.15f);
 
         while (true)
         {
             previousRenderer.sprite = arrowSprites[0];
             arrowRenderers[arrowIndex].sprite = arrowSprites[1];
 
-            yield return onDurataion;
+            yield return onDuration;
 
             previousRenderer = arrowRenderers[arrowIndex];
             arrowIndex++;
