@@ -375,8 +375,8 @@ public class ObstacleManager : MonoBehaviour
             {
                 FacebookManager.FBUser user = new FacebookManager.FBUser { name = LanguageController.instance.highScoreString[(int)LanguageController.language] };
                 FacebookManager.FBScore score = new FacebookManager.FBScore { user = user, score = highScore };
-                FacebookManager.FBUserScore us = new FacebookManager.FBUserScore(score);
-                SpawnFriendPrefab(us);
+                FacebookManager.FBUserScore userScore = new FacebookManager.FBUserScore(score);
+                SpawnFriendPrefab(userScore);
             }
         }
     }
@@ -386,7 +386,7 @@ public class ObstacleManager : MonoBehaviour
         int scoreValue = friendScore.score;
         // A score maps to world height at one lane per point. Example: a score of 10 with a prefab
         // local y of 0.5 gives y = 10 × 3 + 0.5 = 30.5.
-        GameObject friendObj = Instantiate(friendPrefab, new Vector3(0, scoreValue * LANE_HEIGHT + friendPrefab.transform.localPosition.y, friendPrefab.transform.localPosition.z), Quaternion.identity, transform) as GameObject;
+        GameObject friendObj = Instantiate(friendPrefab, new Vector3(0, scoreValue * LANE_HEIGHT + friendPrefab.transform.localPosition.y, friendPrefab.transform.localPosition.z), Quaternion.identity, transform);
         // Reparent while keeping the world position, so the computed height survives the move
         // under friendParent.
         friendObj.transform.SetParent(friendParent.transform, true);
