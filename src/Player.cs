@@ -62,7 +62,7 @@ public class Player : MonoBehaviour
         get { return speed; }
     }
     #endregion
-    #region Poweup Variables
+    #region Powerup Variables
 
     [Header("Power-ups")]
     public bool isShielded;
