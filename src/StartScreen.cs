@@ -184,15 +184,15 @@ public class StartScreen : MonoBehaviour
         // This flag makes only the first eligible button play the strong outline animation
         // (Show(1)); the other falls back to Show(0). Because it starts false, the pinball button
         // always wins when both qualify.
-        bool customizeAvailable = false;
+        bool strongOutlineShown = false;
 
         if (CurrencyManager.instance.Currency.CanPurchase(PinballCaseManager.instance.currentGreenCase.cost)
         || CurrencyManager.instance.Currency.CanPurchase(PinballCaseManager.instance.currentMultiCase.cost))
         {
-            if (!customizeAvailable)
+            if (!strongOutlineShown)
             {
                 pinballAnimation.Show(1);
-                customizeAvailable = true;
+                strongOutlineShown = true;
             }
             else
             {
@@ -206,10 +206,10 @@ public class StartScreen : MonoBehaviour
 
         if (UnlocksManager.instance.newItems.Count > 0)
         {
-            if (!customizeAvailable)
+            if (!strongOutlineShown)
             {
                 customizeAnimation.Show(1);
-                customizeAvailable = true;
+                strongOutlineShown = true;
             }
             else
             {
