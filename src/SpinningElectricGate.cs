@@ -5,8 +5,8 @@ public class SpinningElectricGate : ElectricGate
     public float spinRate;
 
     /// <summary>
-    /// Repeats the ElectricGate setup because the base cast to ElectricGate would fail for this
-    /// type's copy.
+    /// Copies the ElectricGate settings as ElectricGate.Setup does, then the spin rate, which
+    /// needs the template cast to this type.
     /// </summary>
     public override void Setup(ObstacleBlock _block)
     {
