@@ -77,7 +77,7 @@ public class StartScreen : MonoBehaviour
 
         // The ad wheel is offered only once the tutorial is complete and a rewarded video can be
         // shown; index 0 is the offer text and index 1 the failure text.
-        if (AdsManager.instance.CheckAvailability("rewardedVideo") && SaveManager.instance.saveData.tutorialStep == TutorialStep.Complete)
+        if (AdsManager.instance.CheckAvailability(AdsManager.AD_ID_WHEEL) && SaveManager.instance.saveData.tutorialStep == TutorialStep.Complete)
         {
             wheelSpinText[0].enabled = true;
             wheelSpinText[1].enabled = false;
@@ -184,15 +184,15 @@ public class StartScreen : MonoBehaviour
         // This flag makes only the first eligible button play the strong outline animation
         // (Show(1)); the other falls back to Show(0). Because it starts false, the pinball button
         // always wins when both qualify.
-        bool customizeAvailable = false;
+        bool strongOutlineShown = false;
 
         if (CurrencyManager.instance.Currency.CanPurchase(PinballCaseManager.instance.currentGreenCase.cost)
         || CurrencyManager.instance.Currency.CanPurchase(PinballCaseManager.instance.currentMultiCase.cost))
         {
-            if (!customizeAvailable)
+            if (!strongOutlineShown)
             {
                 pinballAnimation.Show(1);
-                customizeAvailable = true;
+                strongOutlineShown = true;
             }
             else
             {
@@ -206,10 +206,10 @@ public class StartScreen : MonoBehaviour
 
         if (UnlocksManager.instance.newItems.Count > 0)
         {
-            if (!customizeAvailable)
+            if (!strongOutlineShown)
             {
                 customizeAnimation.Show(1);
-                customizeAvailable = true;
+                strongOutlineShown = true;
             }
             else
             {
@@ -460,7 +460,7 @@ public class StartScreen : MonoBehaviour
     public void WatchCoinAd()
     {
         var options = new ShowOptions { resultCallback = WheelAdCallback };
-        AdsManager.instance.ShowAd(options, "rewardedVideo");
+        AdsManager.instance.ShowAd(options, AdsManager.AD_ID_WHEEL);
     }
 
     void WheelAdCallback(ShowResult result)
