@@ -120,24 +120,24 @@ public class PinballCaseManager : MonoBehaviour
 	/// </summary>
 	public void PopulateCasePrizes()
 	{
-		List<RewardTier> list = new List<RewardTier>();
-		List<RewardTier> list2 = new List<RewardTier>();
-		List<int> list3 = new List<int>();
-		List<int> list4 = new List<int>();
-		list.Add(RewardTier.Common);
-		list3.Add(2);
-		list.Add(RewardTier.Rare);
-		list3.Add(3);
-		list.Add(RewardTier.Epic);
-		list3.Add(1);
-		list2.Add(RewardTier.Rare);
-		list4.Add(1);
-		list2.Add(RewardTier.Epic);
-		list4.Add(2);
+		List<RewardTier> easySmallTiers = new List<RewardTier>();
+		List<RewardTier> easyBigTiers = new List<RewardTier>();
+		List<int> easySmallWeights = new List<int>();
+		List<int> easyBigWeights = new List<int>();
+		easySmallTiers.Add(RewardTier.Common);
+		easySmallWeights.Add(2);
+		easySmallTiers.Add(RewardTier.Rare);
+		easySmallWeights.Add(3);
+		easySmallTiers.Add(RewardTier.Epic);
+		easySmallWeights.Add(1);
+		easyBigTiers.Add(RewardTier.Rare);
+		easyBigWeights.Add(1);
+		easyBigTiers.Add(RewardTier.Epic);
+		easyBigWeights.Add(2);
 		currentGreenPrizes = new List<RewardObject>();
-		currentGreenPrizes.Add(RewardsManager.instance.GetRandomRewards(list, list3));
-		currentGreenPrizes.Add(RewardsManager.instance.GetRandomRewards(list, list3));
-		currentGreenPrizes.Add(RewardsManager.instance.GetRandomRewards(list2, list4));
+		currentGreenPrizes.Add(RewardsManager.instance.GetRandomRewards(easySmallTiers, easySmallWeights));
+		currentGreenPrizes.Add(RewardsManager.instance.GetRandomRewards(easySmallTiers, easySmallWeights));
+		currentGreenPrizes.Add(RewardsManager.instance.GetRandomRewards(easyBigTiers, easyBigWeights));
 		// The saved list stores unlock ids in the same order as the prize list, so a slot index
 		// means the same prize in both.
 		SaveManager.instance.saveData.greenCaseRewards = new List<string>();
@@ -146,45 +146,45 @@ public class PinballCaseManager : MonoBehaviour
 			SaveManager.instance.saveData.greenCaseRewards.Add(currentGreenPrizes[i].unlockId);
 		}
 		currentYellowPrizes = new List<RewardObject>();
-		currentYellowPrizes.Add(RewardsManager.instance.GetRandomRewards(list, list3));
-		currentYellowPrizes.Add(RewardsManager.instance.GetRandomRewards(list, list3));
-		currentYellowPrizes.Add(RewardsManager.instance.GetRandomRewards(list2, list4));
+		currentYellowPrizes.Add(RewardsManager.instance.GetRandomRewards(easySmallTiers, easySmallWeights));
+		currentYellowPrizes.Add(RewardsManager.instance.GetRandomRewards(easySmallTiers, easySmallWeights));
+		currentYellowPrizes.Add(RewardsManager.instance.GetRandomRewards(easyBigTiers, easyBigWeights));
 		SaveManager.instance.saveData.yellowCaseRewards = new List<string>();
 		for (int j = 0; j < currentYellowPrizes.Count; j++)
 		{
 			SaveManager.instance.saveData.yellowCaseRewards.Add(currentYellowPrizes[j].unlockId);
 		}
 		currentRedPrizes = new List<RewardObject>();
-		currentRedPrizes.Add(RewardsManager.instance.GetRandomRewards(list, list3));
-		currentRedPrizes.Add(RewardsManager.instance.GetRandomRewards(list, list3));
-		currentRedPrizes.Add(RewardsManager.instance.GetRandomRewards(list2, list4));
+		currentRedPrizes.Add(RewardsManager.instance.GetRandomRewards(easySmallTiers, easySmallWeights));
+		currentRedPrizes.Add(RewardsManager.instance.GetRandomRewards(easySmallTiers, easySmallWeights));
+		currentRedPrizes.Add(RewardsManager.instance.GetRandomRewards(easyBigTiers, easyBigWeights));
 		SaveManager.instance.saveData.redCaseRewards = new List<string>();
 		for (int k = 0; k < currentYellowPrizes.Count; k++)
 		{
 			SaveManager.instance.saveData.redCaseRewards.Add(currentRedPrizes[k].unlockId);
 		}
-		List<RewardTier> list5 = new List<RewardTier>();
-		List<RewardTier> list6 = new List<RewardTier>();
-		List<int> list7 = new List<int>();
-		List<int> list8 = new List<int>();
-		list5.Add(RewardTier.Rare);
-		list7.Add(2);
-		list5.Add(RewardTier.Epic);
-		list7.Add(3);
-		list5.Add(RewardTier.Legendary);
-		list7.Add(1);
-		list6.Add(RewardTier.Epic);
-		list8.Add(1);
-		list6.Add(RewardTier.Legendary);
-		list8.Add(1);
+		List<RewardTier> multiSmallTiers = new List<RewardTier>();
+		List<RewardTier> multiBigTiers = new List<RewardTier>();
+		List<int> multiSmallWeights = new List<int>();
+		List<int> multiBigWeights = new List<int>();
+		multiSmallTiers.Add(RewardTier.Rare);
+		multiSmallWeights.Add(2);
+		multiSmallTiers.Add(RewardTier.Epic);
+		multiSmallWeights.Add(3);
+		multiSmallTiers.Add(RewardTier.Legendary);
+		multiSmallWeights.Add(1);
+		multiBigTiers.Add(RewardTier.Epic);
+		multiBigWeights.Add(1);
+		multiBigTiers.Add(RewardTier.Legendary);
+		multiBigWeights.Add(1);
 		currentMultiPrizes = new List<RewardObject>();
 		for (int l = 0; l < 4; l++)
 		{
-			currentMultiPrizes.Add(RewardsManager.instance.GetRandomRewards(list5, list7));
+			currentMultiPrizes.Add(RewardsManager.instance.GetRandomRewards(multiSmallTiers, multiSmallWeights));
 		}
 		for (int m = 0; m < 2; m++)
 		{
-			currentMultiPrizes.Add(RewardsManager.instance.GetRandomRewards(list6, list8));
+			currentMultiPrizes.Add(RewardsManager.instance.GetRandomRewards(multiBigTiers, multiBigWeights));
 		}
 		SaveManager.instance.saveData.multiCaseRewards = new List<string>();
 		for (int n = 0; n < currentMultiPrizes.Count; n++)
