@@ -86,25 +86,25 @@ public class PinballCaseManager : MonoBehaviour
 		NotificationManager.scheduler.Schedule(dailyBonusTemplate3);
 		// Only the two indices are saved; case visuals are rebuilt from them, so the order of
 		// easyCases and hardCases must stay the same between sessions.
-		int index = UnityEngine.Random.Range(0, easyCases.Count);
-		int index2 = UnityEngine.Random.Range(0, hardCases.Count);
-		SaveManager.instance.saveData.startEasyCaseIndex = index;
-		SaveManager.instance.saveData.multiCaseIndex = index2;
-		currentGreenCase = UnityEngine.Object.Instantiate(easyCases[index], base.transform);
+		int easyCaseIndex = UnityEngine.Random.Range(0, easyCases.Count);
+		int multiCaseIndex = UnityEngine.Random.Range(0, hardCases.Count);
+		SaveManager.instance.saveData.startEasyCaseIndex = easyCaseIndex;
+		SaveManager.instance.saveData.multiCaseIndex = multiCaseIndex;
+		currentGreenCase = UnityEngine.Object.Instantiate(easyCases[easyCaseIndex], base.transform);
 		currentGreenCase.cost = new Currency(100, 0, 0, 0);
 		currentGreenCase.type = CaseHandler.CaseType.Green;
 		currentGreenCase.name = "Current Green Case";
 		// Yellow and red take the next two easy cases modulo 3, so the three colours always get
 		// three different prefabs when easyCases holds exactly three entries.
-		currentYellowCase = UnityEngine.Object.Instantiate(easyCases[(index + 1) % 3], base.transform);
+		currentYellowCase = UnityEngine.Object.Instantiate(easyCases[(easyCaseIndex + 1) % 3], base.transform);
 		currentYellowCase.cost = new Currency(0, 100, 0, 0);
 		currentYellowCase.type = CaseHandler.CaseType.Yellow;
 		currentYellowCase.name = "Current Yellow Case";
-		currentRedCase = UnityEngine.Object.Instantiate(easyCases[(index + 2) % 3], base.transform);
+		currentRedCase = UnityEngine.Object.Instantiate(easyCases[(easyCaseIndex + 2) % 3], base.transform);
 		currentRedCase.cost = new Currency(0, 0, 50, 0);
 		currentRedCase.type = CaseHandler.CaseType.Red;
 		currentRedCase.name = "Current Red Case";
-		currentMultiCase = UnityEngine.Object.Instantiate(hardCases[index2], base.transform);
+		currentMultiCase = UnityEngine.Object.Instantiate(hardCases[multiCaseIndex], base.transform);
 		// Cases are kept hidden here as templates; the pinball scene makes its own visible copies.
 		currentGreenCase.gameObject.SetActive(value: false);
 		currentYellowCase.gameObject.SetActive(value: false);
@@ -274,7 +274,7 @@ public class PinballCaseManager : MonoBehaviour
 	/// </summary>
 	public int GetPrizesLeft(CaseHandler.CaseType type)
 	{
-		int num = 0;
+		int prizesLeft = 0;
 		switch (type)
 		{
 		case CaseHandler.CaseType.Green:
@@ -283,7 +283,7 @@ public class PinballCaseManager : MonoBehaviour
 			{
 				if (SaveManager.instance.saveData.greenCaseRewards[k] != "CLAIMED")
 				{
-					num++;
+					prizesLeft++;
 				}
 			}
 			break;
@@ -294,7 +294,7 @@ public class PinballCaseManager : MonoBehaviour
 			{
 				if (SaveManager.instance.saveData.yellowCaseRewards[j] != "CLAIMED")
 				{
-					num++;
+					prizesLeft++;
 				}
 			}
 			break;
@@ -305,7 +305,7 @@ public class PinballCaseManager : MonoBehaviour
 			{
 				if (SaveManager.instance.saveData.redCaseRewards[i] != "CLAIMED")
 				{
-					num++;
+					prizesLeft++;
 				}
 			}
 			break;
@@ -316,13 +316,13 @@ public class PinballCaseManager : MonoBehaviour
 			{
 				if (SaveManager.instance.saveData.multiCaseRewards[l] != "CLAIMED")
 				{
-					num++;
+					prizesLeft++;
 				}
 			}
 			break;
 		}
 		}
-		return num;
+		return prizesLeft;
 	}
 
 	/// <summary>
