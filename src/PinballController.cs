@@ -137,19 +137,19 @@ public class PinballController : MonoBehaviour
 		ballStartPos = ball.transform.localPosition;
 		ballStartSca = ball.transform.localScale;
 		CharacterRig outRig;
-		GameObject gameObject = CharacterManager.instance.GenerateCharacterGameObject(CharacterManager.instance.currentCharacterObject, out outRig);
+		GameObject character = CharacterManager.instance.GenerateCharacterGameObject(CharacterManager.instance.currentCharacterObject, out outRig);
 		// The character's colliders are switched off so only the ball's own collider touches the
 		// table.
-		childrenCollider = gameObject.transform.GetComponentsInChildren<Collider>();
+		childrenCollider = character.transform.GetComponentsInChildren<Collider>();
 		for (int j = 0; j < childrenCollider.Length; j++)
 		{
 			childrenCollider[j].enabled = false;
 		}
-		gameObject.transform.SetParent(ball.transform);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localEulerAngles = Vector3.zero;
+		character.transform.SetParent(ball.transform);
+		character.transform.localPosition = Vector3.zero;
+		character.transform.localEulerAngles = Vector3.zero;
 		// Scales by the prefab's x scale times 10/3; for example, a prefab scale of 0.3 gives 1.
-		gameObject.transform.localScale = Vector3.one * CharacterManager.instance.currentCharacterObject.characterPrefab.transform.localScale.x * 10f / 3f;
+		character.transform.localScale = Vector3.one * CharacterManager.instance.currentCharacterObject.characterPrefab.transform.localScale.x * 10f / 3f;
 		outRig.SetParticlesState(isShowing: false);
 	}
 
