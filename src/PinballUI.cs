@@ -339,32 +339,32 @@ public class PinballUI : MonoBehaviour
             //Special buttons for when tutorial plays out
             List<System.Action> buttonCalls = new List<System.Action>();
             List<string> buttonTexts = new List<string>();
-            List<int> cameraTypes = new List<int>();
+            List<int> buttonAnimations = new List<int>();
 
             if (SaveManager.instance.saveData.tutorialStep == TutorialStep.Pinball)
             {
                 SaveManager.instance.saveData.tutorialStep = TutorialStep.CharacterSelectStart;
                 buttonCalls.Add(BackToGame);
                 buttonTexts.Add(LanguageController.instance.continueString[(int)LanguageController.language]);
-                cameraTypes.Add(-1);
+                buttonAnimations.Add(-1);
 
                 List<RewardObject> rewardsToShow = new List<RewardObject>();
                 rewardsToShow.Add(_reward);
-                PrizeManager.instance.Show(buttonCalls, buttonTexts, cameraTypes, rewardsToShow, new List<string>(), false);
+                PrizeManager.instance.Show(buttonCalls, buttonTexts, buttonAnimations, rewardsToShow, new List<string>(), false);
             }
             else
             {
                 buttonCalls.Add(RestartPinball);
                 buttonTexts.Add(LanguageController.instance.continueString[(int)LanguageController.language]);
-                cameraTypes.Add(-1);
+                buttonAnimations.Add(-1);
 
                 buttonCalls.Add(PrizeManager.instance.EquipButton);
                 buttonTexts.Add(LanguageController.instance.equipString[(int)LanguageController.language]);
-                cameraTypes.Add(1);
+                buttonAnimations.Add(1);
 
                 List<RewardObject> rewardsToShow = new List<RewardObject>();
                 rewardsToShow.Add(_reward);
-                PrizeManager.instance.Show(buttonCalls, buttonTexts, cameraTypes, rewardsToShow, new List<string>(), false);
+                PrizeManager.instance.Show(buttonCalls, buttonTexts, buttonAnimations, rewardsToShow, new List<string>(), false);
             }
         }
     }
@@ -418,7 +418,7 @@ public class PinballUI : MonoBehaviour
         {
             int lang = (int)LanguageController.language;
             //Special Rendering for Arabic
-            if (lang == 4)
+            if (lang == (int)Language.Arabic)
             {
                 caseTimerText.text.text = ArabicSupport.ArabicFixer.Fix(caseTimerText.languageText[lang], true, true) + "\n" + string.Format("{0:00} : {1:00} : {2:00}", diff.Hours, diff.Minutes, diff.Seconds);
             }
