@@ -101,11 +101,10 @@ public class Plunger : MonoBehaviour
                         if (isPulling)
                         {
                             //Handle the plunger while we're holding down on it
-                            float position2 = position.y;
                             // Drag is measured downward from the touch start, scaled by 0.005 and
                             // normalised to a 1080-pixel-high screen, so a 200-pixel pull on a
                             // 2160-pixel screen gives 200 * 0.005 * 0.5 = 0.5.
-                            distDrag = (((startDrag - position2) * 0.005f) * (1080f / Screen.height));
+                            distDrag = (((startDrag - position.y) * 0.005f) * (1080f / Screen.height));
                             // Upward drags give a negative value and drags past maxPull are
                             // ignored, so the animation holds its last frame instead of
                             // overshooting.
