@@ -138,7 +138,7 @@ public class PrizeManager : MonoBehaviour
         currentButtonAnimations = _buttonAnimations;
         currentNoDuplicates = _noDuplicate;
 
-        if (ShowingRoutine != null)
+        if (showingRoutine != null)
         {
             currentRewards.AddRange(_rewards);
         }
@@ -305,12 +305,12 @@ public class PrizeManager : MonoBehaviour
 
             currentForcedNames = _forcedNames;
 
-            ShowingRoutine = ShowRoutine();
-            StartCoroutine(ShowingRoutine);
+            showingRoutine = ShowRoutine();
+            StartCoroutine(showingRoutine);
         }
     }
 
-    IEnumerator ShowingRoutine;
+    IEnumerator showingRoutine;
     IEnumerator ShowRoutine()
     {
         LoadingManager.instance.HideTitleAnimation();
@@ -382,7 +382,7 @@ public class PrizeManager : MonoBehaviour
             TutorialPointer.instance.PointAtRect((RectTransform)buttons[usedButtons - 1].transform);
         }
 
-        ShowingRoutine = null;
+        showingRoutine = null;
     }
 
     public void Hide()
