@@ -77,21 +77,21 @@ public class PrizeManager : MonoBehaviour
             {
                 if (currentRewards[i] is CoinRewardObject)
                 {
-                    CoinRewardObject coin = currentRewards[i] as CoinRewardObject;
+                    CoinRewardObject coinReward = currentRewards[i] as CoinRewardObject;
 
-                    switch (coin.color)
+                    switch (coinReward.color)
                     {
                         case BatteryState.None:
-                            amountToGive += new Currency(0, 0, 0, coin.amount);
+                            amountToGive += new Currency(0, 0, 0, coinReward.amount);
                             break;
                         case BatteryState.GreenBattery:
-                            amountToGive += new Currency(coin.amount, 0, 0, 0);
+                            amountToGive += new Currency(coinReward.amount, 0, 0, 0);
                             break;
                         case BatteryState.YellowBattery:
-                            amountToGive += new Currency(0, coin.amount, 0, 0);
+                            amountToGive += new Currency(0, coinReward.amount, 0, 0);
                             break;
                         case BatteryState.RedBattery:
-                            amountToGive += new Currency(0, 0, coin.amount, 0);
+                            amountToGive += new Currency(0, 0, coinReward.amount, 0);
                             break;
                     }
                 }
@@ -189,9 +189,9 @@ public class PrizeManager : MonoBehaviour
 
                 spriteIcon.rectTransform.sizeDelta = Vector2.one * 400;
 
-                CoinRewardObject coin = _rewards[0] as CoinRewardObject;
+                CoinRewardObject coinReward = _rewards[0] as CoinRewardObject;
 
-                switch (coin.color)
+                switch (coinReward.color)
                 {
                     case BatteryState.GreenBattery:
                         spriteIcon.sprite = CurrencyManager.instance.coinSprites[0];
@@ -216,7 +216,7 @@ public class PrizeManager : MonoBehaviour
                 }
 
                 subText.color = Color.white;
-                subText.text = "x" + coin.amount;
+                subText.text = "x" + coinReward.amount;
             }
             else if (_rewards[0] is TrackRewardObject)
             {
@@ -487,21 +487,21 @@ public class PrizeManager : MonoBehaviour
         {
             if (_reward is CoinRewardObject)
             {
-                CoinRewardObject coin = _reward as CoinRewardObject;
+                CoinRewardObject coinReward = _reward as CoinRewardObject;
 
-                switch (coin.color)
+                switch (coinReward.color)
                 {
                     case BatteryState.None:
-                        amountToGive += new Currency(0, 0, 0, coin.amount);
+                        amountToGive += new Currency(0, 0, 0, coinReward.amount);
                         break;
                     case BatteryState.GreenBattery:
-                        amountToGive += new Currency(coin.amount, 0, 0, 0);
+                        amountToGive += new Currency(coinReward.amount, 0, 0, 0);
                         break;
                     case BatteryState.YellowBattery:
-                        amountToGive += new Currency(0, coin.amount, 0, 0);
+                        amountToGive += new Currency(0, coinReward.amount, 0, 0);
                         break;
                     case BatteryState.RedBattery:
-                        amountToGive += new Currency(0, 0, coin.amount, 0);
+                        amountToGive += new Currency(0, 0, coinReward.amount, 0);
                         break;
                 }
             }
