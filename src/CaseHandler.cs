@@ -50,8 +50,8 @@ public class CaseHandler : MonoBehaviour
         }
         // The first Count / 2 + 1 IDs are small prizes and the rest are big. With 6 IDs, indices 0
         // to 3 are small and 4 to 5 are big.
-        int prizeCount = (rewardsID.Count / 2) + 1;
-        int smallPrizeChoice = Random.Range(0, prizeCount);
+        int smallPrizeCount = (rewardsID.Count / 2) + 1;
+        int prizeOffset = Random.Range(0, smallPrizeCount);
 
 
         for (int i = 0; i < smallPrizeBumpers.Count; i++)
@@ -63,7 +63,7 @@ public class CaseHandler : MonoBehaviour
             o.transform.localEulerAngles = smallPrizeBumpers[i].localEulerAngles;
             bumper.type = type;
             // Starts at a random offset and wraps, so extra bumpers repeat prizes in order.
-            int index = (smallPrizeChoice + i) % prizeCount;
+            int index = (prizeOffset + i) % smallPrizeCount;
             RewardObject reward = null;
             // rewards is indexed in parallel with rewardsID; a null entry is resolved by looking
             // up its unlock ID among all rewards.
@@ -81,7 +81,7 @@ public class CaseHandler : MonoBehaviour
         }
 
         // With 6 IDs and 4 small prizes this picks 0 or 1, the offset into the big range.
-        smallPrizeChoice = Random.Range(0, rewardsID.Count - prizeCount);
+        prizeOffset = Random.Range(0, rewardsID.Count - smallPrizeCount);
 
         for (int i = 0; i < bigPrizeBumpers.Count; i++)
         {
@@ -92,7 +92,7 @@ public class CaseHandler : MonoBehaviour
             o.transform.localEulerAngles = bigPrizeBumpers[i].localEulerAngles;
             bumper.type = type;
             // Big prize indices start after the small ones: with 6 IDs, 4 + (offset + i) % 2.
-            int index = prizeCount + ((smallPrizeChoice + i) % (rewardsID.Count - prizeCount));
+            int index = smallPrizeCount + ((prizeOffset + i) % (rewardsID.Count - smallPrizeCount));
             RewardObject reward = null;
             if (rewards[index] != null)
             {
