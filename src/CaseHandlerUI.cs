@@ -24,7 +24,7 @@ public class CaseHandlerUI : MonoBehaviour
 
     public void Setup(CaseHandler _caseHandler)
     {
-        int divider = 0;
+        int costSlotCount = 0;
         // Works on a new Currency so that zeroing amounts below leaves the case's own cost
         // untouched.
         Currency cost = new Currency(_caseHandler.cost.green, _caseHandler.cost.yellow, _caseHandler.cost.red, 0);
@@ -55,24 +55,24 @@ public class CaseHandlerUI : MonoBehaviour
         }
         gameObject.name = title.text + " " + gameObject.name;
 
-        // divider is the number of currencies with a nonzero cost, which is how many cost slots
+        // costSlotCount is the number of currencies with a nonzero cost, which is how many cost slots
         // are shown.
         if (cost.green > 0)
         {
-            divider++;
+            costSlotCount++;
         }
         if (cost.yellow > 0)
         {
-            divider++;
+            costSlotCount++;
         }
         if (cost.red > 0)
         {
-            divider++;
+            costSlotCount++;
         }
 
         for (int i = 0; i < currencyIcon.Length; i++)
         {
-            if (i < divider)
+            if (i < costSlotCount)
             {
                 currencyIcon[i].gameObject.SetActive(true);
                 // Each shown slot takes the next remaining currency in green, yellow, red order,
