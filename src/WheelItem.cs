@@ -67,11 +67,11 @@ public class WheelItem : MonoBehaviour
     /// A time of zero or less applies the alpha at once; a positive time tweens it. Deselected
     /// items dim to 0.25.
     /// </summary>
-    public void Highlight(bool _true, float _time = 0)
+    public void Highlight(bool _highlighted, float _time = 0)
     {
         if (_time <= 0)
         {
-            if (_true)
+            if (_highlighted)
             {
                 highlightGroup.alpha = 1;
                 canvasGroup.alpha = 1;
@@ -84,7 +84,7 @@ public class WheelItem : MonoBehaviour
             return;
         }
 
-        if (_true)
+        if (_highlighted)
         {
             LeanTween.alphaCanvas(highlightGroup, 1, _time).setEase(LeanTweenType.easeOutSine);
             LeanTween.alphaCanvas(canvasGroup, 1, _time).setEase(LeanTweenType.easeOutSine);
