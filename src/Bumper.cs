@@ -85,7 +85,7 @@ public class Bumper : MonoBehaviour
         if (other.gameObject.CompareTag("Player"))
         {
             LeanTween.cancel(mesh.gameObject);
-            LeanTween.scale(mesh.gameObject, new Vector3(startingLocalScale.x, startingLocalScale.y, startingLocalScale.z), 0.1f);
+            LeanTween.scale(mesh.gameObject, startingLocalScale, 0.1f);
         }
     }
 }

@@ -36,7 +36,7 @@ public class PinballCamera : MonoBehaviour
                 lerp = 1f;
             }
             // The follow camera is used at lerp 0 and the full-table camera at lerp 1.
-            CameraLerp(followingPinballCamera, fullPinballCamera, lerp, new Vector3(1f, 1f, 1f));
+            CameraLerp(followingPinballCamera, fullPinballCamera, lerp, Vector3.one);
         }
     }
 
