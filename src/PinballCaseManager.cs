@@ -135,9 +135,9 @@ public class PinballCaseManager : MonoBehaviour
 		easyBigTiers.Add(RewardTier.Epic);
 		easyBigWeights.Add(2);
 		currentGreenPrizes = new List<RewardObject>();
-		currentGreenPrizes.Add(RewardsManager.instance.GetRandomRewards(easySmallTiers, easySmallWeights));
-		currentGreenPrizes.Add(RewardsManager.instance.GetRandomRewards(easySmallTiers, easySmallWeights));
-		currentGreenPrizes.Add(RewardsManager.instance.GetRandomRewards(easyBigTiers, easyBigWeights));
+		currentGreenPrizes.Add(RewardsManager.instance.GetRandomReward(easySmallTiers, easySmallWeights));
+		currentGreenPrizes.Add(RewardsManager.instance.GetRandomReward(easySmallTiers, easySmallWeights));
+		currentGreenPrizes.Add(RewardsManager.instance.GetRandomReward(easyBigTiers, easyBigWeights));
 		// The saved list stores unlock ids in the same order as the prize list, so a slot index
 		// means the same prize in both.
 		SaveManager.instance.saveData.greenCaseRewards = new List<string>();
@@ -146,18 +146,18 @@ public class PinballCaseManager : MonoBehaviour
 			SaveManager.instance.saveData.greenCaseRewards.Add(currentGreenPrizes[i].unlockId);
 		}
 		currentYellowPrizes = new List<RewardObject>();
-		currentYellowPrizes.Add(RewardsManager.instance.GetRandomRewards(easySmallTiers, easySmallWeights));
-		currentYellowPrizes.Add(RewardsManager.instance.GetRandomRewards(easySmallTiers, easySmallWeights));
-		currentYellowPrizes.Add(RewardsManager.instance.GetRandomRewards(easyBigTiers, easyBigWeights));
+		currentYellowPrizes.Add(RewardsManager.instance.GetRandomReward(easySmallTiers, easySmallWeights));
+		currentYellowPrizes.Add(RewardsManager.instance.GetRandomReward(easySmallTiers, easySmallWeights));
+		currentYellowPrizes.Add(RewardsManager.instance.GetRandomReward(easyBigTiers, easyBigWeights));
 		SaveManager.instance.saveData.yellowCaseRewards = new List<string>();
 		for (int j = 0; j < currentYellowPrizes.Count; j++)
 		{
 			SaveManager.instance.saveData.yellowCaseRewards.Add(currentYellowPrizes[j].unlockId);
 		}
 		currentRedPrizes = new List<RewardObject>();
-		currentRedPrizes.Add(RewardsManager.instance.GetRandomRewards(easySmallTiers, easySmallWeights));
-		currentRedPrizes.Add(RewardsManager.instance.GetRandomRewards(easySmallTiers, easySmallWeights));
-		currentRedPrizes.Add(RewardsManager.instance.GetRandomRewards(easyBigTiers, easyBigWeights));
+		currentRedPrizes.Add(RewardsManager.instance.GetRandomReward(easySmallTiers, easySmallWeights));
+		currentRedPrizes.Add(RewardsManager.instance.GetRandomReward(easySmallTiers, easySmallWeights));
+		currentRedPrizes.Add(RewardsManager.instance.GetRandomReward(easyBigTiers, easyBigWeights));
 		SaveManager.instance.saveData.redCaseRewards = new List<string>();
 		for (int k = 0; k < currentYellowPrizes.Count; k++)
 		{
@@ -180,11 +180,11 @@ public class PinballCaseManager : MonoBehaviour
 		currentMultiPrizes = new List<RewardObject>();
 		for (int l = 0; l < 4; l++)
 		{
-			currentMultiPrizes.Add(RewardsManager.instance.GetRandomRewards(multiSmallTiers, multiSmallWeights));
+			currentMultiPrizes.Add(RewardsManager.instance.GetRandomReward(multiSmallTiers, multiSmallWeights));
 		}
 		for (int m = 0; m < 2; m++)
 		{
-			currentMultiPrizes.Add(RewardsManager.instance.GetRandomRewards(multiBigTiers, multiBigWeights));
+			currentMultiPrizes.Add(RewardsManager.instance.GetRandomReward(multiBigTiers, multiBigWeights));
 		}
 		SaveManager.instance.saveData.multiCaseRewards = new List<string>();
 		for (int n = 0; n < currentMultiPrizes.Count; n++)

@@ -62,7 +62,7 @@ public class RewardsManager : MonoBehaviour
 	/// and 1 give a 3:1 tier split. The chance list must be at least as long as rarities, and an
 	/// empty pool or a zero total throws.
 	/// </summary>
-	public RewardObject GetRandomRewards(List<RewardTier> rarities, List<int> chance)
+	public RewardObject GetRandomReward(List<RewardTier> rarities, List<int> chance)
 	{
 		List<RewardObject> chancePool = new List<RewardObject>();
 
