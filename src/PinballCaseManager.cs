@@ -86,25 +86,25 @@ public class PinballCaseManager : MonoBehaviour
 		NotificationManager.scheduler.Schedule(dailyBonusTemplate3);
 		// Only the two indices are saved; case visuals are rebuilt from them, so the order of
 		// easyCases and hardCases must stay the same between sessions.
-		int index = UnityEngine.Random.Range(0, easyCases.Count);
-		int index2 = UnityEngine.Random.Range(0, hardCases.Count);
-		SaveManager.instance.saveData.startEasyCaseIndex = index;
-		SaveManager.instance.saveData.multiCaseIndex = index2;
-		currentGreenCase = UnityEngine.Object.Instantiate(easyCases[index], base.transform);
+		int easyCaseIndex = UnityEngine.Random.Range(0, easyCases.Count);
+		int multiCaseIndex = UnityEngine.Random.Range(0, hardCases.Count);
+		SaveManager.instance.saveData.startEasyCaseIndex = easyCaseIndex;
+		SaveManager.instance.saveData.multiCaseIndex = multiCaseIndex;
+		currentGreenCase = UnityEngine.Object.Instantiate(easyCases[easyCaseIndex], base.transform);
 		currentGreenCase.cost = new Currency(100, 0, 0, 0);
 		currentGreenCase.type = CaseHandler.CaseType.Green;
 		currentGreenCase.name = "Current Green Case";
 		// Yellow and red take the next two easy cases modulo 3, so the three colours always get
 		// three different prefabs when easyCases holds exactly three entries.
-		currentYellowCase = UnityEngine.Object.Instantiate(easyCases[(index + 1) % 3], base.transform);
+		currentYellowCase = UnityEngine.Object.Instantiate(easyCases[(easyCaseIndex + 1) % 3], base.transform);
 		currentYellowCase.cost = new Currency(0, 100, 0, 0);
 		currentYellowCase.type = CaseHandler.CaseType.Yellow;
 		currentYellowCase.name = "Current Yellow Case";
-		currentRedCase = UnityEngine.Object.Instantiate(easyCases[(index + 2) % 3], base.transform);
+		currentRedCase = UnityEngine.Object.Instantiate(easyCases[(easyCaseIndex + 2) % 3], base.transform);
 		currentRedCase.cost = new Currency(0, 0, 50, 0);
 		currentRedCase.type = CaseHandler.CaseType.Red;
 		currentRedCase.name = "Current Red Case";
-		currentMultiCase = UnityEngine.Object.Instantiate(hardCases[index2], base.transform);
+		currentMultiCase = UnityEngine.Object.Instantiate(hardCases[multiCaseIndex], base.transform);
 		// Cases are kept hidden here as templates; the pinball scene makes its own visible copies.
 		currentGreenCase.gameObject.SetActive(value: false);
 		currentYellowCase.gameObject.SetActive(value: false);
@@ -120,24 +120,24 @@ public class PinballCaseManager : MonoBehaviour
 	/// </summary>
 	public void PopulateCasePrizes()
 	{
-		List<RewardTier> list = new List<RewardTier>();
-		List<RewardTier> list2 = new List<RewardTier>();
-		List<int> list3 = new List<int>();
-		List<int> list4 = new List<int>();
-		list.Add(RewardTier.Common);
-		list3.Add(2);
-		list.Add(RewardTier.Rare);
-		list3.Add(3);
-		list.Add(RewardTier.Epic);
-		list3.Add(1);
-		list2.Add(RewardTier.Rare);
-		list4.Add(1);
-		list2.Add(RewardTier.Epic);
-		list4.Add(2);
+		List<RewardTier> easySmallTiers = new List<RewardTier>();
+		List<RewardTier> easyBigTiers = new List<RewardTier>();
+		List<int> easySmallWeights = new List<int>();
+		List<int> easyBigWeights = new List<int>();
+		easySmallTiers.Add(RewardTier.Common);
+		easySmallWeights.Add(2);
+		easySmallTiers.Add(RewardTier.Rare);
+		easySmallWeights.Add(3);
+		easySmallTiers.Add(RewardTier.Epic);
+		easySmallWeights.Add(1);
+		easyBigTiers.Add(RewardTier.Rare);
+		easyBigWeights.Add(1);
+		easyBigTiers.Add(RewardTier.Epic);
+		easyBigWeights.Add(2);
 		currentGreenPrizes = new List<RewardObject>();
-		currentGreenPrizes.Add(RewardsManager.instance.GetRandomRewards(list, list3));
-		currentGreenPrizes.Add(RewardsManager.instance.GetRandomRewards(list, list3));
-		currentGreenPrizes.Add(RewardsManager.instance.GetRandomRewards(list2, list4));
+		currentGreenPrizes.Add(RewardsManager.instance.GetRandomReward(easySmallTiers, easySmallWeights));
+		currentGreenPrizes.Add(RewardsManager.instance.GetRandomReward(easySmallTiers, easySmallWeights));
+		currentGreenPrizes.Add(RewardsManager.instance.GetRandomReward(easyBigTiers, easyBigWeights));
 		// The saved list stores unlock ids in the same order as the prize list, so a slot index
 		// means the same prize in both.
 		SaveManager.instance.saveData.greenCaseRewards = new List<string>();
@@ -146,45 +146,45 @@ public class PinballCaseManager : MonoBehaviour
 			SaveManager.instance.saveData.greenCaseRewards.Add(currentGreenPrizes[i].unlockId);
 		}
 		currentYellowPrizes = new List<RewardObject>();
-		currentYellowPrizes.Add(RewardsManager.instance.GetRandomRewards(list, list3));
-		currentYellowPrizes.Add(RewardsManager.instance.GetRandomRewards(list, list3));
-		currentYellowPrizes.Add(RewardsManager.instance.GetRandomRewards(list2, list4));
+		currentYellowPrizes.Add(RewardsManager.instance.GetRandomReward(easySmallTiers, easySmallWeights));
+		currentYellowPrizes.Add(RewardsManager.instance.GetRandomReward(easySmallTiers, easySmallWeights));
+		currentYellowPrizes.Add(RewardsManager.instance.GetRandomReward(easyBigTiers, easyBigWeights));
 		SaveManager.instance.saveData.yellowCaseRewards = new List<string>();
 		for (int j = 0; j < currentYellowPrizes.Count; j++)
 		{
 			SaveManager.instance.saveData.yellowCaseRewards.Add(currentYellowPrizes[j].unlockId);
 		}
 		currentRedPrizes = new List<RewardObject>();
-		currentRedPrizes.Add(RewardsManager.instance.GetRandomRewards(list, list3));
-		currentRedPrizes.Add(RewardsManager.instance.GetRandomRewards(list, list3));
-		currentRedPrizes.Add(RewardsManager.instance.GetRandomRewards(list2, list4));
+		currentRedPrizes.Add(RewardsManager.instance.GetRandomReward(easySmallTiers, easySmallWeights));
+		currentRedPrizes.Add(RewardsManager.instance.GetRandomReward(easySmallTiers, easySmallWeights));
+		currentRedPrizes.Add(RewardsManager.instance.GetRandomReward(easyBigTiers, easyBigWeights));
 		SaveManager.instance.saveData.redCaseRewards = new List<string>();
 		for (int k = 0; k < currentYellowPrizes.Count; k++)
 		{
 			SaveManager.instance.saveData.redCaseRewards.Add(currentRedPrizes[k].unlockId);
 		}
-		List<RewardTier> list5 = new List<RewardTier>();
-		List<RewardTier> list6 = new List<RewardTier>();
-		List<int> list7 = new List<int>();
-		List<int> list8 = new List<int>();
-		list5.Add(RewardTier.Rare);
-		list7.Add(2);
-		list5.Add(RewardTier.Epic);
-		list7.Add(3);
-		list5.Add(RewardTier.Legendary);
-		list7.Add(1);
-		list6.Add(RewardTier.Epic);
-		list8.Add(1);
-		list6.Add(RewardTier.Legendary);
-		list8.Add(1);
+		List<RewardTier> multiSmallTiers = new List<RewardTier>();
+		List<RewardTier> multiBigTiers = new List<RewardTier>();
+		List<int> multiSmallWeights = new List<int>();
+		List<int> multiBigWeights = new List<int>();
+		multiSmallTiers.Add(RewardTier.Rare);
+		multiSmallWeights.Add(2);
+		multiSmallTiers.Add(RewardTier.Epic);
+		multiSmallWeights.Add(3);
+		multiSmallTiers.Add(RewardTier.Legendary);
+		multiSmallWeights.Add(1);
+		multiBigTiers.Add(RewardTier.Epic);
+		multiBigWeights.Add(1);
+		multiBigTiers.Add(RewardTier.Legendary);
+		multiBigWeights.Add(1);
 		currentMultiPrizes = new List<RewardObject>();
 		for (int l = 0; l < 4; l++)
 		{
-			currentMultiPrizes.Add(RewardsManager.instance.GetRandomRewards(list5, list7));
+			currentMultiPrizes.Add(RewardsManager.instance.GetRandomReward(multiSmallTiers, multiSmallWeights));
 		}
 		for (int m = 0; m < 2; m++)
 		{
-			currentMultiPrizes.Add(RewardsManager.instance.GetRandomRewards(list6, list8));
+			currentMultiPrizes.Add(RewardsManager.instance.GetRandomReward(multiBigTiers, multiBigWeights));
 		}
 		SaveManager.instance.saveData.multiCaseRewards = new List<string>();
 		for (int n = 0; n < currentMultiPrizes.Count; n++)
@@ -274,7 +274,7 @@ public class PinballCaseManager : MonoBehaviour
 	/// </summary>
 	public int GetPrizesLeft(CaseHandler.CaseType type)
 	{
-		int num = 0;
+		int prizesLeft = 0;
 		switch (type)
 		{
 		case CaseHandler.CaseType.Green:
@@ -283,7 +283,7 @@ public class PinballCaseManager : MonoBehaviour
 			{
 				if (SaveManager.instance.saveData.greenCaseRewards[k] != "CLAIMED")
 				{
-					num++;
+					prizesLeft++;
 				}
 			}
 			break;
@@ -294,7 +294,7 @@ public class PinballCaseManager : MonoBehaviour
 			{
 				if (SaveManager.instance.saveData.yellowCaseRewards[j] != "CLAIMED")
 				{
-					num++;
+					prizesLeft++;
 				}
 			}
 			break;
@@ -305,7 +305,7 @@ public class PinballCaseManager : MonoBehaviour
 			{
 				if (SaveManager.instance.saveData.redCaseRewards[i] != "CLAIMED")
 				{
-					num++;
+					prizesLeft++;
 				}
 			}
 			break;
@@ -316,13 +316,13 @@ public class PinballCaseManager : MonoBehaviour
 			{
 				if (SaveManager.instance.saveData.multiCaseRewards[l] != "CLAIMED")
 				{
-					num++;
+					prizesLeft++;
 				}
 			}
 			break;
 		}
 		}
-		return num;
+		return prizesLeft;
 	}
 
 	/// <summary>
